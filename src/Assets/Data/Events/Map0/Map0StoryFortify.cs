@@ -1,0 +1,19 @@
+using IxveVel.Public;
+
+using UnityEngine;
+
+public class Map0StoryFortify : BaseTrigger
+{
+	public override void OnStateChange(HotspotState oldState, HotspotState newState)
+	{
+		if(newState != HotspotState.Explored) {
+			return;
+		}
+
+		if(AlreadyPlayed()) {
+			return;
+		}
+
+		IxveVel.Public.TutorialManager.AdvanceTutorialForMap0Fortify();
+	}
+}

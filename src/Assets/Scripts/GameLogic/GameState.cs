@@ -1,0 +1,19 @@
+using IxveVel.InternalGameCode;
+using IxveVel.InternalGameCode.Serialization;
+using IxveVel.InternalGameCode.Biomes;
+
+namespace IxveVel.Public {
+	public static class GameState {
+		public static IGameState Instance {
+			get {
+				return GameManager.Instance;
+			}
+		}
+		
+		public static GameConfig Config {
+			get {
+				return (GameConfig)Instance.GameLogic;
+			}
+		}
+	}
+}

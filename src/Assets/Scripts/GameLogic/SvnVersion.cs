@@ -1,0 +1,7 @@
+namespace IxveVel.Public {
+  public static class SvnVersion {
+    public static string Get() {
+      return "4902";
+    }
+  }
+}

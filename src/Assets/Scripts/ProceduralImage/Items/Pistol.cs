@@ -1,0 +1,108 @@
+using IxveVel.Public;
+using UnityEngine;
+
+public class Pistol : BaseItem
+{
+	public Pistol() : base()
+	{
+	}
+
+
+	public override UntranslatedText DisplayName
+	{
+		get
+		{
+			return Text.Get("ItemPistol");
+		}
+	}
+
+
+	public override Texture2D ItemImage
+	{
+		get
+		{
+			return Resources.Load<Texture2D>("Items/FlintLock");
+		}
+	}
+
+
+	public override ItemType ItemType
+	{
+		get
+		{
+			return ItemType.EquipCharacter;
+		}
+	}
+
+
+	public override EquipSlot EquipSlot
+	{
+		get
+		{
+			return EquipSlot.CharacterOneSlot;
+		}
+	}
+
+
+	public override Stat PrimaryStatModified
+	{
+		get
+		{
+			return Stat.Combat;
+		}
+	}
+
+
+	public override int PrimaryStatModifier
+	{
+		get
+		{
+			return 7;
+		}
+	}
+
+
+	public override int CostInScraps
+	{
+		get
+		{
+			return 25;
+		}
+	}
+
+
+	public override bool CanBeCrafted
+	{
+		get
+		{
+			return true;
+		}
+	}
+
+
+	public override MapLevels MapLevelWhereBlueprintIsFound
+	{
+		get
+		{
+			return MapLevels.Level04;
+		}
+	}
+
+
+	public override int CraftingProgressionPoints
+	{
+		get
+		{
+			return 70;
+		}
+	}
+
+
+	public override bool AutoDescription
+	{
+		get
+		{
+			return true;
+		}
+	}
+}

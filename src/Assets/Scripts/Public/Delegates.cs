@@ -1,0 +1,3 @@
+public delegate bool ValidRoomSelectionDelegate(IHotspotState room);
+
+public delegate void VisitRoomAction(IHotspotState room);

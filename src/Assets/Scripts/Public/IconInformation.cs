@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public struct IconInformation
+{
+    public string ImagePath;
+    public Rect PositionInToolbar;
+}

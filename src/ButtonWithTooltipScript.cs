@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ButtonWithTooltipScript : MonoBehaviour
+{
+    public string TooltipText;
+}

@@ -1,0 +1,21 @@
+using IxveVel.Public;
+
+public class Map04StoryLoot : BaseTrigger
+{
+	public override void OnStateChange(HotspotState oldState, HotspotState newState)
+	{
+		if (newState != HotspotState.Revealed)
+			return;
+
+		if (AlreadyPlayed())
+			return;
+
+		using (new UnfogSectorAndZoomScope(GetHotspot()))
+		{
+			string text = Text.Get("Map04StoryLoot010");
+			new ReportDialogScreen(text){ ReportImage = "ReportTokens/ExclamationMarkIcon" }.ShowLastOne();
+
+			GameState.Instance.ModifyCurrentFood(40);
+		}
+	}
+}

@@ -1,0 +1,22 @@
+using IxveVel.Public;
+
+
+public class Map07StoryFactory1 : BaseTrigger
+{
+    public override void OnStateChange(HotspotState oldState, HotspotState newState)
+    {
+        if (newState != HotspotState.Player)
+        // Not interesting.
+            return;
+
+        if (AlreadyPlayed())
+        // Already done.
+            return;
+        new ReportDialogScreen(Text.Get("Map07StoryFactories010"))
+        {
+            ReportImage = "ReportTokens/ExclamationMarkIcon",
+        }.ShowLastOne();
+
+        GameState.Instance.CreateItemAndAddItemToGlobalInventory(new ElectroBomb());
+    }
+}

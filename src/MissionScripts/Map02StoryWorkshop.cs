@@ -1,0 +1,20 @@
+using IxveVel.Public;
+using IxveVel.InternalGameCode;
+using IxveVel.InternalGameCode.Transmissions;
+
+public class Map02StoryWorkshop : BaseTrigger
+{
+	public override void OnStateChange(HotspotState oldState, HotspotState newState)
+	{
+		if (newState != HotspotState.Enter)
+			return;
+
+		if (AlreadyPlayed())
+			return;
+
+		using (var zoomScope = new UnfogSectorAndZoomScope(this.GetHotspot()))
+		{
+			new ReportDialogScreen(Text.Get("Map02StoryWorkshop010")){ReportImage = "ReportTokens/ExclamationMarkIcon"}.ShowLastOne();
+		}
+	}
+}

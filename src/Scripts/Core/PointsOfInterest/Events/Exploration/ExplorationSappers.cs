@@ -1,0 +1,21 @@
+using UnityEngine;
+using IxveVel.Public;
+
+public class ExplorationSappers : BaseRandomEvent, IRandomEvent
+{
+	public const int NumberOfFortificationPointsToGain = 50;
+	
+	public override void Trigger(IHotspotState location, ICharacterState character)
+	{
+		new ReportDialogScreen(Text.Get("ExplorationSappers010"), character)
+		{
+			ReportImage = character.FaceTexture
+		}.ShowLastOne();
+		
+		int hpsGainable = location.MaxSectorHP - location.CurrentSectorHP;
+		int temp = Mathf.Min(NumberOfFortificationPointsToGain, hpsGainable);
+		
+		if(temp > 0)
+			location.CurrentSectorHP += temp;
+	}
+}
