@@ -1,0 +1,107 @@
+// Stand-in for NGUI's buttons and event delegates (UIButtonColor, UIButton, EventDelegate), written for this project.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+public class UIButtonColor : MonoBehaviour
+{
+    public enum State
+    {
+        Normal,
+        Hover,
+        Pressed,
+        Disabled,
+    }
+
+    public State state { get; private set; }
+
+    public void SetState(State state, bool instant)
+    {
+        this.state = state;
+    }
+}
+
+public class UIButton : UIButtonColor
+{
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+    private bool _isEnabled = true;
+
+    public bool isEnabled
+    {
+        get { return _isEnabled && enabled; }
+        set
+        {
+            _isEnabled = value;
+            SetState(value ? State.Normal : State.Disabled, true);
+        }
+    }
+
+    // NGUI sends OnClick to the clicked object; the button then runs its delegates if it is enabled.
+    private void OnClick()
+    {
+        if (isEnabled)
+        {
+            EventDelegate.Execute(onClick);
+        }
+    }
+}
+
+public class EventDelegate
+{
+    public class Parameter
+    {
+        public object value;
+        public Type expectedType = typeof(object);
+    }
+
+    private readonly MonoBehaviour _target;
+    private readonly MethodInfo _method;
+    private readonly Parameter[] _parameters;
+
+    public EventDelegate(MonoBehaviour target, string methodName)
+    {
+        _target = target;
+        _method = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        ParameterInfo[] infos = _method != null ? _method.GetParameters() : new ParameterInfo[0];
+        _parameters = new Parameter[infos.Length];
+        for (int i = 0; i < infos.Length; i++)
+        {
+            _parameters[i] = new Parameter { expectedType = infos[i].ParameterType };
+        }
+    }
+
+    public Parameter[] parameters
+    {
+        get { return _parameters; }
+    }
+
+    public bool Execute()
+    {
+        if (_method == null || _target == null)
+        {
+            return false;
+        }
+        object[] args = new object[_parameters.Length];
+        for (int i = 0; i < args.Length; i++)
+        {
+            args[i] = _parameters[i].value;
+        }
+        _method.Invoke(_target, args);
+        return true;
+    }
+
+    public static void Set(List<EventDelegate> list, EventDelegate del)
+    {
+        list.Clear();
+        list.Add(del);
+    }
+
+    public static void Execute(List<EventDelegate> list)
+    {
+        foreach (EventDelegate del in list.ToArray())
+        {
+            del.Execute();
+        }
+    }
+}
