@@ -1,0 +1,202 @@
+// Stand-in for Unity's Component, Behaviour, Transform and RectTransform, written for this project.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject _go;
+        internal override bool Alive => !_dead && _go != null && !_go._dead;
+        public GameObject gameObject => _go;
+        public Transform transform => _go?.transform;
+        public override string name { get => _go?.name; set { if (_go != null) _go.name = value; } }
+        public string tag { get => _go.tag; set => _go.tag = value; }
+        public bool CompareTag(string t) => _go.tag == t;
+
+        public T GetComponent<T>() => _go.GetComponent<T>();
+        public Component GetComponent(Type type) => _go.GetComponent(type);
+        public Component GetComponent(string type) => _go.GetComponent(type);
+        public T[] GetComponents<T>() => _go.GetComponents<T>();
+        public T GetComponentInChildren<T>() => _go.GetComponentInChildren<T>();
+        public T GetComponentInChildren<T>(bool includeInactive) => _go.GetComponentInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>() => _go.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => _go.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInParent<T>() => _go.GetComponentInParent<T>();
+        public T[] GetComponentsInParent<T>() => _go.GetComponentsInParent<T>();
+        public T[] GetComponentsInParent<T>(bool includeInactive) => _go.GetComponentsInParent<T>(includeInactive);
+
+        public void SendMessage(string methodName) => _go.SendMessage(methodName);
+        public void SendMessage(string methodName, object value) => _go.SendMessage(methodName, value);
+        public void SendMessage(string methodName, object value, SendMessageOptions options) => _go.SendMessage(methodName, value, options);
+        public void SendMessage(string methodName, SendMessageOptions options) => _go.SendMessage(methodName, options);
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => _go.SendMessageUpwards(methodName, value, options);
+        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => _go.BroadcastMessage(methodName, value, options);
+
+        public Camera camera => _go.camera;
+        public Renderer renderer => _go.renderer;
+        public ParticleSystem particleSystem => _go.particleSystem;
+        public Collider collider => _go.collider;
+        public Collider2D collider2D => _go.collider2D;
+        public AudioSource audio => _go.audio;
+        public Animation animation => _go.animation;
+        public Rigidbody2D rigidbody2D => _go.rigidbody2D;
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool _enabled = true;
+        public bool enabled
+        {
+            get => _enabled;
+            set
+            {
+                if (_enabled == value) return;
+                _enabled = value;
+                if (this is MonoBehaviour mb) Scene.Refresh(mb);
+            }
+        }
+        public bool isActiveAndEnabled => _enabled && _go != null && _go.activeInHierarchy;
+    }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform _parent;
+        internal readonly List<Transform> _children = new List<Transform>();
+        Vector3 _localPosition;
+        Quaternion _localRotation = Quaternion.identity;
+        Vector3 _localScale = Vector3.one;
+
+        protected Transform() { }
+
+        public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
+        public Quaternion localRotation { get => _localRotation; set => _localRotation = value; }
+        public Vector3 localScale { get => _localScale; set => _localScale = value; }
+        public Vector3 localEulerAngles { get => _localRotation.eulerAngles; set => _localRotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 lossyScale => _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
+        public Quaternion rotation
+        {
+            get => _parent == null ? _localRotation : _parent.rotation * _localRotation;
+            set => _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
+        }
+        public Vector3 position
+        {
+            get => _parent == null ? _localPosition : _parent.TransformPoint(_localPosition);
+            set => _localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
+        }
+        public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            var v = Quaternion.Inverse(rotation) * (p - position);
+            var s = lossyScale;
+            return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
+        }
+        public Vector3 TransformDirection(Vector3 d) => rotation * d;
+        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+        public Vector3 right => rotation * Vector3.right;
+        public Vector3 up => rotation * Vector3.up;
+        public Vector3 forward => rotation * Vector3.forward;
+
+        public void Translate(Vector3 v) => Translate(v, Space.Self);
+        public void Translate(Vector3 v, Space space) => position += space == Space.Self ? TransformDirection(v) : v;
+        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
+        public void Translate(float x, float y, float z, Space space) => Translate(new Vector3(x, y, z), space);
+        public void Rotate(Vector3 e) => _localRotation = _localRotation * Quaternion.Euler(e);
+        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
+        public void LookAt(Vector3 target) { }
+
+        public Transform parent { get => _parent; set => SetParent(value, true); }
+        public Transform root { get { var t = this; while (t._parent != null) t = t._parent; return t; } }
+        public int childCount => _children.Count;
+        public Transform GetChild(int index) => _children[index];
+        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
+        public int GetSiblingIndex() => _parent?._children.IndexOf(this) ?? 0;
+        public void SetSiblingIndex(int i) { if (_parent == null) return; _parent._children.Remove(this); _parent._children.Insert(Mathf.Clamp(i, 0, _parent._children.Count), this); }
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+        public void DetachChildren() { foreach (var c in _children.ToList()) c.SetParent(null); }
+        public IEnumerator GetEnumerator() => _children.ToList().GetEnumerator();
+
+        public void SetParent(Transform p) => SetParent(p, true);
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            Vector3 pos = position, scale = lossyScale;
+            Quaternion rot = rotation;
+            SetParentRaw(p);
+            if (worldPositionStays)
+            {
+                position = pos;
+                rotation = rot;
+                var ps = p == null ? Vector3.one : p.lossyScale;
+                _localScale = new Vector3(ps.x == 0 ? 0 : scale.x / ps.x, ps.y == 0 ? 0 : scale.y / ps.y, ps.z == 0 ? 0 : scale.z / ps.z);
+            }
+            Scene.RefreshTree(_go);
+        }
+        internal void SetParentRaw(Transform p)
+        {
+            _parent?._children.Remove(this);
+            _parent = p;
+            p?._children.Add(this);
+        }
+
+        internal IEnumerable<Transform> SelfAndDescendants()
+        {
+            yield return this;
+            foreach (var c in _children.ToList())
+                foreach (var d in c.SelfAndDescendants()) yield return d;
+        }
+
+        // A child path that the (blank) scene lacks is made as a placeholder under this transform.
+        public Transform Find(string path)
+        {
+            var t = this;
+            foreach (var part in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                var next = part == ".." ? t._parent : t._children.FirstOrDefault(c => c.name == part && c.Alive);
+                if (next == null)
+                {
+                    var go = new GameObject(part) { _placeholder = true, _asset = t._go._asset };
+                    if (go._asset) Scene.All.Remove(go);
+                    go.transform.SetParent(t, false);
+                    next = go.transform;
+                }
+                t = next;
+            }
+            return t;
+        }
+        public Transform FindChild(string path) => Find(path);
+
+        // AddComponent<RectTransform> on a plain object swaps its Transform, as a UI object has one.
+        internal Transform Replace(Type type)
+        {
+            var t = (Transform)Activator.CreateInstance(type, true);
+            t._go = _go;
+            t._localPosition = _localPosition; t._localRotation = _localRotation; t._localScale = _localScale;
+            if (_parent != null) _parent._children[_parent._children.IndexOf(this)] = t;
+            t._parent = _parent;
+            foreach (var c in _children) { c._parent = t; t._children.Add(c); }
+            _children.Clear();
+            _parent = null;
+            _go._components[0] = t;
+            typeof(GameObject).GetField("_transform", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(_go, t);
+            _dead = true;
+            return t;
+        }
+    }
+
+    public class RectTransform : Transform
+    {
+        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 offsetMin { get; set; }
+        public Vector2 offsetMax { get; set; }
+        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+        public Vector2 sizeDelta { get => offsetMax - offsetMin; set { var c = (offsetMin + offsetMax) * 0.5f; offsetMin = c - value * 0.5f; offsetMax = c + value * 0.5f; } }
+        public Vector2 anchoredPosition { get => (Vector2)localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
+        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
+    }
+}

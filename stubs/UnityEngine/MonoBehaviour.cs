@@ -1,0 +1,143 @@
+// Stand-in for Unity's MonoBehaviour, coroutines and yield instructions, written for this project.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class YieldInstruction { }
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float _seconds;
+        public WaitForSeconds(float seconds) { _seconds = seconds; }
+    }
+    public class AsyncOperation : YieldInstruction
+    {
+        public bool isDone => true;
+        public float progress => 1f;
+        public bool allowSceneActivation { get; set; } = true;
+        public int priority { get; set; }
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour _owner;
+        internal IEnumerator _routine;
+        internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
+        internal object _wait;
+        internal float _until;
+        internal int _frame;
+        internal bool _done;
+        internal static readonly List<Coroutine> Running = new List<Coroutine>();
+
+        // Runs the routine until its next yield; false once it has ended.
+        internal void Step()
+        {
+            while (!_done)
+            {
+                var top = _stack.Peek();
+                bool moved;
+                try { moved = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); _done = true; return; }
+                if (!moved)
+                {
+                    _stack.Pop();
+                    if (_stack.Count == 0) _done = true;
+                    continue;
+                }
+                var y = top.Current;
+                if (y is IEnumerator nested) { _stack.Push(nested); continue; }
+                _wait = y;
+                _frame = Time.frameCount;
+                if (y is WaitForSeconds w) _until = Time.time + w._seconds;
+                return;
+            }
+        }
+
+        internal bool Ready(bool endOfFrame)
+        {
+            if (_wait is WaitForEndOfFrame) return endOfFrame;
+            if (endOfFrame || _frame >= Time.frameCount) return false;
+            if (_wait is WaitForSeconds) return Time.time >= _until;
+            if (_wait is Coroutine c) return c._done;
+            return true;
+        }
+
+        internal static void Resume(bool endOfFrame)
+        {
+            foreach (var co in Running.ToArray())
+            {
+                if (co._done) continue;
+                if (!co._owner.Alive || !co._owner.gameObject.activeInHierarchy) { co._done = true; continue; }
+                if (co.Ready(endOfFrame)) co.Step();
+            }
+            Running.RemoveAll(c => c._done);
+        }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool _awake, _live, _started;
+        public bool useGUILayout { get; set; } = true;
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            if (routine == null) return null;
+            if (!Alive || !gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                return null;
+            }
+            var co = new Coroutine { _owner = this, _routine = routine };
+            co._stack.Push(routine);
+            Coroutine.Running.Add(co);
+            co.Step();
+            return co;
+        }
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            var m = GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x.Name == methodName);
+            return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
+        }
+        public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
+        public void StopCoroutine(IEnumerator routine) { foreach (var c in Coroutine.Running) if (c._owner == this && c._routine == routine) c._done = true; }
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine._done = true; }
+        public void StopCoroutine(string methodName)
+        {
+            foreach (var c in Coroutine.Running)
+                if (c._owner == this && c._routine.GetType().Name.StartsWith("<" + methodName + ">")) c._done = true;
+        }
+        public void StopAllCoroutines() { foreach (var c in Coroutine.Running) if (c._owner == this) c._done = true; }
+
+        public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time, -1));
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => StartCoroutine(InvokeLater(methodName, time, repeatRate));
+        public void CancelInvoke() { foreach (var c in Coroutine.Running) if (c._owner == this && c._routine is InvokeRoutine) c._done = true; }
+        public void CancelInvoke(string methodName) { foreach (var c in Coroutine.Running) if (c._owner == this && c._routine is InvokeRoutine r && r.Method == methodName) c._done = true; }
+        public bool IsInvoking(string methodName) => Coroutine.Running.Any(c => !c._done && c._owner == this && c._routine is InvokeRoutine r && r.Method == methodName);
+        IEnumerator InvokeLater(string methodName, float time, float rate) => new InvokeRoutine(this, methodName, time, rate);
+
+        sealed class InvokeRoutine : IEnumerator
+        {
+            readonly MonoBehaviour _mb; internal readonly string Method; readonly float _rate; int _step;
+            object _current;
+            public InvokeRoutine(MonoBehaviour mb, string m, float t, float r) { _mb = mb; Method = m; _rate = r; _current = new WaitForSeconds(t); }
+            public object Current => _current;
+            public bool MoveNext()
+            {
+                if (_step++ == 0) return true;
+                Scene.Call(_mb, Method);
+                if (_rate < 0) return false;
+                _current = new WaitForSeconds(_rate);
+                return true;
+            }
+            public void Reset() { }
+        }
+
+        public static void print(object message) => Debug.Log(message);
+    }
+}

@@ -1,0 +1,103 @@
+// Stand-in for Unity's UnityEngine.Object (null semantics of destroyed objects, Instantiate, Destroy, Find*), written for this project.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSave = 52, HideAndDontSave = 61 }
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+    public enum Space { World, Self }
+
+    [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
+    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string t) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } public RequireComponent(Type t, Type u) { } }
+    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
+    [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } public AddComponentMenu(string m, int o) { } }
+    [AttributeUsage(AttributeTargets.Method)] public class ContextMenu : Attribute { public ContextMenu(string m) { } }
+
+    public class Object
+    {
+        static int _nextId;
+        readonly int _id = ++_nextId;
+        string _name = "";
+        internal bool _dead;
+
+        public virtual string name { get => _name; set => _name = value; }
+        public HideFlags hideFlags { get; set; }
+        public int GetInstanceID() => _id;
+        internal virtual bool Alive => !_dead;
+        public override string ToString() => name + " (" + GetType().FullName + ")";
+
+        static bool IsNull(Object o) => ReferenceEquals(o, null) || !o.Alive;
+        public static bool operator ==(Object a, Object b)
+        {
+            if (ReferenceEquals(b, null)) return IsNull(a);
+            if (ReferenceEquals(a, null)) return IsNull(b);
+            return ReferenceEquals(a, b);
+        }
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public static implicit operator bool(Object o) => !IsNull(o);
+
+        public static void Destroy(Object obj) => Destroy(obj, 0f);
+        public static void Destroy(Object obj, float t)
+        {
+            if (IsNull(obj)) return;
+            Scene.DestroyQueue.Add(obj);
+        }
+        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        {
+            if (IsNull(obj)) return;
+            if (obj is GameObject go) Scene.DestroyGameObject(go);
+            else if (obj is Component c) Scene.DestroyComponent(c);
+            else obj._dead = true;
+        }
+        public static void DontDestroyOnLoad(Object target)
+        {
+            var go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject._keep = true;
+        }
+
+        public static T Instantiate<T>(T original) where T : Object => (T)Scene.Clone(original, null, null);
+        public static Object Instantiate(Object original) => Scene.Clone(original, null, null);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Scene.Clone(original, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Scene.Clone(original, position, rotation);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            var o = (T)Scene.Clone(original, null, null);
+            var t = (o as GameObject)?.transform ?? (o as Component)?.transform;
+            t?.SetParent(parent, false);
+            return o;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+        public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            var res = new List<Object>();
+            foreach (var go in Scene.All.ToArray())
+            {
+                if (!go.activeInHierarchy) continue;
+                if (type.IsInstanceOfType(go)) res.Add(go);
+                foreach (var c in go._components) if (type.IsInstanceOfType(c) && c.Alive) res.Add(c);
+            }
+            return res.ToArray();
+        }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+        public static ScriptableObject CreateInstance(Type t) => (ScriptableObject)Activator.CreateInstance(t, true);
+    }
+}

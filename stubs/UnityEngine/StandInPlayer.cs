@@ -1,0 +1,84 @@
+// Stand-in for the Unity player's frame loop: the runner and tests drive frames, input and the IMGUI screen through it, written for this project.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class StandInPlayer
+    {
+        /// <summary>Texts that other stand-ins (NGUI labels) add to the screen listing; each source is asked once per ScreenLines call.</summary>
+        public static readonly List<Func<IEnumerable<string>>> TextSources = new List<Func<IEnumerable<string>>>();
+        /// <summary>Raised with the level's name when Application.LoadLevel has been carried out.</summary>
+        public static event Action<string> LevelLoaded;
+        static List<string> _screen = new List<string>();
+
+        public static bool QuitRequested => Application._quit;
+        public static float FrameSeconds { get => Time._step; set => Time._step = value; }
+        public static GameObject PointedObject { get; private set; }
+        internal static Vector2 PointerWorld => Camera.main.ScreenToWorldPoint(Input.mousePosition);
+
+        public static void PressKeys(params KeyCode[] keys) { foreach (var k in keys) Input._pending.Add(k); }
+        public static void SetMouseButton(int button, bool down) => Input._mouseWanted[button] = down;
+        public static void Wheel(float delta) => Input._pendingWheel += delta;
+        public static void SetMousePosition(Vector3 screenPosition) { PointedObject = null; Input.mousePosition = screenPosition; }
+        public static void PointAt(GameObject go)
+        {
+            PointedObject = go;
+            if (go != null) Input.mousePosition = Camera.main.WorldToScreenPoint(go.transform.position);
+        }
+        public static void ClickCaption(string caption) => _pendingClick = GUI.StripTags(caption).Trim();
+        static string _pendingClick;
+        internal static void RaiseLevelLoaded(string name) => LevelLoaded?.Invoke(name);
+
+        public static void RunFrame()
+        {
+            Time.Advance();
+            Input.BeginFrame();
+            var list = Scene.Behaviours.ToList();
+            foreach (var mb in list)
+                if (mb._live && !mb._started && mb.Alive) { mb._started = true; Scene.Call(mb, "Start"); }
+            foreach (var mb in list)
+                if (mb._live && mb._started && mb.Alive) Scene.Call(mb, "FixedUpdate");
+            foreach (var mb in list)
+                if (mb._live && mb._started && mb.Alive) Scene.Call(mb, "Update");
+            Coroutine.Resume(false);
+            foreach (var mb in list)
+                if (mb._live && mb._started && mb.Alive) Scene.Call(mb, "LateUpdate");
+            GUI._lines.Clear();
+            GUI._click = _pendingClick;
+            _pendingClick = null;
+            foreach (var mb in Scene.Behaviours.ToList())
+                if (mb._live && mb.Alive) Scene.Call(mb, "OnGUI");
+            GUI._click = null;
+            _screen = GUI._lines.ToList();
+            Coroutine.Resume(true);
+            Scene.FlushDestroys();
+            Application.FinishLoad();
+        }
+
+        /// <summary>What the last frame showed: IMGUI texts and [buttons], then the text of every active uGUI Text and of the registered sources.</summary>
+        public static List<string> ScreenLines()
+        {
+            var res = _screen.ToList();
+            foreach (var t in Object.FindObjectsOfType<UI.Text>()) if (t.isActiveAndEnabled && !string.IsNullOrWhiteSpace(t.text)) res.Add(GUI.StripTags(t.text).Trim());
+            foreach (var src in TextSources) res.AddRange(src().Where(s => !string.IsNullOrWhiteSpace(s)));
+            return res;
+        }
+
+        public static void Reset()
+        {
+            Scene.Clear();
+            Coroutine.Running.Clear();
+            Application.Reset();
+            Time.Reset();
+            Input.Reset();
+            Resources.Reset();
+            GUI._lines.Clear();
+            _screen.Clear();
+            _pendingClick = null;
+            PointedObject = null;
+            LevelLoaded = null;
+        }
+    }
+}
