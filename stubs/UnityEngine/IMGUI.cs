@@ -124,7 +124,7 @@ namespace UnityEngine
         public void CalcMinMaxWidth(GUIContent content, out float minWidth, out float maxWidth) { minWidth = maxWidth = CalcSize(content).x; }
     }
 
-    public class GUISkin : Object
+    public class GUISkin : Object, System.Collections.IEnumerable
     {
         public Font font { get; set; }
         public GUIStyle box { get; set; } = new GUIStyle { name = "box" };
@@ -142,10 +142,12 @@ namespace UnityEngine
         public GUIStyle verticalScrollbar { get; set; } = new GUIStyle();
         public GUIStyle scrollView { get; set; } = new GUIStyle();
         public GUIStyle[] customStyles { get; set; } = new GUIStyle[0];
+        GUIStyle[] Styles => new[] { box, label, textField, textArea, button, toggle, window, horizontalSlider, horizontalSliderThumb, verticalSlider, verticalSliderThumb, horizontalScrollbar, verticalScrollbar, scrollView }.Concat(customStyles).ToArray();
+        public System.Collections.IEnumerator GetEnumerator() => Styles.GetEnumerator();
         public GUIStyle GetStyle(string styleName) => FindStyle(styleName) ?? new GUIStyle { name = styleName };
         public GUIStyle FindStyle(string styleName)
         {
-            foreach (var s in new[] { box, label, textField, textArea, button, toggle, window }.Concat(customStyles))
+            foreach (var s in Styles)
                 if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
             return null;
         }
