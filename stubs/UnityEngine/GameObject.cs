@@ -232,7 +232,7 @@ namespace UnityEngine
             for (var k = c.GetType(); k != null && k.Assembly != typeof(Object).Assembly; k = k.BaseType)
                 foreach (var f in k.GetFields(Inst | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.GetValue(c) != null) continue;
                     var ft = f.FieldType;
                     object v = null;
                     if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
@@ -409,7 +409,7 @@ namespace UnityEngine
                     if (f.IsLiteral || f.IsInitOnly && !engine) continue;
                     if (k == typeof(Component) || k == typeof(Transform) && (f.Name == "_parent" || f.Name == "_children")) continue;
                     if (k == typeof(MonoBehaviour)) continue;
-                    if (!engine && (f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))) continue;
+                    if (!engine && (f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true)))) continue;
                     f.SetValue(d, Remap(f.GetValue(s), map));
                 }
             }

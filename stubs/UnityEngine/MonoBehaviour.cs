@@ -46,7 +46,7 @@ namespace UnityEngine
                 if (!moved)
                 {
                     _stack.Pop();
-                    if (_stack.Count == 0) _done = true;
+                    if (_stack.Count == 0) Finish();
                     continue;
                 }
                 var y = top.Current;
@@ -56,6 +56,13 @@ namespace UnityEngine
                 if (y is WaitForSeconds w) _until = Time.time + w._seconds;
                 return;
             }
+        }
+
+        // A routine that waited on this one goes on in the same frame, as in Unity.
+        void Finish()
+        {
+            _done = true;
+            foreach (var co in Running.ToArray()) if (!co._done && co._wait == this) co.Step();
         }
 
         internal bool Ready(bool endOfFrame)
