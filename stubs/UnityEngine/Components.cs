@@ -14,7 +14,8 @@ namespace UnityEngine
                 var cams = Scene.All.Where(g => g.activeInHierarchy && (g.tag == "MainCamera" || g.name == "Main Camera")).Select(g => g.Own(typeof(Camera)) as Camera).Where(c => c != null && c.enabled);
                 var cam = cams.FirstOrDefault(c => c.tag == "MainCamera") ?? cams.FirstOrDefault();
                 if (cam != null) return cam;
-                var go = GameObject.FindGameObjectWithTag("MainCamera");
+                var go = GameObject.Find("Main Camera");
+                go.tag = "MainCamera";
                 return go.GetComponent<Camera>() ?? go.AddComponent<Camera>();
             }
         }

@@ -130,16 +130,7 @@ namespace UnityEngine
 
         public static GameObject Find(string name) => Scene.Find(name);
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            var go = Scene.All.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-            if (go == null)
-            {
-                go = Scene.Find(tag == "MainCamera" ? "Main Camera" : tag);
-                go.tag = tag;
-            }
-            return go;
-        }
+        public static GameObject FindGameObjectWithTag(string tag) => Scene.All.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Scene.All.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
         public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString());
     }
@@ -150,6 +141,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> All = new List<GameObject>();
         internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
         internal static readonly List<Object> DestroyQueue = new List<Object>();
+        internal static readonly List<(Object, float)> Delayed = new List<(Object, float)>();
         internal static int Suspend;
         static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
         const BindingFlags Inst = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -223,7 +215,9 @@ namespace UnityEngine
         internal static Component AddBlank(GameObject go, Type type)
         {
             if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface) return null;
-            return Add(go, type, true);
+            var c = Add(go, type, true);
+            if (c is SpriteRenderer sr) sr.sprite = new Sprite { name = go.name };
+            return c;
         }
 
         static void FillBlanks(Component c, int depth)
@@ -338,6 +332,7 @@ namespace UnityEngine
 
         internal static void FlushDestroys()
         {
+            foreach (var d in Delayed.Where(d => d.Item2 <= Time.time).ToList()) { Delayed.Remove(d); DestroyQueue.Add(d.Item1); }
             while (DestroyQueue.Count > 0)
             {
                 var list = DestroyQueue.ToList();
@@ -440,6 +435,7 @@ namespace UnityEngine
             All.Clear();
             Behaviours.Clear();
             DestroyQueue.Clear();
+            Delayed.Clear();
             Suspend = 0;
         }
     }

@@ -51,7 +51,8 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t)
         {
             if (IsNull(obj)) return;
-            Scene.DestroyQueue.Add(obj);
+            if (t > 0) Scene.Delayed.Add((obj, Time.time + t));
+            else Scene.DestroyQueue.Add(obj);
         }
         public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)

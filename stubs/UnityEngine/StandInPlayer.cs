@@ -74,6 +74,9 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Resources.Reset();
+            PlayerPrefs.DeleteAll();
+            Screen.SetResolution(1280, 720, false);
+            GUI.skin = null; GUI.enabled = true; GUI.color = Color.white;
             GUI._lines.Clear();
             _screen.Clear();
             _pendingClick = null;
