@@ -114,7 +114,7 @@ namespace UnityEngine
         static void Write(LogType type, object message, string stack = null)
         {
             string text = message?.ToString() ?? "Null";
-            stack = stack ?? Environment.StackTrace;
+            stack = stack ?? (type == LogType.Log ? "" : Environment.StackTrace);
             Console.WriteLine(type == LogType.Log ? text : type + ": " + text + (type == LogType.Exception ? "\n" + stack : ""));
             if (_inCallback || Application._logCallback == null) return;
             _inCallback = true;

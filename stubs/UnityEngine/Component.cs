@@ -159,8 +159,7 @@ namespace UnityEngine
                 var next = part == ".." ? t._parent : t._children.FirstOrDefault(c => c.name == part && c.Alive);
                 if (next == null)
                 {
-                    var go = new GameObject(part) { _placeholder = true, _asset = t._go._asset };
-                    if (go._asset) Scene.All.Remove(go);
+                    var go = new GameObject(part, t._go._asset, typeof(Transform)) { _placeholder = true };
                     go.transform.SetParent(t, false);
                     next = go.transform;
                 }

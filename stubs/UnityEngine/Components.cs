@@ -354,13 +354,13 @@ namespace UnityEngine
 
         static IEnumerable<Collider2D> Live(int mask) => Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && (mask & (1 << c.gameObject.layer)) != 0);
 
-        static IEnumerable<Collider2D> Pointed(Vector2 a, Vector2 b)
+        static IEnumerable<Collider2D> Pointed(Vector2 a, Vector2 b, int mask)
         {
             var go = StandInPlayer.PointedObject;
             if (go == null || !go.activeInHierarchy) yield break;
             var p = StandInPlayer.PointerWorld;
             if (p.x < Math.Min(a.x, b.x) - 1e-3f || p.x > Math.Max(a.x, b.x) + 1e-3f || p.y < Math.Min(a.y, b.y) - 1e-3f || p.y > Math.Max(a.y, b.y) + 1e-3f) yield break;
-            foreach (var c in go.GetComponentsInChildren<Collider2D>()) if (c.enabled) yield return c;
+            foreach (var c in go.GetComponentsInChildren<Collider2D>()) if (c.enabled && (mask & (1 << c.gameObject.layer)) != 0) yield return c;
         }
 
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => RaycastAll(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
@@ -368,7 +368,7 @@ namespace UnityEngine
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             var hits = new List<RaycastHit2D>();
-            foreach (var c in Pointed(origin, origin)) hits.Add(new RaycastHit2D { collider = c, point = origin, fraction = 0 });
+            foreach (var c in Pointed(origin, origin, layerMask)) hits.Add(new RaycastHit2D { collider = c, point = origin, fraction = 0 });
             var dir = direction.normalized;
             var found = new List<RaycastHit2D>();
             foreach (var c in Live(layerMask))
@@ -402,7 +402,7 @@ namespace UnityEngine
         public static Collider2D[] OverlapAreaAll(Vector2 a, Vector2 b) => OverlapAreaAll(a, b, DefaultRaycastLayers);
         public static Collider2D[] OverlapAreaAll(Vector2 a, Vector2 b, int layerMask)
         {
-            var res = Pointed(a, b).ToList();
+            var res = Pointed(a, b, layerMask).ToList();
             float x0 = Math.Min(a.x, b.x), x1 = Math.Max(a.x, b.x), y0 = Math.Min(a.y, b.y), y1 = Math.Max(a.y, b.y);
             foreach (var c in Live(layerMask))
             {

@@ -217,6 +217,8 @@ namespace UnityEngine
             if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface) return null;
             var c = Add(go, type, true);
             if (c is SpriteRenderer sr) sr.sprite = new Sprite { name = go.name };
+            // A scene's extra cameras (UI, particles, background) draw their own layer; the UI layer is 5.
+            if (c is Camera cam && go.name != "Main Camera" && go.tag != "MainCamera") cam.cullingMask = 1 << 5;
             return c;
         }
 
@@ -240,7 +242,7 @@ namespace UnityEngine
         {
             if (t == typeof(GameObject) || t == typeof(Object) || typeof(Component).IsAssignableFrom(t))
             {
-                var go = new GameObject(name) { _placeholder = true };
+                var go = new GameObject(name, owner._asset, typeof(Transform)) { _placeholder = true };
                 go.transform.SetParent(owner.transform, false);
                 if (t == typeof(GameObject) || t == typeof(Object)) return go;
                 if (typeof(Transform).IsAssignableFrom(t)) return Add(go, t, false);
