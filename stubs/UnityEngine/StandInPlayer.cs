@@ -11,6 +11,8 @@ namespace UnityEngine
         public static readonly List<Func<IEnumerable<string>>> TextSources = new List<Func<IEnumerable<string>>>();
         /// <summary>Raised with the level's name when Application.LoadLevel has been carried out.</summary>
         public static event Action<string> LevelLoaded;
+        /// <summary>Raised each frame after the input update, before Start/Update: other stand-ins (NGUI's UICamera) process the pointer here.</summary>
+        public static event Action FrameStarted;
         static List<string> _screen = new List<string>();
 
         public static bool QuitRequested => Application._quit;
@@ -35,6 +37,7 @@ namespace UnityEngine
         {
             Time.Advance();
             Input.BeginFrame();
+            try { FrameStarted?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
             var list = Scene.Behaviours.ToList();
             foreach (var mb in list)
                 if (mb._live && !mb._started && mb.Alive) { mb._started = true; Scene.Call(mb, "Start"); }
