@@ -133,7 +133,8 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeSinceLevelLoad => time;
         public static float smoothDeltaTime => deltaTime;
-        public static float realtimeSinceStartup => unscaledTime;
+        static readonly System.Diagnostics.Stopwatch _clock = System.Diagnostics.Stopwatch.StartNew();
+        public static float realtimeSinceStartup => (float)_clock.Elapsed.TotalSeconds;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedTime => time;
         public static float maximumDeltaTime { get; set; } = 0.333f;

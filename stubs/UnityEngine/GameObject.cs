@@ -176,8 +176,12 @@ namespace UnityEngine
                 if (!(c is MonoBehaviour mb) || !c.Alive || only != null && c != only) continue;
                 MethodInfo m = null;
                 for (var k = c.GetType(); k != null && m == null; k = k.BaseType)
-                    m = k.GetMethods(Inst | BindingFlags.DeclaredOnly).FirstOrDefault(x => x.Name == name && (x.GetParameters().Length == 0
-                        || x.GetParameters().Length == 1 && (value == null ? !x.GetParameters()[0].ParameterType.IsValueType : x.GetParameters()[0].ParameterType.IsInstanceOfType(value))));
+                {
+                    var ms = k.GetMethods(Inst | BindingFlags.DeclaredOnly).Where(x => x.Name == name).ToList();
+                    var none = ms.FirstOrDefault(x => x.GetParameters().Length == 0);
+                    var one = ms.FirstOrDefault(x => x.GetParameters().Length == 1 && (value == null ? !x.GetParameters()[0].ParameterType.IsValueType : x.GetParameters()[0].ParameterType.IsInstanceOfType(value)));
+                    m = value == null ? none ?? one : one ?? none;
+                }
                 if (m == null) continue;
                 found = true;
                 try
