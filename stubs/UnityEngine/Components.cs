@@ -358,8 +358,10 @@ namespace UnityEngine
         {
             var go = StandInPlayer.PointedObject;
             if (go == null || !go.activeInHierarchy) yield break;
-            var p = StandInPlayer.PointerWorld;
-            if (p.x < Math.Min(a.x, b.x) - 1e-3f || p.x > Math.Max(a.x, b.x) + 1e-3f || p.y < Math.Min(a.y, b.y) - 1e-3f || p.y > Math.Max(a.y, b.y) + 1e-3f) yield break;
+            var cam = Camera.main;
+            var p = (Vector2)cam.ScreenToWorldPoint(Input.mousePosition);
+            float e = Math.Max(1e-3f, cam.orthographicSize / Screen.height);
+            if (p.x < Math.Min(a.x, b.x) - e || p.x > Math.Max(a.x, b.x) + e || p.y < Math.Min(a.y, b.y) - e || p.y > Math.Max(a.y, b.y) + e) yield break;
             foreach (var c in go.GetComponentsInChildren<Collider2D>()) if (c.enabled && (mask & (1 << c.gameObject.layer)) != 0) yield return c;
         }
 

@@ -18,7 +18,6 @@ namespace UnityEngine
         public static bool QuitRequested => Application._quit;
         public static float FrameSeconds { get => Time._step; set => Time._step = value; }
         public static GameObject PointedObject { get; private set; }
-        internal static Vector2 PointerWorld => Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
         public static void PressKeys(params KeyCode[] keys) { foreach (var k in keys) Input._pending.Add(k); }
         public static void SetMouseButton(int button, bool down) => Input._mouseWanted[button] = down;
@@ -37,6 +36,7 @@ namespace UnityEngine
         {
             Time.Advance();
             Input.BeginFrame();
+            if (PointedObject) Input.mousePosition = Camera.main.WorldToScreenPoint(PointedObject.transform.position);
             try { FrameStarted?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
             var list = Scene.Behaviours.ToList();
             foreach (var mb in list)
