@@ -55,11 +55,7 @@ public static class NGUIMath
     // The widget's rectangle in world space (widgets are centred on their transform here).
     public static Bounds CalculateAbsoluteWidgetBoundsForWidget(UIWidget w)
     {
-        Vector3 scale = Vector3.one;
-        for (Transform t = w.transform; t != null; t = t.parent)
-        {
-            scale = Vector3.Scale(scale, t.localScale);
-        }
+        Vector3 scale = w.transform.lossyScale;
         return new Bounds(w.transform.position, new Vector3(Mathf.Abs(w.width * scale.x), Mathf.Abs(w.height * scale.y), 0f));
     }
 }

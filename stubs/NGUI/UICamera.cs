@@ -1,5 +1,18 @@
 // Stand-in for NGUI's UICamera and UITooltip (the project's copy, with tooltip types), written for this project: the runner's pointer is the hovered object.
+using System.Runtime.CompilerServices;
 using UnityEngine;
+
+internal static class NGUIStandIn
+{
+#pragma warning disable CA2255
+    [ModuleInitializer]
+#pragma warning restore CA2255
+    internal static void Register()
+    {
+        StandInPlayer.FrameStarted += UICamera.ProcessPointer;
+        StandInPlayer.TextSources.Add(UILabel.ScreenTexts);
+    }
+}
 
 public class UICamera : MonoBehaviour
 {

@@ -38,6 +38,11 @@ public class UIGrid : MonoBehaviour
     public Transform GetChild(int index)
     {
         List<Transform> list = GetChildList();
+        if (index >= list.Count && gameObject._placeholder)
+        {
+            // The blank scene's grid held its item template: a placeholder child stands for it.
+            return transform.Find("Item" + index);
+        }
         return index >= 0 && index < list.Count ? list[index] : null;
     }
 

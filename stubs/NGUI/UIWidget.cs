@@ -1,4 +1,6 @@
 // Stand-in for NGUI's widgets (UIWidget, UILabel, UISprite, UITexture, UI2DSprite), written for this project: they keep their values, nothing is drawn.
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -18,6 +20,22 @@ public class UILabel : UIWidget
 {
     public string text = string.Empty;
     public NGUIText.Alignment alignment = NGUIText.Alignment.Automatic;
+
+    // For the runner's screen: the text of every active label, without NGUI's [b], [FF0000], [-] markup.
+    internal static IEnumerable<string> ScreenTexts()
+    {
+        foreach (UILabel label in FindObjectsOfType<UILabel>())
+        {
+            if (label.isActiveAndEnabled && !string.IsNullOrWhiteSpace(label.text))
+            {
+                yield return Regex.Replace(label.text, @"\[(?:[0-9A-Fa-f]{6}|[0-9A-Fa-f]{8}|-|/?[bisu]|/?su[bp]|/?c|/?url(?:=[^\]]*)?)\]", "").Trim();
+            }
+        }
+        if (!string.IsNullOrWhiteSpace(UITooltip.text))
+        {
+            yield return "Tooltip: " + UITooltip.text.Trim();
+        }
+    }
 }
 
 public class UISprite : UIWidget
@@ -35,6 +53,15 @@ public class UITexture : UIWidget
 {
     public Texture mainTexture;
     public bool fixedAspect;
+
+    // A texture widget that the blank scene held shows a blank texture.
+    private void Awake()
+    {
+        if (gameObject._placeholder && mainTexture == null)
+        {
+            mainTexture = new Texture2D(width, height) { name = name };
+        }
+    }
 }
 
 public class UI2DSprite : UIWidget
