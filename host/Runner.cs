@@ -1,0 +1,163 @@
+// The runner: plays the Unity player's part. It creates the first scene's object holding Init, runs frames,
+// takes input commands one a line (see README), and places a plain placeholder map when a map level loads.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using IxveVel.InternalGameCode;
+using UnityEngine;
+
+public static class Runner
+{
+    public static GameObject Start()
+    {
+        StandInPlayer.LevelLoaded -= PlacePlaceholderMap;
+        StandInPlayer.LevelLoaded += PlacePlaceholderMap;
+        GameObject init = new GameObject("Init");
+        init.AddComponent<Init>();
+        return init;
+    }
+
+    public static void RunFrames(int count)
+    {
+        for (int i = 0; i < count && !StandInPlayer.QuitRequested; i++)
+        {
+            StandInPlayer.RunFrame();
+        }
+    }
+
+    // One command line; false once the game has quit.
+    public static bool Execute(string line, TextWriter output)
+    {
+        string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#"))
+        {
+            return !StandInPlayer.QuitRequested;
+        }
+        string rest = line.Trim().Substring(words[0].Length).Trim();
+        switch (words[0])
+        {
+            case "frames":
+                RunFrames(int.Parse(words[1]));
+                break;
+            case "key":
+                StandInPlayer.PressKeys(words.Skip(1).Select(ParseKey).ToArray());
+                RunFrames(1);
+                break;
+            case "send":
+                GameObject target = GameObject.Find(words[1]);
+                if (words.Length > 3)
+                {
+                    target.SendMessage(words[2], string.Join(" ", words.Skip(3)));
+                }
+                else
+                {
+                    target.SendMessage(words[2]);
+                }
+                RunFrames(1);
+                break;
+            case "click":
+                StandInPlayer.ClickCaption(rest);
+                RunFrames(1);
+                break;
+            case "point":
+                StandInPlayer.PointAt(GameObject.Find(rest));
+                break;
+            case "mouse":
+                int button = int.Parse(words[1]);
+                if (words[2] != "up")
+                {
+                    StandInPlayer.SetMouseButton(button, true);
+                    RunFrames(1);
+                }
+                if (words[2] != "down")
+                {
+                    StandInPlayer.SetMouseButton(button, false);
+                    RunFrames(1);
+                }
+                break;
+            case "wheel":
+                StandInPlayer.Wheel(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                RunFrames(1);
+                break;
+            case "screen":
+                foreach (string text in StandInPlayer.ScreenLines())
+                {
+                    output.WriteLine("| " + text);
+                }
+                break;
+            default:
+                output.WriteLine("unknown command: " + words[0]);
+                break;
+        }
+        return !StandInPlayer.QuitRequested;
+    }
+
+    static KeyCode ParseKey(string name)
+    {
+        if (name.Length == 1 && char.IsDigit(name[0]))
+        {
+            name = "Alpha" + name;
+        }
+        return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+    }
+
+    // The map scenes are not written: a map level gets a few linked sectors, the first one secured and the
+    // starting hotspot holding the level's init trigger, enemies on the others.
+    static void PlacePlaceholderMap(string levelName)
+    {
+        if (!levelName.StartsWith("Map"))
+        {
+            return;
+        }
+        var sectors = new List<GameObject>();
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject obj = new GameObject("Sector0" + (i + 1));
+            obj.transform.position = new Vector3(i * 20f, 0f, 0f);
+            obj.AddComponent<BoxCollider2D>();
+            Sector sector = obj.AddComponent<Sector>();
+            sector.LinkedSectors = new List<GameObject>();
+            sector.OriginalSpawn = new List<EnemySpawnInfo>();
+            sector.SectorStatFood = 3;
+            sector.SectorStatScraps = 3;
+            sector.SectorStatLeadership = 1;
+            sector.SectorMaxDefense = 10;
+            sector.EnableRandomEvents = true;
+            Hotspot hotspot = obj.AddComponent<Hotspot>();
+            hotspot.LinkedObject = obj;
+            hotspot.StartingHotspot = i == 0;
+            hotspot.InitialState = i == 0 ? HotspotState.Secured : HotspotState.Enemy;
+            hotspot.TriggerNames = new List<string>();
+            hotspot.SpawnerNames = new List<string>();
+            if (i == 0)
+            {
+                string trigger = levelName + "InitTrigger";
+                if (typeof(Init).Assembly.GetType(trigger) != null)
+                {
+                    hotspot.TriggerNames.Add(trigger);
+                }
+            }
+            else
+            {
+                sector.OriginalSpawn.Add(new EnemySpawnInfo { TypeName = "RaiderMonster", Amount = i });
+                sectors[i - 1].GetComponent<Sector>().LinkedSectors.Add(obj);
+            }
+            sectors.Add(obj);
+        }
+    }
+
+    static void Main()
+    {
+        Start();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            Console.WriteLine("> " + line);
+            if (!Execute(line, Console.Out))
+            {
+                break;
+            }
+        }
+    }
+}
