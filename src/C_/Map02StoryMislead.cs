@@ -6,7 +6,7 @@ public class Map02StoryMislead : BaseTrigger
 {
 	public override void OnStateChange(HotspotState oldState, HotspotState newState)
 	{
-		if (newState != HotspotState.Enter)
+		if (newState != HotspotState.Secured)
 			return;
 
 		if (AlreadyPlayed())

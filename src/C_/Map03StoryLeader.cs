@@ -7,7 +7,7 @@ public class Map03StoryLeader : BaseTrigger
 	protected override bool IsGlobalTrigger { get { return true; } }
 	public override void OnStateChange(HotspotState oldState, HotspotState newState)
 	{
-		if (newState != HotspotState.Enter)
+		if (newState != HotspotState.Secured)
 			return;
 
 		if (AlreadyPlayed())

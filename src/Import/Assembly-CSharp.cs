@@ -561,7 +561,7 @@ namespace IxveVel.InternalGameCode
 
         public void Update()
         {
-            if (GameManager.Instance.MouseSelectionMode != MouseSelectionMode.None && Input.GetKeyDown(KeyCode.Escape))
+            if (GameManager.Instance.MouseSelectionMode != MouseSelectionMode.Free && Input.GetKeyDown(KeyCode.Escape))
             {
                 GameManager.Instance.CancelMouseSelection();
             }
@@ -649,7 +649,7 @@ namespace IxveVel.InternalGameCode
                     GUI.Label(MouseRect, String.Format("<size=35><color=yellow><b>x{0}</b></color></size>", movingPeopleCount));
                 }
             }
-            else if (GameManager.Instance.MouseSelectionMode != MouseSelectionMode.None)
+            else if (GameManager.Instance.MouseSelectionMode != MouseSelectionMode.Free)
             {
                 Screen.showCursor = false;
                 showSystemCursor = false;

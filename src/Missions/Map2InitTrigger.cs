@@ -9,7 +9,7 @@ public class Map2InitTrigger : BaseTrigger
 	public override void OnTurnPhaseEnd(int turn, TurnPhase phase)
 	{
 		int bonus = 20;
-		if (phase == TurnPhase.Movement)
+		if (phase == TurnPhase.Init)
 		{
 			ResourcesBag initialResources;
 			switch (GameState.Instance.DifficultyLevel)

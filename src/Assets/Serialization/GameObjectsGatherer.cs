@@ -69,7 +69,7 @@ namespace IxveVel.InternalGameCode.Serialization
          }
       }
       
-      public void AddObject(ISerializableGameObject gameObject, bool visit)
+      public void AddObject(ISerializableGameObject gameObject, bool visit = false)
       {
          if (!_objectsPerId.ContainsKey(gameObject.UniqueId))
          {

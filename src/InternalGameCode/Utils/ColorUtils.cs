@@ -4,7 +4,7 @@ namespace IxveVel.InternalGameCode.Utils
 {
     public static class ColorUtils
     {
-        public static Color ColorFromHex(uint hex)
+        public static Color ColorFromHex(this uint hex)
         {
             return ColorFromHex(hex, false);
         }
@@ -39,7 +39,7 @@ namespace IxveVel.InternalGameCode.Utils
             return MulColor(c, f, f, f, 1);
         }
     
-        public static Color MulColor(Color c, float fR, float fG, float fB, float fA)
+        public static Color MulColor(this Color c, float fR, float fG, float fB, float fA)
         {
             return new Color(c.r * fR, c.g * fG, c.b * fB, c.a * fA);
         }

@@ -92,7 +92,7 @@ namespace IxveVel.Public
                     requiredState = HotspotState.Enemy;
                     break;
                 case SearchAdjacentSectorsSearchType.FindSecuredHotspotAtFinalJump:
-                    requiredState = (jumpsLeft == 0 ? HotspotState.Neutral : HotspotState.Controlled);
+                    requiredState = (jumpsLeft == 0 ? HotspotState.Secured : HotspotState.Enemy);
                     break;
                 default:
                     throw new System.Exception("Invalid searchType!");
@@ -152,7 +152,7 @@ namespace IxveVel.Public
                     return true;
                 }
 
-                if ((current == h1) || (current.State == HotspotState.Neutral))
+                if ((current == h1) || (current.State == HotspotState.Secured))
                 {
                     foreach(var adjacent in current.AdjacentSectors)
                     {

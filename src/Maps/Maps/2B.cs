@@ -166,7 +166,7 @@ public class Map07TakeGoal : BaseTrigger
     {
         DebugUtils.Assert(newState != HotspotState.Discovered, "Should not be 'Discovered' state!");
 
-        if (newState == HotspotState.NotDestroyed)
+        if (newState == HotspotState.Secured)
         {
             Map07ScriptedSuperBreach.NumberOfGoalsTakenMap7 += 1;
         }

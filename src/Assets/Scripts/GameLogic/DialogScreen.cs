@@ -1,8 +1,6 @@
 using UnityEngine;
 
 namespace IxveVel.Public {
-	// handles actions when dialog is opened or closed
-	public delegate void DialogActionHandler ( DialogScreen dialogScreen );
 
 	public class ReportDialogScreen : DialogScreen {
 		public ReportDialogScreen( UntranslatedText text, params object[] formattingArguments ) : base( text, formattingArguments ) {

@@ -26,7 +26,7 @@ namespace IxveVel.Public {
 			return result;
 		}
 
-		public static int GetCombinedHP( IEnumerable<ICharacterState> characters) {
+		public static int GetCombinedHP(this IEnumerable<ICharacterState> characters) {
 			int result = 0;
 			foreach (ICharacterState characterState in characters) {
 				result += ( (CharacterStateInternal)characterState ).CurrentHP;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using IxveVel.Public;
 using UnityEngine;
 using UnityEngine.UI;
+using Text = UnityEngine.UI.Text;
 
 namespace IxveVel.InternalGameCode
 {

@@ -2,6 +2,7 @@ using IxveVel.InternalGameCode;
 using IxveVel.Public;
 using UnityEngine;
 using UnityEngine.UI;
+using Text = UnityEngine.UI.Text;
 
 public class MenuManager : MonoBehaviour
 {

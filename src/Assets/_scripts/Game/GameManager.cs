@@ -285,6 +285,12 @@ namespace IxveVel.InternalGameCode
             return item;
         }
 
+        public void AddItemToGlobalInventoryAndRefreshUI(IItemState item)
+        {
+            _savedData.InventoryItems.Add((ItemStateInternal) item);
+            InvalidateUIValues();
+        }
+
         public void RemoveItemFromGlobalInventoryAndRefreshUI(IItemState item)
         {
             bool hadItemInList = _savedData.InventoryItems.Remove((ItemStateInternal) item);
@@ -824,7 +830,7 @@ namespace IxveVel.InternalGameCode
             }
 
             HotspotInternal hotspotInternal = (HotspotInternal) hotspot;
-            if (hotspotInternal.HotspotType != HotspotType.Main)
+            if (hotspotInternal.HotspotType != HotspotType.MainSector)
             {
                 hotspotInternal = hotspotInternal.LinkedSector.MainHotspot;
             }

@@ -5,7 +5,7 @@ public class Map05StoryKasem : BaseTrigger
 {
     public override void OnStateChange(HotspotState oldState, HotspotState newState)
     {
-		if( newState != HotspotState.Player )
+		if( newState != HotspotState.Secured )
 			return ;
 		
 		if( this.AlreadyPlayed() )

@@ -10,7 +10,7 @@ public class Map06StoryGrigori : BaseTrigger
 	
     public override void OnStateChange(HotspotState oldState, HotspotState newState)
     {
-		if( newState != HotspotState.Player )
+		if( newState != HotspotState.Secured )
 			return ;
 		
 		if( this.AlreadyPlayed() )

@@ -69,7 +69,7 @@ public class Map0StoryTavern : BaseTrigger
 
     public override void OnStateChange(HotspotState oldState, HotspotState newState)
     {
-        if (newState != HotspotState.Controlled) return;
+        if (newState != HotspotState.Secured) return;
         if (AlreadyPlayed()) return;
 
         using (new UnfogSectorAndZoomScope(GetHotspot()))

@@ -8,7 +8,7 @@ public class Map01InitTrigger : BaseTrigger
 
     public override void OnTurnPhaseEnd(int turn, TurnPhase phase)
     {
-        if(phase == TurnPhase.ExtortionLaunched)
+        if(phase == TurnPhase.Init)
         {
             var resourcesBag = new ResourcesBag(){ Food = 20, Scraps = 20 };
             GameState.Instance.SetupResources(resourcesBag);

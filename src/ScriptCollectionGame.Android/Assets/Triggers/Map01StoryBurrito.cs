@@ -34,7 +34,7 @@ public class Map01StoryBurrito : BaseTrigger
     public override void OnStateChange(HotspotState oldState, HotspotState newState)
     {
         if (GeneralConfig.DisableCatEvents) return;
-        if (newState != HotspotState.Controlled) return;
+        if (newState != HotspotState.Secured) return;
         if (AlreadyPlayed()) return;
 
         using (new UnfogSectorAndZoomScope(GetHotspot()))

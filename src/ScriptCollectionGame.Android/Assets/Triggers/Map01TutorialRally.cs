@@ -6,7 +6,7 @@ public class Map01TutorialRally : BaseTrigger
 {
     public override void OnStateChange(HotspotState oldState, HotspotState newState)
     {
-        if (newState != HotspotState.Controlled) return;
+        if (newState != HotspotState.Secured) return;
         if (AlreadyPlayed()) return;
 
         var corporal = GameState.Instance.FindCharacterByType(typeof(CecaeliaCharacter));

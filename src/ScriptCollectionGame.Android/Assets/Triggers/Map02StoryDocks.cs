@@ -8,7 +8,7 @@ public class Map02StoryDocks : BaseTrigger
 
     public override void OnStateChange(HotspotState oldState, HotspotState newState)
     {
-        if (newState != HotspotState.Controlled) return;
+        if (newState != HotspotState.Secured) return;
         if (AlreadyPlayed()) return;
 
         using (new UnfogSectorAndZoomScope(GetHotspot()))

@@ -10,7 +10,7 @@ public class Map0InitTrigger : BaseTrigger
 {
 	public override void OnTurnPhaseEnd(int turn, TurnPhase phase)
 	{
-		if(phase == TurnPhase.Planning) {
+		if(phase == TurnPhase.Init) {
 			var bag = new IxveVel.Public.ResourcesBag();
 
 			bag.Leadership = 20;

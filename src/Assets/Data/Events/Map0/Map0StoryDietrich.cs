@@ -5,7 +5,7 @@ public class Map0StoryDietrich : BaseTrigger
 {
 	public override void OnStateChange(HotspotState oldState, HotspotState newState)
 	{
-		if(newState != HotspotState.Explored) {
+		if(newState != HotspotState.Secured) {
 			return;
 		}
 

@@ -8,7 +8,7 @@ public class Map0StoryGate : BaseTrigger
 {
 	public override void OnStateChange(HotspotState oldState, HotspotState newState)
 	{
-		if(newState != HotspotState.Explored) {
+		if(newState != HotspotState.Secured) {
 			return;
 		}
 

@@ -6,7 +6,7 @@ public class Map0StoryMulti : BaseTrigger
 {
 	public override void OnStateChange(HotspotState oldState, HotspotState newState)
 	{
-		if(newState != HotspotState.Explored) {
+		if(newState != HotspotState.Secured) {
 			return;
 		}
 

@@ -20,7 +20,7 @@ public class OnSelectedClassInRecruitmentMenu : MonoBehaviour
     {
         bool tutorial = GameState.Instance.IsTutorialMap;
         FindCharacterGeneratedByThisButton();
-        if (ArchetypeGeneratedByThisButton.Value != GenericCharacterArchetype.Lackey && tutorial)
+        if (ArchetypeGeneratedByThisButton.Value != GenericCharacterArchetype.Combatant && tutorial)
         {
             gameObject.SetActive(false);
         }

@@ -118,7 +118,7 @@ namespace IxveVel.InternalGameCode
             IEnumerable<BaseLootEvent> playableEvents;
             if (hasBluePrint)
             {
-                IEnumerable<BaseBluePrintEvent> bpEvents = GameConfig.GetBlueprintEvents();
+                IEnumerable<BaseLootEvent> bpEvents = GameConfig.GetBlueprintEvents();
                 playableEvents = bpEvents;
             }
             else

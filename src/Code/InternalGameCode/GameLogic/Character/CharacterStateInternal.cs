@@ -9,6 +9,30 @@ using UnityEngine;
 
 namespace IxveVel.InternalGameCode
 {
+    [XmlRoot("SaveData")]
+    public class CharacterStateSaveData : ISavedGameData
+    {
+        public string ConfigurationType;
+        public CharacterStartingInfo CharacterInfo;
+        public CharacterRawFloatStats CurrentStats;
+        public CharacterHealth CharacterHealth;
+        public int CharacterLevel;
+        public int CurrentHP;
+        public int XP;
+        public int TurnWhereGotInjured;
+
+        [XmlIgnore]
+        public List<ItemStateInternal> EquippedItems = new List<ItemStateInternal>();
+        public List<int> EquippedItemsId;
+
+        [XmlIgnore]
+        public HotspotDataState HotspotDataAtTheStartOfTheTurn;
+        public int HotspotDataIdAtTheStartOfTheTurn;
+
+        [XmlArrayItem("Entry")]
+        public List<Tuplet<string, object>> ExtraData;
+    }
+
     public class CharacterStateInternal : DataState, ICharacterState
     {
         [DoNotPersist]
@@ -43,6 +67,7 @@ namespace IxveVel.InternalGameCode
 
         #region CharacterLocationInterface
         public CharacterHostComponent Location { get { return _location; } }
+        public UntranslatedText DisplayLocation { get { return UntranslatedText.CreateFakeText(_location != null ? _location.name : "-"); } }
         public int TurnWhereGotInjured { get { return _savedData.TurnWhereGotInjured; } set { _savedData.TurnWhereGotInjured = value; } }
         #endregion
 
@@ -98,7 +123,7 @@ namespace IxveVel.InternalGameCode
 
         public IHotspotState GetLocation()
         {
-            return Location;
+            return (IHotspotState)Location;
         }
 
         #region Stats & XP

@@ -476,7 +476,7 @@ namespace IxveVel.InternalGameCode
             UseItemButton.isEnabled = !TutorialManager.IsTutorialBlockingPopupOpened && !_showItemsScreen && _openedBattle.CanUseItems && availableItems.Count > 0 && !battleHasEnded && !_openedBattle.IsWaiting;
             WithdrawButton.isEnabled = _openedBattle.BattleTurn > 1 && !TutorialManager.IsTutorialBlockingPopupOpened && TutorialManager.WithdrawButtonEnabled && !_showItemsScreen && !battleHasEnded && !_openedBattle.IsWaiting;
 
-            if (battleHasEnded && _openedBattle.InternalState.FinalOutcome == BattleOutcome.NotFinished)
+            if (battleHasEnded && _openedBattle.InternalState.FinalOutcome == BattleOutcome.Unknown)
             {
                 TutorialManager.AdvanceTutorialAfterCombatWin();
                 HideAllFigurineShields();

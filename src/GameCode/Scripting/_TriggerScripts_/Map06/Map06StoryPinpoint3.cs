@@ -4,7 +4,7 @@ public class Map06StoryPinpoint3 : BaseTrigger
 {
     public override void OnStateChange(HotspotState oldState, HotspotState newState)
     {
-        if (newState != HotspotState.Player)
+        if (newState != HotspotState.Secured)
         // Not interesting.
             return;
 

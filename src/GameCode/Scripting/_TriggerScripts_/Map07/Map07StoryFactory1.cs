@@ -5,7 +5,7 @@ public class Map07StoryFactory1 : BaseTrigger
 {
     public override void OnStateChange(HotspotState oldState, HotspotState newState)
     {
-        if (newState != HotspotState.Player)
+        if (newState != HotspotState.Secured)
         // Not interesting.
             return;
 

@@ -68,7 +68,7 @@ public class RoomActionsDialog_ItemsList : ISpecializedRoomActionsDialog
             }
             GUILayout.Label(typeString, GUILayout.Width(typeColWidth));
 
-            if (itemState.ItemLogic.EquipSlot == EquipSlot.None)
+            if (itemState.ItemLogic.EquipSlot == EquipSlot.CantEquip)
             {
                 GUILayout.Label("-", GUILayout.Width(slotsColWidth));
             }

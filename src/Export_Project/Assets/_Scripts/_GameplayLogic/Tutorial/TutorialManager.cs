@@ -657,6 +657,19 @@ namespace IxveVel.Public
 
 			return false;
 		}
+
+		private bool IsCharacterSelected(Type characterType)
+		{
+			foreach ( var character in CharacterTokenSelector.Instance.GetSelectedICharacters() )
+			{
+				if ( character.CharacterLogic.GetType() == characterType )
+				{
+					return true;
+				}
+			}
+
+			return false;
+		}
 		
 		private static TutorialSequence IsMouseClickToNextSequence( TutorialSequence sequence )
 		{

@@ -13,7 +13,7 @@ public class Map03StoryPressure : BaseTrigger
 {
     public override void OnStateChange(HotspotState oldState, HotspotState newState)
     {
-        if (newState != HotspotState.Investigated)
+        if (newState != HotspotState.Secured)
             return;
         if (AlreadyPlayed())
             return;

@@ -22,7 +22,7 @@ public class Map03StoryWondor : BaseTrigger
 
     public override void OnStateChange(HotspotState oldState, HotspotState newState)
     {
-        if (newState != HotspotState.Investigated)
+        if (newState != HotspotState.Secured)
             return;
         if (AlreadyPlayed())
             return;

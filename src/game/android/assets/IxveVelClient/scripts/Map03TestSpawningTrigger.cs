@@ -27,7 +27,7 @@ public class Map03TestSpawningTrigger : BaseTrigger
         var monstersToSpawn = new MonstersBag();
         monstersToSpawn.AddMonster(monster, NumberOfEnemiesToSpawn);
 
-        if (GetHotspot().State == HotspotState.Investigated && !AlreadyPlayed())
+        if (GetHotspot().State == HotspotState.Secured && !AlreadyPlayed())
         {
             // Aquest trigger no ha aparegut mai, hem de posar l'inici de l'explicació de la seva mecanica
             // Finestra emergent ala Demeryon

@@ -35,7 +35,7 @@ public class Map04InitTrigger : BaseTrigger
 
     public override void OnTurnPhaseEnd(int turn, TurnPhase phase)
     {
-        if (phase == TurnPhase.CreatePersonalPhase)
+        if (phase == TurnPhase.Init)
         {
             // Donem recursos extra per sortir del pas
             // Aquest paquet de recursos comptabilitza quan s'acaba de crear el personal

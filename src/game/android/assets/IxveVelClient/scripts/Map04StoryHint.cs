@@ -15,7 +15,7 @@ public class Map04StoryHint : BaseTrigger
     {
         if (!GameState.Instance.IsOldManQuestEnabled)
             return;
-        if (newState != HotspotState.Investigated)
+        if (newState != HotspotState.Secured)
             return;
         if (AlreadyPlayed())
             return;

@@ -54,7 +54,7 @@ public class Map04StoryJoining : BaseTrigger
 
 		GameState.Instance.StoreData("Map04GroupsHaveJoined", true);
 
-		string text = Text.Get("Map04StoryJoining010");
+		UntranslatedText text = Text.Get("Map04StoryJoining010");
 		new CinematicDialogScreen(text) { LeftImage = typeof(LeoricCharacter) }.ShowWithNext();
 
 		text = Text.Get("Map04StoryJoining020");

@@ -4,7 +4,7 @@ public class Map04StoryLoot : BaseTrigger
 {
 	public override void OnStateChange(HotspotState oldState, HotspotState newState)
 	{
-		if (newState != HotspotState.Revealed)
+		if (newState != HotspotState.Secured)
 			return;
 
 		if (AlreadyPlayed())
@@ -12,7 +12,7 @@ public class Map04StoryLoot : BaseTrigger
 
 		using (new UnfogSectorAndZoomScope(GetHotspot()))
 		{
-			string text = Text.Get("Map04StoryLoot010");
+			UntranslatedText text = Text.Get("Map04StoryLoot010");
 			new ReportDialogScreen(text){ ReportImage = "ReportTokens/ExclamationMarkIcon" }.ShowLastOne();
 
 			GameState.Instance.ModifyCurrentFood(40);

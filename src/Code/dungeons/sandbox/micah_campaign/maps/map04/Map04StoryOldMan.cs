@@ -4,7 +4,7 @@ public class Map04StoryOldMan : BaseTrigger
 {
     public override void OnStateChange(HotspotState oldState, HotspotState newState)
     {
-        if (newState != HotspotState.Revealed)
+        if (newState != HotspotState.Secured)
             return;
 
         if (AlreadyPlayed())
@@ -15,7 +15,7 @@ public class Map04StoryOldMan : BaseTrigger
 
 		using (new UnfogSectorAndZoomScope(GetHotspot()))
 		{
-			string text = Text.Get("Map04StoryOldMan020");
+			UntranslatedText text = Text.Get("Map04StoryOldMan020");
 			new CinematicDialogScreen(text).ShowWithNext();
 
 			text = Text.Get("Map04StoryOldMan030");

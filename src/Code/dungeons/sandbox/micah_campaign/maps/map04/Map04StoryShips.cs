@@ -6,7 +6,7 @@ public class Map04StoryShips : BaseTrigger
 
     public override void OnStateChange(HotspotState oldState, HotspotState newState)
 	{
-		if (newState != HotspotState.Revealed)
+		if (newState != HotspotState.Secured)
 			return;
 
 		if (AlreadyPlayed())
@@ -14,7 +14,7 @@ public class Map04StoryShips : BaseTrigger
 
 		using (new UnfogSectorAndZoomScope(GetHotspot()))
 		{
-			string text = Text.Get("Map04StoryShips010");
+			UntranslatedText text = Text.Get("Map04StoryShips010");
 			new CinematicDialogScreen(text).ShowWithNext();
 
 			text = Text.Get("Map04StoryShips020");

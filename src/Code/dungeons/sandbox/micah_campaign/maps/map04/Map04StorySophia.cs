@@ -13,7 +13,7 @@ public class Map04StorySophia1 : BaseTrigger
 			if (result)
 				return;
 
-			string text = Text.Get("Map04StorySophia010");
+			UntranslatedText text = Text.Get("Map04StorySophia010");
 			new ReportDialogScreen(text){ ReportImage = "Characters/Tokens/TokenSophia" }.ShowLastOne();
 		}
     }
@@ -32,7 +32,7 @@ public class Map04StorySophia2 : BaseTrigger
 			if (result)
 				return;
 
-			string text = Text.Get("Map04StorySophia020");
+			UntranslatedText text = Text.Get("Map04StorySophia020");
 			new ReportDialogScreen(text){ ReportImage = "Characters/Tokens/TokenSophia" }.ShowLastOne();
 		}
     }
@@ -51,7 +51,7 @@ public class Map04StorySophia3 : BaseTrigger
 			if (result)
 				return;
 
-			string text = Text.Get("Map04StorySophia030");
+			UntranslatedText text = Text.Get("Map04StorySophia030");
 			new ReportDialogScreen(text) { ReportImage = "Characters/Tokens/TokenSophia" }.ShowLastOne();
 		}
 	}

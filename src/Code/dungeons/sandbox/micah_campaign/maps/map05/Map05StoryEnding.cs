@@ -10,7 +10,7 @@ public class Map05StoryEnding : BaseTrigger
 		IHotspotState sector37 = HotspotFinder.Find("Sector37");
 		using (new UnfogSectorAndZoomScope(sector37))
 		{
-			string text = Text.Get("Map05StoryEnding010");
+			UntranslatedText text = Text.Get("Map05StoryEnding010");
 			new CinematicDialogScreen(text) { LeftImage = typeof(MicahCharacter) }.ShowWithNext();
 
 			if (GameState.Instance.FindCharacterByType(typeof(FiodorCharacter)) != null)

@@ -6,7 +6,7 @@ public class Map05StoryFiodor : BaseTrigger
 
     public override void OnStateChange(HotspotState oldState, HotspotState newState)
 	{
-		if (newState != HotspotState.Revealed)
+		if (newState != HotspotState.Secured)
 			return;
 
 		if (AlreadyPlayed())
@@ -17,7 +17,7 @@ public class Map05StoryFiodor : BaseTrigger
 
 		using (new UnfogSectorAndZoomScope(GetHotspot()))
 		{
-			string text = Text.Get("Map05StoryFiodor010");
+			UntranslatedText text = Text.Get("Map05StoryFiodor010");
 			new CinematicDialogScreen(text).ShowWithNext();
 
 			text = Text.Get("Map05StoryFiodor020");
@@ -93,7 +93,7 @@ public class Map05StoryFiodor : BaseTrigger
 		IHotspotState sector12 = HotspotFinder.Find("Sector12");
 		using (new UnfogSectorAndZoomScope(sector12))
 		{
-			string text = Text.Get("Map05StoryFiodor160");
+			UntranslatedText text = Text.Get("Map05StoryFiodor160");
 			new ReportDialogScreen(text) { ReportImage = "Characters/Tokens/TokenFiodor", ForceStop = true }.ShowLastOne();
 		}
 

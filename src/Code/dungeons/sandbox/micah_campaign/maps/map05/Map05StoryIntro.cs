@@ -9,7 +9,7 @@ public class Map05StoryIntro : BaseTrigger
 
 		using (new UnfogSectorAndZoomScope(GetHotspot()))
 		{
-			string text = Text.Get("Map05StoryIntro010");
+			UntranslatedText text = Text.Get("Map05StoryIntro010");
 			new CinematicDialogScreen(text) { LeftImage = typeof(MicahCharacter) }.ShowWithNext();
 
 			text = Text.Get("Map05StoryIntro020");
@@ -30,7 +30,7 @@ public class Map05StoryIntro : BaseTrigger
 		IHotspotState sector37 = HotspotFinder.Find("Sector37");
 		using (new UnfogSectorAndZoomScope(sector37))
 		{
-			string text = Text.Get("Map05StoryIntro050");
+			UntranslatedText text = Text.Get("Map05StoryIntro050");
 			new ReportDialogScreen(text) { ReportImage = "ReportTokens/ExclamationMarkIcon", ForceStop = true }.ShowLastOne();
 		}
 	}
