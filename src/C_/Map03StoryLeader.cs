@@ -1,6 +1,5 @@
 using IxveVel.Public;
 using IxveVel.InternalGameCode;
-using IxveVel.InternalGameCode.Transmissions;
 
 public class Map03StoryLeader : BaseTrigger
 {

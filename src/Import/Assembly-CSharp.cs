@@ -1,12 +1,8 @@
 using GA;
 using Rotorz.Tile;
 using IxveVel.InternalGameCode;
-using IxveVel.InternalGameCode.Configurators.IndependentConfigurators;
 using IxveVel.InternalGameCode.Serialization;
 using IxveVel.Public;
-using IxveVel.Public.Config;
-using IxveVel.Public.Config.ScriptableManager;
-using IxveVel.Public.Exploration;
 using System;
 using System.Collections;
 using System.Collections.Generic;

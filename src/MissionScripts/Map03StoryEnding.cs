@@ -1,7 +1,6 @@
 using UnityEngine;
 using IxveVel.Public;
 using IxveVel.InternalGameCode;
-using IxveVel.InternalGameCode.Transmissions;
 
 public class Map03StoryEnding : BaseTrigger
 {

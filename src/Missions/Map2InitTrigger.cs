@@ -1,7 +1,6 @@
 using System;
 using IxveVel.Public;
 using IxveVel.InternalGameCode;
-using IxveVel.InternalGameCode.Transmissions;
 
 public class Map2InitTrigger : BaseTrigger
 {

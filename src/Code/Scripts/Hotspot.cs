@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using IxveVel.InternalGameCode.Hotspots;
-using IxveVel.InternalGameCode.Components.Linkers;
-using IxveVel.InternalGameCode.Systems;
 using UnityEngine;
 #pragma warning disable 108,114
 

@@ -1,6 +1,5 @@
 using IxveVel.InternalGameCode;
 using IxveVel.InternalGameCode.Serialization;
-using IxveVel.InternalGameCode.Biomes;
 
 namespace IxveVel.Public {
 	public static class GameState {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text;
 using IxveVel.InternalGameCode.Serialization;
-using IxveVel.InternalGameCode.Serialization.TypeInfo;
 using Serializer = IxveVel.InternalGameCode.Serialization.Serializer;
 using UnityEngine;
 

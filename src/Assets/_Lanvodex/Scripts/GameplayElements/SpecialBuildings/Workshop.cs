@@ -1,7 +1,6 @@
 using IxveVel.Public;
 using IxveVel.InternalGameCode;
 using IxveVel.InternalGameCode.Serialization;
-using IxveVel.InternalGameCode.TurnBasedProgress;
 
 public class Workshop : SpecialBuildingBase
 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using IxveVel.Private;
 using IxveVel.Public;
-using IxveVel.Public.StaticIL;
 using IxveVel.InternalGameCode;
 
 using DebugUtils = IxveVel.Public.DebugUtils;

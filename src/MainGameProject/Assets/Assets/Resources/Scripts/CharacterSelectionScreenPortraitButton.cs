@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using IxveVel.Public;
-using IxveVel.Public.StaticIL;
 using IxveVel.InternalGameCode;
 
 

@@ -1,0 +1,6 @@
+namespace IxveVel.InternalGameCode.Serialization
+{
+    public interface ISavedGameData
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public interface IGameplayElementLogic
+{
+}
+
+public interface IGameLogic
+{
+}
