@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 
 namespace IxveVel.InternalGameCode.Serialization
 {
-    [XmlInclude(typeof(List<string>))]
     public class Tuplet<T1, T2>
     {
         public Tuplet()
@@ -16,6 +15,10 @@ namespace IxveVel.InternalGameCode.Serialization
         }
 
         public T1 Key { get; set; }
+
+        // Bag values: primitives go by xsi:type; RandomEventsManager also stores a List<string>.
+        [XmlElement("Value")]
+        [XmlElement("Values", typeof(List<string>))]
         public T2 Value { get; set; }
     }
 }
