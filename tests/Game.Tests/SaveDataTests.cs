@@ -30,7 +30,7 @@ public class SaveDataTests
         Assert.Equal("Map03", loaded.MapName);
         Assert.Equal("sector19", loaded.GetData("Name", null));
         Assert.Equal(12, loaded.GetData("Turn", 0));
-        Assert.Equal(true, loaded.GetData("Found", false));
+        Assert.True((bool)loaded.GetData("Found", false));
         Assert.Equal(0.5f, loaded.GetData("Ratio", 0f));
         Assert.Equal(new List<string> { "ExplorationMob" }, (List<string>)loaded.GetData("Played", null));
         Assert.IsType<DefaultSpawner>(Assert.Single(loaded.DefaultSpawners));
