@@ -1,12 +1,8 @@
 using GA;
 using Rotorz.Tile;
 using IxveVel.InternalGameCode;
-using IxveVel.InternalGameCode.Configurators.IndependentConfigurators;
 using IxveVel.InternalGameCode.Serialization;
 using IxveVel.Public;
-using IxveVel.Public.Config;
-using IxveVel.Public.Config.ScriptableManager;
-using IxveVel.Public.Exploration;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -561,7 +557,7 @@ namespace IxveVel.InternalGameCode
 
         public void Update()
         {
-            if (GameManager.Instance.MouseSelectionMode != MouseSelectionMode.None && Input.GetKeyDown(KeyCode.Escape))
+            if (GameManager.Instance.MouseSelectionMode != MouseSelectionMode.Free && Input.GetKeyDown(KeyCode.Escape))
             {
                 GameManager.Instance.CancelMouseSelection();
             }
@@ -649,7 +645,7 @@ namespace IxveVel.InternalGameCode
                     GUI.Label(MouseRect, String.Format("<size=35><color=yellow><b>x{0}</b></color></size>", movingPeopleCount));
                 }
             }
-            else if (GameManager.Instance.MouseSelectionMode != MouseSelectionMode.None)
+            else if (GameManager.Instance.MouseSelectionMode != MouseSelectionMode.Free)
             {
                 Screen.showCursor = false;
                 showSystemCursor = false;
