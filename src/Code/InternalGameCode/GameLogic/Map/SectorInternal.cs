@@ -1,0 +1,301 @@
+using System.Collections.Generic;
+using IxveVel.Public;
+using UnityEngine;
+
+namespace IxveVel.InternalGameCode
+{
+    /// <summary>
+    /// Runtime side of a scene Sector: its links, its main hotspot, its stats (resources, rally, defense) and the mouse
+    /// target that receives the characters dropped on it.
+    /// </summary>
+    public class SectorInternal : MonoBehaviour, IColliderMouseDownHit
+    {
+        public List<SectorInternal> _linkedSectors = new List<SectorInternal>();
+
+        private Sector _sector;
+        private HotspotInternal _mainHotspot;
+        private Bounds _sectorBoundaries;
+        private SpriteRenderer[] _renderers = new SpriteRenderer[0];
+        private Color[] _originalColors = new Color[0];
+        private bool _isHighlighted;
+
+        public void Setup()
+        {
+            _sector = GetComponent<Sector>();
+            DebugUtils.Assert(_sector != null, "SectorInternal '{0}' has no Sector component!", gameObject.name);
+
+            _renderers = GetComponents<SpriteRenderer>();
+            _originalColors = new Color[_renderers.Length];
+            _sectorBoundaries = new Bounds(transform.position, Vector3.zero);
+            for (int i = 0; i < _renderers.Length; i++)
+            {
+                _originalColors[i] = _renderers[i].color;
+                if (i == 0) _sectorBoundaries = _renderers[i].bounds;
+                else _sectorBoundaries.Encapsulate(_renderers[i].bounds);
+            }
+        }
+
+        void Start()
+        {
+            HotspotInternal main = MainHotspot;
+            if (main != null && main.GetComponent<SectorHealthBar>() == null)
+            {
+                main.gameObject.AddComponent<SectorHealthBar>();
+            }
+        }
+
+        void Update()
+        {
+            UpdateHighlight();
+        }
+
+        public Sector SectorComponent
+        {
+            get { return _sector; }
+        }
+
+        public HotspotInternal MainHotspot
+        {
+            get
+            {
+                if (_mainHotspot == null)
+                {
+                    foreach (HotspotInternal hotspot in GetHotspots())
+                    {
+                        if (hotspot.HotspotType == HotspotType.MainSector)
+                        {
+                            _mainHotspot = hotspot;
+                            break;
+                        }
+                    }
+                }
+                return _mainHotspot;
+            }
+        }
+
+        private List<HotspotInternal> GetHotspots()
+        {
+            List<HotspotInternal> hotspots = new List<HotspotInternal>();
+            foreach (HotspotInternal hotspot in FindObjectsOfType<HotspotInternal>())
+            {
+                if (hotspot.LinkedSector == this)
+                {
+                    hotspots.Add(hotspot);
+                }
+            }
+            return hotspots;
+        }
+
+        public IEnumerable<SectorInternal> ActiveLinkedSectors
+        {
+            get
+            {
+                foreach (SectorInternal sector in _linkedSectors)
+                {
+                    if (sector != null && sector.gameObject.activeInHierarchy)
+                    {
+                        yield return sector;
+                    }
+                }
+            }
+        }
+
+        public Workshop GetLinkedWorkshop()
+        {
+            foreach (HotspotInternal hotspot in GetHotspots())
+            {
+                Workshop workshop = hotspot.SpecialBuilding as Workshop;
+                if (workshop != null)
+                {
+                    return workshop;
+                }
+            }
+            return null;
+        }
+
+        public Bounds SectorBoundaries
+        {
+            get { return _sectorBoundaries; }
+        }
+
+        #region Stats
+        public int SectorStatBaseFood { get { return _sector.SectorStatFood; } }
+        public int SectorStatBaseLeadership { get { return _sector.SectorStatLeadership; } }
+        public int SectorStatBaseScraps { get { return _sector.SectorStatScraps; } }
+
+        public int SectorStatMaxFood { get { return SectorStatBaseFood; } }
+        public int SectorStatMaxLeadership { get { return SectorStatBaseLeadership; } }
+        public int SectorStatMaxScraps { get { return SectorStatBaseScraps; } }
+
+        public int SectorStatCurrentFood { get { return GetCurrentResourceValue(SectorStatMaxFood); } }
+        public int SectorStatCurrentLeadership { get { return GetCurrentResourceValue(SectorStatMaxLeadership); } }
+        public int SectorStatCurrentScraps { get { return GetCurrentResourceValue(SectorStatMaxScraps); } }
+
+        /// <summary>Rally (leadership) points needed before the sector gives all its resources</summary>
+        public int SectorStatResourcesMaxValue
+        {
+            get
+            {
+                int resourcePoints = SectorStatMaxFood + SectorStatMaxLeadership + SectorStatMaxScraps;
+                if (resourcePoints == 0)
+                {
+                    return 0;
+                }
+                if (GameConfig.DoAllSectorsHaveTheSameResourcesCost)
+                {
+                    return GameConfig.LeadershipPointsNeededToGainAResourcePoint;
+                }
+                return GameConfig.LeadershipPointsNeededToGainAResourcePoint * resourcePoints;
+            }
+        }
+
+        public int SectorStatResourcesGenerationCurrentValue
+        {
+            get { return MainHotspot.ResourcesGenerationCurrentValue; }
+        }
+
+        public int SectorStatDefenseCurrentValue
+        {
+            get { return MainHotspot.CurrentSectorHP; }
+        }
+
+        public int SectorStatDefenseMaxValue
+        {
+            get { return MainHotspot.MaxSectorHP; }
+        }
+
+        private int GetCurrentResourceValue(int maxValue)
+        {
+            if (maxValue == 0 || MainHotspot == null || MainHotspot.State != HotspotState.Secured)
+            {
+                return 0;
+            }
+
+            int rallyMax = SectorStatResourcesMaxValue;
+            int rally = Mathf.Min(SectorStatResourcesGenerationCurrentValue, rallyMax);
+            if (rally >= rallyMax)
+            {
+                return maxValue;
+            }
+            if (GameConfig.DoResourcesUnlockInOneShot)
+            {
+                return 0;
+            }
+            return (maxValue * rally) / rallyMax;
+        }
+        #endregion
+
+        #region Highlight
+        public bool IsHighlighted
+        {
+            get { return _isHighlighted; }
+            set
+            {
+                _isHighlighted = value;
+                UpdateHighlight();
+            }
+        }
+
+        private void UpdateHighlight()
+        {
+            HotspotInternal main = MainHotspot;
+            bool isEnemy = main != null && main.State == HotspotState.Enemy;
+            bool isDropTarget = main != null && GameManager.IsInstantiated && CharacterTokenSelector.Instance.IsDraggingCharacters
+                && GameManager.Instance.TargetHotspots != null && GameManager.Instance.TargetHotspots.Contains(main);
+
+            for (int i = 0; i < _renderers.Length; i++)
+            {
+                if (_isHighlighted)
+                {
+                    _renderers[i].color = isEnemy ? GeneralConfig.SectorHighlightEnemy : GeneralConfig.SectorHighlightNormal;
+                }
+                else if (isDropTarget)
+                {
+                    _renderers[i].color = isEnemy ? GeneralConfig.AdjacentSectorHighlightEnemy : GeneralConfig.AdjacentSectorHighlightNonEnemy;
+                }
+                else
+                {
+                    _renderers[i].color = _originalColors[i];
+                }
+            }
+        }
+        #endregion
+
+        #region IColliderMouseDownHit
+        public void ColliderMouseDown(ClickType clickType)
+        {
+        }
+
+        public void ColliderMouseClick(ClickType clickType)
+        {
+            if (clickType == ClickType.LeftClick && GameManager.Instance.MouseSelectionMode == MouseSelectionMode.TargetRoom)
+            {
+                GameManager.Instance.SetSelectedRoom(MainHotspot);
+            }
+        }
+
+        public void ColliderMouseEnter()
+        {
+            IsHighlighted = true;
+        }
+
+        public void ColliderMouseExit()
+        {
+            IsHighlighted = false;
+        }
+
+        /// <summary>
+        /// Drop of the dragged characters: moved to this sector when it's one of the reachable targets, or, dropped back
+        /// on the sector they're in, the task wheel of their hotspot opens.
+        /// </summary>
+        public bool ColliderMouseUp(ClickType clickType)
+        {
+            if (clickType != ClickType.LeftClick || !CharacterTokenSelector.Instance.IsDraggingCharacters
+                || GameManager.Instance.CurrentTurnPhase != TurnPhase.PlayerActions)
+            {
+                return false;
+            }
+
+            List<ICharacterState> people = GameManager.Instance.PeopleMoving;
+            HotspotInternal currentHost = GetCommonHotspotInThisSector(people);
+            if (currentHost != null)
+            {
+                GameManager.Instance.StopPeopleDrag(false);
+                TaskWheelInfo[] options = GameManager.GetAvailableActionsPopupOptions(people, currentHost);
+                if (options.Length > 0)
+                {
+                    AvailableActionsPopup.Show(currentHost, options);
+                }
+                return true;
+            }
+
+            HotspotInternal target = MainHotspot;
+            if (target != null && GameManager.Instance.TargetHotspots != null && GameManager.Instance.TargetHotspots.Contains(target))
+            {
+                GameManager.Instance.MovePeople(target);
+                return true;
+            }
+            return false;
+        }
+
+        private HotspotInternal GetCommonHotspotInThisSector(List<ICharacterState> people)
+        {
+            HotspotInternal host = null;
+            foreach (ICharacterState person in people)
+            {
+                HotspotInternal location = ((CharacterStateInternal)person).Location as HotspotInternal;
+                if (location == null || location.LinkedSector != this || (host != null && host != location))
+                {
+                    return null;
+                }
+                host = location;
+            }
+            return host;
+        }
+
+        public void ColliderMouseHover()
+        {
+        }
+        #endregion
+    }
+}

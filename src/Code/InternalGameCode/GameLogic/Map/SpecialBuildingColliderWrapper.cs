@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using IxveVel.Public;
+using UnityEngine;
+
+namespace IxveVel.InternalGameCode
+{
+    /// <summary>
+    /// Mouse target of a special building (tavern, workshop...) on the map: highlights it, takes the characters dropped
+    /// on it and hands a click to the building's logic.
+    /// </summary>
+    public class SpecialBuildingColliderWrapper : MonoBehaviour, IColliderMouseDownHit
+    {
+        private HotspotInternal _hotspot;
+        private SpriteRenderer[] _renderers = new SpriteRenderer[0];
+        private Color[] _originalColors = new Color[0];
+
+        public void Setup(HotspotInternal hotspot)
+        {
+            _hotspot = hotspot;
+            _renderers = GetComponents<SpriteRenderer>();
+            _originalColors = new Color[_renderers.Length];
+            for (int i = 0; i < _renderers.Length; i++)
+            {
+                _originalColors[i] = _renderers[i].color;
+            }
+        }
+
+        public HotspotInternal Hotspot
+        {
+            get { return _hotspot; }
+        }
+
+        public void Highlight(bool highlighted)
+        {
+            for (int i = 0; i < _renderers.Length; i++)
+            {
+                _renderers[i].color = highlighted ? GeneralConfig.SpecialBuildingsHighlight : _originalColors[i];
+            }
+        }
+
+        public void ColliderMouseDown(ClickType clickType)
+        {
+        }
+
+        public void ColliderMouseClick(ClickType clickType)
+        {
+            if (clickType != ClickType.LeftClick || _hotspot == null)
+            {
+                return;
+            }
+
+            if (GameManager.Instance.MouseSelectionMode == MouseSelectionMode.TargetRoom)
+            {
+                GameManager.Instance.SetSelectedRoom(_hotspot);
+            }
+            else if (GameManager.Instance.CurrentTurnPhase == TurnPhase.PlayerActions
+                && _hotspot.SpecialBuilding != null && _hotspot.SpecialBuilding.IsSecured)
+            {
+                _hotspot.SpecialBuilding.OnClick();
+            }
+        }
+
+        public void ColliderMouseEnter()
+        {
+            Highlight(true);
+        }
+
+        public void ColliderMouseExit()
+        {
+            Highlight(false);
+        }
+
+        public bool ColliderMouseUp(ClickType clickType)
+        {
+            if (clickType != ClickType.LeftClick || _hotspot == null || !CharacterTokenSelector.Instance.IsDraggingCharacters
+                || GameManager.Instance.CurrentTurnPhase != TurnPhase.PlayerActions)
+            {
+                return false;
+            }
+
+            List<CharacterHostComponent> targets = GameManager.Instance.TargetHotspots;
+            if (targets != null && targets.Contains(_hotspot))
+            {
+                GameManager.Instance.MovePeople(_hotspot);
+                return true;
+            }
+            return _hotspot.LinkedSector.ColliderMouseUp(clickType);
+        }
+
+        public void ColliderMouseHover()
+        {
+        }
+    }
+}
