@@ -1,7 +1,6 @@
 using System;
 using IxveVel.Public;
 using IxveVel.InternalGameCode;
-using IxveVel.InternalGameCode.Transmissions;
 
 public class Map2InitTrigger : BaseTrigger
 {
@@ -9,7 +8,7 @@ public class Map2InitTrigger : BaseTrigger
 	public override void OnTurnPhaseEnd(int turn, TurnPhase phase)
 	{
 		int bonus = 20;
-		if (phase == TurnPhase.Movement)
+		if (phase == TurnPhase.Init)
 		{
 			ResourcesBag initialResources;
 			switch (GameState.Instance.DifficultyLevel)
