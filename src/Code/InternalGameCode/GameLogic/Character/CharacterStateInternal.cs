@@ -98,7 +98,7 @@ namespace IxveVel.InternalGameCode
 
         public IHotspotState GetLocation()
         {
-            return Location;
+            return (IHotspotState)Location;
         }
 
         #region Stats & XP

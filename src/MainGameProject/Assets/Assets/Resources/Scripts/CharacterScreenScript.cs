@@ -361,7 +361,7 @@ public class CharacterScreenScript : MonoBehaviour
     public static void DisplayCharacterSkills(CharacterStateInternal character, GameObject rootObject)
     {
         int i = 1;
-        IList<BaseMapTask> availableTasks = character.GetAvailableTasksForCharacter(false);
+        IEnumerable<BaseMapTask> availableTasks = character.GetAvailableTasksForCharacter(false);
         foreach (var task in availableTasks)
         {
             Transform skillToken = rootObject.transform.Find(string.Format("ClipPanel/CharacterScreenMenu/Skill{0}", i));
