@@ -1,12 +1,11 @@
 using IxveVel.Public;
 using IxveVel.InternalGameCode;
-using IxveVel.InternalGameCode.Transmissions;
 
 public class Map02StoryMislead : BaseTrigger
 {
 	public override void OnStateChange(HotspotState oldState, HotspotState newState)
 	{
-		if (newState != HotspotState.Enter)
+		if (newState != HotspotState.Secured)
 			return;
 
 		if (AlreadyPlayed())

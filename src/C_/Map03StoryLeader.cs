@@ -1,13 +1,12 @@
 using IxveVel.Public;
 using IxveVel.InternalGameCode;
-using IxveVel.InternalGameCode.Transmissions;
 
 public class Map03StoryLeader : BaseTrigger
 {
 	protected override bool IsGlobalTrigger { get { return true; } }
 	public override void OnStateChange(HotspotState oldState, HotspotState newState)
 	{
-		if (newState != HotspotState.Enter)
+		if (newState != HotspotState.Secured)
 			return;
 
 		if (AlreadyPlayed())
