@@ -24,7 +24,7 @@ namespace IxveVel.InternalGameCode
             _battleLocation = battleLocation;
             _enemiesOriginRoom = enemiesOriginRoom;
             _battleType = battleType;
-            FinalOutcome = BattleOutcome.NotFinished;
+            FinalOutcome = BattleOutcome.Unknown;
         }
 
         public MonstersBag Enemies { get { return _enemies; } }
