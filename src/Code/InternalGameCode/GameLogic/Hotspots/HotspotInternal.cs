@@ -471,7 +471,7 @@ namespace IxveVel.InternalGameCode
 
         /// <summary>
         /// Characters whose task the sector does not offer any more go back to the default task of the sector;
-        /// injured characters left in a sector that is not secured die.
+        /// characters left with no HP (after the battles and the healing of the turn) die.
         /// </summary>
         public void TasksAndPeopleUpkeep()
         {
@@ -492,14 +492,11 @@ namespace IxveVel.InternalGameCode
                 }
             }
 
-            if (State != HotspotState.Secured)
+            foreach (ICharacterState character in GetAllCharacters())
             {
-                foreach (ICharacterState character in GetAllCharacters())
+                if (character.CurrentHP <= 0)
                 {
-                    if (character.CurrentHP <= 0)
-                    {
-                        character.Kill();
-                    }
+                    character.Kill();
                 }
             }
         }
