@@ -42,6 +42,7 @@ namespace IxveVel.InternalGameCode
             {
                 main.gameObject.AddComponent<SectorHealthBar>();
             }
+            SpecialBuildingColliderWrapper.SetupForSector(this);
         }
 
         void Update()

@@ -30,6 +30,20 @@ namespace IxveVel.InternalGameCode
             get { return _hotspot; }
         }
 
+        /// <summary>Gives each special building of the sector (its hotspot's LinkedObject) its wrapper</summary>
+        public static void SetupForSector(SectorInternal sector)
+        {
+            foreach (HotspotInternal hotspot in FindObjectsOfType<HotspotInternal>())
+            {
+                GameObject building = hotspot.HotspotComponent.LinkedObject;
+                if (hotspot.LinkedSector == sector && hotspot.HotspotType == HotspotType.SpecialBuilding && building != null
+                    && building.GetComponents<SpecialBuildingColliderWrapper>().Length == 0)
+                {
+                    building.AddComponent<SpecialBuildingColliderWrapper>().Setup(hotspot);
+                }
+            }
+        }
+
         public void Highlight(bool highlighted)
         {
             for (int i = 0; i < _renderers.Length; i++)

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using IxveVel.InternalGameCode;
-using IxveVel.Public.Entities;
-using IxveVel.Public.Settings;
 using UnityEngine;
 
 namespace IxveVel.InternalGameCode

@@ -1,7 +1,6 @@
 using IxveVel.Public;
 using IxveVel.InternalGameCode.Serialization;
 using System;
-using IxveVel.Public.Entities;
 
 using System.Xml;
 using System.Xml.Serialization;
