@@ -21,8 +21,7 @@ namespace IxveVel.InternalGameCode
 
         public void Setup()
         {
-            _sector = GetComponent<Sector>();
-            DebugUtils.Assert(_sector != null, "SectorInternal '{0}' has no Sector component!", gameObject.name);
+            DebugUtils.Assert(SectorComponent != null, "SectorInternal '{0}' has no Sector component!", gameObject.name);
 
             _renderers = GetComponents<SpriteRenderer>();
             _originalColors = new Color[_renderers.Length];
@@ -52,7 +51,14 @@ namespace IxveVel.InternalGameCode
 
         public Sector SectorComponent
         {
-            get { return _sector; }
+            get
+            {
+                if (_sector == null)
+                {
+                    _sector = GetComponent<Sector>();
+                }
+                return _sector;
+            }
         }
 
         public HotspotInternal MainHotspot
@@ -120,9 +126,9 @@ namespace IxveVel.InternalGameCode
         }
 
         #region Stats
-        public int SectorStatBaseFood { get { return _sector.SectorStatFood; } }
-        public int SectorStatBaseLeadership { get { return _sector.SectorStatLeadership; } }
-        public int SectorStatBaseScraps { get { return _sector.SectorStatScraps; } }
+        public int SectorStatBaseFood { get { return SectorComponent.SectorStatFood; } }
+        public int SectorStatBaseLeadership { get { return SectorComponent.SectorStatLeadership; } }
+        public int SectorStatBaseScraps { get { return SectorComponent.SectorStatScraps; } }
 
         public int SectorStatMaxFood { get { return SectorStatBaseFood; } }
         public int SectorStatMaxLeadership { get { return SectorStatBaseLeadership; } }
