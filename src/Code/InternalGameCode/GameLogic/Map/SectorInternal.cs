@@ -15,22 +15,20 @@ namespace IxveVel.InternalGameCode
         private Sector _sector;
         private HotspotInternal _mainHotspot;
         private Bounds _sectorBoundaries;
-        private SpriteRenderer[] _renderers = new SpriteRenderer[0];
-        private Color[] _originalColors = new Color[0];
         private bool _isHighlighted;
+        private ChangeChildObjectsColorScope _highlightScope;
 
         public void Setup()
         {
             DebugUtils.Assert(SectorComponent != null, "SectorInternal '{0}' has no Sector component!", gameObject.name);
 
-            _renderers = GetComponents<SpriteRenderer>();
-            _originalColors = new Color[_renderers.Length];
             _sectorBoundaries = new Bounds(transform.position, Vector3.zero);
-            for (int i = 0; i < _renderers.Length; i++)
+            bool first = true;
+            foreach (SpriteRenderer spriteRenderer in GetComponentsInChildren<SpriteRenderer>())
             {
-                _originalColors[i] = _renderers[i].color;
-                if (i == 0) _sectorBoundaries = _renderers[i].bounds;
-                else _sectorBoundaries.Encapsulate(_renderers[i].bounds);
+                if (first) _sectorBoundaries = spriteRenderer.bounds;
+                else _sectorBoundaries.Encapsulate(spriteRenderer.bounds);
+                first = false;
             }
         }
 
@@ -203,6 +201,7 @@ namespace IxveVel.InternalGameCode
             }
         }
 
+        /// <summary>Hovered: the sector's highlight; while characters are dragged: the highlight of the sectors they can go to</summary>
         private void UpdateHighlight()
         {
             HotspotInternal main = MainHotspot;
@@ -210,22 +209,27 @@ namespace IxveVel.InternalGameCode
             bool isDropTarget = main != null && GameManager.IsInstantiated && CharacterTokenSelector.Instance.IsDraggingCharacters
                 && GameManager.Instance.TargetHotspots != null && GameManager.Instance.TargetHotspots.Contains(main);
 
-            for (int i = 0; i < _renderers.Length; i++)
+            Color? color = null;
+            if (_isHighlighted)
             {
-                if (_isHighlighted)
-                {
-                    _renderers[i].color = isEnemy ? GeneralConfig.SectorHighlightEnemy : GeneralConfig.SectorHighlightNormal;
-                }
-                else if (isDropTarget)
-                {
-                    _renderers[i].color = isEnemy ? GeneralConfig.AdjacentSectorHighlightEnemy : GeneralConfig.AdjacentSectorHighlightNonEnemy;
-                }
-                else
-                {
-                    _renderers[i].color = _originalColors[i];
-                }
+                color = isEnemy ? GeneralConfig.SectorHighlightEnemy : GeneralConfig.SectorHighlightNormal;
+            }
+            else if (isDropTarget)
+            {
+                color = isEnemy ? GeneralConfig.AdjacentSectorHighlightEnemy : GeneralConfig.AdjacentSectorHighlightNonEnemy;
+            }
+
+            if (_highlightScope != null && (color == null || _highlightScope.TargetColor != color.Value))
+            {
+                _highlightScope.Dispose();
+                _highlightScope = null;
+            }
+            if (_highlightScope == null && color != null)
+            {
+                _highlightScope = new ChangeChildObjectsColorScope(gameObject, color.Value, Shader.Find("Sprites/Default"));
             }
         }
+
         #endregion
 
         #region IColliderMouseDownHit

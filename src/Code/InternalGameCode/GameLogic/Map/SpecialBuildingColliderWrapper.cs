@@ -11,18 +11,11 @@ namespace IxveVel.InternalGameCode
     public class SpecialBuildingColliderWrapper : MonoBehaviour, IColliderMouseDownHit
     {
         private HotspotInternal _hotspot;
-        private SpriteRenderer[] _renderers = new SpriteRenderer[0];
-        private Color[] _originalColors = new Color[0];
+        private ChangeChildObjectsColorScope _highlightScope;
 
         public void Setup(HotspotInternal hotspot)
         {
             _hotspot = hotspot;
-            _renderers = GetComponents<SpriteRenderer>();
-            _originalColors = new Color[_renderers.Length];
-            for (int i = 0; i < _renderers.Length; i++)
-            {
-                _originalColors[i] = _renderers[i].color;
-            }
         }
 
         public HotspotInternal Hotspot
@@ -46,9 +39,14 @@ namespace IxveVel.InternalGameCode
 
         public void Highlight(bool highlighted)
         {
-            for (int i = 0; i < _renderers.Length; i++)
+            if (highlighted && _highlightScope == null)
             {
-                _renderers[i].color = highlighted ? GeneralConfig.SpecialBuildingsHighlight : _originalColors[i];
+                _highlightScope = new ChangeChildObjectsColorScope(gameObject, GeneralConfig.SpecialBuildingsHighlight, Shader.Find("Sprites/Default"));
+            }
+            else if (!highlighted && _highlightScope != null)
+            {
+                _highlightScope.Dispose();
+                _highlightScope = null;
             }
         }
 
