@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using IxveVel.Private;
 using IxveVel.Public;
-using IxveVel.Public.StaticIL;
 using IxveVel.InternalGameCode;
 
 using DebugUtils = IxveVel.Public.DebugUtils;
@@ -361,7 +359,7 @@ public class CharacterScreenScript : MonoBehaviour
     public static void DisplayCharacterSkills(CharacterStateInternal character, GameObject rootObject)
     {
         int i = 1;
-        IList<BaseMapTask> availableTasks = character.GetAvailableTasksForCharacter(false);
+        IEnumerable<BaseMapTask> availableTasks = character.GetAvailableTasksForCharacter(false);
         foreach (var task in availableTasks)
         {
             Transform skillToken = rootObject.transform.Find(string.Format("ClipPanel/CharacterScreenMenu/Skill{0}", i));
