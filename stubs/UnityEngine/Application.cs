@@ -24,7 +24,8 @@ namespace UnityEngine
 
         public static void RegisterLogCallback(LogCallback handler) => _logCallback = handler;
         public static void RegisterLogCallbackThreaded(LogCallback handler) => _logCallback = handler;
-        public static event LogCallback logMessageReceived { add => _logCallback += value; remove => _logCallback -= value; }
+        public static event LogCallback logMessageReceived;
+        internal static void RaiseLogMessage(string text, string stack, LogType type) => logMessageReceived?.Invoke(text, stack, type);
 
         public static string persistentDataPath
         {
@@ -116,9 +117,9 @@ namespace UnityEngine
             string text = message?.ToString() ?? "Null";
             stack = stack ?? (type == LogType.Log ? "" : Environment.StackTrace);
             Console.WriteLine(type == LogType.Log ? text : type + ": " + text + (type == LogType.Exception ? "\n" + stack : ""));
-            if (_inCallback || Application._logCallback == null) return;
+            if (_inCallback) return;
             _inCallback = true;
-            try { Application._logCallback(text, stack, type); }
+            try { Application.RaiseLogMessage(text, stack, type); Application._logCallback?.Invoke(text, stack, type); }
             catch (Exception e) { Console.WriteLine("Exception in log callback: " + e); }
             finally { _inCallback = false; }
         }
