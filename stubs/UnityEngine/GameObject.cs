@@ -15,10 +15,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, typeof(Transform)) { }
-        public GameObject(string name, params Type[] components) : this(name, false, typeof(Transform))
-        {
-            foreach (var t in components) if (t != typeof(Transform)) AddComponent(t);
-        }
         internal GameObject(string name, bool asset, Type transformType)
         {
             this.name = name;
@@ -33,22 +29,14 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => !_asset && !_dead && _activeSelf && (_transform._parent == null || _transform._parent._go.activeInHierarchy);
-        public bool active { get => activeInHierarchy; set => SetActive(value); }
         public void SetActive(bool value)
         {
             if (_activeSelf == value) return;
             _activeSelf = value;
             Scene.RefreshTree(this);
         }
-        public void SetActiveRecursively(bool value)
-        {
-            foreach (var t in transform.SelfAndDescendants()) t._go._activeSelf = value;
-            Scene.RefreshTree(this);
-        }
-        public bool CompareTag(string t) => tag == t;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type) => Scene.Add(this, type, false);
@@ -59,14 +47,11 @@ namespace UnityEngine
             foreach (var c in _components) if (type.IsInstanceOfType(c) && c.Alive) return c;
             return _placeholder && !_dead ? Scene.AddBlank(this, type) : null;
         }
-        public Component GetComponent(string type) => _components.FirstOrDefault(c => c.GetType().Name == type && c.Alive);
         internal Component Own(Type type) => _components.FirstOrDefault(c => type.IsInstanceOfType(c) && c.Alive);
         public T[] GetComponents<T>() => _components.Where(c => c is T && c.Alive).Cast<T>().ToArray();
-        public Component[] GetComponents(Type type) => _components.Where(c => type.IsInstanceOfType(c) && c.Alive).ToArray();
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
         internal Component GetComponentInChildren(Type type, bool includeInactive)
         {
             foreach (var t in transform.SelfAndDescendants())
@@ -100,39 +85,20 @@ namespace UnityEngine
 
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!Scene.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            for (var t = transform; t != null; t = t._parent) any |= Scene.Send(t._go, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            foreach (var t in transform.SelfAndDescendants().ToList()) any |= Scene.Send(t._go, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
 
         public Camera camera => GetComponent<Camera>();
         public Renderer renderer => GetComponent<Renderer>();
         public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
         public Collider collider => GetComponent<Collider>();
-        public Collider2D collider2D => GetComponent<Collider2D>();
         public AudioSource audio => GetComponent<AudioSource>();
-        public Animation animation => GetComponent<Animation>();
-        public Rigidbody2D rigidbody2D => GetComponent<Rigidbody2D>();
 
         public static GameObject Find(string name) => Scene.Find(name);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => Scene.All.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Scene.All.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString());
     }
 
     // The live scene: every GameObject, behaviours in creation order, destroy queue, placeholders.

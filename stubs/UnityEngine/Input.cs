@@ -28,11 +28,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -46,30 +43,15 @@ namespace UnityEngine
         static float _wheel;
 
         public static Vector3 mousePosition { get; internal set; }
-        public static Vector2 mouseScrollDelta => new Vector2(0, _wheel);
         public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
-        public static Touch GetTouch(int index) => touches[index];
-        public static bool multiTouchEnabled { get; set; }
-        public static bool simulateMouseWithTouches { get; set; }
-        public static bool mousePresent => true;
-        public static string inputString { get; private set; } = "";
-        public static bool anyKey => _held.Count > 0 || _mouse[0] || _mouse[1] || _mouse[2];
-        public static bool anyKeyDown => _down.Count > 0 || _mouseDown[0] || _mouseDown[1] || _mouseDown[2];
 
         public static bool GetKey(KeyCode key) => key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2 ? _mouse[key - KeyCode.Mouse0] : _held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2 ? _mouseDown[key - KeyCode.Mouse0] : _down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2 ? _mouseUp[key - KeyCode.Mouse0] : _up.Contains(key);
-        public static bool GetKey(string name) => GetKey(ParseKey(name));
-        public static bool GetKeyDown(string name) => GetKeyDown(ParseKey(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(ParseKey(name));
         public static bool GetMouseButton(int button) => button >= 0 && button < 3 && _mouse[button];
         public static bool GetMouseButtonDown(int button) => button >= 0 && button < 3 && _mouseDown[button];
         public static bool GetMouseButtonUp(int button) => button >= 0 && button < 3 && _mouseUp[button];
-        public static bool GetButton(string name) => false;
-        public static bool GetButtonDown(string name) => false;
-        public static bool GetButtonUp(string name) => false;
-        public static float GetAxisRaw(string axis) => GetAxis(axis);
         public static float GetAxis(string axis)
         {
             switch (axis)
@@ -80,7 +62,6 @@ namespace UnityEngine
                 default: return 0;
             }
         }
-        public static void ResetInputAxes() { _held.Clear(); _down.Clear(); _up.Clear(); }
 
         internal static KeyCode ParseKey(string name)
         {

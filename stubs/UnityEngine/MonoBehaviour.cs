@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -15,14 +14,6 @@ namespace UnityEngine
         internal readonly float _seconds;
         public WaitForSeconds(float seconds) { _seconds = seconds; }
     }
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone => true;
-        public float progress => 1f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour _owner;
@@ -89,7 +80,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool _awake, _live, _started;
-        public bool useGUILayout { get; set; } = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -105,46 +95,8 @@ namespace UnityEngine
             co.Step();
             return co;
         }
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x.Name == methodName);
-            return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
-        }
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
         public void StopCoroutine(IEnumerator routine) { foreach (var c in Coroutine.Running) if (c._owner == this && c._routine == routine) c._done = true; }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine._done = true; }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (var c in Coroutine.Running)
-                if (c._owner == this && c._routine.GetType().Name.StartsWith("<" + methodName + ">")) c._done = true;
-        }
         public void StopAllCoroutines() { foreach (var c in Coroutine.Running) if (c._owner == this) c._done = true; }
-
-        public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time, -1));
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => StartCoroutine(InvokeLater(methodName, time, repeatRate));
-        public void CancelInvoke() { foreach (var c in Coroutine.Running) if (c._owner == this && c._routine is InvokeRoutine) c._done = true; }
-        public void CancelInvoke(string methodName) { foreach (var c in Coroutine.Running) if (c._owner == this && c._routine is InvokeRoutine r && r.Method == methodName) c._done = true; }
-        public bool IsInvoking(string methodName) => Coroutine.Running.Any(c => !c._done && c._owner == this && c._routine is InvokeRoutine r && r.Method == methodName);
-        IEnumerator InvokeLater(string methodName, float time, float rate) => new InvokeRoutine(this, methodName, time, rate);
-
-        sealed class InvokeRoutine : IEnumerator
-        {
-            readonly MonoBehaviour _mb; internal readonly string Method; readonly float _rate; int _step;
-            object _current;
-            public InvokeRoutine(MonoBehaviour mb, string m, float t, float r) { _mb = mb; Method = m; _rate = r; _current = new WaitForSeconds(t); }
-            public object Current => _current;
-            public bool MoveNext()
-            {
-                if (_step++ == 0) return true;
-                Scene.Call(_mb, Method);
-                if (_rate < 0) return false;
-                _current = new WaitForSeconds(_rate);
-                return true;
-            }
-            public void Reset() { }
-        }
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -19,6 +19,8 @@ namespace UnityEngine
         public static float FrameSeconds { get => Time._step; set => Time._step = value; }
         public static GameObject PointedObject { get; private set; }
 
+        /// <summary>A key from the runner's name for it: a KeyCode name, a letter or digit, or enter/esc/space/up/down/left/right; None when unknown.</summary>
+        public static KeyCode ParseKey(string name) => Input.ParseKey(name);
         public static void PressKeys(params KeyCode[] keys) { foreach (var k in keys) Input._pending.Add(k); }
         public static void SetMouseButton(int button, bool down) => Input._mouseWanted[button] = down;
         public static void Wheel(float delta) => Input._pendingWheel += delta;
@@ -79,7 +81,7 @@ namespace UnityEngine
             Resources.Reset();
             PlayerPrefs.DeleteAll();
             Screen.SetResolution(1280, 720, false);
-            GUI.skin = null; GUI.enabled = true; GUI.color = Color.white;
+            GUI.skin = null; GUI.enabled = true;
             GUI._lines.Clear();
             _screen.Clear();
             _pendingClick = null;
