@@ -49,6 +49,8 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2 ? _mouse[key - KeyCode.Mouse0] : _held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2 ? _mouseDown[key - KeyCode.Mouse0] : _down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => key >= KeyCode.Mouse0 && key <= KeyCode.Mouse2 ? _mouseUp[key - KeyCode.Mouse0] : _up.Contains(key);
+        public static bool GetKey(string name) => GetKey(ParseKey(name));
+        public static bool GetKeyDown(string name) => GetKeyDown(ParseKey(name));
         public static bool GetMouseButton(int button) => button >= 0 && button < 3 && _mouse[button];
         public static bool GetMouseButtonDown(int button) => button >= 0 && button < 3 && _mouseDown[button];
         public static bool GetMouseButtonUp(int button) => button >= 0 && button < 3 && _mouseUp[button];

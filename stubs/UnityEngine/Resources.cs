@@ -54,6 +54,8 @@ namespace UnityEngine
     {
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
+        readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
+        public void SetColor(string property, Color c) => _colors[property] = c;
     }
 
     public class Mesh : Object
