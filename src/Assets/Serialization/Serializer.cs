@@ -30,6 +30,7 @@ namespace IxveVel.InternalGameCode.Serialization
          settings.Indent = true;
          settings.OmitXmlDeclaration = true;
          settings.CloseOutput = false;
+         settings.ConformanceLevel = ConformanceLevel.Fragment;
          using (XmlWriter writer = XmlWriter.Create(tw, settings))
          {
             GameObjectsGatherer gameObjects;
