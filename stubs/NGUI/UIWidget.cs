@@ -59,7 +59,7 @@ public class UITexture : UIWidget
     {
         if (gameObject._placeholder && mainTexture == null)
         {
-            mainTexture = new Texture2D(width, height) { name = name };
+            mainTexture = new Texture2D { name = name };
         }
     }
 }
