@@ -115,6 +115,7 @@ public static class Runner
         {
             GameObject obj = new GameObject("Sector0" + (i + 1));
             obj.transform.position = new Vector3(i * 20f, 0f, 0f);
+            obj.AddComponent<SpriteRenderer>();
             obj.AddComponent<BoxCollider2D>();
             Sector sector = obj.AddComponent<Sector>();
             sector.LinkedSectors = new List<GameObject>();
@@ -132,8 +133,11 @@ public static class Runner
             hotspot.SpawnerNames = new List<string>();
             if (i == 0)
             {
-                string trigger = levelName + "InitTrigger";
-                if (typeof(Init).Assembly.GetType(trigger) != null)
+                // the init triggers are named with the level's number in one or two digits (Map0, Map01, Map2, Map06...)
+                int number = int.Parse(levelName.Substring(3));
+                string trigger = new[] { "Map" + number, "Map" + number.ToString("00") }.Select(m => m + "InitTrigger")
+                    .FirstOrDefault(t => typeof(Init).Assembly.GetType(t) != null);
+                if (trigger != null)
                 {
                     hotspot.TriggerNames.Add(trigger);
                 }

@@ -27,6 +27,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName) => _go.SendMessage(methodName);
         public void SendMessage(string methodName, object value) => _go.SendMessage(methodName, value);
+        public void SendMessage(string methodName, SendMessageOptions options) => _go.SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => _go.SendMessage(methodName, value, options);
 
         public Camera camera => _go.camera;
