@@ -65,14 +65,17 @@ public static class Runner
                 break;
             case "mouse":
                 int button = int.Parse(words[1]);
+                KeyCode[] held = words.Skip(3).Select(ParseKey).ToArray();
                 if (words[2] != "up")
                 {
                     StandInPlayer.SetMouseButton(button, true);
+                    StandInPlayer.PressKeys(held);
                     RunFrames(1);
                 }
                 if (words[2] != "down")
                 {
                     StandInPlayer.SetMouseButton(button, false);
+                    StandInPlayer.PressKeys(held);
                     RunFrames(1);
                 }
                 break;

@@ -4,11 +4,13 @@ using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
 
+// Jobs on the map (JOBS.md 12, 13, 15-19, 26), started as the menu starts a new game on the runner's placeholder map.
 public class MapJobsTests
 {
     readonly ITestOutputHelper _out;
     public MapJobsTests(ITestOutputHelper output) { _out = output; }
 
+    // New game through the main menu's handlers (map picker, difficulty) on Map6: nine characters in Sector01.
     static void StartMap()
     {
         Game.StartToMainMenu();
@@ -19,32 +21,63 @@ public class MapJobsTests
         Runner.RunFrames(60);
     }
 
-    void Run(params string[] lines)
+    static string Run(params string[] lines)
     {
         var w = new StringWriter();
         foreach (var l in lines) Runner.Execute(l, w);
-        _out.WriteLine(w.ToString());
+        return w.ToString();
+    }
+
+    static HotspotInternal Hotspot(string sector) => GameObject.Find(sector).GetComponent<HotspotInternal>();
+    static List<CharacterStateInternal> People => GameManager.Instance.GetPeopleList().Cast<CharacterStateInternal>().ToList();
+    static List<CharacterStateInternal> Selected => CharacterTokenSelector.Instance.GetSelectedCharacters().ToList();
+    static GameObject Token(ICharacterState c) => UnityEngine.Object.FindObjectsOfType<CharacterToken>().First(t => t.Character == c && !t.HasBeenDestroyed).gameObject;
+
+    static string Click(GameObject go, string keys = "")
+    {
+        StandInPlayer.PointAt(go);
+        return Run("frames 1", "mouse 0 click " + keys);
+    }
+
+    static void Drag(GameObject from, string toPath)
+    {
+        StandInPlayer.PointAt(from);
+        Run("frames 1", "mouse 0 down", "point " + toPath, "frames 1", "mouse 0 up", "frames 1");
     }
 
     [Fact]
-    public void Explore()
+    public void SelectWithClickShiftCtrlAndBoxThenMoveGivesTheDefaultTask()
     {
         StartMap();
-        _out.WriteLine("scraps " + GameManager.Instance.CurrentScrapsDisplay);
-        var tokens = GameObject.Find("Sector01").GetComponentsInChildren<CharacterToken>();
-        _out.WriteLine("tokens " + tokens.Length + " modal " + HUDGeneral.IsModalWindowOpened + " hot " + HUDGeneral.IsOnTopOfHotInput + " started " + GameManager.Instance.GameStarted+" mode "+GameManager.Instance.MouseSelectionMode);
-        Run("screen");
-        StandInPlayer.PointAt(tokens[0].gameObject);
-        Runner.RunFrames(1);
-        _out.WriteLine("under " + MouseHitDetection.GetColliderUnderMouse() + " mouse " + Input.mousePosition + " tok " + tokens[0].transform.position);
-        Run("mouse 0 click");
-        _out.WriteLine("selected " + string.Join(",", CharacterTokenSelector.Instance.GetSelectedCharacters().Select(c => c.CharacterLogic)));
-        StandInPlayer.PointAt(tokens[0].gameObject);
-        Run("mouse 0 down");
-        Run("point Sector02", "frames 1");
-        _out.WriteLine("drag " + CharacterTokenSelector.Instance.IsDraggingCharacters + " targets " + string.Join(",", GameManager.Instance.TargetHotspots ?? new()) + " under " + MouseHitDetection.GetColliderUnderMouse());
-        Run("mouse 0 up", "frames 2");
-        foreach (var e in Game.Errors) _out.WriteLine(e);
-        foreach (var c in GameManager.Instance.GetPeopleList()) _out.WriteLine(c.CharacterLogic + " at " + c.GetLocation() + " " + ((HotspotInternal)c.GetLocation()).GetTaskForCharacter((CharacterStateInternal)c));
+        var p = People;
+        Click(Token(p[0]));
+        Assert.Equal(new[] { p[0] }, Selected);
+        Click(Token(p[1]), "LeftShift");
+        Assert.Equal(new[] { p[0], p[1] }.ToHashSet(), Selected.ToHashSet());
+        Click(Token(p[0]), "LeftControl");
+        Assert.Equal(new[] { p[1] }, Selected);
+        Drag(Token(p[1]), "Sector02");
+        Assert.Equal("Sector02", p[1].GetLocation().ToString().Split(' ')[0]);
+        Assert.IsType<AttackMapTask>(Hotspot("Sector02").GetTaskForCharacter(p[1]));
+
+        // a box from left of Sector01 to its centre selects the tokens on its left half; they all go to Sector02
+        var boxed = Box(new Vector3(-15, 5), new Vector3(0, -5));
+        _out.WriteLine(string.Join(",", boxed.Select(c => c.CharacterLogic)));
+        Assert.InRange(boxed.Count, 2, 6);
+        Drag(Token(boxed[0]), "Sector02");
+        Assert.All(boxed, c => Assert.IsType<AttackMapTask>(Hotspot("Sector02").GetTaskForCharacter(c)));
+
+        Click(Token(p[1]));
+        Drag(Token(p[1]), "Sector01");
+        Assert.IsType<GarrisonMapTask>(Hotspot("Sector01").GetTaskForCharacter(p[1]));
+        Assert.Empty(Game.Errors);
+    }
+
+    static List<CharacterStateInternal> Box(Vector3 from, Vector3 to)
+    {
+        var a = new GameObject("BoxCornerA"); a.transform.position = from;
+        var b = new GameObject("BoxCornerB"); b.transform.position = to;
+        Run("point BoxCornerA", "frames 1", "mouse 0 down", "point BoxCornerB", "frames 1", "mouse 0 up", "frames 1");
+        return Selected;
     }
 }
