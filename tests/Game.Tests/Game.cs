@@ -20,6 +20,7 @@ public static class Game
         {
             TextManager.DestroyInstance();
         }
+        Init.PrefabCache.Clear();
         Application.persistentDataPath = Directory.CreateTempSubdirectory("ixvevel").FullName;
         Errors.Clear();
         Application.logMessageReceived -= Record;

@@ -36,13 +36,13 @@ public class MapJobsTests
     static string Click(GameObject go, string keys = "")
     {
         StandInPlayer.PointAt(go);
-        return Run("frames 1", "mouse 0 click " + keys);
+        return Run("frames 10", "mouse 0 click " + keys);
     }
 
     static void Drag(GameObject from, string toPath)
     {
         StandInPlayer.PointAt(from);
-        Run("frames 1", "mouse 0 down", "point " + toPath, "frames 1", "mouse 0 up", "frames 1");
+        Run("frames 10", "mouse 0 down", "point " + toPath, "frames 1", "mouse 0 up", "frames 1");
     }
 
     [Fact]
@@ -71,6 +71,57 @@ public class MapJobsTests
         Drag(Token(p[1]), "Sector01");
         Assert.IsType<GarrisonMapTask>(Hotspot("Sector01").GetTaskForCharacter(p[1]));
         Assert.Empty(Game.Errors);
+    }
+
+    // Selects the characters (click, then Shift-click), drops them back on their sector, and clicks the task in the wheel.
+    static void AssignThroughTheWheel(Type taskType, params CharacterStateInternal[] people)
+    {
+        Click(Token(people[0]));
+        foreach (var c in people.Skip(1)) Click(Token(c), "LeftShift");
+        var hotspot = (HotspotInternal)people[0].GetLocation();
+        var tasks = hotspot.GetAvailableTasks(people.Cast<ICharacterState>().ToList()).ToList();
+        Drag(Token(people[0]), hotspot.name);
+        var wheel = UnityEngine.Object.FindObjectsOfType<AvailableActionsPopup.TaskWheelAction>();
+        System.Console.WriteLine(string.Join(" | ", wheel.Select(w => w.Tooltip + "@" + w.transform.parent?.name)) + " tasks " + string.Join(",", tasks));
+        Assert.Equal(tasks.Count, wheel.Length);
+        wheel[tasks.FindIndex(t => t.GetType() == taskType)].SendMessage("OnClick");
+        Runner.RunFrames(1);
+    }
+
+    static string EndTurn()
+    {
+        int turn = GameManager.Instance.CurrentTurn;
+        var w = new StringWriter();
+        Runner.Execute("key Return", w);
+        for (int i = 0; i < 100 && GameManager.Instance.CurrentTurn == turn; i++)
+        {
+            Runner.RunFrames(10);
+            w.WriteLine(GameManager.Instance.CurrentTurnPhase + " modal " + HUDGeneral.IsModalWindowOpened);
+            Runner.Execute("screen", w);
+        }
+        return w.ToString();
+    }
+
+    [Fact]
+    public void FortifyThroughTheWheelAddsWallHPAtUpkeep()
+    {
+        StartMap();
+        var mechanics = People.Where(c => c.Stats.Mechanics > 0).ToArray();
+        var sector = Hotspot("Sector01");
+        sector.CurrentSectorHP = 0;
+        AssignThroughTheWheel(typeof(FortifyMapTask), mechanics);
+        Assert.All(mechanics, c => Assert.IsType<FortifyMapTask>(sector.GetTaskForCharacter(c)));
+        int xp = mechanics[0].XP;
+        Trace(EndTurn());
+        Assert.Equal(sector.MaxSectorHP, sector.CurrentSectorHP);
+        Assert.Equal(xp + 1, mechanics[0].XP);
+        Assert.Empty(Game.Errors);
+    }
+
+    void Trace(string s)
+    {
+        _out.WriteLine(s);
+        foreach (var e in Game.Errors) _out.WriteLine(e);
     }
 
     static List<CharacterStateInternal> Box(Vector3 from, Vector3 to)
