@@ -61,6 +61,56 @@ public class HotspotTests
     }
 
     [Fact]
+    public void AHotspotsStateTasksAndCharactersComeBackWithTheQuickSave()
+    {
+        Init.PrefabCache.Clear();
+        Game.StartToMainMenu();
+        StandInPlayer.LevelLoaded += PlaceMap1Sectors;
+        try
+        {
+            ScenesTransitions.LoadAndStartMap("Map1", DifficultyLevels.Normal, null, true);
+            RunUntilPlayerActionsOfTurn(1);
+
+            HotspotInternal home = Find("GenericSectorCity06");
+            HotspotInternal next = Find("GenericSectorCity07");
+            ICharacterState mover = new List<ICharacterState>(GameManager.Instance.GetPeopleList())[0];
+            System.Type moverType = mover.CharacterLogic.GetType();
+            ((CharacterStateInternal)mover).SetLocation(next);
+            next.AddCharacterToTask(typeof(AttackMapTask), mover, false);
+            home.CurrentSectorHP = 7;
+            home.ResourcesGenerationCurrentValue = 4;
+            home.StoreData("HOTSPOT_TEST_TOKEN", 12);
+            Find("GenericSectorCity08").RemoveFogOfWar();
+            GameManager.Instance.Serializer.QuickSaveGame();
+
+            ScenesTransitions.LoadQuickSave();
+            HotspotInternal saved = home;
+            for (int i = 0; i < 100 && !Object.FindObjectsOfType<HotspotInternal>().Any(h => h.name == saved.name && h != saved); i++)
+            {
+                Runner.RunFrames(1);
+            }
+
+            home = Find("GenericSectorCity06");
+            next = Find("GenericSectorCity07");
+            Assert.Equal(7, home.CurrentSectorHP);
+            Assert.Equal(4, home.ResourcesGenerationCurrentValue);
+            Assert.Equal(12, home.GetData("HOTSPOT_TEST_TOKEN", 0));
+            Assert.Equal(HotspotState.Enemy, next.State);
+            Assert.False(Find("GenericSectorCity08").IsFoggy);
+            Assert.Equal(2, Find("GenericSectorCity08").EnemiesInSector.Count());
+            ICharacterState attacker = Assert.Single(next.GetAllCharacters());
+            Assert.Equal(moverType, attacker.CharacterLogic.GetType());
+            Assert.IsType<AttackMapTask>(next.GetTaskForCharacter(attacker));
+            Assert.True(Game.Errors.Count == 0, string.Join("\n", Game.Errors));
+        }
+        finally
+        {
+            StandInPlayer.LevelLoaded -= PlaceMap1Sectors;
+            Init.PrefabCache.Clear();
+        }
+    }
+
+    [Fact]
     public void TasksArePerformedAtTheUpkeepAndAnAttackedSectorIsSecured()
     {
         Init.PrefabCache.Clear();
