@@ -172,6 +172,13 @@ namespace UnityEngine
             c._go = go;
             go._components.Add(c);
             if (c is ParticleSystem && go.Own(typeof(Renderer)) == null) Add(go, typeof(ParticleSystemRenderer), false);
+            // As in Unity, a 2D collider added beside a sprite takes the sprite's size.
+            if (c is Collider2D col && (go.Own(typeof(SpriteRenderer)) as SpriteRenderer)?.sprite is Sprite sp)
+            {
+                col.offset = sp.bounds.center;
+                if (col is BoxCollider2D box) box.size = sp.bounds.size;
+                if (col is CircleCollider2D circle) circle.radius = Math.Max(sp.bounds.size.x, sp.bounds.size.y) / 2;
+            }
             if (blank) FillBlanks(c, 0);
             if (c is MonoBehaviour mb)
             {
