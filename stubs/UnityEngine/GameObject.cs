@@ -55,12 +55,12 @@ namespace UnityEngine
         internal Component GetComponentInChildren(Type type, bool includeInactive)
         {
             foreach (var t in transform.SelfAndDescendants())
-                if (includeInactive || t._go.activeInHierarchy || t._go == this)
+                if (includeInactive || t._go.activeInHierarchy)
                 {
                     var c = t._go.Own(type);
                     if (c != null) return c;
                 }
-            return _placeholder ? Scene.AddBlank(this, type) : null;
+            return _placeholder ? Own(type) ?? Scene.AddBlank(this, type) : null;
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => transform.SelfAndDescendants()
