@@ -115,6 +115,7 @@ public static class Runner
         {
             GameObject obj = new GameObject("Sector0" + (i + 1));
             obj.transform.position = new Vector3(i * 20f, 0f, 0f);
+            obj.AddComponent<SpriteRenderer>();
             obj.AddComponent<BoxCollider2D>();
             Sector sector = obj.AddComponent<Sector>();
             sector.LinkedSectors = new List<GameObject>();
@@ -132,8 +133,10 @@ public static class Runner
             hotspot.SpawnerNames = new List<string>();
             if (i == 0)
             {
-                string trigger = levelName + "InitTrigger";
-                if (typeof(Init).Assembly.GetType(trigger) != null)
+                // the init triggers are named Map0InitTrigger, Map01InitTrigger, Map2InitTrigger, Map03InitTrigger...
+                string trigger = new[] { levelName, "Map0" + levelName.Substring(3) }
+                    .Select(n => n + "InitTrigger").FirstOrDefault(n => typeof(Init).Assembly.GetType(n) != null);
+                if (trigger != null)
                 {
                     hotspot.TriggerNames.Add(trigger);
                 }
