@@ -136,10 +136,9 @@ public static class Runner
             hotspot.SpawnerNames = new List<string>();
             if (i == 0)
             {
-                // the init triggers are named with the level's number in one or two digits (Map0, Map01, Map2, Map06...)
-                int number = int.Parse(levelName.Substring(3));
-                string trigger = new[] { "Map" + number, "Map" + number.ToString("00") }.Select(m => m + "InitTrigger")
-                    .FirstOrDefault(t => typeof(Init).Assembly.GetType(t) != null);
+                // the init triggers are named Map0InitTrigger, Map01InitTrigger, Map2InitTrigger, Map03InitTrigger...
+                string trigger = new[] { levelName, "Map0" + levelName.Substring(3) }
+                    .Select(n => n + "InitTrigger").FirstOrDefault(n => typeof(Init).Assembly.GetType(n) != null);
                 if (trigger != null)
                 {
                     hotspot.TriggerNames.Add(trigger);
