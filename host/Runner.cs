@@ -13,6 +13,11 @@ public static class Runner
     {
         StandInPlayer.LevelLoaded -= PlacePlaceholderMap;
         StandInPlayer.LevelLoaded += PlacePlaceholderMap;
+        // the battle screen's scene holds a shield for each side and a close button on its win and lose panels
+        GameObject.Find("BattleScreen UI Root/Panel/AlliesShield").GetComponent<CombatShieldsScript>().IsAlliesShield = true;
+        GameObject.Find("BattleScreen UI Root/Panel/EnemiesShield").GetComponent<CombatShieldsScript>();
+        GameObject.Find("BattleScreen UI Root/Panel/WINBorder/CloseButton").GetComponent<BattleScreenCloseButton>();
+        GameObject.Find("BattleScreen UI Root/Panel/LOSEBorder/CloseButton").GetComponent<BattleScreenCloseButton>();
         GameObject init = new GameObject("Init");
         init.AddComponent<Init>();
         return init;
@@ -45,6 +50,12 @@ public static class Runner
                 RunFrames(1);
                 break;
             case "send":
+                if (rest.StartsWith("\""))
+                {
+                    // a quoted path may hold spaces ("BattleScreen UI Root/Panel/AttackButton")
+                    int end = rest.IndexOf('"', 1);
+                    words = new[] { words[0], rest.Substring(1, end - 1) }.Concat(rest.Substring(end + 1).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)).ToArray();
+                }
                 GameObject target = GameObject.Find(words[1]);
                 if (words.Length > 3)
                 {

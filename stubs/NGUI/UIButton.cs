@@ -55,9 +55,18 @@ public class EventDelegate
         public Type expectedType = typeof(object);
     }
 
+    public delegate void Callback();
+
     private readonly MonoBehaviour _target;
     private readonly MethodInfo _method;
     private readonly Parameter[] _parameters;
+    private readonly Callback _callback;
+
+    public EventDelegate(Callback callback)
+    {
+        _callback = callback;
+        _parameters = new Parameter[0];
+    }
 
     public EventDelegate(MonoBehaviour target, string methodName)
     {
@@ -78,6 +87,11 @@ public class EventDelegate
 
     public bool Execute()
     {
+        if (_callback != null)
+        {
+            _callback();
+            return true;
+        }
         if (_method == null || _target == null)
         {
             return false;
@@ -95,6 +109,11 @@ public class EventDelegate
     {
         list.Clear();
         list.Add(del);
+    }
+
+    public static void Set(List<EventDelegate> list, Callback callback)
+    {
+        Set(list, new EventDelegate(callback));
     }
 
     public static void Execute(List<EventDelegate> list)

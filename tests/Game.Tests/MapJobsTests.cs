@@ -118,6 +118,47 @@ public class MapJobsTests
         Assert.Empty(Game.Errors);
     }
 
+    // Ends the turn with Enter and runs frames until the battle screen opens or the next turn starts.
+    static void EndTurnToBattle()
+    {
+        int turn = GameManager.Instance.CurrentTurn;
+        Run("key Return");
+        for (int i = 0; i < 300 && GameManager.Instance.CurrentTurn == turn && Battle == null; i++) Runner.RunFrames(1);
+        Runner.RunFrames(2);
+    }
+
+    static HUDBattleScreen Battle => HUDGeneral.RootGameObject.GetComponent<HUDBattleScreen>();
+
+    [Fact]
+    public void AnAttackOpensTheBattleScreenAndAWinSecuresTheSector()
+    {
+        StartMap();
+        var fighters = People.Where(c => c.Stats.Combat >= 38).ToArray();
+        Click(Token(fighters[0]));
+        foreach (var c in fighters.Skip(1)) Click(Token(c), "LeftShift");
+        Drag(Token(fighters[0]), "Sector02");
+        int leadership = GameManager.Instance.CurrentLeadershipDisplay;
+        int xp = fighters[0].XP;
+        EndTurnToBattle();
+        Trace(GameManager.Instance.CurrentTurnPhase + " turn " + GameManager.Instance.CurrentTurn + " " + string.Join(",", fighters.Select(f => f.GetLocation() + ":" + ((HotspotInternal)f.GetLocation()).GetTaskForCharacter(f))));
+        Assert.NotNull(Battle);
+        var battle = Battle.GetOngoingBattle();
+        Assert.Equal(BattleType.Attack, battle.InternalState.BattleType);
+        Trace(Run("screen"));
+        for (int i = 0; i < 20 && !battle.HasEnded(); i++)
+        {
+            Trace(Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60"));
+        }
+        Trace(Run("screen"));
+        Assert.Equal(BattleOutcome.Won, battle.InternalState.FinalOutcome);
+        Run("send \"BattleScreen UI Root/Panel/WINBorder/CloseButton\" OnClick", "frames 200");
+        Assert.Null(Battle);
+        Assert.Equal(HotspotState.Secured, Hotspot("Sector02").State);
+        Assert.True(fighters[0].XP > xp);
+        Assert.Equal(leadership + 2, GameManager.Instance.CurrentLeadershipDisplay);
+        Assert.Empty(Game.Errors);
+    }
+
     void Trace(string s)
     {
         _out.WriteLine(s);

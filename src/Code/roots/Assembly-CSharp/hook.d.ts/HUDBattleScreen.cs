@@ -629,6 +629,18 @@ namespace IxveVel.InternalGameCode
 			
 			DebugUtils.Assert(_alliesShield != null, "Did not find Allies shield!");
 			DebugUtils.Assert(_enemyShield != null, "Did not find Enemies shield!");
+
+            AttackButton = SetupButton("Panel/AttackButton", AttackButtonClick);
+            UseItemButton = SetupButton("Panel/UseItemButton", UseItemButtonClick);
+            WithdrawButton = SetupButton("Panel/WithdrawButton", WithdrawButtonClick);
+            CloseItemButton = SetupButton("Panel/ItemBox/CloseItemButton", CloseItemButtonClick);
+		}
+
+        private static UIButton SetupButton(string path, EventDelegate.Callback onClick)
+        {
+            UIButton button = NGUIBattleScreen.Instance.GetObject(path).GetComponent<UIButton>();
+            EventDelegate.Set(button.onClick, onClick);
+            return button;
 		}
 
         private void CloseUI()
