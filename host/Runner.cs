@@ -13,7 +13,8 @@ public static class Runner
     {
         StandInPlayer.LevelLoaded -= PlacePlaceholderMap;
         StandInPlayer.LevelLoaded += PlacePlaceholderMap;
-        // the battle screen's scene holds a shield for each side and a close button on its win and lose panels
+        // the battle screen's scene holds its item box, a shield for each side and a close button on its win and lose panels
+        GameObject.Find("BattleScreen UI Root").GetComponent<ItemBox>();
         GameObject.Find("BattleScreen UI Root/Panel/AlliesShield").GetComponent<CombatShieldsScript>().IsAlliesShield = true;
         GameObject.Find("BattleScreen UI Root/Panel/EnemiesShield").GetComponent<CombatShieldsScript>();
         GameObject.Find("BattleScreen UI Root/Panel/WINBorder/CloseButton").GetComponent<BattleScreenCloseButton>();

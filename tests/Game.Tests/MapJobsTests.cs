@@ -159,6 +159,33 @@ public class MapJobsTests
         Assert.Empty(Game.Errors);
     }
 
+    [Fact]
+    public void InABattleAnItemIsUsedThenTheCharacterWithdraws()
+    {
+        StartMap();
+        var leoric = People.First(c => c.CharacterLogic is LeoricCharacter);
+        Click(Token(leoric));
+        Drag(Token(leoric), "Sector02");
+        GameManager.Instance.CreateItemAndAddItemToGlobalInventory(new FragGrenade());
+        EndTurnToBattle();
+        var battle = Battle.GetOngoingBattle();
+        int enemies = battle.GetTotalEnemyPoints();
+        Trace(Run("send \"BattleScreen UI Root/Panel/UseItemButton\" OnClick", "frames 2", "screen"));
+        var grenade = Assert.Single(UnityEngine.Object.FindObjectsOfType<BattleScreenItemsListButton>());
+        grenade.SendMessage("OnClick");
+        Trace(Run("frames 2", "screen"));
+        Assert.True(battle.GetTotalEnemyPoints() < enemies);
+        Assert.Empty(GameManager.Instance.GetUnequippedItems());
+        Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
+        Assert.False(battle.HasEnded());
+        Assert.Equal(2, battle.BattleTurn);
+        Trace(Run("send \"BattleScreen UI Root/Panel/WithdrawButton\" OnClick", "frames 100"));
+        Assert.Equal(BattleOutcome.Lost, battle.InternalState.FinalOutcome);
+        Assert.Null(Battle);
+        Assert.Equal(HotspotState.Enemy, Hotspot("Sector02").State);
+        Assert.Empty(Game.Errors);
+    }
+
     void Trace(string s)
     {
         _out.WriteLine(s);
