@@ -129,9 +129,9 @@ public static class Runner
         for (int i = 0; i < 4; i++)
         {
             GameObject obj = new GameObject("Sector0" + (i + 1));
-            obj.transform.position = new Vector3(i * 20f, 0f, 0f);
+            obj.transform.position = new Vector3(i * 50f, 0f, 0f);
             obj.AddComponent<SpriteRenderer>();
-            obj.AddComponent<BoxCollider2D>();
+            obj.AddComponent<BoxCollider2D>().size = new Vector2(40f, 40f);
             Sector sector = obj.AddComponent<Sector>();
             sector.LinkedSectors = new List<GameObject>();
             sector.OriginalSpawn = new List<EnemySpawnInfo>();

@@ -13,6 +13,8 @@ public class MapJobsTests
     // New game through the main menu's handlers (map picker, difficulty) on Map6: nine characters in Sector01.
     static void StartMap()
     {
+        // a fresh process has no modal window open: an earlier test may have left one
+        typeof(HUDGeneral).GetField("_modalWindowsCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
         Game.StartToMainMenu();
         var menu = GameObject.Find("Menu Manager").GetComponent<MainMenuUiFunctions>();
         Runner.RunFrames(1);
@@ -80,25 +82,48 @@ public class MapJobsTests
         foreach (var c in people.Skip(1)) Click(Token(c), "LeftShift");
         var hotspot = (HotspotInternal)people[0].GetLocation();
         var tasks = hotspot.GetAvailableTasks(people.Cast<ICharacterState>().ToList()).ToList();
-        Drag(Token(people[0]), hotspot.name);
+        // dropped on their own sector, away from the tokens
+        var spot = new GameObject("DropSpot");
+        spot.transform.position = hotspot.transform.position + new Vector3(0, 15);
+        Drag(Token(people[0]), "DropSpot");
+        UnityEngine.Object.Destroy(spot);
         var wheel = UnityEngine.Object.FindObjectsOfType<AvailableActionsPopup.TaskWheelAction>();
-        System.Console.WriteLine(string.Join(" | ", wheel.Select(w => w.Tooltip + "@" + w.transform.parent?.name)) + " tasks " + string.Join(",", tasks));
         Assert.Equal(tasks.Count, wheel.Length);
         wheel[tasks.FindIndex(t => t.GetType() == taskType)].SendMessage("OnClick");
         Runner.RunFrames(1);
     }
 
-    static string EndTurn()
+    // Ends the turn with Enter, plays the battles that come (Attack until the end, then Close) and closes the
+    // reports with Enter, until the next turn's player actions.
+    static int _battles;
+
+    static string FinishTurn()
     {
+        OngoingBattleState seen = null;
+        _battles = 0;
         int turn = GameManager.Instance.CurrentTurn;
         var w = new StringWriter();
         Runner.Execute("key Return", w);
-        for (int i = 0; i < 100 && GameManager.Instance.CurrentTurn == turn; i++)
+        for (int i = 0; i < 1000 && !(GameManager.Instance.CurrentTurn > turn && GameManager.Instance.CurrentTurnPhase == TurnPhase.PlayerActions && !HUDGeneral.IsModalWindowOpened); i++)
         {
-            Runner.RunFrames(10);
-            w.WriteLine(GameManager.Instance.CurrentTurnPhase + " modal " + HUDGeneral.IsModalWindowOpened);
-            Runner.Execute("screen", w);
+            var battle = Battle?.GetOngoingBattle();
+            if (battle != null && battle != seen)
+            {
+                _battles++;
+                seen = battle;
+            }
+            if (battle != null && battle.HasEnded() && battle.InternalState.FinalOutcome != BattleOutcome.Unknown)
+                Runner.Execute("send \"BattleScreen UI Root/Panel/" + (battle.InternalState.FinalOutcome == BattleOutcome.Won ? "WIN" : "LOSE") + "Border/CloseButton\" OnClick", w);
+            else if (battle != null && HUDBattleScreen.AttackButton.isEnabled)
+                Runner.Execute("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", w);
+            else if (battle == null && HUDGeneral.IsModalWindowOpened && i % 10 == 9)
+            {
+                Runner.Execute("screen", w);
+                Runner.Execute("key Return", w);
+            }
+            Runner.RunFrames(1);
         }
+        Assert.Equal(turn + 1, GameManager.Instance.CurrentTurn);
         return w.ToString();
     }
 
@@ -112,9 +137,104 @@ public class MapJobsTests
         AssignThroughTheWheel(typeof(FortifyMapTask), mechanics);
         Assert.All(mechanics, c => Assert.IsType<FortifyMapTask>(sector.GetTaskForCharacter(c)));
         int xp = mechanics[0].XP;
-        Trace(EndTurn());
+        Trace(FinishTurn());
         Assert.Equal(sector.MaxSectorHP, sector.CurrentSectorHP);
         Assert.Equal(xp + 1, mechanics[0].XP);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void GarrisonThroughTheWheelDefendsTheSectorWhenEnemiesAttack()
+    {
+        StartMap();
+        var leoric = People.First(c => c.CharacterLogic is LeoricCharacter);
+        var sector = Hotspot("Sector01");
+        AssignThroughTheWheel(typeof(FortifyMapTask), leoric);
+        AssignThroughTheWheel(typeof(GarrisonMapTask), leoric);
+        Assert.IsType<GarrisonMapTask>(sector.GetTaskForCharacter(leoric));
+        EndTurnToBattle();
+        var battle = Battle.GetOngoingBattle();
+        Assert.Equal(BattleType.Defense, battle.InternalState.BattleType);
+        Assert.Contains(leoric, battle.InternalState.Allies);
+    }
+
+    [Fact]
+    public void FlashFortifyRaisesWallsAndRallyAtOnceAndCosts20ScrapsAtUpkeep()
+    {
+        StartMap();
+        var medic = People.First(c => c.CharacterLogic is MicahCharacter);
+        var sector = Hotspot("Sector01");
+        int scraps = GameManager.Instance.CurrentScrapsDisplay;
+        AssignThroughTheWheel(typeof(FlashFortifyMapTask), medic);
+        Assert.Equal(sector.MaxSectorHP, sector.CurrentSectorHP);
+        Assert.Equal(Math.Min(2 * medic.Stats.Medicine, sector.LinkedSector.SectorStatResourcesMaxValue), sector.ResourcesGenerationCurrentValue);
+        Assert.Equal(scraps - 20, GameManager.Instance.CurrentScrapsDisplay);
+        int generated = GameManager.Instance.ScrapsGenerated;
+        FinishTurn();
+        // 20 spent at the upkeep, 20 set aside again as the rally is not full yet
+        Assert.Equal(scraps - 40 + generated, GameManager.Instance.CurrentScrapsDisplay);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void BombardmentCosts15ScrapsAndKeepsTheNextEnemySectorFromAttacking()
+    {
+        StartMap();
+        var leoric = People.First(c => c.CharacterLogic is LeoricCharacter);
+        int scraps = GameManager.Instance.CurrentScrapsDisplay;
+        AssignThroughTheWheel(typeof(BombardmentMapTask), leoric);
+        Assert.Equal(scraps - 15, GameManager.Instance.CurrentScrapsDisplay);
+        int generated = GameManager.Instance.ScrapsGenerated;
+        Trace(FinishTurn());
+        Assert.Equal(0, _battles);
+        // 15 spent at the upkeep, 15 set aside again for the next turn's bombardment
+        Assert.Equal(scraps - 30 + generated, GameManager.Instance.CurrentScrapsDisplay);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void RallyAddsTheLeadersPointsToTheSectorsRallyAtUpkeep()
+    {
+        StartMap();
+        var leader = People.First(c => c.CharacterLogic is CecaeliaCharacter);
+        var sector = Hotspot("Sector01");
+        sector.ResourcesGenerationCurrentValue = 0;
+        AssignThroughTheWheel(typeof(GainSectorWithLeadershipMapTask), leader);
+        FinishTurn();
+        Assert.Equal(Math.Min(leader.Stats.Leadership, sector.LinkedSector.SectorStatResourcesMaxValue), sector.ResourcesGenerationCurrentValue);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void MilitiaInAnEnemySectorSpends20LeadershipAndWoundsTheEnemies()
+    {
+        StartMap();
+        var leader = People.First(c => c.CharacterLogic is CecaeliaCharacter);
+        Click(Token(leader));
+        Drag(Token(leader), "Sector02");
+        var enemySector = Hotspot("Sector02");
+        int leadership = GameManager.Instance.CurrentLeadershipDisplay;
+        int hp = enemySector.EnemiesInSector.GetUnrolledEnemyList().Sum(m => m.CurrentHP);
+        AssignThroughTheWheel(typeof(MilitiaMapTask), leader);
+        Assert.Equal(leadership - 20, GameManager.Instance.CurrentLeadershipDisplay);
+        Trace(FinishTurn());
+        Assert.True(enemySector.EnemiesInSector.GetUnrolledEnemyList().Sum(m => m.CurrentHP) < hp);
+        Assert.Equal(HotspotState.Enemy, enemySector.State);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void MedicSpendsFoodToHealTheWoundedAtUpkeep()
+    {
+        StartMap();
+        var medic = People.First(c => c.CharacterLogic is MicahCharacter);
+        var wounded = People.First(c => c.CharacterLogic is LeoricCharacter);
+        wounded.ModifyHPs(-5);
+        int food = GameManager.Instance.CurrentFoodDisplay;
+        AssignThroughTheWheel(typeof(MedicMapTask), medic);
+        Assert.Equal(food - 5, GameManager.Instance.CurrentFoodDisplay);
+        Trace(FinishTurn());
+        Assert.Equal(wounded.Stats.Combat, wounded.CurrentHP);
         Assert.Empty(Game.Errors);
     }
 
@@ -140,7 +260,6 @@ public class MapJobsTests
         int leadership = GameManager.Instance.CurrentLeadershipDisplay;
         int xp = fighters[0].XP;
         EndTurnToBattle();
-        Trace(GameManager.Instance.CurrentTurnPhase + " turn " + GameManager.Instance.CurrentTurn + " " + string.Join(",", fighters.Select(f => f.GetLocation() + ":" + ((HotspotInternal)f.GetLocation()).GetTaskForCharacter(f))));
         Assert.NotNull(Battle);
         var battle = Battle.GetOngoingBattle();
         Assert.Equal(BattleType.Attack, battle.InternalState.BattleType);
