@@ -19,6 +19,12 @@ public static class Runner
         GameObject.Find("BattleScreen UI Root/Panel/EnemiesShield").GetComponent<CombatShieldsScript>();
         GameObject.Find("BattleScreen UI Root/Panel/WINBorder/CloseButton").GetComponent<BattleScreenCloseButton>();
         GameObject.Find("BattleScreen UI Root/Panel/LOSEBorder/CloseButton").GetComponent<BattleScreenCloseButton>();
+        // the recruitment screen's scene holds a button for each class to recruit, labelled with the class
+        foreach (GenericCharacterArchetype archetype in Enum.GetValues(typeof(GenericCharacterArchetype)))
+        {
+            GameObject.Find("UIRootRecruitementScreen/ClipPanel/ClassSelection/" + archetype).GetComponent<OnSelectedClassInRecruitmentMenu>().charTypeIndex = (int)archetype;
+            GameObject.Find("UIRootRecruitementScreen/ClipPanel/ClassSelection/" + archetype + "/Label").GetComponent<UILabel>().text = archetype.ToString();
+        }
         GameObject init = new GameObject("Init");
         init.AddComponent<Init>();
         return init;
@@ -154,6 +160,19 @@ public static class Runner
                 if (trigger != null)
                 {
                     hotspot.TriggerNames.Add(trigger);
+                }
+                // the first sector holds a tavern and a workshop, each a secondary hotspot linked to its building
+                foreach (string building in new[] { "Tavern", "Workshop" })
+                {
+                    GameObject special = new GameObject(building);
+                    special.transform.parent = obj.transform;
+                    special.transform.localPosition = new Vector3(building == "Tavern" ? -12f : 12f, 12f, 0f);
+                    special.AddComponent<SpriteRenderer>();
+                    special.AddComponent<BoxCollider2D>().size = new Vector2(6f, 6f);
+                    Hotspot secondary = special.AddComponent<Hotspot>();
+                    secondary.SetupValuesForSecondaryHotspots(hotspot);
+                    secondary.LinkedObject = special;
+                    secondary.SpecialBuildingType = building;
                 }
             }
             else

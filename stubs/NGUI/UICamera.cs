@@ -1,4 +1,5 @@
 // Stand-in for NGUI's UICamera and UITooltip (the project's copy, with tooltip types), written for this project: the runner's pointer is the hovered object.
+using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -23,8 +24,9 @@ public class UICamera : MonoBehaviour
     {
         get
         {
+            // a disabled button turns its collider off: the pointer goes through it
             GameObject go = StandInPlayer.PointedObject;
-            return go != null && go.activeInHierarchy ? go : null;
+            return go != null && go.activeInHierarchy && !go.GetComponents<UIButton>().Any(b => !b.isEnabled) ? go : null;
         }
     }
 

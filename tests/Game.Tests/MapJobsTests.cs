@@ -89,7 +89,8 @@ public class MapJobsTests
         UnityEngine.Object.Destroy(spot);
         var wheel = UnityEngine.Object.FindObjectsOfType<AvailableActionsPopup.TaskWheelAction>();
         Assert.Equal(tasks.Count, wheel.Length);
-        wheel[tasks.FindIndex(t => t.GetType() == taskType)].SendMessage("OnClick");
+        StandInPlayer.PointAt(wheel[tasks.FindIndex(t => t.GetType() == taskType)].gameObject);
+        Run("mouse 0 click");
         Runner.RunFrames(1);
     }
 
@@ -235,6 +236,56 @@ public class MapJobsTests
         Assert.Equal(food - 5, GameManager.Instance.CurrentFoodDisplay);
         Trace(FinishTurn());
         Assert.Equal(wounded.Stats.Combat, wounded.CurrentHP);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void RecruitInTheSecuredTavernSpendsLeadershipAndPlacesTheNewCharacter()
+    {
+        StartMap();
+        int people = People.Count;
+        int leadership = GameManager.Instance.CurrentLeadershipDisplay;
+        Trace(Run("point Sector01/Tavern", "frames 2", "mouse 0 click", "frames 2", "screen"));
+        Assert.True(NGUIRecruitScreen.Instance.IsUIOpened);
+        Trace(Run("send \"UIRootRecruitementScreen/ClipPanel/ClassSelection/Mechanic\" OnClick", "screen"));
+        Trace(Run("send \"UIRootRecruitementScreen/ClipPanel/LevelSelection/Level1\" OnClick", "screen"));
+        int cost = GameObject.Find("UIRootRecruitementScreen/ClipPanel/ConfirmButton/RecruitButton").GetComponent<OnConfirmRecruitCharacter>().LeadershipCost;
+        string report = Run("send \"UIRootRecruitementScreen/ClipPanel/ConfirmButton/RecruitButton\" OnClick", "frames 5", "screen");
+        Assert.Contains(Text.Get("RecruitTaskSuccess").Translate(), report);
+        Assert.False(NGUIRecruitScreen.Instance.IsUIOpened);
+        Assert.Equal(people + 1, People.Count);
+        var recruit = People.Last();
+        Assert.Equal(GenericCharacterArchetype.Mechanic, recruit.CharacterInfo.Archetype);
+        Assert.Equal("Sector01", ((HotspotInternal)recruit.GetLocation()).name);
+        Assert.Equal(leadership - cost, GameManager.Instance.CurrentLeadershipDisplay);
+        Run("key Return", "frames 2");
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void WithoutEnoughLeadershipTheRecruitButtonIsDisabledAndAClickRecruitsNoOne()
+    {
+        StartMap();
+        GameManager.Instance.ModifyCurrentLeadership(10 - GameManager.Instance.CurrentLeadershipDisplay);
+        int people = People.Count;
+        Run("point Sector01/Tavern", "frames 2", "mouse 0 click", "frames 2");
+        Assert.False(GameObject.Find("UIRootRecruitementScreen/ClipPanel/ConfirmButton/RecruitButton").GetComponent<UIButton>().isEnabled);
+        Run("point UIRootRecruitementScreen/ClipPanel/ConfirmButton/RecruitButton", "mouse 0 click", "frames 2");
+        Assert.True(NGUIRecruitScreen.Instance.IsUIOpened);
+        Assert.Equal(people, People.Count);
+        Assert.Equal(10, GameManager.Instance.CurrentLeadershipDisplay);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void WithoutEnoughScrapsTheBombardmentIsGreyedInTheWheelAndAClickAssignsNothing()
+    {
+        StartMap();
+        GameManager.Instance.ModifyCurrentScraps(10 - GameManager.Instance.CurrentScrapsDisplay);
+        var leoric = People.First(c => c.CharacterLogic is LeoricCharacter);
+        AssignThroughTheWheel(typeof(BombardmentMapTask), leoric);
+        Assert.IsType<GarrisonMapTask>(Hotspot("Sector01").GetTaskForCharacter(leoric));
+        Assert.Equal(10, GameManager.Instance.CurrentScrapsDisplay);
         Assert.Empty(Game.Errors);
     }
 
