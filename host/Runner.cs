@@ -13,21 +13,32 @@ public static class Runner
     {
         StandInPlayer.LevelLoaded -= PlacePlaceholderMap;
         StandInPlayer.LevelLoaded += PlacePlaceholderMap;
-        // the battle screen's scene holds its item box, a shield for each side and a close button on its win and lose panels
-        GameObject.Find("BattleScreen UI Root").GetComponent<ItemBox>();
-        GameObject.Find("BattleScreen UI Root/Panel/AlliesShield").GetComponent<CombatShieldsScript>().IsAlliesShield = true;
-        GameObject.Find("BattleScreen UI Root/Panel/EnemiesShield").GetComponent<CombatShieldsScript>();
-        GameObject.Find("BattleScreen UI Root/Panel/WINBorder/CloseButton").GetComponent<BattleScreenCloseButton>();
-        GameObject.Find("BattleScreen UI Root/Panel/LOSEBorder/CloseButton").GetComponent<BattleScreenCloseButton>();
-        // the recruitment screen's scene holds a button for each class to recruit, labelled with the class
+        // the HUD scenes' objects that the code reaches by their scripts: the battle screen's item box, a shield for
+        // each side and a close button on its win and lose panels; the recruitment screen's class buttons; the
+        // workshop screen's script, its close button and the Yes/No of its switch confirmation, hidden until asked
+        Place<ItemBox>("BattleScreen UI Root");
+        Place<CombatShieldsScript>("BattleScreen UI Root/Panel/AlliesShield").IsAlliesShield = true;
+        Place<CombatShieldsScript>("BattleScreen UI Root/Panel/EnemiesShield");
+        Place<BattleScreenCloseButton>("BattleScreen UI Root/Panel/WINBorder/CloseButton");
+        Place<BattleScreenCloseButton>("BattleScreen UI Root/Panel/LOSEBorder/CloseButton");
         foreach (GenericCharacterArchetype archetype in Enum.GetValues(typeof(GenericCharacterArchetype)))
         {
-            GameObject.Find("UIRootRecruitementScreen/ClipPanel/ClassSelection/" + archetype).GetComponent<OnSelectedClassInRecruitmentMenu>().charTypeIndex = (int)archetype;
-            GameObject.Find("UIRootRecruitementScreen/ClipPanel/ClassSelection/" + archetype + "/Label").GetComponent<UILabel>().text = archetype.ToString();
+            Place<OnSelectedClassInRecruitmentMenu>("UIRootRecruitementScreen/ClipPanel/ClassSelection/" + archetype).charTypeIndex = (int)archetype;
+            Place<UILabel>("UIRootRecruitementScreen/ClipPanel/ClassSelection/" + archetype + "/Label").text = archetype.ToString();
         }
+        Place<WorkshopScreenScript>("UIRootCraftingScreen");
+        Place<WorkshopScreenCloseButton>("UIRootCraftingScreen/ClipPanel/CloseButton");
+        Place<AutoButton>("UIRootCraftingScreen/ClipPanel/Panel/ButtonYes").Type = AutoButtonType.CraftingScreenModalYes;
+        Place<AutoButton>("UIRootCraftingScreen/ClipPanel/Panel/ButtonNo").Type = AutoButtonType.CraftingScreenModalNo;
+        GameObject.Find("UIRootCraftingScreen/ClipPanel/Panel").SetActive(false);
         GameObject init = new GameObject("Init");
         init.AddComponent<Init>();
         return init;
+    }
+
+    static T Place<T>(string path) where T : Component
+    {
+        return GameObject.Find(path).GetComponent<T>();
     }
 
     public static void RunFrames(int count)

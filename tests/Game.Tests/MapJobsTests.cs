@@ -289,6 +289,56 @@ public class MapJobsTests
         Assert.Empty(Game.Errors);
     }
 
+    static WorkshopScreenItemsListButton CraftItem(Type item) =>
+        UnityEngine.Object.FindObjectsOfType<WorkshopScreenItemsListButton>().First(b => b.Item != null && b.Item.ItemLogic.GetType() == item);
+
+    static void ClickOn(Component c)
+    {
+        StandInPlayer.PointAt(c.gameObject);
+        Run("mouse 0 click");
+    }
+
+    // The workshop opens as the crafting task is first given, then by a click on it; the item slot lists the items
+    [Fact]
+    public void WorkshopCraftsTheChosenItemAtUpkeepAfterASwitch()
+    {
+        StartMap();
+        var leoric = People.First(c => c.CharacterLogic is LeoricCharacter);
+        var workshop = (Workshop)GameObject.Find("Sector01/Workshop").GetComponent<HotspotInternal>().SpecialBuilding;
+        int scraps = GameManager.Instance.CurrentScrapsDisplay;
+        AssignThroughTheWheel(typeof(CraftingMapTask), leoric);
+        Assert.True(NGUICraftingScreen.Instance.IsUIOpened);
+        Run("send \"UIRootCraftingScreen/ClipPanel/ItemSlot\" OnClick");
+        ClickOn(CraftItem(typeof(ChainShirt)));
+        Assert.IsType<ChainShirt>(workshop.ItemBeingCrafted);
+        Assert.Equal(scraps - 40, GameManager.Instance.CurrentScrapsDisplay);
+        Run("send \"UIRootCraftingScreen/ClipPanel/CloseButton\" OnClick");
+        Assert.False(NGUICraftingScreen.Instance.IsUIOpened);
+
+        int generated = GameManager.Instance.ScrapsGenerated;
+        FinishTurn();
+        Assert.Equal(leoric.Stats.Mechanics, workshop.CraftingProgress);
+
+        // switching to another item asks first, then gives the first one's scraps back
+        Run("point Sector01/Workshop", "frames 2", "mouse 0 click");
+        Assert.True(NGUICraftingScreen.Instance.IsUIOpened);
+        Run("send \"UIRootCraftingScreen/ClipPanel/ItemSlot\" OnClick");
+        ClickOn(CraftItem(typeof(BigWrench)));
+        Assert.True(NGUICraftingScreen.Instance.ModalPanel.activeSelf);
+        Assert.IsType<ChainShirt>(workshop.ItemBeingCrafted);
+        Run("frames 1", "send \"UIRootCraftingScreen/ClipPanel/Panel/ButtonYes\" OnClick");
+        Assert.IsType<BigWrench>(workshop.ItemBeingCrafted);
+        Assert.Equal(0, workshop.CraftingProgress);
+        Assert.Equal(scraps + generated - 15, GameManager.Instance.CurrentScrapsDisplay);
+        Run("send \"UIRootCraftingScreen/ClipPanel/CloseButton\" OnClick");
+
+        string turn = FinishTurn();
+        Assert.Contains(GameManager.Instance.GetUnequippedItems(), i => i.ItemLogic is BigWrench);
+        Assert.Null(workshop.ItemBeingCrafted);
+        Assert.Contains(Text.Get("ItemHasFinishedCraftingText", new BigWrench().DisplayName).Translate(), turn);
+        Assert.Empty(Game.Errors);
+    }
+
     // Ends the turn with Enter and runs frames until the battle screen opens or the next turn starts.
     static void EndTurnToBattle()
     {
