@@ -13,24 +13,8 @@ public static class Runner
     {
         StandInPlayer.LevelLoaded -= PlacePlaceholderMap;
         StandInPlayer.LevelLoaded += PlacePlaceholderMap;
-        // the HUD scenes' objects that the code reaches by their scripts: the battle screen's item box, a shield for
-        // each side and a close button on its win and lose panels; the recruitment screen's class buttons; the
-        // workshop screen's script, its close button and the Yes/No of its switch confirmation, hidden until asked
-        Place<ItemBox>("BattleScreen UI Root");
-        Place<CombatShieldsScript>("BattleScreen UI Root/Panel/AlliesShield").IsAlliesShield = true;
-        Place<CombatShieldsScript>("BattleScreen UI Root/Panel/EnemiesShield");
-        Place<BattleScreenCloseButton>("BattleScreen UI Root/Panel/WINBorder/CloseButton");
-        Place<BattleScreenCloseButton>("BattleScreen UI Root/Panel/LOSEBorder/CloseButton");
-        foreach (GenericCharacterArchetype archetype in Enum.GetValues(typeof(GenericCharacterArchetype)))
-        {
-            Place<OnSelectedClassInRecruitmentMenu>("UIRootRecruitementScreen/ClipPanel/ClassSelection/" + archetype).charTypeIndex = (int)archetype;
-            Place<UILabel>("UIRootRecruitementScreen/ClipPanel/ClassSelection/" + archetype + "/Label").text = archetype.ToString();
-        }
-        Place<WorkshopScreenScript>("UIRootCraftingScreen");
-        Place<WorkshopScreenCloseButton>("UIRootCraftingScreen/ClipPanel/CloseButton");
-        Place<AutoButton>("UIRootCraftingScreen/ClipPanel/Panel/ButtonYes").Type = AutoButtonType.CraftingScreenModalYes;
-        Place<AutoButton>("UIRootCraftingScreen/ClipPanel/Panel/ButtonNo").Type = AutoButtonType.CraftingScreenModalNo;
-        GameObject.Find("UIRootCraftingScreen/ClipPanel/Panel").SetActive(false);
+        StandInPlayer.LevelLoaded -= PlaceHUDSceneObjects;
+        StandInPlayer.LevelLoaded += PlaceHUDSceneObjects;
         GameObject init = new GameObject("Init");
         init.AddComponent<Init>();
         return init;
@@ -132,6 +116,42 @@ public static class Runner
             name = "Alpha" + name;
         }
         return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
+    }
+
+    // The HUD scenes are not written either: as each loads, the objects that the code reaches by their scripts are
+    // placed, set as their scene would: the battle screen's item box, a shield for each side and a close button on its
+    // win and lose panels; the recruitment screen's class buttons; the workshop screen's script, its close button and
+    // the Yes/No of its switch confirmation, hidden until asked; the character screen's script and close button.
+    static void PlaceHUDSceneObjects(string sceneName)
+    {
+        switch (sceneName)
+        {
+            case "BattleScreen":
+                Place<ItemBox>("BattleScreen UI Root");
+                Place<CombatShieldsScript>("BattleScreen UI Root/Panel/AlliesShield").IsAlliesShield = true;
+                Place<CombatShieldsScript>("BattleScreen UI Root/Panel/EnemiesShield");
+                Place<BattleScreenCloseButton>("BattleScreen UI Root/Panel/WINBorder/CloseButton");
+                Place<BattleScreenCloseButton>("BattleScreen UI Root/Panel/LOSEBorder/CloseButton");
+                break;
+            case "RecruitementScreen":
+                foreach (GenericCharacterArchetype archetype in Enum.GetValues(typeof(GenericCharacterArchetype)))
+                {
+                    Place<OnSelectedClassInRecruitmentMenu>("UIRootRecruitementScreen/ClipPanel/ClassSelection/" + archetype).charTypeIndex = (int)archetype;
+                    Place<UILabel>("UIRootRecruitementScreen/ClipPanel/ClassSelection/" + archetype + "/Label").text = archetype.ToString();
+                }
+                break;
+            case "WorkshopScreen":
+                Place<WorkshopScreenScript>("UIRootCraftingScreen");
+                Place<WorkshopScreenCloseButton>("UIRootCraftingScreen/ClipPanel/CloseButton");
+                Place<AutoButton>("UIRootCraftingScreen/ClipPanel/Panel/ButtonYes").Type = AutoButtonType.CraftingScreenModalYes;
+                Place<AutoButton>("UIRootCraftingScreen/ClipPanel/Panel/ButtonNo").Type = AutoButtonType.CraftingScreenModalNo;
+                GameObject.Find("UIRootCraftingScreen/ClipPanel/Panel").SetActive(false);
+                break;
+            case "CharacterScreen":
+                Place<CharacterScreenScript>("UIRootCharacterScreen");
+                Place<AutoButton>("UIRootCharacterScreen/ClipPanel/CloseButton").Type = AutoButtonType.CloseCharacterScreen;
+                break;
+        }
     }
 
     // The map scenes are not written: a map level gets a few linked sectors, the first one secured and the

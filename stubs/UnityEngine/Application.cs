@@ -42,7 +42,7 @@ namespace UnityEngine
 
         public static void Quit() => _quit = true;
         public static void LoadLevel(string name) => _pendingLevel = name;
-        public static void LoadLevelAdditive(string name) { }
+        public static void LoadLevelAdditive(string name) => StandInPlayer.RaiseLevelLoaded(name);
 
         // At the end of the frame where LoadLevel was called: everything not kept is destroyed and no objects are loaded.
         internal static void FinishLoad()

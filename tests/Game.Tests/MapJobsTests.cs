@@ -339,6 +339,37 @@ public class MapJobsTests
         Assert.Empty(Game.Errors);
     }
 
+    static CharacterScreenItemsListButton EquipListEntry(Func<CharacterScreenItemsListButton, bool> which) =>
+        UnityEngine.Object.FindObjectsOfType<CharacterScreenItemsListButton>().First(which);
+
+    [Fact]
+    public void TheCharacterScreenShowsStatsAndSkillsAndEquipsAndUnequipsAnItem()
+    {
+        StartMap();
+        var leoric = People.First(c => c.CharacterLogic is LeoricCharacter);
+        GameManager.Instance.CreateItemAndAddItemToGlobalInventory(new CombatKnife());
+        StandInPlayer.PointAt(Token(leoric));
+        string screen = Run("frames 10", "mouse 1 click", "frames 2", "screen");
+        Trace(screen);
+        Assert.True(NGUICharacterScreen.Instance.IsUIOpened);
+        Assert.Contains("| " + leoric.CharacterInfo.FullName.Translate(), screen);
+        Assert.Contains("| " + leoric.Stats.Mechanics, screen);
+
+        Run("send \"UIRootCharacterScreen/ClipPanel/ItemsPanel/slot 1\" OnClick");
+        ClickOn(EquipListEntry(b => b.Item != null && b.Item.ItemLogic is CombatKnife));
+        Assert.IsType<CombatKnife>(((IItemState)leoric.GetCombatItem()).ItemLogic);
+        Assert.Empty(GameManager.Instance.GetUnequippedItems());
+
+        Run("send \"UIRootCharacterScreen/ClipPanel/ItemsPanel/slot 1\" OnClick");
+        ClickOn(EquipListEntry(b => b.Item == null));
+        Assert.Null(leoric.GetCombatItem());
+        Assert.Single(GameManager.Instance.GetUnequippedItems());
+
+        Run("send \"UIRootCharacterScreen/ClipPanel/CloseButton\" OnClick", "frames 2");
+        Assert.False(NGUICharacterScreen.Instance.IsUIOpened);
+        Assert.Empty(Game.Errors);
+    }
+
     // Ends the turn with Enter and runs frames until the battle screen opens or the next turn starts.
     static void EndTurnToBattle()
     {
