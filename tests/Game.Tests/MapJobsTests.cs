@@ -354,6 +354,10 @@ public class MapJobsTests
         Assert.True(NGUICharacterScreen.Instance.IsUIOpened);
         Assert.Contains("| " + leoric.CharacterInfo.FullName.Translate(), screen);
         Assert.Contains("| " + leoric.Stats.Mechanics, screen);
+        var skills = HUDGeneral.CharacterScreenGameObject.transform.Find("ClipPanel/CharacterScreenMenu");
+        Assert.Equal(CharacterScreenScript.BuildSkillTooltipText(leoric.GetAvailableTasksForCharacter(false).First()),
+            skills.Find("Skill1").GetComponent<CharacterScreenSkillButton>().TooltipText);
+        Assert.False(skills.Find("Skill6").gameObject.activeSelf);
 
         Run("send \"UIRootCharacterScreen/ClipPanel/ItemsPanel/slot 1\" OnClick");
         ClickOn(EquipListEntry(b => b.Item != null && b.Item.ItemLogic is CombatKnife));
@@ -367,6 +371,60 @@ public class MapJobsTests
 
         Run("send \"UIRootCharacterScreen/ClipPanel/CloseButton\" OnClick", "frames 2");
         Assert.False(NGUICharacterScreen.Instance.IsUIOpened);
+        Assert.Empty(Game.Errors);
+    }
+
+    // A level 1 mechanic (as a story trigger adds one) one XP short of level 2 fortifies: the upkeep's XP levels
+    // him up, the report says so with the new skill, and crafting is among his skills
+    [Fact]
+    public void XPAtUpkeepLevelsUpWithItsReportAndTheNewSkill()
+    {
+        StartMap();
+        var mechanic = (CharacterStateInternal)GameManager.Instance.CreateCharacter(new GenericCharacter(GenericCharacterArchetype.Mechanic));
+        GameManager.Instance.AddPerson(mechanic, Hotspot("Sector01"), 1);
+        Runner.RunFrames(2);
+        mechanic.GainXP(mechanic.XPNeededForNextLevel - 1);
+        Assert.Equal(1, mechanic.CharacterLevel);
+        Assert.DoesNotContain(mechanic.GetAvailableTasksForCharacter(false), t => t is CraftingMapTask);
+        AssignThroughTheWheel(typeof(FortifyMapTask), mechanic);
+        string turn = FinishTurn();
+        Assert.Equal(2, mechanic.CharacterLevel);
+        Assert.Contains(Text.Get("UnlockedNewTask").Translate(), turn);
+        Assert.Contains(mechanic.GetAvailableTasksForCharacter(false), t => t is CraftingMapTask);
+        Assert.Empty(Game.Errors);
+    }
+
+    // The life shields show each sector's values; the overview opened from the secured sector's shield (its prefab
+    // holds "Arrow Up" and "SmallOverview", built here the same way) shows its walls and resources
+    [Fact]
+    public void TheLifeShieldsAndTheSectorOverviewShowTheSectorsValues()
+    {
+        StartMap();
+        var medic = People.First(c => c.CharacterLogic is MicahCharacter);
+        AssignThroughTheWheel(typeof(FlashFortifyMapTask), medic);
+        var home = Hotspot("Sector01");
+        Transform shield = GameObject.Find("AlliesShield_Sector01").transform;
+        Assert.Equal($"{home.CurrentSectorHP}/{home.MaxSectorHP}", shield.Find("Panel/Sector_info/Fortify_progress/Label").GetComponent<UILabel>().text);
+        Assert.Equal(StatUtils.GetCombinedHP(FloorManager.GetPeopleDefendingOrAttackingSector(home)).ToString(), shield.Find("Panel/Label").GetComponent<UILabel>().text);
+        Assert.Equal(Hotspot("Sector02").EnemiesInSector.GetTotalStrengthForAllBattleTypes().ToString(),
+            GameObject.Find("EnemiesShield_Sector02/Panel/Label").GetComponent<UILabel>().text);
+        Assert.Equal("??", GameObject.Find("EnemiesShield_Sector03/Panel/Label").GetComponent<UILabel>().text);
+
+        GameObject arrow = shield.Find("Panel/Arrow Up").gameObject;
+        arrow.AddComponent<SectorOverviewOpenButton>();
+        GameObject overview = shield.Find("Panel/SmallOverview").gameObject;
+        overview.SetActive(false);
+        overview.AddComponent<SectorOverviewScript>();
+        shield.Find("Panel/SmallOverview/CloseButton").gameObject.AddComponent<SectorOverviewCloseButton>();
+        Runner.RunFrames(1);
+        StandInPlayer.PointAt(arrow);
+        Run("mouse 0 click", "frames 2");
+        Assert.True(overview.activeSelf);
+        Assert.Equal($"{home.CurrentSectorHP}/{home.MaxSectorHP}", overview.transform.Find("Fortify_progress/Label").GetComponent<UILabel>().text);
+        Assert.Equal($"{home.LinkedSector.SectorStatCurrentFood}/{home.LinkedSector.SectorStatMaxFood}", overview.transform.Find("Resources/FoodResources").GetComponent<UILabel>().text);
+        Run("send \"AlliesShield_Sector01/Panel/SmallOverview/CloseButton\" OnClick", "frames 1");
+        Assert.False(overview.activeSelf);
+        Assert.True(arrow.activeSelf);
         Assert.Empty(Game.Errors);
     }
 
@@ -389,6 +447,7 @@ public class MapJobsTests
         Click(Token(fighters[0]));
         foreach (var c in fighters.Skip(1)) Click(Token(c), "LeftShift");
         Drag(Token(fighters[0]), "Sector02");
+        AssignThroughTheWheel(typeof(AttackMapTask), fighters);
         int leadership = GameManager.Instance.CurrentLeadershipDisplay;
         int xp = fighters[0].XP;
         EndTurnToBattle();

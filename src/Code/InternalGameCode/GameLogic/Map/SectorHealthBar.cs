@@ -5,7 +5,7 @@ namespace IxveVel.InternalGameCode
 {
     /// <summary>
     /// Sits beside a sector's main hotspot: owns the sector's two life shields (allies' when secured, enemies' otherwise)
-    /// in the dynamic HUD and feeds them the sector's values every frame.
+    /// in the dynamic HUD and feeds them, and the overview opened from the shield, the sector's values every frame.
     /// </summary>
     public class SectorHealthBar : MonoBehaviour
     {
@@ -105,6 +105,7 @@ namespace IxveVel.InternalGameCode
             }
 
             bool displayTopBar = !_hotspot.IsFoggy;
+            LifeShieldScript shield = isSecured ? _alliesShield : _enemiesShield;
             if (isSecured)
             {
                 int defenders = StatUtils.GetCombinedHP(FloorManager.GetPeopleDefendingOrAttackingSector(_hotspot));
@@ -113,6 +114,13 @@ namespace IxveVel.InternalGameCode
             else
             {
                 _enemiesShield.SetValues(info, _hotspot.EnemiesInSector.GetTotalStrengthForAllBattleTypes(), displayTopBar, _hotspot.IsFoggy);
+            }
+
+            // the shield's sector overview, while it is opened, shows the same values and the sector's resources
+            foreach (SectorOverviewScript overview in shield.GetComponentsInChildren<SectorOverviewScript>())
+            {
+                overview.DrawResourcesScreen(sector);
+                overview.SetValues(info);
             }
         }
 
