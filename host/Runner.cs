@@ -4,8 +4,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using IxveVel.InternalGameCode;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 public static class Runner
 {
@@ -13,6 +16,8 @@ public static class Runner
     {
         StandInPlayer.LevelLoaded -= PlacePlaceholderMap;
         StandInPlayer.LevelLoaded += PlacePlaceholderMap;
+        StandInPlayer.LevelLoaded -= PlaceTitleScene;
+        StandInPlayer.LevelLoaded += PlaceTitleScene;
         GameObject init = new GameObject("Init");
         init.AddComponent<Init>();
         return init;
@@ -29,12 +34,12 @@ public static class Runner
     // One command line; false once the game has quit.
     public static bool Execute(string line, TextWriter output)
     {
-        string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] words = Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray();
         if (words.Length == 0 || words[0].StartsWith("#"))
         {
             return !StandInPlayer.QuitRequested;
         }
-        string rest = line.Trim().Substring(words[0].Length).Trim();
+        string rest = line.Trim().Substring(words[0].Length).Trim().Trim('"');
         switch (words[0])
         {
             case "frames":
@@ -57,7 +62,15 @@ public static class Runner
                 RunFrames(1);
                 break;
             case "click":
-                StandInPlayer.ClickCaption(rest);
+                Button shown = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.GetComponentsInChildren<Text>().Any(t => t.text == rest));
+                if (shown != null)
+                {
+                    shown.OnPointerClick();
+                }
+                else
+                {
+                    StandInPlayer.ClickCaption(rest);
+                }
                 RunFrames(1);
                 break;
             case "point":
@@ -113,8 +126,10 @@ public static class Runner
         var sectors = new List<GameObject>();
         for (int i = 0; i < 4; i++)
         {
-            GameObject obj = new GameObject("Sector0" + (i + 1));
+            // the tutorial looks up its boss sector by name
+            GameObject obj = new GameObject(i == 3 && levelName == GeneralConfig.TutorialMapName ? "Sector 11" : "Sector0" + (i + 1));
             obj.transform.position = new Vector3(i * 20f, 0f, 0f);
+            obj.AddComponent<SpriteRenderer>();
             obj.AddComponent<BoxCollider2D>();
             Sector sector = obj.AddComponent<Sector>();
             sector.LinkedSectors = new List<GameObject>();
@@ -145,6 +160,120 @@ public static class Runner
             }
             sectors.Add(obj);
         }
+    }
+
+    // The title scene that AnimManager loads over the game is not written either: its menu objects, found by path,
+    // under a root named after it, with the buttons wired to the menu's functions as the Inspector wires them.
+    static GameObject _savedGameRow, _resolutionButton;
+
+    static void PlaceTitleScene(string levelName)
+    {
+        if (levelName == "BattleScreen")
+        {
+            // the battle screen's two big shields, told apart in the Inspector
+            GameObject battleRoot = GameObject.Find("BattleScreen UI Root");
+            Part(battleRoot, "Panel/AlliesShield").AddComponent<CombatShieldsScript>().IsAlliesShield = true;
+            Part(battleRoot, "Panel/EnemiesShield").AddComponent<CombatShieldsScript>();
+        }
+        if (levelName != HUDMainMenu.TitleScreenAnimName)
+        {
+            return;
+        }
+        if (_savedGameRow == null)
+        {
+            _savedGameRow = Resources.Load<GameObject>("Prefab/UI/SavedGameRow");
+            _savedGameRow.transform.Find("SaveGameButton").gameObject.AddComponent<LoadButton>();
+            AddButton(_savedGameRow, "SaveGameButton", "", null);
+            AddButton(_savedGameRow, "DeleteButton", "Delete", null).gameObject.AddComponent<DeleteSaveGame>();
+            _resolutionButton = Resources.Load<GameObject>("Prefab/UI/ResolutionButton");
+            _resolutionButton.AddComponent<Button>();
+            Part(_resolutionButton, "Text").AddComponent<Text>();
+        }
+        GameObject root = new GameObject(levelName);
+        GameObject managerObject = Part(root, "Menu Manager");
+        MenuManager manager = managerObject.AddComponent<MenuManager>();
+        MainMenuUiFunctions menu = managerObject.AddComponent<MainMenuUiFunctions>();
+        menu._savedGameButton = _savedGameRow;
+        GameObject canvas = Part(root, "Canvas");
+        canvas.AddComponent<Canvas>();
+        GameObject main = Part(canvas, "Panel UI/Panel Main Menu");
+        manager.CurrentMenu = main;
+        GameObject load = Part(canvas, "Panel Load Game");
+        GameObject options = Part(canvas, "Panel Options");
+        AddButton(main, "Resume Game", null, menu.ClosePopUp);
+        AddButton(main, "New Game", null, menu.OnNewGame);
+        AddButton(main, "Load Game", null, () => { manager.ReplaceMenu(load); menu.ShowSavedGameList(false); });
+        AddButton(main, "Save Game", null, () => { manager.ReplaceMenu(load); menu.OnSaveGame(); }).gameObject.AddComponent<SaveButtonEnabler>();
+        AddButton(main, "Restart Map", null, () => manager.OpenModalPanel(manager.modalPanelRestart));
+        AddButton(main, "Options", null, () => manager.ReplaceMenu(options));
+        AddButton(main, "Credits", null, () => manager.ReplaceMenu(Part(canvas, "PanelCredits")));
+        AddButton(main, "Quit", null, menu.OnQuit);
+        foreach (string map in GeneralConfig.GameMaps)
+        {
+            AddButton(canvas, "Panel UI/Panel Map Picker/" + map, null, () => menu.OnMapPicked(map));
+        }
+        foreach (string level in Enum.GetNames(typeof(DifficultyLevels)))
+        {
+            AddButton(canvas, "Panel UI/Panel Difficulty Settings/" + level, null, () => menu.OnSelectDifficultyLevel(level));
+        }
+        Part(load, "Load Game Text").AddComponent<Text>();
+        Part(load, "Scroll View/Panel").AddComponent<RectTransform>();
+        AddButton(load, "Load Autosave", null, menu.OnLoadAutoSaveGame);
+        AddButton(load, "Back", null, () => manager.ReplaceMenu(main));
+        foreach (string modal in new[] { "Overwrite", "Delete", "RestartMap" })
+        {
+            GameObject panel = Part(canvas, "Modal Panel " + modal);
+            Part(panel, "Dialogue Panel/Question Panel/Text").AddComponent<Text>().text = modal + "?";
+            Button yes = AddButton(panel, "Dialogue Panel/Button Panel/ButtonYes", "Yes", null);
+            AddButton(panel, "Dialogue Panel/Button Panel/ButtonNo", "No", () => manager.CloseModalPanel(panel));
+            if (modal == "Overwrite")
+            {
+                yes.onClick.AddListener(yes.gameObject.AddComponent<OverwriteSaveGame>().Overwrite);
+            }
+            else if (modal == "Delete")
+            {
+                yes.onClick.AddListener(yes.gameObject.AddComponent<DeleteSaveGame>().Delete);
+                yes.onClick.AddListener(menu.RefreshSaveGamePanel);
+            }
+            else
+            {
+                yes.onClick.AddListener(menu.RestartMap);
+            }
+        }
+        SoundManager sound = options.AddComponent<SoundManager>();
+        var sliders = new[] { ("Master", new UnityAction(sound.ChangeMasterVolume)), ("Music", sound.ChangeMusicVolume), ("Sound", sound.ChangeSoundVolume) };
+        foreach (var (group, change) in sliders)
+        {
+            Slider slider = Part(options, "Sound Sliders/" + group + "VolumeGroup/Slider").AddComponent<Slider>();
+            slider.maxValue = 100f;
+            slider.onValueChanged.AddListener(value => change());
+        }
+        ResolutionSetter setter = managerObject.AddComponent<ResolutionSetter>();
+        setter.buttonPrefab = _resolutionButton;
+        setter.menuPanel = Part(options, "Panel Resolution/Resolution List").transform;
+        setter.menuPanel.gameObject.SetActive(false);
+        AddButton(options, "Panel Resolution/Resolution Selector", "", () => setter.menuPanel.gameObject.SetActive(true));
+        AddButton(options, "Panel Resolution/FullScreenToggle", "Full Screen", setter.ToggleFullScreenMode);
+        Part(options, "Panel Resolution/FullScreenToggle/Checkmark").AddComponent<Image>();
+        AddButton(options, "Back", null, () => { manager.SavePlayerConfigData(); manager.ReplaceMenu(main); });
+    }
+
+    static GameObject Part(GameObject parent, string path)
+    {
+        return parent.transform.Find(path).gameObject;
+    }
+
+    // A uGUI Button with a Text child showing its caption (its name unless given).
+    static Button AddButton(GameObject parent, string path, string caption, UnityAction onClick)
+    {
+        GameObject obj = Part(parent, path);
+        Button button = obj.AddComponent<Button>();
+        Part(obj, "Text").AddComponent<Text>().text = caption ?? obj.name;
+        if (onClick != null)
+        {
+            button.onClick.AddListener(onClick);
+        }
+        return button;
     }
 
     static void Main()

@@ -17,7 +17,7 @@ namespace UnityEngine
         internal static bool _quit;
         internal static string _pendingLevel;
         static string _persistent;
-        static readonly List<string> _levels = new List<string>();
+        static readonly List<string> _levels = new List<string>(), _additive = new List<string>();
 
         public static void RegisterLogCallback(LogCallback handler) => _logCallback = handler;
         public static event LogCallback logMessageReceived;
@@ -42,11 +42,15 @@ namespace UnityEngine
 
         public static void Quit() => _quit = true;
         public static void LoadLevel(string name) => _pendingLevel = name;
-        public static void LoadLevelAdditive(string name) { }
+        public static void LoadLevelAdditive(string name) => _additive.Add(name);
 
         // At the end of the frame where LoadLevel was called: everything not kept is destroyed and no objects are loaded.
+        // An additive level destroys nothing; the runner may place objects for either on LevelLoaded.
         internal static void FinishLoad()
         {
+            var added = _additive.ToArray();
+            _additive.Clear();
+            foreach (var a in added) StandInPlayer.RaiseLevelLoaded(a);
             var name = _pendingLevel;
             if (name == null) return;
             _pendingLevel = null;
@@ -60,7 +64,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            _logCallback = null; _quit = false; _pendingLevel = null; loadedLevelName = ""; _levels.Clear();
+            _logCallback = null; _quit = false; _pendingLevel = null; _additive.Clear(); loadedLevelName = ""; _levels.Clear();
         }
     }
 

@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         /// <summary>Texts that other stand-ins (NGUI labels) add to the screen listing; each source is asked once per ScreenLines call.</summary>
         public static readonly List<Func<IEnumerable<string>>> TextSources = new List<Func<IEnumerable<string>>>();
-        /// <summary>Raised with the level's name when Application.LoadLevel has been carried out.</summary>
+        /// <summary>Raised with the level's name when Application.LoadLevel or LoadLevelAdditive has been carried out.</summary>
         public static event Action<string> LevelLoaded;
         /// <summary>Raised each frame after the input update, before Start/Update: other stand-ins (NGUI's UICamera) process the pointer here.</summary>
         public static event Action FrameStarted;

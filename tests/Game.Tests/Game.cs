@@ -20,6 +20,8 @@ public static class Game
         {
             TextManager.DestroyInstance();
         }
+        DebugCommands.CheatInputsEnabled = false;
+        Init.IsQuitting = false;
         Application.persistentDataPath = Directory.CreateTempSubdirectory("ixvevel").FullName;
         Errors.Clear();
         Application.logMessageReceived -= Record;
