@@ -76,6 +76,10 @@ public static class Runner
             case "point":
                 StandInPlayer.PointAt(GameObject.Find(rest));
                 break;
+            case "move":
+                StandInPlayer.SetMousePosition(new Vector3(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), 0f));
+                RunFrames(1);
+                break;
             case "mouse":
                 int button = int.Parse(words[1]);
                 if (words[2] != "up")
@@ -91,6 +95,10 @@ public static class Runner
                 break;
             case "wheel":
                 StandInPlayer.Wheel(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                RunFrames(1);
+                break;
+            case "slide":
+                GameObject.Find(words[1]).GetComponent<Slider>().value = float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture);
                 RunFrames(1);
                 break;
             case "screen":
@@ -115,6 +123,13 @@ public static class Runner
         return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
     }
 
+    // The sector each level's own code looks up by name first (the tutorial's boss sector, the win checks): the last one.
+    static readonly Dictionary<string, string> NamedSectors = new Dictionary<string, string>
+    {
+        { "Map0", "Sector 11" }, { "Map1", "GenericSectorCity06" }, { "Map02", "DockSector017" }, { "Map03", "Sector 37" },
+        { "Map04", "sector43" }, { "Map05", "Sector37" }, { "Map7", "Sector15" },
+    };
+
     // The map scenes are not written: a map level gets a few linked sectors, the first one secured and the
     // starting hotspot holding the level's init trigger, enemies on the others.
     static void PlacePlaceholderMap(string levelName)
@@ -126,10 +141,9 @@ public static class Runner
         var sectors = new List<GameObject>();
         for (int i = 0; i < 4; i++)
         {
-            // the tutorial looks up its boss sector by name
-            GameObject obj = new GameObject(i == 3 && levelName == GeneralConfig.TutorialMapName ? "Sector 11" : "Sector0" + (i + 1));
+            GameObject obj = new GameObject(i == 3 && NamedSectors.ContainsKey(levelName) ? NamedSectors[levelName] : "Sector0" + (i + 1));
             obj.transform.position = new Vector3(i * 20f, 0f, 0f);
-            obj.AddComponent<SpriteRenderer>();
+            obj.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(), new Rect(0f, 0f, 1600f, 1600f), new Vector2(0.5f, 0.5f));
             obj.AddComponent<BoxCollider2D>();
             Sector sector = obj.AddComponent<Sector>();
             sector.LinkedSectors = new List<GameObject>();
@@ -218,7 +232,6 @@ public static class Runner
         }
         Part(load, "Load Game Text").AddComponent<Text>();
         Part(load, "Scroll View/Panel").AddComponent<RectTransform>();
-        AddButton(load, "Load Autosave", null, menu.OnLoadAutoSaveGame);
         AddButton(load, "Back", null, () => manager.ReplaceMenu(main));
         foreach (string modal in new[] { "Overwrite", "Delete", "RestartMap" })
         {

@@ -9,7 +9,8 @@ public static class Game
 {
     public static readonly List<string> Errors = new List<string>();
 
-    public static void StartToMainMenu()
+    // dataPath: the persistent data folder to start with (a fresh temp folder unless given).
+    public static void StartToMainMenu(string dataPath = null)
     {
         StandInPlayer.Reset();
         if (GameManager.Instance != null)
@@ -22,7 +23,10 @@ public static class Game
         }
         DebugCommands.CheatInputsEnabled = false;
         Init.IsQuitting = false;
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("ixvevel").FullName;
+        Init.PrefabCache.Clear();
+        // a new process starts with no modal window open
+        typeof(HUDGeneral).GetField("_modalWindowsCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
+        Application.persistentDataPath = dataPath ?? Directory.CreateTempSubdirectory("ixvevel").FullName;
         Errors.Clear();
         Application.logMessageReceived -= Record;
         Application.logMessageReceived += Record;

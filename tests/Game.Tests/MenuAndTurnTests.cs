@@ -1,0 +1,227 @@
+using IxveVel.InternalGameCode;
+using IxveVel.Public;
+using UnityEngine;
+using Xunit;
+
+// Jobs 2-8, 11 and 14 driven through the runner as a player drives them: the title scene's menu, the keys, the mouse.
+public class MenuAndTurnTests
+{
+    static readonly List<TurnPhase> Phases = new List<TurnPhase>();
+
+    // Records the turn phases as the game's triggers see them start.
+    class PhaseRecorder : BaseTrigger
+    {
+        public override void OnTurnPhaseStart(int turn, TurnPhase phase)
+        {
+            Phases.Add(phase);
+        }
+    }
+
+    static void Run(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            Runner.Execute(line, TextWriter.Null);
+        }
+    }
+
+    static List<string> Shown()
+    {
+        return StandInPlayer.ScreenLines();
+    }
+
+    static GameManager GM
+    {
+        get { return GameManager.Instance; }
+    }
+
+    static HotspotInternal Sector(string name)
+    {
+        return (HotspotInternal)HotspotFinder.Find(name);
+    }
+
+    static string SaveFile(string name)
+    {
+        return Path.Combine(Application.persistentDataPath, GeneralConfig.GenerateSaveFileName(name));
+    }
+
+    static void StartNewGame()
+    {
+        Game.StartToMainMenu();
+        Run("click New Game", "click Normal", "frames 40");
+        // no enemies next to the starting sector: the turn ends without a battle (battles are the battle screen's job)
+        Sector("Sector02").EnemiesInSector.Clear();
+    }
+
+    [Fact]
+    public void TheMainMenuOpensAndClosesWithEscapeInGameResumesAndQuits()
+    {
+        Game.StartToMainMenu();
+        Assert.Contains("New Game", Shown());
+        Assert.DoesNotContain("Resume Game", Shown());
+        Run("click New Game", "click Normal", "frames 40");
+        Assert.False(GM.ShouldShowMainMenuUI);
+        Assert.Null(GameObject.FindObjectOfType<Canvas>());
+
+        Run("key Escape", "frames 2");
+        Assert.True(GM.ShouldShowMainMenuUI);
+        Assert.Contains("Resume Game", Shown());
+        Run("click Resume Game", "frames 2");
+        Assert.False(GM.ShouldShowMainMenuUI);
+        Run("key Escape", "frames 2", "key Escape", "frames 2");
+        Assert.False(GM.ShouldShowMainMenuUI);
+
+        Run("key Escape", "frames 2");
+        Assert.False(Runner.Execute("click Quit", TextWriter.Null));
+        Assert.True(StandInPlayer.QuitRequested);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void ANewGameThroughTheMapPickerStartsTurnOneWithTheHeroesOnTheStartingHotspot()
+    {
+        Game.StartToMainMenu();
+        Run("key C LeftShift E", "click New Game");
+        Assert.Contains(GeneralConfig.Map2Name, Shown());
+        Run("click " + GeneralConfig.TutorialMapName, "click Hard", "frames 40");
+
+        Assert.True(GM.GameStarted);
+        Assert.Equal(DifficultyLevels.Hard, GM.DifficultyLevel);
+        Assert.Equal(1, GM.CurrentTurn);
+        Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
+        Assert.Equal(3, GM.PeopleCount);
+        Assert.All(GM.GetPeopleList(), c => Assert.True(((CharacterStateInternal)c).Location.GetComponent<Hotspot>().StartingHotspot));
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void EndingTheTurnRunsEveryPhaseUpkeepAndTheAutosave()
+    {
+        StartNewGame();
+        HotspotInternal start = Sector("Sector01");
+        start.ResourcesGenerationCurrentValue = start.LinkedSector.SectorStatResourcesMaxValue;
+        GM.GlobalTriggers.Add(new PhaseRecorder());
+        Phases.Clear();
+
+        Run("key Return", "frames 100");
+
+        Assert.Equal(new[] { TurnPhase.EndOfTurn, TurnPhase.PrepareBattles, TurnPhase.ManageBattles, TurnPhase.Upkeep, TurnPhase.Report, TurnPhase.PlayerActions }, Phases);
+        Assert.Equal(2, GM.CurrentTurn);
+        Assert.Equal(500 + 3 - 3 * 2, GM.CurrentFoodDisplay);
+        Assert.Equal(3, GM.CurrentScrapsDisplay);
+        Assert.Equal(20 + 1, GM.CurrentLeadershipDisplay);
+        Assert.True(File.Exists(SaveFile("AutoSave")));
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void HarmlessMistakesGetTheGamesOwnAnswer()
+    {
+        StartNewGame();
+        Run("key F9", "frames 5");
+        Assert.Equal(1, GM.CurrentTurn);
+
+        CharacterStateInternal idle = (CharacterStateInternal)GM.GetPeopleList().First();
+        ((HotspotInternal)idle.Location).RemoveCharacterFromTasks(idle);
+        Run("key Return", "frames 5");
+
+        Assert.Contains(Text.Get("IdleCharactersText").Translate(), Shown());
+        Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
+        Assert.False(File.Exists(SaveFile("AutoSave")));
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void SavesInSlotsQuicksaveAndAutosaveLoadBackTheirGameAndASlotCanBeDeleted()
+    {
+        StartNewGame();
+        Run("key Escape", "frames 2", "click Save Game", "send \"Panel/New Save Game/SaveGameButton\" OnClickLoadGameButton", "frames 2");
+        Run("key F5", "frames 2", "key Return", "frames 2");
+        Assert.True(File.Exists(SaveFile("1")));
+        Assert.True(File.Exists(SaveFile("QuickSave")));
+        Run("key Return", "frames 100");
+        Assert.Equal(2, GM.CurrentTurn);
+
+        Run("key Escape", "frames 2", "click Save Game", "send \"Panel/SC.save.1.xml/SaveGameButton\" OnClickLoadGameButton", "click Yes", "frames 2");
+        Run("key F9", "frames 30");
+        Assert.Equal(1, GM.CurrentTurn);
+        Assert.Equal(500, GM.CurrentFoodDisplay);
+
+        Run("key Escape", "frames 2", "click Load Game", "send \"Panel/SC.save.1.xml/SaveGameButton\" OnClickLoadGameButton", "frames 30");
+        Assert.Equal(2, GM.CurrentTurn);
+        Assert.Equal(494, GM.CurrentFoodDisplay);
+        Assert.Equal(3, GM.PeopleCount);
+        Assert.All(GM.GetPeopleList(), c => Assert.Equal("Sector01", ((CharacterStateInternal)c).Location.name));
+
+        Run("key Escape", "frames 2", "click Load Game", "send \"Panel/SC.save.AutoSave.xml/SaveGameButton\" OnClickLoadGameButton", "frames 30");
+        Assert.Equal(1, GM.CurrentTurn);
+
+        Run("key Escape", "frames 2", "click Load Game", "send \"Panel/SC.save.1.xml/DeleteButton\" OnPointerClick");
+        Assert.Contains("Delete Save file 1?", Shown());
+        Run("click Yes");
+        Assert.False(File.Exists(SaveFile("1")));
+        Assert.DoesNotContain(Shown(), line => line.StartsWith("Save Game 1 "));
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void RestartingTheTutorialMapStartsItAfresh()
+    {
+        StartNewGame();
+        Run("key Return", "frames 100");
+        Assert.Equal(2, GM.CurrentTurn);
+
+        Run("key Escape", "frames 2", "click Restart Map", "click Yes", "frames 40");
+
+        Assert.Equal(MapLevels.Level00_Tutorial, GM.CurrentMapLevel);
+        Assert.Equal(1, GM.CurrentTurn);
+        Assert.Equal(500, GM.CurrentFoodDisplay);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void OptionsAreSavedToPlayerConfigsAndReadBackAtTheNextStart()
+    {
+        Game.StartToMainMenu();
+        Run("click Options", "slide \"Sound Sliders/MasterVolumeGroup/Slider\" 50", "slide \"Sound Sliders/MusicVolumeGroup/Slider\" 100");
+        Run("click 1920 x 1080", "click 1600 x 900", "click Full Screen", "click Back");
+        string folder = Application.persistentDataPath;
+        Assert.True(File.Exists(Path.Combine(folder, Init.ConfigDataFile)));
+
+        GeneralConfig.MasterVolume = GeneralConfig.MusicVolume = GeneralConfig.SoundFXVolume = 0f;
+        Game.StartToMainMenu(folder);
+
+        Assert.Equal(0.5f, GeneralConfig.MasterVolume);
+        Assert.Equal(0.5f, GeneralConfig.MusicVolume);
+        Assert.Equal(0.5f * 0.75f / 0.8f, GeneralConfig.SoundFXVolume, 4);
+        Assert.Equal(1600, Screen.width);
+        Assert.Equal(900, Screen.height);
+        Assert.False(Screen.fullScreen);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void TheCameraMovesWithKeysAndDragAndZoomsWithTheWheelWithinItsLimits()
+    {
+        StartNewGame();
+        Run("move 960 540");
+        float x = GM.CameraPosition.x;
+        Run("key D");
+        Assert.True(GM.CameraPosition.x > x);
+        for (int i = 0; i < 40; i++)
+        {
+            Run("key D");
+        }
+        Rect limits = GM.GetNavigableFloorDimensions(false);
+        Assert.Equal(limits.xMax, GM.CameraPosition.x);
+
+        Run("mouse 1 down", "move 1160 540", "mouse 1 up");
+        Assert.True(GM.CameraPosition.x < limits.xMax);
+
+        Run("wheel 1");
+        Assert.Equal(30f, GM.CameraOrthoSize);
+        Run("wheel -50");
+        Assert.Equal(110f, GM.CameraOrthoSize);
+        Assert.Empty(Game.Errors);
+    }
+}
