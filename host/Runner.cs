@@ -65,6 +65,8 @@ public static class Runner
                 Button shown = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.GetComponentsInChildren<Text>().Any(t => t.text == rest));
                 if (shown != null)
                 {
+                    // the click lands in the next frame, once the scene it shows has started
+                    RunFrames(1);
                     shown.OnPointerClick();
                 }
                 else
