@@ -16,8 +16,8 @@ public static class Runner
     {
         StandInPlayer.LevelLoaded -= PlacePlaceholderMap;
         StandInPlayer.LevelLoaded += PlacePlaceholderMap;
-        StandInPlayer.LevelLoaded -= PlaceTitleScene;
-        StandInPlayer.LevelLoaded += PlaceTitleScene;
+        StandInPlayer.LevelLoaded -= PlaceHudScenes;
+        StandInPlayer.LevelLoaded += PlaceHudScenes;
         GameObject init = new GameObject("Init");
         init.AddComponent<Init>();
         return init;
@@ -180,12 +180,20 @@ public static class Runner
         }
     }
 
-    // The title scene that AnimManager loads over the game is not written either: its menu objects, found by path,
-    // under a root named after it, with the buttons wired to the menu's functions as the Inspector wires them.
+    // The HUD scenes are blank but for what the Inspector sets. The title scene that AnimManager loads over the game:
+    // its menu objects, found by path, under a root named after it, the buttons wired as the Inspector wires them.
     static GameObject _savedGameRow, _resolutionButton;
 
-    static void PlaceTitleScene(string levelName)
+    static void PlaceHudScenes(string levelName)
     {
+        if (levelName == "Dashboard" || levelName == "TransitionScreen")
+        {
+            // the NGUI buttons whose AutoButton type the Inspector sets
+            bool dashboard = levelName == "Dashboard";
+            GameObject button = GameObject.Find(dashboard ? "HUDDashboardRoot/EndOfTurnButton" : "TransitionScreenUIRoot/TransitionPanel/Next");
+            button.AddComponent<UIButton>();
+            button.AddComponent<AutoButton>().Type = dashboard ? AutoButtonType.EndOfTurnButton : AutoButtonType.TransitionScreenNextButton;
+        }
         if (levelName == "BattleScreen")
         {
             // the battle screen's two big shields, told apart in the Inspector

@@ -21,9 +21,9 @@ public static class Game
         {
             TextManager.DestroyInstance();
         }
+        Init.PrefabCache.Clear();
         DebugCommands.CheatInputsEnabled = false;
         Init.IsQuitting = false;
-        Init.PrefabCache.Clear();
         // a new process starts with no modal window open
         typeof(HUDGeneral).GetField("_modalWindowsCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
         Application.persistentDataPath = dataPath ?? Directory.CreateTempSubdirectory("ixvevel").FullName;

@@ -103,7 +103,7 @@ public class MenuAndTurnTests
         GM.GlobalTriggers.Add(new PhaseRecorder());
         Phases.Clear();
 
-        Run("key Return", "frames 100");
+        Run("send HUDDashboardRoot/EndOfTurnButton OnClick", "frames 100");
 
         Assert.Equal(new[] { TurnPhase.EndOfTurn, TurnPhase.PrepareBattles, TurnPhase.ManageBattles, TurnPhase.Upkeep, TurnPhase.Report, TurnPhase.PlayerActions }, Phases);
         Assert.Equal(2, GM.CurrentTurn);
@@ -176,6 +176,26 @@ public class MenuAndTurnTests
         Assert.Equal(MapLevels.Level00_Tutorial, GM.CurrentMapLevel);
         Assert.Equal(1, GM.CurrentTurn);
         Assert.Equal(500, GM.CurrentFoodDisplay);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void RestartingAMapLoadsItsCheckpointFromTheEndOfThePreviousMap()
+    {
+        StartNewGame();
+        Run("key C LeftShift E", "key V", "frames 60", "send TransitionScreenUIRoot/TransitionPanel/Next OnClick", "frames 60");
+        Assert.Equal(MapLevels.Level01, GM.CurrentMapLevel);
+        Sector("Sector02").EnemiesInSector.Clear();
+        Run("key Return", "frames 100");
+        Assert.Equal(2, GM.CurrentTurn);
+
+        Run("key Escape", "frames 2", "click Restart Map", "click Yes", "frames 60");
+        Assert.True(ScenesTransitions.IsInTransition);
+        Run("send TransitionScreenUIRoot/TransitionPanel/Next OnClick", "frames 60");
+
+        Assert.Equal(MapLevels.Level01, GM.CurrentMapLevel);
+        Assert.Equal(1, GM.CurrentTurn);
+        Assert.Equal(5, GM.PeopleCount);
         Assert.Empty(Game.Errors);
     }
 
