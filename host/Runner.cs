@@ -1,5 +1,6 @@
 // The runner: plays the Unity player's part. It creates the first scene's object holding Init, runs frames,
-// takes input commands one a line (see README), and places a plain placeholder map when a map level loads.
+// takes input commands one a line (see README), and places a plain placeholder map when a map level loads, the title
+// scene's menu when the game shows it, and the few HUD objects that the Inspector sets.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -79,7 +80,7 @@ public static class Runner
                 StandInPlayer.PointAt(GameObject.Find(rest));
                 break;
             case "move":
-                StandInPlayer.SetMousePosition(new Vector3(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture), 0f));
+                StandInPlayer.SetMousePosition(new Vector3(Number(words[1]), Number(words[2]), 0f));
                 RunFrames(1);
                 break;
             case "mouse":
@@ -96,11 +97,11 @@ public static class Runner
                 }
                 break;
             case "wheel":
-                StandInPlayer.Wheel(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                StandInPlayer.Wheel(Number(words[1]));
                 RunFrames(1);
                 break;
             case "slide":
-                GameObject.Find(words[1]).GetComponent<Slider>().value = float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture);
+                GameObject.Find(words[1]).GetComponent<Slider>().value = Number(words[2]);
                 RunFrames(1);
                 break;
             case "screen":
@@ -114,6 +115,11 @@ public static class Runner
                 break;
         }
         return !StandInPlayer.QuitRequested;
+    }
+
+    static float Number(string text)
+    {
+        return float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     static KeyCode ParseKey(string name)
