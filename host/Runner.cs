@@ -200,13 +200,6 @@ public static class Runner
             button.AddComponent<UIButton>();
             button.AddComponent<AutoButton>().Type = dashboard ? AutoButtonType.EndOfTurnButton : AutoButtonType.TransitionScreenNextButton;
         }
-        if (levelName == "BattleScreen")
-        {
-            // the battle screen's two big shields, told apart in the Inspector
-            GameObject battleRoot = GameObject.Find("BattleScreen UI Root");
-            Part(battleRoot, "Panel/AlliesShield").AddComponent<CombatShieldsScript>().IsAlliesShield = true;
-            Part(battleRoot, "Panel/EnemiesShield").AddComponent<CombatShieldsScript>();
-        }
         if (levelName != HUDMainMenu.TitleScreenAnimName)
         {
             return;
