@@ -226,7 +226,7 @@ namespace IxveVel.InternalGameCode
             {
                 enemy.TakeDamage(Mathf.Max(1, Mathf.CeilToInt(enemy.CombatPoints * percent / 100f)));
             }
-            ItemUseMessage = Text.Get("BombDescription", percent).Translate();
+            ItemUseMessage = Text.Get("BattleItemDamageMessage", percent).Translate();
             DebugUtils.GameplayInfo("Battle item deals {0}% damage, enemies have {1} points left", percent, GetTotalEnemyPoints());
         }
 
@@ -237,12 +237,7 @@ namespace IxveVel.InternalGameCode
         {
             foreach (BattleFigurine ally in _sortedAllies)
             {
-                CharacterStateInternal character = (CharacterStateInternal)ally.Character;
-                if (ally.CombatPoints < character.CurrentHP)
-                {
-                    character.TurnWhereGotInjured = GameState.Instance.CurrentTurn;
-                }
-                character.CurrentHP = ally.CombatPoints;
+                ((CharacterStateInternal)ally.Character).CurrentHP = ally.CombatPoints;
             }
 
             foreach (BattleFigurine enemy in _sortedEnemies)
