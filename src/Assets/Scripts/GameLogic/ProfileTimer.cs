@@ -16,7 +16,7 @@ namespace IxveVel.Public {
     public void Dispose ()
     {
       _watch.Stop();
-			OnExitedScope(_watch.ElapsedTicks);
+			OnExitedScope(_watch.Elapsed.Ticks);
     }
     #endregion
 		
