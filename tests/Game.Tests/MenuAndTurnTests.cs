@@ -135,6 +135,7 @@ public class MenuAndTurnTests
     public void SavesInSlotsQuicksaveAndAutosaveLoadBackTheirGameAndASlotCanBeDeleted()
     {
         StartNewGame();
+        var names = GM.GetPeopleList().Select(c => c.CharacterInfo.FullName.Translate()).ToList();
         Run("key Escape", "frames 2", "click Save Game", "send \"Panel/New Save Game/SaveGameButton\" OnClickLoadGameButton", "frames 2");
         Run("key F5", "frames 2", "key Return", "frames 2");
         Assert.True(File.Exists(SaveFile("1")));
@@ -152,6 +153,7 @@ public class MenuAndTurnTests
         Assert.Equal(494, GM.CurrentFoodDisplay);
         Assert.Equal(3, GM.PeopleCount);
         Assert.All(GM.GetPeopleList(), c => Assert.Equal("Sector01", ((CharacterStateInternal)c).Location.name));
+        Assert.Equal(names, GM.GetPeopleList().Select(c => c.CharacterInfo.FullName.Translate()));
 
         Run("key Escape", "frames 2", "click Load Game", "send \"Panel/SC.save.AutoSave.xml/SaveGameButton\" OnClickLoadGameButton", "frames 30");
         Assert.Equal(1, GM.CurrentTurn);

@@ -11,10 +11,10 @@ namespace IxveVel.Public
    [System.Serializable]
    public class UntranslatedText
    {
-      public readonly string Ids;
-      public readonly object[] Args;
+      public string Ids;
+      public object[] Args;
 
-      public readonly string FakeText;
+      public string FakeText;
       
       public UntranslatedText()
       {}
