@@ -9,7 +9,8 @@ public static class Game
 {
     public static readonly List<string> Errors = new List<string>();
 
-    public static void StartToMainMenu()
+    // dataPath: the persistent data folder to start with (a fresh temp folder unless given).
+    public static void StartToMainMenu(string dataPath = null)
     {
         StandInPlayer.Reset();
         if (GameManager.Instance != null)
@@ -21,7 +22,11 @@ public static class Game
             TextManager.DestroyInstance();
         }
         Init.PrefabCache.Clear();
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("ixvevel").FullName;
+        DebugCommands.CheatInputsEnabled = false;
+        Init.IsQuitting = false;
+        // a new process starts with no modal window open
+        typeof(HUDGeneral).GetField("_modalWindowsCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
+        Application.persistentDataPath = dataPath ?? Directory.CreateTempSubdirectory("ixvevel").FullName;
         Errors.Clear();
         Application.logMessageReceived -= Record;
         Application.logMessageReceived += Record;

@@ -13,8 +13,6 @@ public class MapJobsTests
     // New game through the main menu's handlers (map picker, difficulty) on Map6: nine characters in Sector01.
     static void StartMap()
     {
-        // a fresh process has no modal window open: an earlier test may have left one
-        typeof(HUDGeneral).GetField("_modalWindowsCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
         Game.StartToMainMenu();
         var menu = GameObject.Find("Menu Manager").GetComponent<MainMenuUiFunctions>();
         Runner.RunFrames(1);
