@@ -10,15 +10,13 @@ public class MapJobsTests
     readonly ITestOutputHelper _out;
     public MapJobsTests(ITestOutputHelper output) { _out = output; }
 
-    // New game through the main menu's handlers (map picker, difficulty) on Map6: nine characters in Sector01.
+    // New game through the main menu as a player starts one on another map: cheats on (C, Shift+E), New Game, the
+    // map picker's Map6, Normal. Map6 starts with nine characters in Sector01, next to the enemies of Sector02.
     static void StartMap()
     {
         Game.StartToMainMenu();
-        var menu = GameObject.Find("Menu Manager").GetComponent<MainMenuUiFunctions>();
-        Runner.RunFrames(1);
-        menu.OnMapPicked("Map6");
-        menu.OnSelectDifficultyLevel("Normal");
-        Runner.RunFrames(60);
+        Run("key C E LeftShift", "click New Game", "click Map6", "click Normal", "frames 60");
+        Assert.Equal(MapLevels.Level06, GameManager.Instance.CurrentMapLevel);
     }
 
     static string Run(params string[] lines)
