@@ -2,14 +2,10 @@ using IxveVel.InternalGameCode;
 using IxveVel.Public;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // Jobs on the map (JOBS.md 12, 13, 15-19, 26), started as the menu starts a new game on the runner's placeholder map.
 public class MapJobsTests
 {
-    readonly ITestOutputHelper _out;
-    public MapJobsTests(ITestOutputHelper output) { _out = output; }
-
     // New game through the main menu as a player starts one on another map: cheats on (C, Shift+E), New Game, the
     // map picker's Map6, Normal. Map6 starts with nine characters in Sector01, next to the enemies of Sector02.
     static void StartMap()
@@ -43,6 +39,14 @@ public class MapJobsTests
         Run("frames 10", "mouse 0 down", "point " + toPath, "frames 1", "mouse 0 up", "frames 1");
     }
 
+    static List<CharacterStateInternal> Box(Vector3 from, Vector3 to)
+    {
+        var a = new GameObject("BoxCornerA"); a.transform.position = from;
+        var b = new GameObject("BoxCornerB"); b.transform.position = to;
+        Run("point BoxCornerA", "frames 1", "mouse 0 down", "point BoxCornerB", "frames 1", "mouse 0 up", "frames 1");
+        return Selected;
+    }
+
     [Fact]
     public void SelectWithClickShiftCtrlAndBoxThenMoveGivesTheDefaultTask()
     {
@@ -55,12 +59,11 @@ public class MapJobsTests
         Click(Token(p[0]), "LeftControl");
         Assert.Equal(new[] { p[1] }, Selected);
         Drag(Token(p[1]), "Sector02");
-        Assert.Equal("Sector02", p[1].GetLocation().ToString().Split(' ')[0]);
+        Assert.Equal("Sector02", ((HotspotInternal)p[1].GetLocation()).name);
         Assert.IsType<AttackMapTask>(Hotspot("Sector02").GetTaskForCharacter(p[1]));
 
         // a box from left of Sector01 to its centre selects the tokens on its left half; they all go to Sector02
         var boxed = Box(new Vector3(-15, 5), new Vector3(0, -5));
-        _out.WriteLine(string.Join(",", boxed.Select(c => c.CharacterLogic)));
         Assert.InRange(boxed.Count, 2, 6);
         Drag(Token(boxed[0]), "Sector02");
         Assert.All(boxed, c => Assert.IsType<AttackMapTask>(Hotspot("Sector02").GetTaskForCharacter(c)));
@@ -134,7 +137,7 @@ public class MapJobsTests
         AssignThroughTheWheel(typeof(FortifyMapTask), mechanics);
         Assert.All(mechanics, c => Assert.IsType<FortifyMapTask>(sector.GetTaskForCharacter(c)));
         int xp = mechanics[0].XP;
-        Trace(FinishTurn());
+        FinishTurn();
         Assert.Equal(sector.MaxSectorHP, sector.CurrentSectorHP);
         Assert.Equal(xp + 1, mechanics[0].XP);
         Assert.Empty(Game.Errors);
@@ -153,6 +156,7 @@ public class MapJobsTests
         var battle = Battle.GetOngoingBattle();
         Assert.Equal(BattleType.Defense, battle.InternalState.BattleType);
         Assert.Contains(leoric, battle.InternalState.Allies);
+        Assert.Empty(Game.Errors);
     }
 
     [Fact]
@@ -182,7 +186,7 @@ public class MapJobsTests
         AssignThroughTheWheel(typeof(BombardmentMapTask), leoric);
         Assert.Equal(scraps - 15, GameManager.Instance.CurrentScrapsDisplay);
         int generated = GameManager.Instance.ScrapsGenerated;
-        Trace(FinishTurn());
+        FinishTurn();
         Assert.Equal(0, _battles);
         // 15 spent at the upkeep, 15 set aside again for the next turn's bombardment
         Assert.Equal(scraps - 30 + generated, GameManager.Instance.CurrentScrapsDisplay);
@@ -214,7 +218,7 @@ public class MapJobsTests
         int hp = enemySector.EnemiesInSector.GetUnrolledEnemyList().Sum(m => m.CurrentHP);
         AssignThroughTheWheel(typeof(MilitiaMapTask), leader);
         Assert.Equal(leadership - 20, GameManager.Instance.CurrentLeadershipDisplay);
-        Trace(FinishTurn());
+        FinishTurn();
         Assert.True(enemySector.EnemiesInSector.GetUnrolledEnemyList().Sum(m => m.CurrentHP) < hp);
         Assert.Equal(HotspotState.Enemy, enemySector.State);
         Assert.Empty(Game.Errors);
@@ -230,7 +234,7 @@ public class MapJobsTests
         int food = GameManager.Instance.CurrentFoodDisplay;
         AssignThroughTheWheel(typeof(MedicMapTask), medic);
         Assert.Equal(food - 5, GameManager.Instance.CurrentFoodDisplay);
-        Trace(FinishTurn());
+        FinishTurn();
         Assert.Equal(wounded.Stats.Combat, wounded.CurrentHP);
         Assert.Empty(Game.Errors);
     }
@@ -241,10 +245,10 @@ public class MapJobsTests
         StartMap();
         int people = People.Count;
         int leadership = GameManager.Instance.CurrentLeadershipDisplay;
-        Trace(Run("point Sector01/Tavern", "frames 2", "mouse 0 click", "frames 2", "screen"));
+        Run("point Sector01/Tavern", "frames 2", "mouse 0 click", "frames 2");
         Assert.True(NGUIRecruitScreen.Instance.IsUIOpened);
-        Trace(Run("send \"UIRootRecruitementScreen/ClipPanel/ClassSelection/Mechanic\" OnClick", "screen"));
-        Trace(Run("send \"UIRootRecruitementScreen/ClipPanel/LevelSelection/Level1\" OnClick", "screen"));
+        Run("send \"UIRootRecruitementScreen/ClipPanel/ClassSelection/Mechanic\" OnClick");
+        Run("send \"UIRootRecruitementScreen/ClipPanel/LevelSelection/Level1\" OnClick");
         int cost = GameObject.Find("UIRootRecruitementScreen/ClipPanel/ConfirmButton/RecruitButton").GetComponent<OnConfirmRecruitCharacter>().LeadershipCost;
         string report = Run("send \"UIRootRecruitementScreen/ClipPanel/ConfirmButton/RecruitButton\" OnClick", "frames 5", "screen");
         Assert.Contains(Text.Get("RecruitTaskSuccess").Translate(), report);
@@ -346,7 +350,6 @@ public class MapJobsTests
         GameManager.Instance.CreateItemAndAddItemToGlobalInventory(new CombatKnife());
         StandInPlayer.PointAt(Token(leoric));
         string screen = Run("frames 10", "mouse 1 click", "frames 2", "screen");
-        Trace(screen);
         Assert.True(NGUICharacterScreen.Instance.IsUIOpened);
         Assert.Contains("| " + leoric.CharacterInfo.FullName.Translate(), screen);
         Assert.Contains("| " + leoric.Stats.Mechanics, screen);
@@ -450,12 +453,10 @@ public class MapJobsTests
         Assert.NotNull(Battle);
         var battle = Battle.GetOngoingBattle();
         Assert.Equal(BattleType.Attack, battle.InternalState.BattleType);
-        Trace(Run("screen"));
         for (int i = 0; i < 20 && !battle.HasEnded(); i++)
         {
-            Trace(Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60"));
+            Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
         }
-        Trace(Run("screen"));
         Assert.Equal(BattleOutcome.Won, battle.InternalState.FinalOutcome);
         Run("send \"BattleScreen UI Root/Panel/WINBorder/CloseButton\" OnClick", "frames 200");
         Assert.Null(Battle);
@@ -476,33 +477,20 @@ public class MapJobsTests
         EndTurnToBattle();
         var battle = Battle.GetOngoingBattle();
         int enemies = battle.GetTotalEnemyPoints();
-        Trace(Run("send \"BattleScreen UI Root/Panel/UseItemButton\" OnClick", "frames 2", "screen"));
-        var grenade = Assert.Single(UnityEngine.Object.FindObjectsOfType<BattleScreenItemsListButton>());
-        grenade.SendMessage("OnClick");
-        Trace(Run("frames 2", "screen"));
+        int xp = leoric.XP;
+        Run("send \"BattleScreen UI Root/Panel/UseItemButton\" OnClick", "frames 2");
+        ClickOn(Assert.Single(UnityEngine.Object.FindObjectsOfType<BattleScreenItemsListButton>()));
+        Run("frames 2");
         Assert.True(battle.GetTotalEnemyPoints() < enemies);
         Assert.Empty(GameManager.Instance.GetUnequippedItems());
         Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
         Assert.False(battle.HasEnded());
         Assert.Equal(2, battle.BattleTurn);
-        Trace(Run("send \"BattleScreen UI Root/Panel/WithdrawButton\" OnClick", "frames 100"));
+        Run("send \"BattleScreen UI Root/Panel/WithdrawButton\" OnClick", "frames 100");
         Assert.Equal(BattleOutcome.Lost, battle.InternalState.FinalOutcome);
         Assert.Null(Battle);
         Assert.Equal(HotspotState.Enemy, Hotspot("Sector02").State);
+        Assert.Equal(xp, leoric.XP);
         Assert.Empty(Game.Errors);
-    }
-
-    void Trace(string s)
-    {
-        _out.WriteLine(s);
-        foreach (var e in Game.Errors) _out.WriteLine(e);
-    }
-
-    static List<CharacterStateInternal> Box(Vector3 from, Vector3 to)
-    {
-        var a = new GameObject("BoxCornerA"); a.transform.position = from;
-        var b = new GameObject("BoxCornerB"); b.transform.position = to;
-        Run("point BoxCornerA", "frames 1", "mouse 0 down", "point BoxCornerB", "frames 1", "mouse 0 up", "frames 1");
-        return Selected;
     }
 }
