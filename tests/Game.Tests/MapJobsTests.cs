@@ -466,6 +466,28 @@ public class MapJobsTests
         Assert.Empty(Game.Errors);
     }
 
+    // A horde (as Map6's scripted breach spawns it) strikes the home sector: withdrawing is refused in the first
+    // round, allowed after it, and the sector is lost
+    [Fact]
+    public void WithdrawingFromADefenceAfterTheFirstRoundLosesTheSector()
+    {
+        StartMap();
+        var horde = new MonstersBag();
+        horde.AddMonster(new SuperBreachMonsterMap6(), 3);
+        Hotspot("Sector02").SpawnNewEnemies(horde);
+        EndTurnToBattle();
+        var battle = Battle.GetOngoingBattle();
+        Assert.Equal(BattleType.Defense, battle.InternalState.BattleType);
+        Run("send \"BattleScreen UI Root/Panel/WithdrawButton\" OnClick");
+        Assert.NotNull(Battle);
+        Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
+        Assert.False(battle.HasEnded());
+        Run("send \"BattleScreen UI Root/Panel/WithdrawButton\" OnClick", "frames 2");
+        Assert.Equal(BattleOutcome.Lost, battle.InternalState.FinalOutcome);
+        Assert.Equal(HotspotState.Enemy, Hotspot("Sector01").State);
+        Assert.Empty(Game.Errors);
+    }
+
     [Fact]
     public void InABattleAnItemIsUsedThenTheCharacterWithdraws()
     {
