@@ -174,6 +174,32 @@ public static class Runner
                 Place<CharacterScreenScript>("UIRootCharacterScreen");
                 Place<AutoButton>("UIRootCharacterScreen/ClipPanel/CloseButton").Type = AutoButtonType.CloseCharacterScreen;
                 break;
+            case "Victory_defeat_screen":
+                Place<AutoButton>("VictoryScreenUIRoot/ContinueButton").Type = AutoButtonType.ContinueVictoryOrDefeat;
+                foreach (AutoButtonType type in new[] { AutoButtonType.MainMenu, AutoButtonType.RestartLevel, AutoButtonType.LoadAutosave })
+                {
+                    Place<AutoButton>("VictoryScreenUIRoot/Defeat_screen/" + type).Type = type;
+                }
+                break;
+            case "CharacterSelectionScreen":
+                const string selection = "UIRootCharacterSelectionScreen/ClipPanel/";
+                Place<CharacterSelectionScreenScript>("UIRootCharacterSelectionScreen");
+                Place<CharacterSelectionScreenStartButton>(selection + "StartButton");
+                Place<CharacterSelectionScreenLeftArrowButton>(selection + "CharacterScreenMenu/LeftArrow");
+                Place<CharacterSelectionScreenRightArrowButton>(selection + "CharacterScreenMenu/RightArrow");
+                Place<UILabel>(selection + "CharacterScreenMenu/ButtonSelect/Label");
+                Place<CharacterSelectionScreenSelectButton>(selection + "CharacterScreenMenu/ButtonSelect");
+                // the portrait slots of the characters to transfer, all named "Texture", and the empty slot's image
+                Texture2D empty = new Texture2D();
+                Place<UITexture>(selection + "SelectionList/BaseToken").mainTexture = empty;
+                for (int i = 0; i < 10; i++)
+                {
+                    GameObject slot = new GameObject("Texture");
+                    slot.transform.parent = GameObject.Find(selection + "SelectionList").transform;
+                    slot.AddComponent<UITexture>().mainTexture = empty;
+                    slot.AddComponent<CharacterSelectionScreenPortraitButton>();
+                }
+                break;
         }
     }
 
