@@ -36,6 +36,8 @@ namespace UnityEngine
 
         public static void RunFrame()
         {
+            // what a runner's message between frames destroyed goes at the end of the frame that message stands for
+            Scene.FlushDestroys();
             Time.Advance();
             Input.BeginFrame();
             if (PointedObject) Input.mousePosition = Camera.main.WorldToScreenPoint(PointedObject.transform.position);

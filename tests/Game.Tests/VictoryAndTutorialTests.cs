@@ -89,6 +89,18 @@ public class VictoryAndTutorialTests
         foreach (var e in Game.Errors) _out.WriteLine(e);
     }
 
+    static string Names(IEnumerable<ICharacterState> people)
+    {
+        return string.Join(",", people.Select(c => c.CharacterInfo.FullName.Translate()));
+    }
+
+    static ICharacterState Find(Type type)
+    {
+        return GM.FindCharacterByType(type);
+    }
+
+    const string Selection = "UIRootCharacterSelectionScreen/ClipPanel/";
+
     [Fact]
     public void WinningMap01GoesThroughTheTransitionAndSelectionToMap02WithTheChosenCharacters()
     {
@@ -97,38 +109,146 @@ public class VictoryAndTutorialTests
         AddSectors("Map1", city);
         StartMap("Map1");
         ReadDialogs();
+        // three recruits, as the tavern adds them
+        var recruits = new List<ICharacterState>();
         for (int i = 0; i < 3; i++)
         {
-            GameState.Instance.AddPerson(GameState.Instance.CreateCharacter(new GenericCharacter((GenericCharacterArchetype)i)), Sector("Sector01"));
+            recruits.Add(GameState.Instance.CreateCharacter(new GenericCharacter((GenericCharacterArchetype)i)));
+            GameState.Instance.AddPerson(recruits[i], Sector("Sector01"));
         }
+        foreach (string name in city.Take(5))
+        {
+            Sector(name).UpdateState(HotspotState.Secured);
+        }
+        EndTurn();
+        Assert.False(NGUIVictoryScreen.Instance.IsVictorious);
+
+        Sector("GenericSectorCity06").UpdateState(HotspotState.Secured);
+        Sector("GenericSectorCity12").UpdateState(HotspotState.Secured);
+        EndTurn();
+        Assert.Contains(Text.Get("Map01StoryEnding040").Translate(), ReadDialogs());
+        Assert.True(NGUIVictoryScreen.Instance.IsVictorious);
+
+        Run("send VictoryScreenUIRoot/ContinueButton OnClick", "frames 60");
+        Assert.Equal(MapLevels.Level02, GM.CurrentMapLevel);
+        Assert.True(HUDGeneral.TransitionScreenGameObject.transform.Find("TransitionPanel/EndOfLevel1").gameObject.activeSelf);
+        Run("send TransitionScreenUIRoot/TransitionPanel/Next OnClick", "frames 10");
+        Assert.True(NGUICharactersSelectionScreen.Instance.IsUIOpened);
+        var script = NGUICharactersSelectionScreen.Instance.script;
+        // Map02 takes its five heroes and two more: the heroes are chosen already, the first recruit is shown
+        Assert.Equal("Leoric,Cecaelia,Micah,Meregan,Eldrich", Names(script.GetTransferedCharactersList()));
+        UIButton start = GameObject.Find(Selection + "StartButton").GetComponent<UIButton>();
+        Assert.False(start.isEnabled);
+        const string Menu = Selection + "CharacterScreenMenu/";
+        Func<string> shown = () => GameObject.Find(Menu + "NameLabel").GetComponent<UILabel>().text;
+        Assert.Equal(recruits[2].CharacterInfo.FullName.Translate(), shown());
+        // the arrows go round the recruits, past the heroes; Select adds the one shown
+        Run("send " + Menu + "RightArrow OnClick");
+        Assert.Equal(recruits[0].CharacterInfo.FullName.Translate(), shown());
+        Run("send " + Menu + "ButtonSelect OnClick", "send " + Menu + "RightArrow OnClick", "send " + Menu + "ButtonSelect OnClick");
+        Assert.Equal("Remove", GameObject.Find(Menu + "ButtonSelect/Label").GetComponent<UILabel>().text);
+        // a click on a chosen character's portrait shows that character
+        GameObject portrait = GameObject.Find(Selection + "SelectionList").GetComponentsInChildren<CharacterSelectionScreenPortraitButton>()
+            .First(p => p.shownCharacter == recruits[0]).gameObject;
+        portrait.SendMessage("OnClick");
+        Assert.Equal(recruits[0].CharacterInfo.FullName.Translate(), shown());
+        Run("frames 1");
+        Assert.True(start.isEnabled);
+
+        Run("send " + Selection + "StartButton OnClick", "frames 30");
+        Assert.Equal(1, GM.CurrentTurn);
+        Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
+        Assert.Equal(7, GM.PeopleCount);
+        Assert.Contains(recruits[0], GM.GetPeopleList());
+        Assert.Contains(recruits[1], GM.GetPeopleList());
+        Assert.DoesNotContain(recruits[2], GM.GetPeopleList());
+        Assert.Empty(Game.Errors);
+    }
+
+    // Micah, a hero, is left with no HP after a battle: he dies at the upkeep, and once his death is read the map is lost.
+    static void LoseMap0ByAHerosDeath()
+    {
+        Game.StartToMainMenu();
+        Run("click New Game", "click Normal", "frames 40");
+        ((CharacterStateInternal)Find(typeof(MicahCharacter))).CurrentHP = 0;
+        EndTurn();
+        Assert.False(NGUIVictoryScreen.Instance.IsDefeated);
+        Assert.Contains(Text.Get("CharacterDeathText", "Micah").Translate(), ReadDialogs());
+        Assert.True(NGUIVictoryScreen.Instance.IsDefeated);
+        Assert.False(GameObject.Find("VictoryScreenUIRoot/ContinueButton").activeSelf);
+    }
+
+    [Theory]
+    [InlineData(AutoButtonType.MainMenu)]
+    [InlineData(AutoButtonType.RestartLevel)]
+    [InlineData(AutoButtonType.LoadAutosave)]
+    public void TheDefeatScreensButtonsGoToTheMenuRestartTheMapOrLoadTheAutosave(AutoButtonType button)
+    {
+        LoseMap0ByAHerosDeath();
+        Run("send VictoryScreenUIRoot/Defeat_screen/" + button + " OnClick", "frames 40");
         Dump();
-        foreach (string name in city.Append("GenericSectorCity06"))
+        Assert.False(NGUIVictoryScreen.Instance.IsUIOpened);
+        if (button == AutoButtonType.MainMenu)
+        {
+            Assert.False(GM.GameStarted);
+            Assert.True(GM.ShouldShowMainMenuUI);
+        }
+        else
+        {
+            // the restart starts the map afresh; the autosave, made as the turn ended, still has Micah
+            Assert.True(GM.GameStarted);
+            Assert.Equal(1, GM.CurrentTurn);
+            Assert.Equal(3, GM.PeopleCount);
+        }
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void WithNoPeopleLeftTheMapIsLostAtTheEndOfTheTurn()
+    {
+        Game.StartToMainMenu();
+        Run("click New Game", "click Normal", "frames 40");
+        foreach (ICharacterState character in GM.GetPeopleList().ToList())
+        {
+            GM.RemovePerson(character);
+        }
+        Assert.False(NGUIVictoryScreen.Instance.IsDefeated);
+        EndTurn();
+        Assert.True(NGUIVictoryScreen.Instance.IsDefeated);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void WinningMap07EndsWithTheVideoTheCreditsAndTheMenu()
+    {
+        Game.StartToMainMenu();
+        AddSectors("Map7", "Sector21", "Sector47", "Sector61");
+        StartMap("Map7");
+        ReadDialogs();
+        foreach (string name in new[] { "Sector15", "Sector21", "Sector47", "Sector61" })
         {
             Sector(name).UpdateState(HotspotState.Secured);
         }
         ReadDialogs();
         EndTurn();
+        Assert.Contains(Text.Get("Map07StoryEnding110").Translate(), ReadDialogs());
+        Assert.True(NGUIVictoryScreen.Instance.IsVictorious);
+
+        Run("send VictoryScreenUIRoot/ContinueButton OnClick", "frames 2");
         Dump();
-        var shown = ReadDialogs();
-        _out.WriteLine(string.Join("\n", shown));
+        Assert.False(GM.GameStarted);
+        Assert.True(CreditsRoll.Opened);
+        Assert.Contains(StandInPlayer.ScreenLines(), line => line.Contains(Text.Get("HighlandsCredits").Translate().Split('\n')[0]));
+        Run("key Escape", "frames 2");
         Dump();
-        Run("send VictoryScreenUIRoot/ContinueButton OnClick", "frames 60");
-        Dump();
-        Run("send TransitionScreenUIRoot/TransitionPanel/Next OnClick", "frames 10");
-        Dump();
-        var script = NGUICharactersSelectionScreen.Instance.script;
-        _out.WriteLine(string.Join(",", NGUICharactersSelectionScreen.Instance.CharactersListAtTheEndOfTheMap.Select(c => c.CharacterInfo.FullName.Translate())));
-        _out.WriteLine(string.Join(",", script.GetTransferedCharactersList().Select(c => c.CharacterInfo.FullName.Translate())));
-        const string Menu = "UIRootCharacterSelectionScreen/ClipPanel/CharacterScreenMenu/";
-        Run("send " + Menu + "RightArrow OnClick");
-        _out.WriteLine(GameObject.Find(Menu + "NameLabel").GetComponent<UILabel>().text + " " + GameObject.Find(Menu + "ButtonSelect/Label").GetComponent<UILabel>().text);
-        Run("send " + Menu + "ButtonSelect OnClick");
-        _out.WriteLine(string.Join(",", script.GetTransferedCharactersList().Select(c => c.CharacterInfo.FullName.Translate())));
-        Run("send " + Menu + "RightArrow OnClick", "send " + Menu + "ButtonSelect OnClick");
-        _out.WriteLine(string.Join(",", script.GetTransferedCharactersList().Select(c => c.CharacterInfo.FullName.Translate())));
-        _out.WriteLine("start enabled " + GameObject.Find("UIRootCharacterSelectionScreen/ClipPanel/StartButton").GetComponent<UIButton>().isEnabled);
-        Run("send UIRootCharacterSelectionScreen/ClipPanel/StartButton OnClick", "frames 30");
-        Dump();
-        _out.WriteLine(string.Join(",", GM.GetPeopleList().Select(c => c.CharacterInfo.FullName.Translate())));
+        Assert.False(CreditsRoll.Opened);
+        Assert.True(GM.ShouldShowMainMenuUI);
+        Assert.Contains(StandInPlayer.ScreenLines(), line => line.Contains("New Game"));
+        // the victory screen stays under the menu until the next game starts
+        Run("click New Game", "click Map0", "click Normal", "frames 60");
+        Assert.Equal(MapLevels.Level00_Tutorial, GM.CurrentMapLevel);
+        Assert.True(GM.GameStarted);
+        Assert.False(NGUIVictoryScreen.Instance.IsUIOpened);
+        Assert.Empty(Game.Errors);
     }
 }
