@@ -61,7 +61,9 @@ public static class Runner
                 GameObject target = GameObject.Find(words[1]);
                 if (words.Length > 3)
                 {
-                    target.SendMessage(words[2], string.Join(" ", words.Skip(3)));
+                    string arg = string.Join(" ", words.Skip(3));
+                    bool flag;
+                    target.SendMessage(words[2], bool.TryParse(arg, out flag) ? (object)flag : arg);
                 }
                 else
                 {
@@ -144,7 +146,8 @@ public static class Runner
     // The HUD scenes are not written either: as each loads, the objects that the code reaches by their scripts are
     // placed, set as their scene would: the battle screen's item box, a shield for each side and a close button on its
     // win and lose panels; the recruitment screen's class buttons; the workshop screen's script, its close button and
-    // the Yes/No of its switch confirmation, hidden until asked; the character screen's script and close button.
+    // the Yes/No of its switch confirmation, hidden until asked; the character screen's script and close button; the
+    // victory/defeat screen's buttons; the tutorial's boxes; the character selection screen's script, buttons and slots.
     static void PlaceHUDSceneObjects(string sceneName)
     {
         switch (sceneName)
@@ -179,6 +182,23 @@ public static class Runner
                 foreach (AutoButtonType type in new[] { AutoButtonType.MainMenu, AutoButtonType.RestartLevel, AutoButtonType.LoadAutosave })
                 {
                     Place<AutoButton>("VictoryScreenUIRoot/Defeat_screen/" + type).Type = type;
+                }
+                break;
+            case "TextTuto":
+                // the tutorial's boxes, each with the text box that a click goes on with, hidden until their step
+                var boxes = new[] { "Select_01", "Select_02", "Select_03", "Combat_01", "Combat_02", "Combat_03", "Combat_04", "Combat_05",
+                    "Pressure_01", "Pressure_03", "Blocker_01", "Blocker_02", "Blocker_03", "Fortifications_01", "Fortifications_02",
+                    "Fortifications_03", "Fortifications_04", "Healing_01", "Healing_02", "Healing_04", "Healing_05", "Healing_06",
+                    "Recruiting_01", "Recruiting_02", "Recruiting_03", "Recruiting_04", "Recruiting_05", "Map01_Intro_01", "Map01_Intro_02",
+                    "Map01_Rally_01", "Map01_Rally_02", "Map01_Rally_03", "Map01_Rally_04", "Map01_Food_01", "Map01_Leadership_01", "Map01_Scraps_01" };
+                foreach (string box in boxes)
+                {
+                    // made, not found: the game asks whether a box has its click script yet
+                    GameObject tutorial = new GameObject("Tutorial_" + box);
+                    tutorial.transform.parent = GameObject.Find("TextTutoRoot").transform;
+                    GameObject text = new GameObject("TextBox");
+                    text.transform.parent = tutorial.transform;
+                    text.AddComponent<UILabel>().text = tutorial.name;
                 }
                 break;
             case "CharacterSelectionScreen":
@@ -217,6 +237,10 @@ public static class Runner
         if (!levelName.StartsWith("Map"))
         {
             return;
+        }
+        if (levelName == GeneralConfig.TutorialMapName || levelName == GeneralConfig.Map1Name)
+        {
+            new GameObject("TUTORIAL_OBJECTS").AddComponent<IxveVel.Public.TutorialManager>();
         }
         var sectors = new List<GameObject>();
         for (int i = 0; i < 4; i++)

@@ -251,4 +251,97 @@ public class VictoryAndTutorialTests
         Assert.False(NGUIVictoryScreen.Instance.IsUIOpened);
         Assert.Empty(Game.Errors);
     }
+
+    static TutorialSequence Step { get { return (TutorialSequence)(int)GM.GetData("TUTORIAL_SEQUENCE", 0); } }
+
+    // Triggers on the runner's sectors of this map, as the map's scene holds them.
+    static void AddTriggers(string map, params (string Sector, string Trigger)[] triggers)
+    {
+        StandInPlayer.LevelLoaded += level =>
+        {
+            foreach (var (sector, trigger) in triggers.Where(t => level == map))
+            {
+                GameObject.Find(sector).GetComponent<Hotspot>().TriggerNames.Add(trigger);
+            }
+        };
+    }
+
+    static GameObject Token(ICharacterState c)
+    {
+        return UnityEngine.Object.FindObjectsOfType<CharacterToken>().First(t => t.Character == c && !t.HasBeenDestroyed).gameObject;
+    }
+
+    static void ClickOn(GameObject target)
+    {
+        StandInPlayer.PointAt(target);
+        Run("frames 10", "mouse 0 click");
+    }
+
+    static HUDBattleScreen Battle { get { return HUDGeneral.RootGameObject.GetComponent<HUDBattleScreen>(); } }
+
+    // The tutorial box of this step is shown; a click on its text goes on to the next step.
+    static void ClickBox(string box)
+    {
+        Assert.True(GameObject.Find("TextTutoRoot/" + box).activeSelf, box);
+        Run("send TextTutoRoot/" + box + "/TextBox OnPress true");
+    }
+
+    [Fact]
+    public void TheTutorialStepsFromSelectingCecaeliaThroughHerFirstBattleToThePressure()
+    {
+        Game.StartToMainMenu();
+        AddTriggers("Map0", ("Sector01", "Map0StoryPreamble"), ("Sector02", "Map0StoryMulti"));
+        Run("click New Game", "click Normal", "frames 40");
+        ReadDialogs();
+        Assert.Equal(TutorialSequence.Tutorial_Select_Cece, Step);
+        Assert.True(GameObject.Find("TextTutoRoot/Tutorial_Select_01").activeSelf);
+        Assert.False(HUDGeneral.CanEndTurn);
+
+        // only Cecaelia can be chosen
+        ClickOn(Token(Find(typeof(MicahCharacter))));
+        Assert.Empty(CharacterTokenSelector.Instance.GetSelectedCharacters());
+        ClickOn(Token(Find(typeof(CecaeliaCharacter))));
+        Run("frames 2");
+        Assert.Equal(TutorialSequence.Tutorial_Select_Sector, Step);
+        StandInPlayer.PointAt(Token(Find(typeof(CecaeliaCharacter))));
+        Run("frames 10", "mouse 0 down", "point Sector02", "frames 1", "mouse 0 up", "frames 2");
+        Assert.Equal(TutorialSequence.Tutorial_End_Turn1, Step);
+        Assert.True(HUDGeneral.CanEndTurn);
+        // from here on the others can be chosen too: they join her
+        foreach (Type hero in new[] { typeof(LeoricCharacter), typeof(MicahCharacter) })
+        {
+            ClickOn(Token(Find(hero)));
+            StandInPlayer.PointAt(Token(Find(hero)));
+            Run("frames 10", "mouse 0 down", "point Sector02", "frames 1", "mouse 0 up", "frames 2");
+        }
+        Assert.Equal(3, Sector("Sector02").GetAllCharacters().Count);
+
+        Run("send HUDDashboardRoot/EndOfTurnButton OnClick");
+        for (int i = 0; i < 300 && Battle == null; i++)
+        {
+            Run("frames 1");
+        }
+        Run("frames 2");
+        Assert.Equal(TutorialSequence.Tutorial_FirstCombat1, Step);
+        Assert.False(TutorialManager.WithdrawButtonEnabled);
+        foreach (string box in new[] { "Tutorial_Combat_01", "Tutorial_Combat_02", "Tutorial_Combat_03", "Tutorial_Combat_04", "Tutorial_Combat_05" })
+        {
+            Assert.True(HUDGeneral.IsModalWindowOpened);
+            ClickBox(box);
+        }
+        Assert.Equal(TutorialSequence.Tutorial_Break1, Step);
+        var battle = Battle.GetOngoingBattle();
+        for (int i = 0; i < 20 && !battle.HasEnded(); i++)
+        {
+            Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
+        }
+        Assert.Equal(BattleOutcome.Won, battle.InternalState.FinalOutcome);
+        Run("send \"BattleScreen UI Root/Panel/WINBorder/CloseButton\" OnClick", "frames 100");
+        Assert.Contains(Text.Get("Map0StoryMulti030").Translate(), ReadDialogs());
+        Assert.Equal(TutorialSequence.Tutorial_Pressure1, Step);
+        ClickBox("Tutorial_Pressure_01");
+        Assert.Equal(TutorialSequence.Tutorial_Pressure3, Step);
+        Assert.False(HUDGeneral.CanEndTurn);
+        Assert.Empty(Game.Errors);
+    }
 }
