@@ -344,4 +344,42 @@ public class VictoryAndTutorialTests
         Assert.False(HUDGeneral.CanEndTurn);
         Assert.Empty(Game.Errors);
     }
+
+    [Fact]
+    public void Map01sRallyTutorialStartsWhenItsSectorIsTakenAndEndsWithTheTurnOnceARallyIsSet()
+    {
+        Game.StartToMainMenu();
+        AddTriggers("Map1", ("Sector02", "Map01TutorialRally"));
+        StartMap("Map1");
+        ReadDialogs();
+        Assert.Equal(TutorialSequence.Toturial_Not_Started, Step);
+        ICharacterState cecaelia = Find(typeof(CecaeliaCharacter));
+
+        Sector("Sector02").UpdateState(HotspotState.Secured);
+        Run("frames 2");
+        Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_01, Step);
+        Assert.Same(Sector("Sector02"), cecaelia.GetLocation());
+        Assert.True(HUDGeneral.IsModalWindowOpened);
+        ClickBox("Tutorial_Map01_Rally_01");
+        Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_02, Step);
+        Assert.False(HUDGeneral.IsModalWindowOpened);
+
+        // the rally through the task wheel, Cecaelia dropped on her own sector
+        ClickOn(Token(cecaelia));
+        var spot = new GameObject("DropSpot");
+        spot.transform.position = Sector("Sector02").transform.position + new Vector3(0, 15);
+        StandInPlayer.PointAt(Token(cecaelia));
+        Run("frames 10", "mouse 0 down", "point DropSpot", "frames 1", "mouse 0 up", "frames 2");
+        var tasks = Sector("Sector02").GetAvailableTasks(new List<ICharacterState> { cecaelia }).ToList();
+        var wheel = UnityEngine.Object.FindObjectsOfType<AvailableActionsPopup.TaskWheelAction>();
+        StandInPlayer.PointAt(wheel[tasks.FindIndex(t => t is GainSectorWithLeadershipMapTask)].gameObject);
+        Run("mouse 0 click", "frames 2");
+        Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_03, Step);
+        ClickBox("Tutorial_Map01_Rally_03");
+        Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_04, Step);
+
+        EndTurn();
+        Assert.Equal(TutorialSequence.Seq999_TutorialEnded, Step);
+        Assert.Empty(Game.Errors);
+    }
 }
