@@ -2,14 +2,10 @@ using IxveVel.InternalGameCode;
 using IxveVel.Public;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // Jobs 23 and 24: victory, defeat and the next map with the characters carried over; the tutorial of Map0 and Map01.
 public class VictoryAndTutorialTests
 {
-    readonly ITestOutputHelper _out;
-    public VictoryAndTutorialTests(ITestOutputHelper output) { _out = output; }
-
     static GameManager GM { get { return GameManager.Instance; } }
 
     static void Run(params string[] lines)
@@ -81,12 +77,6 @@ public class VictoryAndTutorialTests
     {
         GM.VisitAllHotspotsInternal(h => h.EnemiesInSector.Clear(), true);
         Run("send HUDDashboardRoot/EndOfTurnButton OnClick", "frames 100");
-    }
-
-    void Dump()
-    {
-        _out.WriteLine("phase " + GM.CurrentTurnPhase + " map " + GM.CurrentMapLevel + " turn " + GM.CurrentTurn + " started " + GM.GameStarted + " vic " + NGUIVictoryScreen.Instance.IsVictorious + " def " + NGUIVictoryScreen.Instance.IsDefeated + " trans " + ScenesTransitions.IsInTransition + " sel " + NGUICharactersSelectionScreen.Instance.IsUIOpened + " people " + GM.PeopleCount);
-        foreach (var e in Game.Errors) _out.WriteLine(e);
     }
 
     static string Names(IEnumerable<ICharacterState> people)
@@ -186,7 +176,6 @@ public class VictoryAndTutorialTests
     {
         LoseMap0ByAHerosDeath();
         Run("send VictoryScreenUIRoot/Defeat_screen/" + button + " OnClick", "frames 40");
-        Dump();
         Assert.False(NGUIVictoryScreen.Instance.IsUIOpened);
         if (button == AutoButtonType.MainMenu)
         {
@@ -235,12 +224,10 @@ public class VictoryAndTutorialTests
         Assert.True(NGUIVictoryScreen.Instance.IsVictorious);
 
         Run("send VictoryScreenUIRoot/ContinueButton OnClick", "frames 2");
-        Dump();
         Assert.False(GM.GameStarted);
         Assert.True(CreditsRoll.Opened);
         Assert.Contains(StandInPlayer.ScreenLines(), line => line.Contains(Text.Get("HighlandsCredits").Translate().Split('\n')[0]));
         Run("key Escape", "frames 2");
-        Dump();
         Assert.False(CreditsRoll.Opened);
         Assert.True(GM.ShouldShowMainMenuUI);
         Assert.Contains(StandInPlayer.ScreenLines(), line => line.Contains("New Game"));
@@ -380,6 +367,25 @@ public class VictoryAndTutorialTests
 
         EndTurn();
         Assert.Equal(TutorialSequence.Seq999_TutorialEnded, Step);
+        Assert.Empty(Game.Errors);
+    }
+
+    // Map0's last battle ends with the boss trigger's WinMap: no victory screen, the transition to Map1 and its heroes,
+    // with no character selection.
+    [Fact]
+    public void Map0IsWonWithoutTheVictoryScreenAndGoesStraightToMap01()
+    {
+        Game.StartToMainMenu();
+        Run("click New Game", "click Normal", "frames 40");
+        ReadDialogs();
+        GameState.Instance.WinMap();
+        Run("frames 60");
+        Assert.False(NGUIVictoryScreen.Instance.IsUIOpened);
+        Assert.Equal(MapLevels.Level01, GM.CurrentMapLevel);
+        Assert.True(HUDGeneral.TransitionScreenGameObject.transform.Find("TransitionPanel/EndOfLevel0").gameObject.activeSelf);
+        Run("send TransitionScreenUIRoot/TransitionPanel/Next OnClick", "frames 30");
+        Assert.False(NGUICharactersSelectionScreen.Instance.IsUIOpened);
+        Assert.Equal(5, GM.PeopleCount);
         Assert.Empty(Game.Errors);
     }
 }
