@@ -1,0 +1,164 @@
+using IxveVel.InternalGameCode;
+using IxveVel.Public;
+using UnityEngine;
+using Xunit;
+using Text = IxveVel.Public.Text;
+
+// Events at the end of the turn as RandomEventsManager chooses them (JOBS.md 21) and the debug and cheat keys (25).
+public class EventsAndCheatsTests
+{
+    static GameManager GM => GameManager.Instance;
+    static HotspotInternal Sector(string name) => (HotspotInternal)HotspotFinder.Find(name);
+    static List<CharacterStateInternal> People => GM.GetPeopleList().Cast<CharacterStateInternal>().ToList();
+    static string Shown(string textId, params object[] args) => Text.Get(textId, args).Translate();
+
+    static void Run(params string[] lines)
+    {
+        foreach (var l in lines) Runner.Execute(l, TextWriter.Null);
+    }
+
+    // A new game on this map through the menu's map picker (cheat inputs on: C, Shift+E), Normal. With extraSectors,
+    // the map scene holds that many more enemy sectors at the end of the runner's chain.
+    static void StartMap(string map, int extraSectors = 0)
+    {
+        Game.StartToMainMenu();
+        StandInPlayer.LevelLoaded += level => { if (level == map) AddSectors(extraSectors); };
+        Run("key C E LeftShift", "click New Game", "click " + map, "click Normal", "frames 60");
+        Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
+    }
+
+    // Enemy sectors linked in a chain to the runner's last one, placed as the runner places its sectors.
+    static void AddSectors(int count)
+    {
+        GameObject last = UnityEngine.Object.FindObjectsOfType<Sector>().OrderBy(s => s.transform.position.x).Last().gameObject;
+        for (int i = 0; i < count; i++)
+        {
+            GameObject obj = new GameObject("ExtraSector" + i);
+            obj.transform.position = last.transform.position + new Vector3(50f, 0f, 0f);
+            obj.AddComponent<SpriteRenderer>();
+            obj.AddComponent<BoxCollider2D>();
+            Sector sector = obj.AddComponent<Sector>();
+            sector.LinkedSectors = new List<GameObject> { last };
+            sector.OriginalSpawn = new List<EnemySpawnInfo>();
+            Hotspot hotspot = obj.AddComponent<Hotspot>();
+            hotspot.LinkedObject = obj;
+            hotspot.InitialState = HotspotState.Enemy;
+            hotspot.TriggerNames = new List<string>();
+            hotspot.SpawnerNames = new List<string>();
+            last = obj;
+        }
+    }
+
+    // Ends the turn with the dashboard's button and runs frames until the next turn's actions. Enemies are taken off
+    // the map first, so that no battle comes in between.
+    static void EndTurn()
+    {
+        int turn = GM.CurrentTurn;
+        GM.VisitAllHotspotsInternal(h => h.EnemiesInSector.Clear(), true);
+        Run("send HUDDashboardRoot/EndOfTurnButton OnClick");
+        for (int i = 0; i < 300 && (GM.CurrentTurn == turn || GM.CurrentTurnPhase != TurnPhase.PlayerActions); i++)
+        {
+            Runner.RunFrames(1);
+        }
+        Assert.Equal(turn + 1, GM.CurrentTurn);
+    }
+
+    // The text of the story dialog on screen, or null.
+    static string Dialog()
+    {
+        Runner.RunFrames(1);
+        DialogScreen dialog = GM.GetStoryDialog();
+        return dialog == null ? null : IxveVel.InternalGameCode.Utils.TextFormatter.Format(dialog.Text.Translate(), dialog.FormattingArguments);
+    }
+
+    // Reads each queued dialog as it shows and goes on with Enter.
+    static List<string> ReadDialogs()
+    {
+        var shown = new List<string>();
+        for (int i = 0; i < 50 && GM.NumberOfQueuedDialogs > 0 && Dialog() != null; i++)
+        {
+            shown.Add(Dialog());
+            Run("key Return");
+        }
+        return shown;
+    }
+
+    static GameObject Token(ICharacterState c) => UnityEngine.Object.FindObjectsOfType<CharacterToken>().First(t => t.Character == c && !t.HasBeenDestroyed).gameObject;
+
+    // Drags a character's token onto a sector, as the player sends one.
+    static void Drag(ICharacterState c, string sector)
+    {
+        StandInPlayer.PointAt(Token(c));
+        Run("frames 10", "mouse 0 down", "point " + sector, "frames 1", "mouse 0 up", "frames 1");
+    }
+
+    // The exploration events of this map but one, stored as already played, as the game stores them.
+    static void MarkPlayedAllBut(Type left)
+    {
+        GM.StoreData("PLAYED_EVENTS_TOKEN", GameConfig.GetExplorationEvents().Select(e => e.GetType()).Where(t => t != left).Select(t => t.FullName).ToList());
+    }
+
+    [Fact]
+    public void ASectorSecuredAtTheEndOfTheTurnPlaysALootOrExplorationEventWhoseOptionRuns()
+    {
+        StartMap("Map6");
+        MarkPlayedAllBut(typeof(ExplorationClassmate));
+        CharacterStateInternal scout = People.First();
+        Sector("Sector02").EnemiesInSector.Clear();
+        Drag(scout, "Sector02");
+        int items = GM.GetUnequippedItems().Count();
+        int people = GM.PeopleCount;
+
+        EndTurn();
+
+        Assert.Equal(HotspotState.Secured, Sector("Sector02").State);
+        string first = Dialog();
+        if (first.StartsWith(Shown("ExplorationClassmate010", "").TrimEnd('.')))
+        {
+            Run("key Return");
+            Assert.Equal(Shown("ExplorationClassmate015"), Dialog());
+            int leadership = GM.CurrentLeadershipDisplay;
+            Run("click " + Shown("ExplorationClassmate030"));
+            Assert.Equal(Shown("ExplorationClassmate035"), Dialog());
+            Assert.Equal(leadership + ExplorationClassmate.LeadershipGained, GM.CurrentLeadershipDisplay);
+            Assert.Equal(people, GM.PeopleCount);
+        }
+        else
+        {
+            // a blueprint event (Map6 has blueprints): the item is looted or its blueprint found, or both
+            IItemLogic item = GameConfig.GetAlreadyCraftableItemsForMapLevel(MapLevels.Level06).Concat(GM.GetUnequippedItems().Select(i => i.ItemLogic))
+                .First(i => first.Contains(i.DisplayName.Translate()));
+            Assert.True(GameConfig.HasFoundBlueprint(item) || GM.GetUnequippedItems().Count() == items + 1);
+        }
+        ReadDialogs();
+        Assert.Equal(0, GM.NumberOfQueuedDialogs);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void OnAMapWithDeusExEventsASuperBreachSpawnsAtTheEndOfTheFifthTurn()
+    {
+        StartMap("Map05", 2);
+        for (int turn = 1; turn < 5; turn++)
+        {
+            EndTurn();
+            Assert.Empty(ReadDialogs());
+        }
+        Assert.Empty(AllMonsters().OfType<SuperBreachMonster>());
+
+        EndTurn();
+
+        Assert.Equal(Shown("SuperBreachSpawnText"), Dialog());
+        var breach = Assert.Single(AllMonsters(), m => m.MonsterLogic is SuperBreachMonster);
+        Assert.Equal(1, (int)GameState.Instance.CurrentMapData.GetData("SB_TIMES_TRIGGERED", 0));
+        ReadDialogs();
+        Assert.Empty(Game.Errors);
+    }
+
+    static List<IMonsterState> AllMonsters()
+    {
+        var all = new List<IMonsterState>();
+        GM.VisitAllHotspotsInternal(h => all.AddRange(h.EnemiesInSector.GetAllMonsters()), true);
+        return all;
+    }
+}
