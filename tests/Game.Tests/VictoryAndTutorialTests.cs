@@ -370,21 +370,52 @@ public class VictoryAndTutorialTests
         Assert.Empty(Game.Errors);
     }
 
-    // Map0's last battle ends with the boss trigger's WinMap: no victory screen, the transition to Map1 and its heroes,
-    // with no character selection.
+    // Map0's last battle, at Sector 11, waits for the Father; once fought it ends the map whatever its outcome: no victory screen,
+    // the transition to Map1 and its heroes, with no character selection.
     [Fact]
-    public void Map0IsWonWithoutTheVictoryScreenAndGoesStraightToMap01()
+    public void Map0sLastBattleWithTheFatherGoesStraightToMap01WithoutTheVictoryScreen()
     {
         Game.StartToMainMenu();
+        AddTriggers("Map0", ("Sector 11", "Map0StoryBoss"));
         Run("click New Game", "click Normal", "frames 40");
         ReadDialogs();
-        GameState.Instance.WinMap();
-        Run("frames 60");
+        // the Father has joined, as Map0StoryGate adds him, but stays behind: the battle waits for him
+        ICharacterState father = GameState.Instance.CreateCharacter(new FatherCharacter());
+        GameState.Instance.AddPerson(father, Sector("Sector01"));
+        Action<ICharacterState> toSector11 = person =>
+        {
+            GM.TeleportPerson(person, Sector("Sector 11"));
+            Sector("Sector 11").AddCharacterToTask(typeof(AttackMapTask), person, false);
+        };
+        foreach (ICharacterState person in GM.GetPeopleList().Where(p => p != father).ToList())
+        {
+            toSector11(person);
+        }
+        Run("send HUDDashboardRoot/EndOfTurnButton OnClick", "frames 2");
+        Assert.Equal(new[] { Text.Get("TutorialCannotGoWithoutFatherText").Translate() }, ReadDialogs());
+        Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
+
+        toSector11(father);
+        Run("frames 5", "send HUDDashboardRoot/EndOfTurnButton OnClick", "frames 2");
+        Assert.Contains(Text.Get("Map0StoryEnding050").Translate(), ReadDialogs());
+        for (int i = 0; i < 300 && Battle == null; i++)
+        {
+            Run("frames 1");
+        }
+        var battle = Battle.GetOngoingBattle();
+        Assert.Equal(1, Sector("Sector 11").EnemiesInSector.Count(typeof(IvarDemeryon)));
+        for (int i = 0; i < 100 && !battle.HasEnded(); i++)
+        {
+            Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 20");
+        }
+        Run("send \"BattleScreen UI Root/Panel/" + (battle.InternalState.FinalOutcome == BattleOutcome.Won ? "WIN" : "LOSE") + "Border/CloseButton\" OnClick", "frames 60");
+
         Assert.False(NGUIVictoryScreen.Instance.IsUIOpened);
         Assert.Equal(MapLevels.Level01, GM.CurrentMapLevel);
         Assert.True(HUDGeneral.TransitionScreenGameObject.transform.Find("TransitionPanel/EndOfLevel0").gameObject.activeSelf);
         Run("send TransitionScreenUIRoot/TransitionPanel/Next OnClick", "frames 30");
         Assert.False(NGUICharactersSelectionScreen.Instance.IsUIOpened);
+        Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
         Assert.Equal(5, GM.PeopleCount);
         Assert.Empty(Game.Errors);
     }

@@ -1412,7 +1412,7 @@ namespace IxveVel.InternalGameCode
 
         private void ShowBattleScreen()
         {
-            if (_savedData.CurrentTurnPhase == TurnPhase.PlayerActions && CurrentMapLevel == MapLevels.Level01 && Map0StoryEnding.TutorialBossBattlePlayed)
+            if (_savedData.CurrentTurnPhase == TurnPhase.Init && CurrentMapLevel == MapLevels.Level01 && Map0StoryEnding.TutorialBossBattlePlayed)
             {   
                 // Tutorial end
                 Debug.Log("Tutorial map ended");
