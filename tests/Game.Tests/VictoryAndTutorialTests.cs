@@ -264,6 +264,55 @@ public class VictoryAndTutorialTests
         Run("frames 10", "mouse 0 click");
     }
 
+    // Selects the character, drops it on its own sector, away from the tokens, and clicks the task in the wheel.
+    static void ThroughTheWheel(ICharacterState character, Type task)
+    {
+        ClickOn(Token(character));
+        var sector = (HotspotInternal)character.GetLocation();
+        var spot = new GameObject("DropSpot");
+        spot.transform.position = sector.transform.position + new Vector3(0, 15);
+        StandInPlayer.PointAt(Token(character));
+        Run("frames 10", "mouse 0 down", "point DropSpot", "frames 1", "mouse 0 up", "frames 2");
+        UnityEngine.Object.Destroy(spot);
+        var tasks = sector.GetAvailableTasks(new List<ICharacterState> { character }).ToList();
+        // the wheel just opened: the last actions made
+        var wheel = UnityEngine.Object.FindObjectsOfType<AvailableActionsPopup.TaskWheelAction>().TakeLast(tasks.Count).ToList();
+        StandInPlayer.PointAt(wheel[tasks.FindIndex(t => t.GetType() == task)].gameObject);
+        Run("mouse 0 click", "frames 2");
+    }
+
+    // Selects the character and drags it onto that sector.
+    static void MoveTo(ICharacterState character, string sector)
+    {
+        ClickOn(Token(character));
+        StandInPlayer.PointAt(Token(character));
+        Run("frames 10", "mouse 0 down", "point " + sector, "frames 1", "mouse 0 up", "frames 2");
+    }
+
+    // Ends the turn with the button and plays the battle that comes until it ends, clicking the tutorial's boxes as
+    // they show; closes it.
+    static void FightNextBattle(params string[] boxes)
+    {
+        Run("send HUDDashboardRoot/EndOfTurnButton OnClick");
+        for (int i = 0; i < 300 && Battle == null; i++)
+        {
+            Run("frames 1");
+        }
+        Run("frames 2");
+        foreach (string box in boxes)
+        {
+            Assert.True(HUDGeneral.IsModalWindowOpened);
+            ClickBox(box);
+        }
+        var battle = Battle.GetOngoingBattle();
+        for (int i = 0; i < 30 && !battle.HasEnded(); i++)
+        {
+            Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
+        }
+        Assert.Equal(BattleOutcome.Won, battle.InternalState.FinalOutcome);
+        Run("send \"BattleScreen UI Root/Panel/WINBorder/CloseButton\" OnClick", "frames 100");
+    }
+
     static HUDBattleScreen Battle { get { return HUDGeneral.RootGameObject.GetComponent<HUDBattleScreen>(); } }
 
     // The tutorial box of this step is shown; a click on its text goes on to the next step.
@@ -274,61 +323,63 @@ public class VictoryAndTutorialTests
     }
 
     [Fact]
-    public void TheTutorialStepsFromSelectingCecaeliaThroughHerFirstBattleToThePressure()
+    public void TheTutorialStepsFromSelectingCecaeliaThroughTheBattlesToTheHealingAndTheObjectives()
     {
         Game.StartToMainMenu();
-        AddTriggers("Map0", ("Sector01", "Map0StoryPreamble"), ("Sector02", "Map0StoryMulti"));
+        AddTriggers("Map0", ("Sector01", "Map0StoryPreamble"), ("Sector01", "Map0StoryObjectives"), ("Sector02", "Map0StoryMulti"),
+            ("Sector03", "Map0StoryMeregan"));
+        // a tutorial's second sector holds one raider, as the first
+        StandInPlayer.LevelLoaded += level => GameObject.Find("Sector03").GetComponent<Sector>().OriginalSpawn[0].Amount = 1;
         Run("click New Game", "click Normal", "frames 40");
         ReadDialogs();
         Assert.Equal(TutorialSequence.Tutorial_Select_Cece, Step);
         Assert.True(GameObject.Find("TextTutoRoot/Tutorial_Select_01").activeSelf);
         Assert.False(HUDGeneral.CanEndTurn);
+        ICharacterState cecaelia = Find(typeof(CecaeliaCharacter)), leoric = Find(typeof(LeoricCharacter)), micah = Find(typeof(MicahCharacter));
 
         // only Cecaelia can be chosen
-        ClickOn(Token(Find(typeof(MicahCharacter))));
+        ClickOn(Token(micah));
         Assert.Empty(CharacterTokenSelector.Instance.GetSelectedCharacters());
-        ClickOn(Token(Find(typeof(CecaeliaCharacter))));
+        ClickOn(Token(cecaelia));
         Run("frames 2");
         Assert.Equal(TutorialSequence.Tutorial_Select_Sector, Step);
-        StandInPlayer.PointAt(Token(Find(typeof(CecaeliaCharacter))));
-        Run("frames 10", "mouse 0 down", "point Sector02", "frames 1", "mouse 0 up", "frames 2");
+        MoveTo(cecaelia, "Sector02");
         Assert.Equal(TutorialSequence.Tutorial_End_Turn1, Step);
         Assert.True(HUDGeneral.CanEndTurn);
         // from here on the others can be chosen too: they join her
-        foreach (Type hero in new[] { typeof(LeoricCharacter), typeof(MicahCharacter) })
-        {
-            ClickOn(Token(Find(hero)));
-            StandInPlayer.PointAt(Token(Find(hero)));
-            Run("frames 10", "mouse 0 down", "point Sector02", "frames 1", "mouse 0 up", "frames 2");
-        }
+        MoveTo(leoric, "Sector02");
+        MoveTo(micah, "Sector02");
         Assert.Equal(3, Sector("Sector02").GetAllCharacters().Count);
 
-        Run("send HUDDashboardRoot/EndOfTurnButton OnClick");
-        for (int i = 0; i < 300 && Battle == null; i++)
-        {
-            Run("frames 1");
-        }
-        Run("frames 2");
-        Assert.Equal(TutorialSequence.Tutorial_FirstCombat1, Step);
+        // the first battle: five boxes, one a click, then the fight; withdrawing is not offered yet
         Assert.False(TutorialManager.WithdrawButtonEnabled);
-        foreach (string box in new[] { "Tutorial_Combat_01", "Tutorial_Combat_02", "Tutorial_Combat_03", "Tutorial_Combat_04", "Tutorial_Combat_05" })
-        {
-            Assert.True(HUDGeneral.IsModalWindowOpened);
-            ClickBox(box);
-        }
-        Assert.Equal(TutorialSequence.Tutorial_Break1, Step);
-        var battle = Battle.GetOngoingBattle();
-        for (int i = 0; i < 20 && !battle.HasEnded(); i++)
-        {
-            Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
-        }
-        Assert.Equal(BattleOutcome.Won, battle.InternalState.FinalOutcome);
-        Run("send \"BattleScreen UI Root/Panel/WINBorder/CloseButton\" OnClick", "frames 100");
+        FightNextBattle("Tutorial_Combat_01", "Tutorial_Combat_02", "Tutorial_Combat_03", "Tutorial_Combat_04", "Tutorial_Combat_05");
         Assert.Contains(Text.Get("Map0StoryMulti030").Translate(), ReadDialogs());
         Assert.Equal(TutorialSequence.Tutorial_Pressure1, Step);
         ClickBox("Tutorial_Pressure_01");
         Assert.Equal(TutorialSequence.Tutorial_Pressure3, Step);
         Assert.False(HUDGeneral.CanEndTurn);
+
+        // all three attack the next sector; the second battle's boxes, and its win
+        foreach (ICharacterState hero in new[] { cecaelia, leoric, micah })
+        {
+            MoveTo(hero, "Sector03");
+        }
+        Assert.Equal(TutorialSequence.Tutorial_End_Turn2, Step);
+        FightNextBattle("Tutorial_Blocker_01", "Tutorial_Blocker_02");
+        Assert.Contains(Text.Get("Map0StoryMeregan060").Translate(), ReadDialogs());
+
+        // Meregan joins: her healing, chosen then set to heal, and the turn ends on the objectives
+        Assert.Equal(TutorialSequence.Tutorial_Healing1, Step);
+        ClickBox("Tutorial_Healing_01");
+        ClickBox("Tutorial_Healing_02");
+        Assert.Equal(TutorialSequence.Tutorial_Healing4, Step);
+        ICharacterState meregan = Find(typeof(MereganCharacter));
+        ThroughTheWheel(meregan, typeof(MedicMapTask));
+        Assert.Equal(TutorialSequence.Tutorial_EndTurn4, Step);
+        EndTurn();
+        Assert.Contains(Text.Get("Map0StoryObjectives070").Translate(), ReadDialogs());
+        Assert.Equal(TutorialSequence.Tutorial_Break3_Until_Tavern, Step);
         Assert.Empty(Game.Errors);
     }
 
@@ -351,16 +402,7 @@ public class VictoryAndTutorialTests
         Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_02, Step);
         Assert.False(HUDGeneral.IsModalWindowOpened);
 
-        // the rally through the task wheel, Cecaelia dropped on her own sector
-        ClickOn(Token(cecaelia));
-        var spot = new GameObject("DropSpot");
-        spot.transform.position = Sector("Sector02").transform.position + new Vector3(0, 15);
-        StandInPlayer.PointAt(Token(cecaelia));
-        Run("frames 10", "mouse 0 down", "point DropSpot", "frames 1", "mouse 0 up", "frames 2");
-        var tasks = Sector("Sector02").GetAvailableTasks(new List<ICharacterState> { cecaelia }).ToList();
-        var wheel = UnityEngine.Object.FindObjectsOfType<AvailableActionsPopup.TaskWheelAction>();
-        StandInPlayer.PointAt(wheel[tasks.FindIndex(t => t is GainSectorWithLeadershipMapTask)].gameObject);
-        Run("mouse 0 click", "frames 2");
+        ThroughTheWheel(cecaelia, typeof(GainSectorWithLeadershipMapTask));
         Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_03, Step);
         ClickBox("Tutorial_Map01_Rally_03");
         Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_04, Step);
