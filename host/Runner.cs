@@ -145,7 +145,7 @@ public static class Runner
 
     // The HUD scenes are not written either: as each loads, the objects that the code reaches by their scripts are
     // placed, set as their scene would: the battle screen's item box, a shield for each side and a close button on its
-    // win and lose panels; the recruitment screen's class buttons; the workshop screen's script, its close button and
+    // win and lose panels; the recruitment screen's class buttons and close button; the workshop screen's script, its close button and
     // the Yes/No of its switch confirmation, hidden until asked; the character screen's script and close button; the
     // victory/defeat screen's buttons; the tutorial's boxes; the character selection screen's script, buttons and slots.
     static void PlaceHUDSceneObjects(string sceneName)
@@ -165,6 +165,7 @@ public static class Runner
                     Place<OnSelectedClassInRecruitmentMenu>("UIRootRecruitementScreen/ClipPanel/ClassSelection/" + archetype).charTypeIndex = (int)archetype;
                     Place<UILabel>("UIRootRecruitementScreen/ClipPanel/ClassSelection/" + archetype + "/Label").text = archetype.ToString();
                 }
+                Place<RecruitScreenCloseButton>("UIRootRecruitementScreen/ClipPanel/CloseButton");
                 break;
             case "WorkshopScreen":
                 Place<WorkshopScreenScript>("UIRootCraftingScreen");

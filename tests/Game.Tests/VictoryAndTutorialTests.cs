@@ -323,11 +323,13 @@ public class VictoryAndTutorialTests
     }
 
     [Fact]
-    public void TheTutorialStepsFromSelectingCecaeliaThroughTheBattlesToTheHealingAndTheObjectives()
+    public void TheTutorialStepsFromSelectingCecaeliaThroughBattlesHealingRecruitingAndFortifyingToItsEnd()
     {
         Game.StartToMainMenu();
         AddTriggers("Map0", ("Sector01", "Map0StoryPreamble"), ("Sector01", "Map0StoryObjectives"), ("Sector02", "Map0StoryMulti"),
             ("Sector03", "Map0StoryMeregan"));
+        AddSectors("Map0", "TavernSector", "FortifySector");
+        AddTriggers("Map0", ("TavernSector", "Map0StoryTavern"), ("FortifySector", "Map0StoryFortify"));
         // a tutorial's second sector holds one raider, as the first
         StandInPlayer.LevelLoaded += level => GameObject.Find("Sector03").GetComponent<Sector>().OriginalSpawn[0].Amount = 1;
         Run("click New Game", "click Normal", "frames 40");
@@ -380,6 +382,34 @@ public class VictoryAndTutorialTests
         EndTurn();
         Assert.Contains(Text.Get("Map0StoryObjectives070").Translate(), ReadDialogs());
         Assert.Equal(TutorialSequence.Tutorial_Break3_Until_Tavern, Step);
+
+        // the tavern's sector taken: recruiting, the tavern opened, its first level chosen again, the screen closed
+        Sector("TavernSector").UpdateState(HotspotState.Secured);
+        Assert.Contains(Text.Get("Map0StoryTavern040").Translate(), ReadDialogs());
+        Assert.Equal(TutorialSequence.Tutorial_Recruiting1, Step);
+        ClickBox("Tutorial_Recruiting_01");
+        Run("point Sector01/Tavern", "frames 2", "mouse 0 click", "frames 2");
+        Assert.Equal(TutorialSequence.Tutorial_Recruiting3, Step);
+        ClickBox("Tutorial_Recruiting_03");
+        Assert.Equal(TutorialSequence.Tutorial_Recruiting4, Step);
+        Assert.False(HUDGeneral.CanEndTurn);
+        Run("send UIRootRecruitementScreen/ClipPanel/LevelSelection/Level1 OnClick", "frames 2");
+        Assert.Equal(TutorialSequence.Tutorial_Recruiting5, Step);
+        Run("send UIRootRecruitementScreen/ClipPanel/CloseButton OnClick", "frames 2");
+        Assert.Equal(TutorialSequence.Tutorial_Break4_Until_Fortify, Step);
+
+        // the fortifications: Micah fortifies, and the tutorial ends with the turn
+        Sector("FortifySector").UpdateState(HotspotState.Secured);
+        Assert.Equal(TutorialSequence.Tutorial_Fortify1, Step);
+        ClickBox("Tutorial_Fortifications_01");
+        ThroughTheWheel(micah, typeof(FortifyMapTask));
+        Assert.Equal(TutorialSequence.Tutorial_Fortify3, Step);
+        ClickBox("Tutorial_Fortifications_03");
+        Assert.Equal(TutorialSequence.Tutorial_Fortify4, Step);
+        // no one is wounded any more: Meregan goes back to guarding, else the turn would not end
+        ThroughTheWheel(meregan, typeof(GarrisonMapTask));
+        EndTurn();
+        Assert.Equal(TutorialSequence.Seq999_TutorialEnded, Step);
         Assert.Empty(Game.Errors);
     }
 
