@@ -125,7 +125,7 @@ public class VictoryAndTutorialTests
         Run("send TransitionScreenUIRoot/TransitionPanel/Next OnClick", "frames 10");
         Assert.True(NGUICharactersSelectionScreen.Instance.IsUIOpened);
         var script = NGUICharactersSelectionScreen.Instance.script;
-        // Map02 takes its five heroes and two more: the heroes are chosen already, the first recruit is shown
+        // Map02 takes its five heroes and two more: the heroes are chosen already, the last recruit is shown
         Assert.Equal("Leoric,Cecaelia,Micah,Meregan,Eldrich", Names(script.GetTransferedCharactersList()));
         UIButton start = GameObject.Find(Selection + "StartButton").GetComponent<UIButton>();
         Assert.False(start.isEnabled);
