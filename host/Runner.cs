@@ -102,20 +102,48 @@ public static class Runner
         return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
     }
 
-    // The map scenes are not written: a map level gets a few linked sectors, the first one secured and the
-    // starting hotspot holding the level's init trigger, enemies on the others.
+    // Sectors the levels' win checks and story triggers look up by name.
+    static readonly Dictionary<MapLevels, string[]> NamedSectors = new Dictionary<MapLevels, string[]>
+    {
+        { MapLevels.Level00_Tutorial, new[] { "Sector 11" } },
+        { MapLevels.Level01, new[] { "GenericSectorCity06", "GenericSectorCity07", "GenericSectorCity08", "GenericSectorCity09",
+            "GenericSectorCity10", "GenericSectorCity11", "GenericSectorCity12" } },
+        { MapLevels.Level02, new[] { "DockSector017", "GenericSectorCity15", "Elevator_Sector12", "Elevator_Sector02" } },
+        { MapLevels.Level03, new[] { "Sector 37", "Sector 01" } },
+        { MapLevels.Level04, new[] { "sector19", "sector42", "sector43", "sector44", "sector45", "sector46", "sector47", "sector48", "sector53",
+            "OLDMANINTHESKY/SkySector01" } },
+        { MapLevels.Level05, new[] { "Sector37", "Sector12" } },
+        { MapLevels.Level06, new[] { "Sector02", "Sector03", "Sector07", "Sector43", "Sector47", "Sector52" } },
+        { MapLevels.Level07, new[] { "Sector02", "Sector15", "Sector21", "Sector47", "Sector61" } },
+    };
+
+    // Trigger names a run or test puts on sectors of the next map level (by sector name), as a scene's hotspots hold them.
+    public static readonly Dictionary<string, List<string>> SectorTriggers = new Dictionary<string, List<string>>();
+
+    // The map scenes are not written: a map level gets a few linked sectors and the sectors its code names, the first
+    // one secured and the starting hotspot holding the level's init trigger, enemies on the others.
     static void PlacePlaceholderMap(string levelName)
     {
         if (!levelName.StartsWith("Map"))
         {
             return;
         }
+        MapLevels level = GeneralConfig.MapTextNameToLevelEnum(levelName);
+        string[] named;
+        NamedSectors.TryGetValue(level, out named);
+        List<string> names = new[] { "Sector01", "Sector02", "Sector03", "Sector04" }.Concat(named ?? new string[0])
+            .Concat(SectorTriggers.Keys).Distinct().ToList();
         var sectors = new List<GameObject>();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < names.Count; i++)
         {
-            GameObject obj = new GameObject("Sector0" + (i + 1));
+            GameObject obj = new GameObject(names[i].Split('/').Last());
+            if (names[i].Contains("/"))
+            {
+                obj.transform.parent = GameObject.Find(names[i].Split('/')[0]).transform;
+            }
             obj.transform.position = new Vector3(i * 20f, 0f, 0f);
             obj.AddComponent<BoxCollider2D>();
+            obj.AddComponent<SpriteRenderer>();
             Sector sector = obj.AddComponent<Sector>();
             sector.LinkedSectors = new List<GameObject>();
             sector.OriginalSpawn = new List<EnemySpawnInfo>();
@@ -132,16 +160,23 @@ public static class Runner
             hotspot.SpawnerNames = new List<string>();
             if (i == 0)
             {
-                string trigger = levelName + "InitTrigger";
-                if (typeof(Init).Assembly.GetType(trigger) != null)
+                int number = (int)level;
+                string trigger = new[] { levelName, "Map" + number, "Map" + number.ToString("00") }
+                    .Select(map => map + "InitTrigger").FirstOrDefault(name => typeof(Init).Assembly.GetType(name) != null);
+                if (trigger != null)
                 {
                     hotspot.TriggerNames.Add(trigger);
                 }
             }
             else
             {
-                sector.OriginalSpawn.Add(new EnemySpawnInfo { TypeName = "RaiderMonster", Amount = i });
+                sector.OriginalSpawn.Add(new EnemySpawnInfo { TypeName = "RaiderMonster", Amount = Math.Min(i, 3) });
                 sectors[i - 1].GetComponent<Sector>().LinkedSectors.Add(obj);
+            }
+            List<string> triggers;
+            if (SectorTriggers.TryGetValue(names[i], out triggers))
+            {
+                hotspot.TriggerNames.AddRange(triggers);
             }
             sectors.Add(obj);
         }

@@ -20,6 +20,8 @@ public static class Game
         {
             TextManager.DestroyInstance();
         }
+        Init.PrefabCache.Clear();
+        Runner.SectorTriggers.Clear();
         Application.persistentDataPath = Directory.CreateTempSubdirectory("ixvevel").FullName;
         Errors.Clear();
         Application.logMessageReceived -= Record;

@@ -2765,7 +2765,10 @@ namespace IxveVel.InternalGameCode
         public void EnableOldManAndTheSkyQuest(bool enabled)
         {
             _isOldManQuestEnabled = enabled;
-            SetupMap4ForOldMan();
+            if (GameStarted)
+            {
+                SetupMap4ForOldMan();
+            }
         }
 
         public bool IsOldManQuestEnabled
