@@ -9,7 +9,7 @@ public static class Game
 {
     public static readonly List<string> Errors = new List<string>();
 
-    public static void StartToMainMenu()
+    public static void StartToMainMenu(string persistentDataPath = null)
     {
         StandInPlayer.Reset();
         if (GameManager.Instance != null)
@@ -22,7 +22,8 @@ public static class Game
         }
         Init.PrefabCache.Clear();
         Runner.SectorTriggers.Clear();
-        Application.persistentDataPath = Directory.CreateTempSubdirectory("ixvevel").FullName;
+        Init.IsQuitting = false;
+        Application.persistentDataPath = persistentDataPath ?? Directory.CreateTempSubdirectory("ixvevel").FullName;
         Errors.Clear();
         Application.logMessageReceived -= Record;
         Application.logMessageReceived += Record;
