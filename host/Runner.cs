@@ -132,7 +132,7 @@ public static class Runner
         string[] named;
         NamedSectors.TryGetValue(level, out named);
         List<string> names = new[] { "Sector01", "Sector02", "Sector03", "Sector04" }.Concat(named ?? new string[0])
-            .Concat(SectorTriggers.Keys).Distinct().ToList();
+            .Concat(SectorTriggers.Keys).GroupBy(name => name.Split('/').Last()).Select(group => group.First()).ToList();
         var sectors = new List<GameObject>();
         for (int i = 0; i < names.Count; i++)
         {
@@ -174,7 +174,7 @@ public static class Runner
                 sectors[i - 1].GetComponent<Sector>().LinkedSectors.Add(obj);
             }
             List<string> triggers;
-            if (SectorTriggers.TryGetValue(names[i], out triggers))
+            if (SectorTriggers.TryGetValue(obj.name, out triggers))
             {
                 hotspot.TriggerNames.AddRange(triggers);
             }

@@ -1,3 +1,4 @@
+using System.Reflection;
 using IxveVel.InternalGameCode;
 using UnityEngine;
 using Xunit;
@@ -23,6 +24,7 @@ public static class Game
         Init.PrefabCache.Clear();
         Runner.SectorTriggers.Clear();
         Init.IsQuitting = false;
+        typeof(HUDGeneral).GetField("_modalWindowsCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
         Application.persistentDataPath = persistentDataPath ?? Directory.CreateTempSubdirectory("ixvevel").FullName;
         Errors.Clear();
         Application.logMessageReceived -= Record;

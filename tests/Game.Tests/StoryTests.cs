@@ -14,7 +14,6 @@ public class StoryTests
     // A new game on this map as the menu starts it, on the runner's placeholder map with these triggers on named sectors.
     public static void StartMap(string map, params (string Sector, string Trigger)[] triggers)
     {
-        Game.StartToMainMenu();
         foreach (var (sector, trigger) in triggers)
         {
             if (!Runner.SectorTriggers.ContainsKey(sector))
@@ -23,7 +22,10 @@ public class StoryTests
             }
             Runner.SectorTriggers[sector].Add(trigger);
         }
-        ScenesTransitions.LoadAndStartMap(map, DifficultyLevels.Normal, null, true);
+        MainMenuUiFunctions menu = GameObject.Find("Menu Manager").GetComponent<MainMenuUiFunctions>();
+        Runner.RunFrames(1);
+        menu.OnMapPicked(map);
+        menu.OnSelectDifficultyLevel("Normal");
         Runner.RunFrames(20);
     }
 
@@ -32,8 +34,25 @@ public class StoryTests
         return (HotspotInternal)HotspotFinder.Find(name);
     }
 
+    // An NGUI button of the HUD carrying an AutoButton of this type, clicked as NGUI does.
+    public static void Click(GameObject screen, AutoButtonType type)
+    {
+        GameObject button = screen.transform.Find(type.ToString()).gameObject;
+        button.GetComponent<UIButton>();
+        button.GetComponent<AutoButton>().Type = type;
+        Runner.RunFrames(1);
+        button.SendMessage("OnClick");
+        Runner.RunFrames(1);
+    }
+
+    static string Shown(string textId)
+    {
+        return Text.Get(textId).Translate();
+    }
+
     void Dump()
     {
+        _out.WriteLine("queued " + GameManager.Instance.NumberOfQueuedDialogs + " modal " + HUDGeneral.IsModalWindowOpened + " phase " + GameManager.Instance.CurrentTurnPhase + " started " + GameManager.Instance.GameStarted + " vic " + NGUIVictoryScreen.Instance.IsVictoriousOrDefeated + " story " + HUDGeneral.RootGameObject.GetComponent<HUDStoryDialog>().IsDialogOpen);
         foreach (var e in Game.Errors) _out.WriteLine(e);
         foreach (var l in StandInPlayer.ScreenLines()) _out.WriteLine("| " + l);
     }
@@ -80,7 +99,8 @@ public class StoryTests
         InputField code = GameObject.Find("Canvas/Panel Options/Kickstarter/SecretCode").GetComponent<InputField>();
         code.text = "not-the-code";
 
-        Runner.Execute("send Canvas/Panel Options/Kickstarter/UnlockButton OnClickUnlockButton", TextWriter.Null);
+        button.SendMessage("OnClickUnlockButton");
+        Runner.RunFrames(1);
 
         Assert.False(GameManager.Instance.IsOldManQuestEnabled);
         Assert.True(button.activeSelf);
@@ -112,20 +132,101 @@ public class StoryTests
         Assert.True(GameObject.Find("OLDMANINTHESKY/SkySector01").activeSelf);
 
         Sector("sector42").UpdateState(HotspotState.Secured);
+        Runner.RunFrames(1);
         Assert.Equal(Text.Get("Map04StoryHint010").Translate(), GameManager.Instance.GetStoryDialog().Text.Translate());
         Sector("SkySector01").UpdateState(HotspotState.Secured);
 
         Assert.NotNull(GameManager.Instance.FindCharacterByType(typeof(TheOldManCharacter)));
-        Dump();
+        Assert.Equal(4 + 12, GameManager.Instance.NumberOfQueuedDialogs);
         Assert.Empty(Game.Errors);
     }
 
     [Fact]
     public void WithoutTheUnlockTheSkySectorsStayHidden()
     {
+        Game.StartToMainMenu();
         StartMap("Map04");
 
         Assert.False(GameObject.Find("OLDMANINTHESKY/SkySector01").activeSelf);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void StoryDialogsGoOnWithNextEnterEscAndTheReportCloseButtons()
+    {
+        Game.StartToMainMenu();
+        StartMap("Map04", ("sector44", "Map04StoryIntro"));
+        Assert.Contains(Shown("Map04StoryIntro010"), StandInPlayer.ScreenLines());
+
+        Runner.Execute("click " + Shown("DialogOptionNext"), TextWriter.Null);
+        Runner.RunFrames(1);
+        Assert.Contains(Shown("Map04StoryIntro020"), StandInPlayer.ScreenLines());
+        Runner.Execute("key Return", TextWriter.Null);
+        Runner.RunFrames(1);
+        Assert.Contains(Shown("Map04StoryIntro030"), StandInPlayer.ScreenLines());
+        Runner.Execute("key Escape", TextWriter.Null);
+        Runner.RunFrames(1);
+        Assert.Contains(Shown("Map04StoryIntro070"), StandInPlayer.ScreenLines());
+        HUDReportScreen.Instance.GetObject("ReportScreen/CloseButton").GetComponent<ReportScreenCloseButton>().SendMessage("OnClick");
+        Runner.RunFrames(1);
+        Assert.Contains(Shown("Map04StoryIntro080"), StandInPlayer.ScreenLines());
+        Click(HUDGeneral.ReportScreenGameObject, AutoButtonType.CloseReportScreen);
+
+        Assert.Equal(0, GameManager.Instance.NumberOfQueuedDialogs);
+        Assert.DoesNotContain(Shown("Map04StoryIntro080"), StandInPlayer.ScreenLines());
+        Assert.False(HUDGeneral.IsModalWindowOpened);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void ADialogOptionRunsItsActionAndTheOtherIsNotTaken()
+    {
+        Game.StartToMainMenu();
+        StartMap("Map1");
+        string taken = null;
+        new CinematicDialogScreen(Text.Get("Map01StoryIntro010"))
+        {
+            Options = new[]
+            {
+                new DialogOption { Caption = Text.Get("DialogOptionNext"), Action = () => taken = "next" },
+                new DialogOption { Caption = UntranslatedText.CreateFakeText("Leave"), Action = () => taken = "leave" },
+            }
+        }.Show();
+        Runner.RunFrames(1);
+
+        Runner.Execute("click Leave", TextWriter.Null);
+
+        Assert.Equal("leave", taken);
+        Assert.Equal(0, GameManager.Instance.NumberOfQueuedDialogs);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Theory]
+    [InlineData("Map1", "Map01Objective_Header")]
+    [InlineData("Map02", "Map02Objective010_Header")]
+    [InlineData("Map03", "Map03Objective_Header")]
+    [InlineData("Map04", "Map04Objective_Header")]
+    [InlineData("Map05", "Map05Objective_Header")]
+    [InlineData("Map6", "Map06Objective_Header")]
+    [InlineData("Map7", "Map07Objective_Header")]
+    public void TheObjectivesButtonShowsTheMapsObjectivesAsAReport(string map, string header)
+    {
+        Game.StartToMainMenu();
+        StartMap(map, ("Sector04", "Map02StoryPlug"), ("Sector04", "Map06StoryEldrich"), ("Sector04", "Map06StoryMeregan"));
+        if (map == "Map1")
+        {
+            Sector("GenericSectorCity06").UpdateState(HotspotState.Secured);
+            Sector("GenericSectorCity09").UpdateState(HotspotState.Secured);
+        }
+
+        Click(HUDGeneral.HUDDashboardGameObject, AutoButtonType.ObjectiveScreenButton);
+
+        string report = StandInPlayer.ScreenLines().Last();
+        Assert.StartsWith(Shown(header), report);
+        if (map == "Map1")
+        {
+            Assert.Contains(Text.Get("Map01Objective_Header_01", 2).Translate(), report);
+        }
         Assert.Empty(Game.Errors);
     }
 }
