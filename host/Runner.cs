@@ -172,6 +172,7 @@ public static class Runner
             {
                 sector.OriginalSpawn.Add(new EnemySpawnInfo { TypeName = "RaiderMonster", Amount = Math.Min(i, 3) });
                 sectors[i - 1].GetComponent<Sector>().LinkedSectors.Add(obj);
+                sector.LinkedSectors.Add(sectors[i - 1]);
             }
             List<string> triggers;
             if (SectorTriggers.TryGetValue(obj.name, out triggers))

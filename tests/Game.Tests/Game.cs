@@ -24,7 +24,9 @@ public static class Game
         Init.PrefabCache.Clear();
         Runner.SectorTriggers.Clear();
         Init.IsQuitting = false;
+        // A new process in Unity: the game's statics that outlive a game are set back.
         typeof(HUDGeneral).GetField("_modalWindowsCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+        ((System.Collections.IList)typeof(RandomEventsManager).GetField("_queuedHotspotsForRandomEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         Application.persistentDataPath = persistentDataPath ?? Directory.CreateTempSubdirectory("ixvevel").FullName;
         Errors.Clear();
         Application.logMessageReceived -= Record;
