@@ -473,7 +473,7 @@ public class MapJobsTests
     {
         StartMap();
         var horde = new MonstersBag();
-        horde.AddMonster(new SuperBreachMonsterMap6(), 3);
+        horde.AddMonster(new SuperBreachMonsterMap6(), 6);
         Hotspot("Sector02").SpawnNewEnemies(horde);
         EndTurnToBattle();
         var battle = Battle.GetOngoingBattle();
