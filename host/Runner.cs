@@ -1,11 +1,15 @@
 // The runner: plays the Unity player's part. It creates the first scene's object holding Init, runs frames,
-// takes input commands one a line (see README), and places a plain placeholder map when a map level loads.
+// takes input commands one a line (see README), and places a plain placeholder map (with a tavern and a workshop) when
+// a map level loads, the title scene's menu when the game shows it, and the few HUD objects that the Inspector sets.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using IxveVel.InternalGameCode;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 public static class Runner
 {
@@ -13,9 +17,18 @@ public static class Runner
     {
         StandInPlayer.LevelLoaded -= PlacePlaceholderMap;
         StandInPlayer.LevelLoaded += PlacePlaceholderMap;
+        StandInPlayer.LevelLoaded -= PlaceHudScenes;
+        StandInPlayer.LevelLoaded += PlaceHudScenes;
+        StandInPlayer.LevelLoaded -= PlaceHUDSceneObjects;
+        StandInPlayer.LevelLoaded += PlaceHUDSceneObjects;
         GameObject init = new GameObject("Init");
         init.AddComponent<Init>();
         return init;
+    }
+
+    static T Place<T>(string path) where T : Component
+    {
+        return GameObject.Find(path).GetComponent<T>();
     }
 
     public static void RunFrames(int count)
@@ -29,12 +42,12 @@ public static class Runner
     // One command line; false once the game has quit.
     public static bool Execute(string line, TextWriter output)
     {
-        string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        string[] words = Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray();
         if (words.Length == 0 || words[0].StartsWith("#"))
         {
             return !StandInPlayer.QuitRequested;
         }
-        string rest = line.Trim().Substring(words[0].Length).Trim();
+        string rest = line.Trim().Substring(words[0].Length).Trim().Trim('"');
         switch (words[0])
         {
             case "frames":
@@ -48,7 +61,9 @@ public static class Runner
                 GameObject target = GameObject.Find(words[1]);
                 if (words.Length > 3)
                 {
-                    target.SendMessage(words[2], string.Join(" ", words.Skip(3)));
+                    string arg = string.Join(" ", words.Skip(3));
+                    bool flag;
+                    target.SendMessage(words[2], bool.TryParse(arg, out flag) ? (object)flag : arg);
                 }
                 else
                 {
@@ -57,27 +72,48 @@ public static class Runner
                 RunFrames(1);
                 break;
             case "click":
-                StandInPlayer.ClickCaption(rest);
+                Button shown = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.GetComponentsInChildren<Text>().Any(t => t.text == rest));
+                if (shown != null)
+                {
+                    // the click lands in the next frame, once the scene it shows has started
+                    RunFrames(1);
+                    shown.OnPointerClick();
+                }
+                else
+                {
+                    StandInPlayer.ClickCaption(rest);
+                }
                 RunFrames(1);
                 break;
             case "point":
                 StandInPlayer.PointAt(GameObject.Find(rest));
                 break;
+            case "move":
+                StandInPlayer.SetMousePosition(new Vector3(Number(words[1]), Number(words[2]), 0f));
+                RunFrames(1);
+                break;
             case "mouse":
                 int button = int.Parse(words[1]);
+                KeyCode[] held = words.Skip(3).Select(ParseKey).ToArray();
                 if (words[2] != "up")
                 {
                     StandInPlayer.SetMouseButton(button, true);
+                    StandInPlayer.PressKeys(held);
                     RunFrames(1);
                 }
                 if (words[2] != "down")
                 {
                     StandInPlayer.SetMouseButton(button, false);
+                    StandInPlayer.PressKeys(held);
                     RunFrames(1);
                 }
                 break;
             case "wheel":
-                StandInPlayer.Wheel(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                StandInPlayer.Wheel(Number(words[1]));
+                RunFrames(1);
+                break;
+            case "slide":
+                GameObject.Find(words[1]).GetComponent<Slider>().value = Number(words[2]);
                 RunFrames(1);
                 break;
             case "screen":
@@ -93,6 +129,11 @@ public static class Runner
         return !StandInPlayer.QuitRequested;
     }
 
+    static float Number(string text)
+    {
+        return float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
     static KeyCode ParseKey(string name)
     {
         if (name.Length == 1 && char.IsDigit(name[0]))
@@ -102,37 +143,127 @@ public static class Runner
         return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
     }
 
-    // Sectors the levels' win checks and story triggers look up by name.
-    static readonly Dictionary<MapLevels, string[]> NamedSectors = new Dictionary<MapLevels, string[]>
+    // The HUD scenes are not written either: as each loads, the objects that the code reaches by their scripts are
+    // placed, set as their scene would: the battle screen's item box, a shield for each side and a close button on its
+    // win and lose panels; the recruitment screen's class buttons; the workshop screen's script, its close button and
+    // the Yes/No of its switch confirmation, hidden until asked; the character screen's script and close button; the
+    // victory/defeat screen's buttons; the tutorial's boxes; the character selection screen's script, buttons and slots.
+    static void PlaceHUDSceneObjects(string sceneName)
     {
-        { MapLevels.Level00_Tutorial, new[] { "Sector 11" } },
-        { MapLevels.Level01, new[] { "GenericSectorCity06", "GenericSectorCity07", "GenericSectorCity08", "GenericSectorCity09",
-            "GenericSectorCity10", "GenericSectorCity11", "GenericSectorCity12" } },
-        { MapLevels.Level02, new[] { "DockSector017", "GenericSectorCity15", "Elevator_Sector12", "Elevator_Sector02" } },
-        { MapLevels.Level03, new[] { "Sector 37", "Sector 01" } },
-        { MapLevels.Level04, new[] { "sector19", "sector42", "sector43", "sector44", "sector45", "sector46", "sector47", "sector48", "sector53",
+        switch (sceneName)
+        {
+            case "BattleScreen":
+                Place<ItemBox>("BattleScreen UI Root");
+                Place<CombatShieldsScript>("BattleScreen UI Root/Panel/AlliesShield").IsAlliesShield = true;
+                Place<CombatShieldsScript>("BattleScreen UI Root/Panel/EnemiesShield");
+                Place<BattleScreenCloseButton>("BattleScreen UI Root/Panel/WINBorder/CloseButton");
+                Place<BattleScreenCloseButton>("BattleScreen UI Root/Panel/LOSEBorder/CloseButton");
+                break;
+            case "RecruitementScreen":
+                foreach (GenericCharacterArchetype archetype in Enum.GetValues(typeof(GenericCharacterArchetype)))
+                {
+                    Place<OnSelectedClassInRecruitmentMenu>("UIRootRecruitementScreen/ClipPanel/ClassSelection/" + archetype).charTypeIndex = (int)archetype;
+                    Place<UILabel>("UIRootRecruitementScreen/ClipPanel/ClassSelection/" + archetype + "/Label").text = archetype.ToString();
+                }
+                break;
+            case "WorkshopScreen":
+                Place<WorkshopScreenScript>("UIRootCraftingScreen");
+                Place<WorkshopScreenCloseButton>("UIRootCraftingScreen/ClipPanel/CloseButton");
+                Place<AutoButton>("UIRootCraftingScreen/ClipPanel/Panel/ButtonYes").Type = AutoButtonType.CraftingScreenModalYes;
+                Place<AutoButton>("UIRootCraftingScreen/ClipPanel/Panel/ButtonNo").Type = AutoButtonType.CraftingScreenModalNo;
+                GameObject.Find("UIRootCraftingScreen/ClipPanel/Panel").SetActive(false);
+                break;
+            case "CharacterScreen":
+                Place<CharacterScreenScript>("UIRootCharacterScreen");
+                Place<AutoButton>("UIRootCharacterScreen/ClipPanel/CloseButton").Type = AutoButtonType.CloseCharacterScreen;
+                break;
+            case "Victory_defeat_screen":
+                Place<AutoButton>("VictoryScreenUIRoot/ContinueButton").Type = AutoButtonType.ContinueVictoryOrDefeat;
+                foreach (AutoButtonType type in new[] { AutoButtonType.MainMenu, AutoButtonType.RestartLevel, AutoButtonType.LoadAutosave })
+                {
+                    Place<AutoButton>("VictoryScreenUIRoot/Defeat_screen/" + type).Type = type;
+                }
+                break;
+            case "TextTuto":
+                // the tutorial's boxes, each with the text box that a click goes on with, hidden until their step
+                var boxes = new[] { "Select_01", "Select_02", "Select_03", "Combat_01", "Combat_02", "Combat_03", "Combat_04", "Combat_05",
+                    "Pressure_01", "Pressure_03", "Blocker_01", "Blocker_02", "Blocker_03", "Fortifications_01", "Fortifications_02",
+                    "Fortifications_03", "Fortifications_04", "Healing_01", "Healing_02", "Healing_04", "Healing_05", "Healing_06",
+                    "Recruiting_01", "Recruiting_02", "Recruiting_03", "Recruiting_04", "Recruiting_05", "Map01_Intro_01", "Map01_Intro_02",
+                    "Map01_Rally_01", "Map01_Rally_02", "Map01_Rally_03", "Map01_Rally_04", "Map01_Food_01", "Map01_Leadership_01", "Map01_Scraps_01" };
+                foreach (string box in boxes)
+                {
+                    // made, not found: the game asks whether a box has its click script yet
+                    GameObject tutorial = new GameObject("Tutorial_" + box);
+                    tutorial.transform.parent = GameObject.Find("TextTutoRoot").transform;
+                    GameObject text = new GameObject("TextBox");
+                    text.transform.parent = tutorial.transform;
+                    text.AddComponent<UILabel>().text = tutorial.name;
+                }
+                break;
+            case "CharacterSelectionScreen":
+                const string selection = "UIRootCharacterSelectionScreen/ClipPanel/";
+                Place<CharacterSelectionScreenScript>("UIRootCharacterSelectionScreen");
+                Place<CharacterSelectionScreenStartButton>(selection + "StartButton");
+                Place<CharacterSelectionScreenLeftArrowButton>(selection + "CharacterScreenMenu/LeftArrow");
+                Place<CharacterSelectionScreenRightArrowButton>(selection + "CharacterScreenMenu/RightArrow");
+                Place<UILabel>(selection + "CharacterScreenMenu/ButtonSelect/Label");
+                Place<CharacterSelectionScreenSelectButton>(selection + "CharacterScreenMenu/ButtonSelect");
+                // the portrait slots of the characters to transfer, all named "Texture", and the empty slot's image
+                Texture2D empty = new Texture2D();
+                Place<UITexture>(selection + "SelectionList/BaseToken").mainTexture = empty;
+                for (int i = 0; i < 10; i++)
+                {
+                    GameObject slot = new GameObject("Texture");
+                    slot.transform.parent = GameObject.Find(selection + "SelectionList").transform;
+                    slot.AddComponent<UITexture>().mainTexture = empty;
+                    slot.AddComponent<CharacterSelectionScreenPortraitButton>();
+                }
+                break;
+        }
+    }
+
+    // The sector each level's own code looks up by name first (the tutorial's boss sector, the win checks): the last one.
+    static readonly Dictionary<string, string> NamedSectors = new Dictionary<string, string>
+    {
+        { "Map0", "Sector 11" }, { "Map1", "GenericSectorCity06" }, { "Map02", "DockSector017" }, { "Map03", "Sector 37" },
+        { "Map04", "sector43" }, { "Map05", "Sector37" }, { "Map7", "Sector15" },
+    };
+
+    // The other sectors that each level's code names: win checks, story triggers, the old man's sky (a parent object).
+    static readonly Dictionary<MapLevels, string[]> OtherNamedSectors = new Dictionary<MapLevels, string[]>
+    {
+        { MapLevels.Level01, new[] { "GenericSectorCity07", "GenericSectorCity08", "GenericSectorCity09", "GenericSectorCity10",
+            "GenericSectorCity11", "GenericSectorCity12" } },
+        { MapLevels.Level02, new[] { "GenericSectorCity15", "Elevator_Sector12", "Elevator_Sector02" } },
+        { MapLevels.Level03, new[] { "Sector 01" } },
+        { MapLevels.Level04, new[] { "sector19", "sector42", "sector44", "sector45", "sector46", "sector47", "sector48", "sector53",
             "OLDMANINTHESKY/SkySector01" } },
-        { MapLevels.Level05, new[] { "Sector37", "Sector12" } },
+        { MapLevels.Level05, new[] { "Sector12" } },
         { MapLevels.Level06, new[] { "Sector02", "Sector03", "Sector07", "Sector43", "Sector47", "Sector52" } },
-        { MapLevels.Level07, new[] { "Sector02", "Sector15", "Sector21", "Sector47", "Sector61" } },
+        { MapLevels.Level07, new[] { "Sector02", "Sector21", "Sector47", "Sector61" } },
     };
 
     // Trigger names a run or test puts on sectors of the next map level (by sector name), as a scene's hotspots hold them.
     public static readonly Dictionary<string, List<string>> SectorTriggers = new Dictionary<string, List<string>>();
 
-    // The map scenes are not written: a map level gets a few linked sectors and the sectors its code names, the first
-    // one secured and the starting hotspot holding the level's init trigger, enemies on the others.
+    // The map scenes are not written: a map level gets a few linked sectors and the other sectors its code names, the
+    // first one secured and the starting hotspot holding the level's init trigger, enemies on the others.
     static void PlacePlaceholderMap(string levelName)
     {
         if (!levelName.StartsWith("Map"))
         {
             return;
         }
+        if (levelName == GeneralConfig.TutorialMapName || levelName == GeneralConfig.Map1Name)
+        {
+            new GameObject("TUTORIAL_OBJECTS").AddComponent<IxveVel.Public.TutorialManager>();
+        }
         MapLevels level = GeneralConfig.MapTextNameToLevelEnum(levelName);
         string[] named;
-        NamedSectors.TryGetValue(level, out named);
-        List<string> names = new[] { "Sector01", "Sector02", "Sector03", "Sector04" }.Concat(named ?? new string[0])
-            .Concat(SectorTriggers.Keys).GroupBy(name => name.Split('/').Last()).Select(group => group.First()).ToList();
+        OtherNamedSectors.TryGetValue(level, out named);
+        List<string> names = new[] { "Sector01", "Sector02", "Sector03", NamedSectors.ContainsKey(levelName) ? NamedSectors[levelName] : "Sector04" }
+            .Concat(named ?? new string[0]).Concat(SectorTriggers.Keys).GroupBy(name => name.Split('/').Last()).Select(group => group.First()).ToList();
         var sectors = new List<GameObject>();
         for (int i = 0; i < names.Count; i++)
         {
@@ -141,9 +272,9 @@ public static class Runner
             {
                 obj.transform.parent = GameObject.Find(names[i].Split('/')[0]).transform;
             }
-            obj.transform.position = new Vector3(i * 20f, 0f, 0f);
+            obj.transform.position = new Vector3(i * 50f, 0f, 0f);
+            obj.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(), new Rect(0f, 0f, 4000f, 4000f), new Vector2(0.5f, 0.5f));
             obj.AddComponent<BoxCollider2D>();
-            obj.AddComponent<SpriteRenderer>();
             Sector sector = obj.AddComponent<Sector>();
             sector.LinkedSectors = new List<GameObject>();
             sector.OriginalSpawn = new List<EnemySpawnInfo>();
@@ -160,19 +291,31 @@ public static class Runner
             hotspot.SpawnerNames = new List<string>();
             if (i == 0)
             {
-                int number = (int)level;
-                string trigger = new[] { levelName, "Map" + number, "Map" + number.ToString("00") }
-                    .Select(map => map + "InitTrigger").FirstOrDefault(name => typeof(Init).Assembly.GetType(name) != null);
+                // the init triggers are named Map0InitTrigger, Map01InitTrigger, Map2InitTrigger, Map03InitTrigger...
+                string trigger = new[] { levelName, "Map" + (int)level, "Map" + ((int)level).ToString("00") }
+                    .Select(n => n + "InitTrigger").FirstOrDefault(n => typeof(Init).Assembly.GetType(n) != null);
                 if (trigger != null)
                 {
                     hotspot.TriggerNames.Add(trigger);
+                }
+                // the first sector holds a tavern and a workshop, each a secondary hotspot linked to its building
+                foreach (string building in new[] { "Tavern", "Workshop" })
+                {
+                    GameObject special = new GameObject(building);
+                    special.transform.parent = obj.transform;
+                    special.transform.localPosition = new Vector3(building == "Tavern" ? -12f : 12f, 12f, 0f);
+                    special.AddComponent<SpriteRenderer>();
+                    special.AddComponent<BoxCollider2D>().size = new Vector2(6f, 6f);
+                    Hotspot secondary = special.AddComponent<Hotspot>();
+                    secondary.SetupValuesForSecondaryHotspots(hotspot);
+                    secondary.LinkedObject = special;
+                    secondary.SpecialBuildingType = building;
                 }
             }
             else
             {
                 sector.OriginalSpawn.Add(new EnemySpawnInfo { TypeName = "RaiderMonster", Amount = Math.Min(i, 3) });
                 sectors[i - 1].GetComponent<Sector>().LinkedSectors.Add(obj);
-                sector.LinkedSectors.Add(sectors[i - 1]);
             }
             List<string> triggers;
             if (SectorTriggers.TryGetValue(obj.name, out triggers))
@@ -181,6 +324,120 @@ public static class Runner
             }
             sectors.Add(obj);
         }
+    }
+
+    // The HUD scenes are blank but for what the Inspector sets. The title scene that AnimManager loads over the game:
+    // its menu objects, found by path, under a root named after it, the buttons wired as the Inspector wires them.
+    static GameObject _savedGameRow, _resolutionButton;
+
+    static void PlaceHudScenes(string levelName)
+    {
+        if (levelName == "Dashboard" || levelName == "TransitionScreen")
+        {
+            // the NGUI buttons whose AutoButton type the Inspector sets
+            bool dashboard = levelName == "Dashboard";
+            GameObject button = GameObject.Find(dashboard ? "HUDDashboardRoot/EndOfTurnButton" : "TransitionScreenUIRoot/TransitionPanel/Next");
+            button.AddComponent<UIButton>();
+            button.AddComponent<AutoButton>().Type = dashboard ? AutoButtonType.EndOfTurnButton : AutoButtonType.TransitionScreenNextButton;
+        }
+        if (levelName != HUDMainMenu.TitleScreenAnimName)
+        {
+            return;
+        }
+        if (_savedGameRow == null)
+        {
+            _savedGameRow = Resources.Load<GameObject>("Prefab/UI/SavedGameRow");
+            _savedGameRow.transform.Find("SaveGameButton").gameObject.AddComponent<LoadButton>();
+            AddButton(_savedGameRow, "SaveGameButton", "", null);
+            AddButton(_savedGameRow, "DeleteButton", "Delete", null).gameObject.AddComponent<DeleteSaveGame>();
+            _resolutionButton = Resources.Load<GameObject>("Prefab/UI/ResolutionButton");
+            _resolutionButton.AddComponent<Button>();
+            Part(_resolutionButton, "Text").AddComponent<Text>();
+        }
+        GameObject root = new GameObject(levelName);
+        GameObject managerObject = Part(root, "Menu Manager");
+        MenuManager manager = managerObject.AddComponent<MenuManager>();
+        MainMenuUiFunctions menu = managerObject.AddComponent<MainMenuUiFunctions>();
+        menu._savedGameButton = _savedGameRow;
+        GameObject canvas = Part(root, "Canvas");
+        canvas.AddComponent<Canvas>();
+        GameObject main = Part(canvas, "Panel UI/Panel Main Menu");
+        manager.CurrentMenu = main;
+        GameObject load = Part(canvas, "Panel Load Game");
+        GameObject options = Part(canvas, "Panel Options");
+        AddButton(main, "Resume Game", null, menu.ClosePopUp);
+        AddButton(main, "New Game", null, menu.OnNewGame);
+        AddButton(main, "Load Game", null, () => { manager.ReplaceMenu(load); menu.ShowSavedGameList(false); });
+        AddButton(main, "Save Game", null, () => { manager.ReplaceMenu(load); menu.OnSaveGame(); }).gameObject.AddComponent<SaveButtonEnabler>();
+        AddButton(main, "Restart Map", null, () => manager.OpenModalPanel(manager.modalPanelRestart));
+        AddButton(main, "Options", null, () => manager.ReplaceMenu(options));
+        AddButton(main, "Credits", null, () => manager.ReplaceMenu(Part(canvas, "PanelCredits")));
+        AddButton(main, "Quit", null, menu.OnQuit);
+        foreach (string map in GeneralConfig.GameMaps)
+        {
+            AddButton(canvas, "Panel UI/Panel Map Picker/" + map, null, () => menu.OnMapPicked(map));
+        }
+        foreach (string level in Enum.GetNames(typeof(DifficultyLevels)))
+        {
+            AddButton(canvas, "Panel UI/Panel Difficulty Settings/" + level, null, () => menu.OnSelectDifficultyLevel(level));
+        }
+        Part(load, "Load Game Text").AddComponent<Text>();
+        Part(load, "Scroll View/Panel").AddComponent<RectTransform>();
+        AddButton(load, "Back", null, () => manager.ReplaceMenu(main));
+        foreach (string modal in new[] { "Overwrite", "Delete", "RestartMap" })
+        {
+            GameObject panel = Part(canvas, "Modal Panel " + modal);
+            Part(panel, "Dialogue Panel/Question Panel/Text").AddComponent<Text>().text = modal + "?";
+            Button yes = AddButton(panel, "Dialogue Panel/Button Panel/ButtonYes", "Yes", null);
+            AddButton(panel, "Dialogue Panel/Button Panel/ButtonNo", "No", () => manager.CloseModalPanel(panel));
+            if (modal == "Overwrite")
+            {
+                yes.onClick.AddListener(yes.gameObject.AddComponent<OverwriteSaveGame>().Overwrite);
+            }
+            else if (modal == "Delete")
+            {
+                yes.onClick.AddListener(yes.gameObject.AddComponent<DeleteSaveGame>().Delete);
+                yes.onClick.AddListener(menu.RefreshSaveGamePanel);
+            }
+            else
+            {
+                yes.onClick.AddListener(menu.RestartMap);
+            }
+        }
+        SoundManager sound = options.AddComponent<SoundManager>();
+        var sliders = new[] { ("Master", new UnityAction(sound.ChangeMasterVolume)), ("Music", sound.ChangeMusicVolume), ("Sound", sound.ChangeSoundVolume) };
+        foreach (var (group, change) in sliders)
+        {
+            Slider slider = Part(options, "Sound Sliders/" + group + "VolumeGroup/Slider").AddComponent<Slider>();
+            slider.maxValue = 100f;
+            slider.onValueChanged.AddListener(value => change());
+        }
+        ResolutionSetter setter = managerObject.AddComponent<ResolutionSetter>();
+        setter.buttonPrefab = _resolutionButton;
+        setter.menuPanel = Part(options, "Panel Resolution/Resolution List").transform;
+        setter.menuPanel.gameObject.SetActive(false);
+        AddButton(options, "Panel Resolution/Resolution Selector", "", () => setter.menuPanel.gameObject.SetActive(true));
+        AddButton(options, "Panel Resolution/FullScreenToggle", "Full Screen", setter.ToggleFullScreenMode);
+        Part(options, "Panel Resolution/FullScreenToggle/Checkmark").AddComponent<Image>();
+        AddButton(options, "Back", null, () => { manager.SavePlayerConfigData(); manager.ReplaceMenu(main); });
+    }
+
+    static GameObject Part(GameObject parent, string path)
+    {
+        return parent.transform.Find(path).gameObject;
+    }
+
+    // A uGUI Button with a Text child showing its caption (its name unless given).
+    static Button AddButton(GameObject parent, string path, string caption, UnityAction onClick)
+    {
+        GameObject obj = Part(parent, path);
+        Button button = obj.AddComponent<Button>();
+        Part(obj, "Text").AddComponent<Text>().text = caption ?? obj.name;
+        if (onClick != null)
+        {
+            button.onClick.AddListener(onClick);
+        }
+        return button;
     }
 
     static void Main()

@@ -10,7 +10,8 @@ public static class Game
 {
     public static readonly List<string> Errors = new List<string>();
 
-    public static void StartToMainMenu(string persistentDataPath = null)
+    // dataPath: the persistent data folder to start with (a fresh temp folder unless given).
+    public static void StartToMainMenu(string dataPath = null)
     {
         StandInPlayer.Reset();
         if (GameManager.Instance != null)
@@ -23,11 +24,12 @@ public static class Game
         }
         Init.PrefabCache.Clear();
         Runner.SectorTriggers.Clear();
+        DebugCommands.CheatInputsEnabled = false;
         Init.IsQuitting = false;
-        // A new process in Unity: the game's statics that outlive a game are set back.
+        // a new process starts with no modal window open and no sector queued for a random event
         typeof(HUDGeneral).GetField("_modalWindowsCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
         ((System.Collections.IList)typeof(RandomEventsManager).GetField("_queuedHotspotsForRandomEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-        Application.persistentDataPath = persistentDataPath ?? Directory.CreateTempSubdirectory("ixvevel").FullName;
+        Application.persistentDataPath = dataPath ?? Directory.CreateTempSubdirectory("ixvevel").FullName;
         Errors.Clear();
         Application.logMessageReceived -= Record;
         Application.logMessageReceived += Record;
