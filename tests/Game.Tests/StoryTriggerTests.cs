@@ -131,7 +131,12 @@ public class StoryTriggerTests
         new Row { Map = "Map04", Trigger = "Map04StorySophia1", Turn = 5, FirstText = "Map04StorySophia010",
             Setup = () => Sector("sector19").UpdateState(HotspotState.Secured) },
         new Row { Map = "Map04", Trigger = "Map04StoryJoining", Turn = 2, FirstText = "Map04StoryJoining010",
-            Setup = () => { foreach (var s in new[] { "Sector02", "Sector03", "Sector04", "sector19" }) Sector(s).UpdateState(HotspotState.Secured); },
+            Setup = () =>
+            {
+                Sector("sector19").UpdateState(HotspotState.Secured);
+                Sector("sector42").UpdateState(HotspotState.Secured);
+                GM.TeleportPerson(GM.FindCharacterByType(typeof(LeoricCharacter)), Sector("sector42"));
+            },
             Effect = () => () => (bool)GM.GetData("Map04GroupsHaveJoined", false) },
         OnTurn("Map05", "Map05StoryIntro", 1, "Map05StoryIntro010"),
         new Row { Map = "Map05", Trigger = "Map05StoryKasem", FirstText = "Map05StoryKasem010", Effect = () => () => Has(typeof(KasemCharacter)) },
