@@ -213,4 +213,23 @@ public class StoryTriggerTests
         Assert.True(effect());
         Assert.Empty(Game.Errors);
     }
+
+    [Theory]
+    [InlineData("Map0", 20, 500, 0)]
+    [InlineData("Map1", 0, 20, 20)]
+    [InlineData("Map02", 0, 80, 70)]
+    [InlineData("Map03", 0, 250, 50)]
+    [InlineData("Map04", 50, 50, 50)]
+    [InlineData("Map05", 500, 800, 400)]
+    [InlineData("Map6", 150, 150, 150)]
+    [InlineData("Map7", 0, 0, 0)]
+    public void TheInitTriggerSetsTheStartingResourcesAtTheInitPhase(string map, int leadership, int food, int scraps)
+    {
+        Game.StartToMainMenu();
+        StoryTests.StartMap(map);
+
+        Assert.Equal(1, GM.CurrentTurn);
+        Assert.Equal((leadership, food, scraps), (Leadership, Food, Scraps));
+        Assert.Empty(Game.Errors);
+    }
 }
