@@ -55,6 +55,11 @@ public class StoryTriggerTests
     static int Scraps { get { return GM.CurrentScrapsDisplay; } }
     static int Leadership { get { return GM.CurrentLeadershipDisplay; } }
 
+    static TutorialSequence Step
+    {
+        get { return (TutorialSequence)(int)GM.GetData("TUTORIAL_SEQUENCE", 0); }
+    }
+
     static bool Has(Type character)
     {
         return GM.FindCharacterByType(character) != null;
@@ -101,6 +106,19 @@ public class StoryTriggerTests
         OnSecured("Map0", "Map0StoryDietrich", "Map0StoryDietrich010"),
         new Row { Map = "Map0", Trigger = "Map0StoryGate", FirstText = "Map0StoryGate010", Sector = "StorySector",
             Effect = () => () => Has(typeof(FatherCharacter)) && TutorialManager.HasFoundFather },
+        new Row { Map = "Map0", Trigger = "Map0StoryHelp", FirstText = "Map0StoryHelp010", Setup = () => TutorialManager.AdvanceTutorial(TutorialSequence.Tutorial_Break2),
+            Effect = () => () => Step == TutorialSequence.Tutorial_Fortify1 },
+        new Row { Map = "Map0", Trigger = "Map0StoryMeregan", FirstText = "Map0StoryMeregan010",
+            Effect = () => { int food = Food, leadership = Leadership; return () => Has(typeof(MereganCharacter)) && Food == food + 500
+                && Leadership == leadership + 10 && TutorialManager.ShowFullStatsBar && Step == TutorialSequence.Tutorial_Healing1; } },
+        new Row { Map = "Map0", Trigger = "Map0StoryObjectives", Turn = 2, FirstText = "Map0StoryObjectives010", Sector = "Sector04",
+            Setup = () => TutorialManager.AdvanceTutorial(TutorialSequence.Tutorial_EndTurn4),
+            Effect = () => () => Step == TutorialSequence.Tutorial_Break3_Until_Tavern },
+        new Row { Map = "Map0", Trigger = "Map0StoryTavern", FirstText = "Map0StoryTavern010",
+            Setup = () => TutorialManager.AdvanceTutorial(TutorialSequence.Tutorial_Break3_Until_Tavern),
+            Effect = () => () => Step == TutorialSequence.Tutorial_Recruiting1 },
+        new Row { Map = "Map0", Trigger = "Map0StoryFortify", Setup = () => TutorialManager.AdvanceTutorial(TutorialSequence.Tutorial_Break4_Until_Fortify),
+            Effect = () => () => Step == TutorialSequence.Tutorial_Fortify1 },
         OnTurn("Map1", "Map01StoryIntro", 1, "Map01StoryIntro010"),
         OnSecured("Map1", "Map01StoryEntrance", "Map01StoryEntrance010"),
         new Row { Map = "Map1", Trigger = "Map01StoryTavern", FirstText = "ReportNewTavern", FirstTextArgs = new object[] { "first", "1" } },
