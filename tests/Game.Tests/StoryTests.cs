@@ -130,6 +130,7 @@ public class StoryTests
         GameManager.Instance.EnableOldManAndTheSkyQuest(true);
         StartMap("Map04", ("SkySector01", "Map04StoryOldMan"), ("sector42", "Map04StoryHint"));
         Assert.True(GameObject.Find("OLDMANINTHESKY/SkySector01").activeSelf);
+        Assert.True(Map04InitTrigger.CurrentMap4SetupForOldMan);
 
         Sector("sector42").UpdateState(HotspotState.Secured);
         Runner.RunFrames(1);
