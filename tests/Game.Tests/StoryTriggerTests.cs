@@ -250,4 +250,38 @@ public class StoryTriggerTests
         Assert.Equal((leadership, food, scraps), (Leadership, Food, Scraps));
         Assert.Empty(Game.Errors);
     }
+
+    [Fact]
+    public void TheTutorialsLastAttackWithTheFatherBringsTheEndingAndTheBoss()
+    {
+        Game.StartToMainMenu();
+        StoryTests.StartMap("Map0", ("Sector02", "Map0StoryGate"), ("Sector 11", "Map0StoryBoss"));
+        ReadDialogs();
+        Sector("Sector02").UpdateState(HotspotState.Secured);
+        ReadDialogs();
+        TutorialManager.AdvanceTutorial(TutorialSequence.Tutorial_Break5);
+
+        // everyone dragged onto the boss's sector, as the player drops a selection there
+        foreach (ICharacterState character in GM.GetPeopleList().ToList())
+        {
+            CharacterTokenSelector.Instance.SelectCharacter(character);
+        }
+        CharacterTokenSelector.Instance.IsDraggingCharacters = true;
+        GM.StartPeopleDrag();
+        GM.MovePeople(Sector("Sector 11"));
+        Assert.NotNull(Sector("Sector 11").GetTaskBeingPerformed<AttackMapTask>());
+        GM.OnPlayerEndActionPhase();
+        var shown = ReadDialogs();
+        for (int i = 0; i < 100 && GM.CurrentTurnPhase != TurnPhase.ManageBattles; i++)
+        {
+            Runner.RunFrames(1);
+        }
+
+        Assert.Contains(Text.Get("Map0StoryEnding010").Translate(), shown);
+        Assert.True(Map0StoryEnding.TutorialBossBattlePlayed);
+        Assert.Equal(TurnPhase.ManageBattles, GM.CurrentTurnPhase);
+        Assert.Equal(1, Sector("Sector 11").EnemiesInSector.Count(typeof(IvarDemeryon)));
+        Assert.Equal(8, Sector("Sector 11").EnemiesInSector.Count(typeof(EliteSoldierMonster)));
+        Assert.Empty(Game.Errors);
+    }
 }
