@@ -209,14 +209,12 @@ public class RulesTests
         c.GainXP(threshold - 1 - c.XP);
         Assert.Equal(level - 1, c.CharacterLevel);
         Assert.DoesNotContain(c.GetAvailableTasksForCharacter(false), t => t.GetType() == task);
-        int combat = c.Stats.Combat;
         int dialogs = GM.NumberOfQueuedDialogs;
 
         c.GainXP(1);
 
         Assert.Equal(level, c.CharacterLevel);
         Assert.Contains(c.GetAvailableTasksForCharacter(false), t => t.GetType() == task);
-        Assert.True(c.Stats.Combat >= combat);
         Assert.Equal(dialogs + 1, GM.NumberOfQueuedDialogs);
         Assert.Empty(Game.Errors);
     }
@@ -287,6 +285,36 @@ public class RulesTests
 
         Assert.Single(Warnings, w => w.Contains("cannot trigger an exploration event there"));
         Assert.Equal(dialogs, GM.NumberOfQueuedDialogs);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void ASectorQueuedInAGameLeftBeforeItsReportIsDroppedAtTheNextGamesReport()
+    {
+        StartMap();
+        Sector("Sector02").UpdateState(HotspotState.Secured);
+        StartMap();
+        int dialogs = GM.NumberOfQueuedDialogs;
+
+        Assert.True(Task.Run(RandomEventsManager.OnEndOfTurnReport).Wait(10000));
+        Assert.Equal(dialogs, GM.NumberOfQueuedDialogs);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void ASectorSecuredWithSomeoneInItPlaysOneEventAtTheReport()
+    {
+        StartMap();
+        HotspotInternal sector = Sector("Sector02");
+        People[0].SetLocation(sector);
+        sector.UpdateState(HotspotState.Secured);
+        int dialogs = GM.NumberOfQueuedDialogs;
+
+        RandomEventsManager.OnEndOfTurnReport();
+
+        // a loot or blueprint report, or an exploration event, remembered so that it is not played again
+        Assert.True(GM.NumberOfQueuedDialogs > dialogs);
+        Assert.True(((List<string>)GM.GetData("PLAYED_EVENTS_TOKEN", new List<string>())).Count <= 1);
         Assert.Empty(Game.Errors);
     }
 

@@ -262,6 +262,7 @@ namespace IxveVel.InternalGameCode
         private static bool TryTriggerRandomHotspotEvent()
         {
             HotspotInternal bestCandidate = null;
+            _queuedHotspotsForRandomEvent.RemoveAll(h => h == null); // sectors of a map left before its report
             while (_queuedHotspotsForRandomEvent.Count > 0 && bestCandidate == null)
             {
                 bestCandidate = Rnd.PickRandomElement(_queuedHotspotsForRandomEvent);
