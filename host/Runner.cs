@@ -1,6 +1,6 @@
 // The runner: plays the Unity player's part. It creates the first scene's object holding Init, runs frames,
-// takes input commands one a line (see README), and places a plain placeholder map when a map level loads, the title
-// scene's menu when the game shows it, and the few HUD objects that the Inspector sets.
+// takes input commands one a line (see README), and places a plain placeholder map (with a tavern and a workshop) when
+// a map level loads, the title scene's menu when the game shows it, and the few HUD objects that the Inspector sets.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,9 +19,16 @@ public static class Runner
         StandInPlayer.LevelLoaded += PlacePlaceholderMap;
         StandInPlayer.LevelLoaded -= PlaceHudScenes;
         StandInPlayer.LevelLoaded += PlaceHudScenes;
+        StandInPlayer.LevelLoaded -= PlaceHUDSceneObjects;
+        StandInPlayer.LevelLoaded += PlaceHUDSceneObjects;
         GameObject init = new GameObject("Init");
         init.AddComponent<Init>();
         return init;
+    }
+
+    static T Place<T>(string path) where T : Component
+    {
+        return GameObject.Find(path).GetComponent<T>();
     }
 
     public static void RunFrames(int count)
@@ -54,7 +61,9 @@ public static class Runner
                 GameObject target = GameObject.Find(words[1]);
                 if (words.Length > 3)
                 {
-                    target.SendMessage(words[2], string.Join(" ", words.Skip(3)));
+                    string arg = string.Join(" ", words.Skip(3));
+                    bool flag;
+                    target.SendMessage(words[2], bool.TryParse(arg, out flag) ? (object)flag : arg);
                 }
                 else
                 {
@@ -85,14 +94,17 @@ public static class Runner
                 break;
             case "mouse":
                 int button = int.Parse(words[1]);
+                KeyCode[] held = words.Skip(3).Select(ParseKey).ToArray();
                 if (words[2] != "up")
                 {
                     StandInPlayer.SetMouseButton(button, true);
+                    StandInPlayer.PressKeys(held);
                     RunFrames(1);
                 }
                 if (words[2] != "down")
                 {
                     StandInPlayer.SetMouseButton(button, false);
+                    StandInPlayer.PressKeys(held);
                     RunFrames(1);
                 }
                 break;
@@ -131,6 +143,86 @@ public static class Runner
         return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
     }
 
+    // The HUD scenes are not written either: as each loads, the objects that the code reaches by their scripts are
+    // placed, set as their scene would: the battle screen's item box, a shield for each side and a close button on its
+    // win and lose panels; the recruitment screen's class buttons; the workshop screen's script, its close button and
+    // the Yes/No of its switch confirmation, hidden until asked; the character screen's script and close button; the
+    // victory/defeat screen's buttons; the tutorial's boxes; the character selection screen's script, buttons and slots.
+    static void PlaceHUDSceneObjects(string sceneName)
+    {
+        switch (sceneName)
+        {
+            case "BattleScreen":
+                Place<ItemBox>("BattleScreen UI Root");
+                Place<CombatShieldsScript>("BattleScreen UI Root/Panel/AlliesShield").IsAlliesShield = true;
+                Place<CombatShieldsScript>("BattleScreen UI Root/Panel/EnemiesShield");
+                Place<BattleScreenCloseButton>("BattleScreen UI Root/Panel/WINBorder/CloseButton");
+                Place<BattleScreenCloseButton>("BattleScreen UI Root/Panel/LOSEBorder/CloseButton");
+                break;
+            case "RecruitementScreen":
+                foreach (GenericCharacterArchetype archetype in Enum.GetValues(typeof(GenericCharacterArchetype)))
+                {
+                    Place<OnSelectedClassInRecruitmentMenu>("UIRootRecruitementScreen/ClipPanel/ClassSelection/" + archetype).charTypeIndex = (int)archetype;
+                    Place<UILabel>("UIRootRecruitementScreen/ClipPanel/ClassSelection/" + archetype + "/Label").text = archetype.ToString();
+                }
+                break;
+            case "WorkshopScreen":
+                Place<WorkshopScreenScript>("UIRootCraftingScreen");
+                Place<WorkshopScreenCloseButton>("UIRootCraftingScreen/ClipPanel/CloseButton");
+                Place<AutoButton>("UIRootCraftingScreen/ClipPanel/Panel/ButtonYes").Type = AutoButtonType.CraftingScreenModalYes;
+                Place<AutoButton>("UIRootCraftingScreen/ClipPanel/Panel/ButtonNo").Type = AutoButtonType.CraftingScreenModalNo;
+                GameObject.Find("UIRootCraftingScreen/ClipPanel/Panel").SetActive(false);
+                break;
+            case "CharacterScreen":
+                Place<CharacterScreenScript>("UIRootCharacterScreen");
+                Place<AutoButton>("UIRootCharacterScreen/ClipPanel/CloseButton").Type = AutoButtonType.CloseCharacterScreen;
+                break;
+            case "Victory_defeat_screen":
+                Place<AutoButton>("VictoryScreenUIRoot/ContinueButton").Type = AutoButtonType.ContinueVictoryOrDefeat;
+                foreach (AutoButtonType type in new[] { AutoButtonType.MainMenu, AutoButtonType.RestartLevel, AutoButtonType.LoadAutosave })
+                {
+                    Place<AutoButton>("VictoryScreenUIRoot/Defeat_screen/" + type).Type = type;
+                }
+                break;
+            case "TextTuto":
+                // the tutorial's boxes, each with the text box that a click goes on with, hidden until their step
+                var boxes = new[] { "Select_01", "Select_02", "Select_03", "Combat_01", "Combat_02", "Combat_03", "Combat_04", "Combat_05",
+                    "Pressure_01", "Pressure_03", "Blocker_01", "Blocker_02", "Blocker_03", "Fortifications_01", "Fortifications_02",
+                    "Fortifications_03", "Fortifications_04", "Healing_01", "Healing_02", "Healing_04", "Healing_05", "Healing_06",
+                    "Recruiting_01", "Recruiting_02", "Recruiting_03", "Recruiting_04", "Recruiting_05", "Map01_Intro_01", "Map01_Intro_02",
+                    "Map01_Rally_01", "Map01_Rally_02", "Map01_Rally_03", "Map01_Rally_04", "Map01_Food_01", "Map01_Leadership_01", "Map01_Scraps_01" };
+                foreach (string box in boxes)
+                {
+                    // made, not found: the game asks whether a box has its click script yet
+                    GameObject tutorial = new GameObject("Tutorial_" + box);
+                    tutorial.transform.parent = GameObject.Find("TextTutoRoot").transform;
+                    GameObject text = new GameObject("TextBox");
+                    text.transform.parent = tutorial.transform;
+                    text.AddComponent<UILabel>().text = tutorial.name;
+                }
+                break;
+            case "CharacterSelectionScreen":
+                const string selection = "UIRootCharacterSelectionScreen/ClipPanel/";
+                Place<CharacterSelectionScreenScript>("UIRootCharacterSelectionScreen");
+                Place<CharacterSelectionScreenStartButton>(selection + "StartButton");
+                Place<CharacterSelectionScreenLeftArrowButton>(selection + "CharacterScreenMenu/LeftArrow");
+                Place<CharacterSelectionScreenRightArrowButton>(selection + "CharacterScreenMenu/RightArrow");
+                Place<UILabel>(selection + "CharacterScreenMenu/ButtonSelect/Label");
+                Place<CharacterSelectionScreenSelectButton>(selection + "CharacterScreenMenu/ButtonSelect");
+                // the portrait slots of the characters to transfer, all named "Texture", and the empty slot's image
+                Texture2D empty = new Texture2D();
+                Place<UITexture>(selection + "SelectionList/BaseToken").mainTexture = empty;
+                for (int i = 0; i < 10; i++)
+                {
+                    GameObject slot = new GameObject("Texture");
+                    slot.transform.parent = GameObject.Find(selection + "SelectionList").transform;
+                    slot.AddComponent<UITexture>().mainTexture = empty;
+                    slot.AddComponent<CharacterSelectionScreenPortraitButton>();
+                }
+                break;
+        }
+    }
+
     // The sector each level's own code looks up by name first (the tutorial's boss sector, the win checks): the last one.
     static readonly Dictionary<string, string> NamedSectors = new Dictionary<string, string>
     {
@@ -146,12 +238,16 @@ public static class Runner
         {
             return;
         }
+        if (levelName == GeneralConfig.TutorialMapName || levelName == GeneralConfig.Map1Name)
+        {
+            new GameObject("TUTORIAL_OBJECTS").AddComponent<IxveVel.Public.TutorialManager>();
+        }
         var sectors = new List<GameObject>();
         for (int i = 0; i < 4; i++)
         {
             GameObject obj = new GameObject(i == 3 && NamedSectors.ContainsKey(levelName) ? NamedSectors[levelName] : "Sector0" + (i + 1));
-            obj.transform.position = new Vector3(i * 20f, 0f, 0f);
-            obj.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(), new Rect(0f, 0f, 1600f, 1600f), new Vector2(0.5f, 0.5f));
+            obj.transform.position = new Vector3(i * 50f, 0f, 0f);
+            obj.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(), new Rect(0f, 0f, 4000f, 4000f), new Vector2(0.5f, 0.5f));
             obj.AddComponent<BoxCollider2D>();
             Sector sector = obj.AddComponent<Sector>();
             sector.LinkedSectors = new List<GameObject>();
@@ -175,6 +271,19 @@ public static class Runner
                 if (trigger != null)
                 {
                     hotspot.TriggerNames.Add(trigger);
+                }
+                // the first sector holds a tavern and a workshop, each a secondary hotspot linked to its building
+                foreach (string building in new[] { "Tavern", "Workshop" })
+                {
+                    GameObject special = new GameObject(building);
+                    special.transform.parent = obj.transform;
+                    special.transform.localPosition = new Vector3(building == "Tavern" ? -12f : 12f, 12f, 0f);
+                    special.AddComponent<SpriteRenderer>();
+                    special.AddComponent<BoxCollider2D>().size = new Vector2(6f, 6f);
+                    Hotspot secondary = special.AddComponent<Hotspot>();
+                    secondary.SetupValuesForSecondaryHotspots(hotspot);
+                    secondary.LinkedObject = special;
+                    secondary.SpecialBuildingType = building;
                 }
             }
             else
