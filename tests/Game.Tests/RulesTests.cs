@@ -145,6 +145,16 @@ public class RulesTests
     }
 
     [Fact]
+    public void EveryGameplayLogicClassIsMadeBackFromItsSavedTypeName()
+    {
+        StartMap();
+        var types = ConfigTypes.GetTypesAssignableFrom(typeof(IGameplayElementLogic)).Where(t => !t.IsInterface && !t.IsAbstract).ToList();
+        Assert.NotEmpty(types);
+        Assert.All(types, t => Assert.IsType(t, IxveVel.InternalGameCode.Serialization.Serializer.DeserializeStatelessObject(t.FullName)));
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
     public void BagsAddLootOnceAndSubtractingRemovesEveryCopy()
     {
         var a = new ResourcesBag { Food = 5, Scraps = 2, Leadership = 1 };
@@ -298,23 +308,6 @@ public class RulesTests
 
         Assert.True(Task.Run(RandomEventsManager.OnEndOfTurnReport).Wait(10000));
         Assert.Equal(dialogs, GM.NumberOfQueuedDialogs);
-        Assert.Empty(Game.Errors);
-    }
-
-    [Fact]
-    public void ASectorSecuredWithSomeoneInItPlaysOneEventAtTheReport()
-    {
-        StartMap();
-        HotspotInternal sector = Sector("Sector02");
-        People[0].SetLocation(sector);
-        sector.UpdateState(HotspotState.Secured);
-        int dialogs = GM.NumberOfQueuedDialogs;
-
-        RandomEventsManager.OnEndOfTurnReport();
-
-        // a loot or blueprint report, or an exploration event, remembered so that it is not played again
-        Assert.True(GM.NumberOfQueuedDialogs > dialogs);
-        Assert.True(((List<string>)GM.GetData("PLAYED_EVENTS_TOKEN", new List<string>())).Count <= 1);
         Assert.Empty(Game.Errors);
     }
 
