@@ -24,7 +24,7 @@ public class RulesTests
         Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
     }
 
-    static List<string> Warnings = new List<string>();
+    static readonly List<string> Warnings = new List<string>();
     static void RecordWarning(string text, string stack, LogType type)
     {
         if (type == LogType.Warning) Warnings.Add(text);
@@ -176,7 +176,7 @@ public class RulesTests
     }
 
     [Fact]
-    public void WhenTheUpkeepWouldStarveRecruitingClosesAndFoodStopsAtZero()
+    public void TheTavernOffersTheThreeLevelsBelowTheCapAndAStarvingUpkeepClosesRecruitingAndStopsFoodAtZero()
     {
         StartMap();
         foreach (HotspotInternal h in UnityEngine.Object.FindObjectsOfType<HotspotInternal>())
@@ -362,7 +362,7 @@ public class RulesTests
         int[] before = battle.SortedEnemies.Select(e => e.CombatPoints).ToArray();
 
         battle.DamageHP(15);
-        Assert.Equal(before.Select(p => p - Math.Max(1, Mathf.CeilToInt(p * 0.15f))), battle.SortedEnemies.Select(e => e.CombatPoints));
+        Assert.Equal(before.Select(p => p - Mathf.CeilToInt(p * 0.15f)), battle.SortedEnemies.Select(e => e.CombatPoints));
 
         int allies = battle.GetTotalAlliesPoints();
         battle.MakeEnemySkipTurn();
@@ -394,7 +394,7 @@ public class RulesTests
         Assert.Empty(Game.Errors);
     }
 
-    // walls 10 at most on the placeholder map; raiders of 6 points each
+    // walls 10 at most on the placeholder map; one raider of the given strength
     [Theory]
     [InlineData(BattleType.Attack, 10, 6, true, 10)]
     [InlineData(BattleType.Defense, 0, 6, true, 0)]
