@@ -155,6 +155,87 @@ public class EventsAndCheatsTests
         Assert.Empty(Game.Errors);
     }
 
+    // A new game on the tutorial map, as a player without cheats starts one.
+    static void StartTutorial()
+    {
+        Game.StartToMainMenu();
+        Run("click New Game", "click Normal", "frames 40");
+    }
+
+    [Fact]
+    public void CheatKeysDoNothingWithoutCheatsOrWithTheirInputsOff()
+    {
+        StartTutorial();
+        int food = GM.CurrentFoodDisplay;
+        Run("key L", "key V");
+        Assert.Equal(food, GM.CurrentFoodDisplay);
+        GeneralConfig.EnableCheats = false;
+        try
+        {
+            Run("key C E LeftShift", "key L", "key V");
+            Assert.False(DebugCommands.CheatInputsEnabled);
+        }
+        finally
+        {
+            GeneralConfig.EnableCheats = true;
+        }
+        Assert.Equal(food, GM.CurrentFoodDisplay);
+        Assert.False(GM.IsVictorious);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void WithCheatInputsOnTheKeysGiveResourcesItemsXPAndTheDebugViewsThenWinOrLose()
+    {
+        StartMap("Map6");
+        var logs = new List<string>();
+        Application.logMessageReceived += (text, stack, type) => logs.Add(text);
+        try
+        {
+            Assert.True(DebugCommands.CheatInputsEnabled);
+            int food = GM.CurrentFoodDisplay, scraps = GM.CurrentScrapsDisplay, leadership = GM.CurrentLeadershipDisplay;
+            int items = GM.GetUnequippedItems().Count();
+            Run("key L", "key I");
+            Assert.Equal((food + 500, scraps + 500, leadership + 500), (GM.CurrentFoodDisplay, GM.CurrentScrapsDisplay, GM.CurrentLeadershipDisplay));
+            Assert.Equal(items + 22, GM.GetUnequippedItems().Count());
+            var xp = People.Select(c => c.XP).ToList();
+            Run("key 2", "key 3");
+            Assert.Equal(xp.Select(x => x + 10), People.Select(c => c.XP));
+            Assert.True(DebugCommands.ThreeTavernsHack);
+
+            Assert.True(Sector("Sector03").IsFoggy);
+            Run("key F");
+            Assert.False(Sector("Sector03").IsFoggy);
+            Run("key T");
+            Assert.Equal("::LabelYes::", Shown("LabelYes"));
+            Run("frames 1", "key T");
+            Assert.Equal("***", Shown("LabelYes"));
+            Run("frames 1", "key T", "key Y");
+            Assert.Equal("Yes", Shown("LabelYes"));
+            Assert.Contains(logs, l => l.Contains("Loading 'English' language"));
+            Run("key B");
+            Assert.True(NGUIBattleScreen.Instance.IsUIOpened);
+            Run("frames 1", "key B", "key H");
+            Assert.False(NGUIBattleScreen.Instance.IsUIOpened);
+            Assert.True(DebugCommands.HideHUD);
+            Assert.False(CameraControls.UIStaticZoomCamera.enabled);
+            Run("frames 1", "key H", "key V");
+            Assert.False(DebugCommands.HideHUD);
+            Assert.Equal(Shown("Map06StoryEnding010"), Dialog());
+
+            StartTutorial();
+            Run("key C E LeftShift", "key K", "frames 5");
+            Assert.True(NGUIVictoryScreen.Instance.IsDefeated);
+            Assert.Empty(Game.Errors);
+        }
+        finally
+        {
+            DebugCommands.ShowFloorLevel = DebugCommands.ShowFloorState.Normal;
+            DebugCommands.ThreeTavernsHack = false;
+            DebugCommands.HideHUD = false;
+        }
+    }
+
     static List<IMonsterState> AllMonsters()
     {
         var all = new List<IMonsterState>();
