@@ -155,6 +155,59 @@ public class EventsAndCheatsTests
         Assert.Empty(Game.Errors);
     }
 
+    [Fact]
+    public void ASectorSecuredWithNobodyInItPlaysNoEventAndAMapWithoutDeusExHasNoSuperBreach()
+    {
+        StartMap("Map6", 2);
+        Sector("Sector02").UpdateState(HotspotState.Secured);
+        for (int turn = 1; turn <= 5; turn++)
+        {
+            EndTurn();
+            Assert.Equal(0, GM.NumberOfQueuedDialogs);
+        }
+        Assert.DoesNotContain(AllMonsters(), m => m.MonsterLogic is SuperBreachMonster);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void WhenEveryExplorationEventHasBeenPlayedTheyArePlayedAgain()
+    {
+        StartMap("Map6");
+        MarkPlayedAllBut(null);
+        Sector("Sector02").EnemiesInSector.Clear();
+        Drag(People.First(), "Sector02");
+
+        EndTurn();
+
+        var played = (List<string>)GM.GetData("PLAYED_EVENTS_TOKEN", null);
+        Assert.NotNull(Dialog());
+        string shown = GM.GetStoryDialog().Text.Ids;
+        if (played.Count == 1)
+        {
+            Assert.StartsWith(played[0].Replace("Event", ""), shown);
+        }
+        else
+        {
+            // the loot roll came first: a blueprint event, the played list untouched
+            Assert.Equal(10, played.Count);
+            Assert.StartsWith("ItemEvent", shown);
+        }
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void TheTutorialMapPlaysNoEvents()
+    {
+        StartTutorial();
+        Sector("Sector02").UpdateState(HotspotState.Secured);
+        GM.TeleportPerson(People.First(), Sector("Sector02"));
+
+        EndTurn();
+
+        Assert.Equal(0, GM.NumberOfQueuedDialogs);
+        Assert.Empty(Game.Errors);
+    }
+
     // A new game on the tutorial map, as a player without cheats starts one.
     static void StartTutorial()
     {
