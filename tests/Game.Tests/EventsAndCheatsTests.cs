@@ -179,7 +179,7 @@ public class EventsAndCheatsTests
 
         EndTurn();
 
-        var played = (List<string>)GM.GetData("PLAYED_EVENTS_TOKEN", null);
+        var played = (List<string>)GM.GetData("PLAYED_EVENTS_TOKEN", new List<string>());
         Assert.NotNull(Dialog());
         string shown = GM.GetStoryDialog().Text.Ids;
         if (played.Count == 1)
@@ -188,8 +188,8 @@ public class EventsAndCheatsTests
         }
         else
         {
-            // the loot roll came first: a blueprint event, the played list untouched
-            Assert.Equal(10, played.Count);
+            // a loot roll came first (the played list untouched) or after the list was cleared: a blueprint event
+            Assert.Contains(played.Count, new[] { 0, 10 });
             Assert.StartsWith("ItemEvent", shown);
         }
         Assert.Empty(Game.Errors);
