@@ -18,7 +18,7 @@ public class EventsAndCheatsTests
     }
 
     // A new game on this map through the menu's map picker (cheat inputs on: C, Shift+E), Normal. With extraSectors,
-    // the map scene holds that many more enemy sectors at the end of the runner's chain.
+    // the map scene holds that many more enemy sectors in a chain from the starting sector.
     static void StartMap(string map, int extraSectors = 0)
     {
         Game.StartToMainMenu();
@@ -27,14 +27,14 @@ public class EventsAndCheatsTests
         Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
     }
 
-    // Enemy sectors linked in a chain to the runner's last one, placed as the runner places its sectors.
+    // Enemy sectors linked in a chain to the starting one, below the runner's, placed as the runner places its sectors.
     static void AddSectors(int count)
     {
-        GameObject last = UnityEngine.Object.FindObjectsOfType<Sector>().OrderBy(s => s.transform.position.x).Last().gameObject;
+        GameObject last = UnityEngine.Object.FindObjectsOfType<Hotspot>().Single(h => h.StartingHotspot).gameObject;
         for (int i = 0; i < count; i++)
         {
             GameObject obj = new GameObject("ExtraSector" + i);
-            obj.transform.position = last.transform.position + new Vector3(50f, 0f, 0f);
+            obj.transform.position = new Vector3(i * 50f, -100f, 0f);
             obj.AddComponent<SpriteRenderer>();
             obj.AddComponent<BoxCollider2D>();
             Sector sector = obj.AddComponent<Sector>();
@@ -71,14 +71,15 @@ public class EventsAndCheatsTests
         return dialog == null ? null : IxveVel.InternalGameCode.Utils.TextFormatter.Format(dialog.Text.Translate(), dialog.FormattingArguments);
     }
 
-    // Reads each queued dialog as it shows and goes on with Enter.
+    // Reads each queued dialog as it shows and goes on with Enter, or its first option where it has several.
     static List<string> ReadDialogs()
     {
         var shown = new List<string>();
         for (int i = 0; i < 50 && GM.NumberOfQueuedDialogs > 0 && Dialog() != null; i++)
         {
             shown.Add(Dialog());
-            Run("key Return");
+            DialogOption[] options = GM.GetStoryDialog().Options;
+            Run(options != null && options.Length > 1 ? "click " + options[0].Caption.Translate() : "key Return");
         }
         return shown;
     }
@@ -138,7 +139,7 @@ public class EventsAndCheatsTests
     [Fact]
     public void OnAMapWithDeusExEventsASuperBreachSpawnsAtTheEndOfTheFifthTurn()
     {
-        StartMap("Map05", 2);
+        StartMap("Map05", 4);
         for (int turn = 1; turn < 5; turn++)
         {
             EndTurn();
@@ -155,10 +156,37 @@ public class EventsAndCheatsTests
         Assert.Empty(Game.Errors);
     }
 
+    // Sector after sector is explored until the loot roll comes up (a third of the time): on a map without blueprints
+    // the loot event gives the item alone.
+    [Fact]
+    public void OnAMapWithoutBlueprintsALootEventGivesTheItemWithoutItsBlueprint()
+    {
+        StartMap("Map03", 30);
+        var chain = Enumerable.Range(0, 30).Select(i => "ExtraSector" + i).ToList();
+        string loot = null;
+        for (int next = 0; next < chain.Count && loot == null; next++)
+        {
+            Sector(chain[next]).EnemiesInSector.Clear();
+            Drag(People.OrderByDescending(c => c.CurrentHP).First(), chain[next]);
+            var items = GM.GetUnequippedItems().ToList();
+            EndTurn();
+            Assert.Equal(HotspotState.Secured, Sector(chain[next]).State);
+            if (Dialog() != null && GM.GetStoryDialog().Text.Ids.StartsWith("ItemEvent"))
+            {
+                loot = GM.GetStoryDialog().Text.Ids;
+                IItemLogic item = Assert.Single(GM.GetUnequippedItems().Except(items)).ItemLogic;
+                Assert.False(GameConfig.HasFoundBlueprint(item));
+            }
+            ReadDialogs();
+        }
+        Assert.Contains(loot, new[] { "ItemEvent010", "ItemEvent030" });
+        Assert.Empty(Game.Errors);
+    }
+
     [Fact]
     public void ASectorSecuredWithNobodyInItPlaysNoEventAndAMapWithoutDeusExHasNoSuperBreach()
     {
-        StartMap("Map6", 2);
+        StartMap("Map6", 4);
         Sector("Sector02").UpdateState(HotspotState.Secured);
         for (int turn = 1; turn <= 5; turn++)
         {
