@@ -18,7 +18,7 @@ public class EventsAndCheatsTests
     }
 
     // A new game on this map through the menu's map picker (cheat inputs on: C, Shift+E), Normal. With extraSectors,
-    // the map scene holds that many more enemy sectors at the end of the runner's chain.
+    // the map scene holds that many more enemy sectors in a chain from the starting sector.
     static void StartMap(string map, int extraSectors = 0)
     {
         Game.StartToMainMenu();
@@ -27,14 +27,14 @@ public class EventsAndCheatsTests
         Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
     }
 
-    // Enemy sectors linked in a chain to the runner's last one, placed as the runner places its sectors.
+    // Enemy sectors linked in a chain to the starting one, below the runner's, placed as the runner places its sectors.
     static void AddSectors(int count)
     {
-        GameObject last = UnityEngine.Object.FindObjectsOfType<Sector>().OrderBy(s => s.transform.position.x).Last().gameObject;
+        GameObject last = UnityEngine.Object.FindObjectsOfType<Hotspot>().Single(h => h.StartingHotspot).gameObject;
         for (int i = 0; i < count; i++)
         {
             GameObject obj = new GameObject("ExtraSector" + i);
-            obj.transform.position = last.transform.position + new Vector3(50f, 0f, 0f);
+            obj.transform.position = new Vector3(i * 50f, -100f, 0f);
             obj.AddComponent<SpriteRenderer>();
             obj.AddComponent<BoxCollider2D>();
             Sector sector = obj.AddComponent<Sector>();
@@ -71,14 +71,15 @@ public class EventsAndCheatsTests
         return dialog == null ? null : IxveVel.InternalGameCode.Utils.TextFormatter.Format(dialog.Text.Translate(), dialog.FormattingArguments);
     }
 
-    // Reads each queued dialog as it shows and goes on with Enter.
+    // Reads each queued dialog as it shows and goes on with Enter, or its first option where it has several.
     static List<string> ReadDialogs()
     {
         var shown = new List<string>();
         for (int i = 0; i < 50 && GM.NumberOfQueuedDialogs > 0 && Dialog() != null; i++)
         {
             shown.Add(Dialog());
-            Run("key Return");
+            DialogOption[] options = GM.GetStoryDialog().Options;
+            Run(options != null && options.Length > 1 ? "click " + options[0].Caption.Translate() : "key Return");
         }
         return shown;
     }
@@ -138,7 +139,7 @@ public class EventsAndCheatsTests
     [Fact]
     public void OnAMapWithDeusExEventsASuperBreachSpawnsAtTheEndOfTheFifthTurn()
     {
-        StartMap("Map05", 2);
+        StartMap("Map05", 4);
         for (int turn = 1; turn < 5; turn++)
         {
             EndTurn();
@@ -153,6 +154,167 @@ public class EventsAndCheatsTests
         Assert.Equal(1, (int)GameState.Instance.CurrentMapData.GetData("SB_TIMES_TRIGGERED", 0));
         ReadDialogs();
         Assert.Empty(Game.Errors);
+    }
+
+    // Sector after sector is explored until the loot roll comes up (a third of the time): on a map without blueprints
+    // the loot event gives the item alone.
+    [Fact]
+    public void OnAMapWithoutBlueprintsALootEventGivesTheItemWithoutItsBlueprint()
+    {
+        StartMap("Map03", 30);
+        var chain = Enumerable.Range(0, 30).Select(i => "ExtraSector" + i).ToList();
+        string loot = null;
+        for (int next = 0; next < chain.Count && loot == null; next++)
+        {
+            Sector(chain[next]).EnemiesInSector.Clear();
+            Drag(People.OrderByDescending(c => c.CurrentHP).First(), chain[next]);
+            var items = GM.GetUnequippedItems().ToList();
+            EndTurn();
+            Assert.Equal(HotspotState.Secured, Sector(chain[next]).State);
+            if (Dialog() != null && GM.GetStoryDialog().Text.Ids.StartsWith("ItemEvent"))
+            {
+                loot = GM.GetStoryDialog().Text.Ids;
+                IItemLogic item = Assert.Single(GM.GetUnequippedItems().Except(items)).ItemLogic;
+                Assert.False(GameConfig.HasFoundBlueprint(item));
+            }
+            ReadDialogs();
+        }
+        Assert.Contains(loot, new[] { "ItemEvent010", "ItemEvent030" });
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void ASectorSecuredWithNobodyInItPlaysNoEventAndAMapWithoutDeusExHasNoSuperBreach()
+    {
+        StartMap("Map6", 4);
+        Sector("Sector02").UpdateState(HotspotState.Secured);
+        for (int turn = 1; turn <= 5; turn++)
+        {
+            EndTurn();
+            Assert.Equal(0, GM.NumberOfQueuedDialogs);
+        }
+        Assert.DoesNotContain(AllMonsters(), m => m.MonsterLogic is SuperBreachMonster);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void WhenEveryExplorationEventHasBeenPlayedTheyArePlayedAgain()
+    {
+        StartMap("Map6");
+        MarkPlayedAllBut(null);
+        Sector("Sector02").EnemiesInSector.Clear();
+        Drag(People.First(), "Sector02");
+
+        EndTurn();
+
+        var played = (List<string>)GM.GetData("PLAYED_EVENTS_TOKEN", new List<string>());
+        Assert.NotNull(Dialog());
+        string shown = GM.GetStoryDialog().Text.Ids;
+        if (played.Count == 1)
+        {
+            Assert.StartsWith(played[0].Replace("Event", ""), shown);
+        }
+        else
+        {
+            // a loot roll came first (the played list untouched) or after the list was cleared: a blueprint event
+            Assert.Contains(played.Count, new[] { 0, 10 });
+            Assert.StartsWith("ItemEvent", shown);
+        }
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void TheTutorialMapPlaysNoEvents()
+    {
+        StartTutorial();
+        Sector("Sector02").UpdateState(HotspotState.Secured);
+        GM.TeleportPerson(People.First(), Sector("Sector02"));
+
+        EndTurn();
+
+        Assert.Equal(0, GM.NumberOfQueuedDialogs);
+        Assert.Empty(Game.Errors);
+    }
+
+    // A new game on the tutorial map, as a player without cheats starts one.
+    static void StartTutorial()
+    {
+        Game.StartToMainMenu();
+        Run("click New Game", "click Normal", "frames 40");
+    }
+
+    [Fact]
+    public void CheatKeysDoNothingWithoutCheatsOrWithTheirInputsOff()
+    {
+        StartTutorial();
+        int food = GM.CurrentFoodDisplay;
+        Run("key L", "key V");
+        Assert.Equal(food, GM.CurrentFoodDisplay);
+        GeneralConfig.EnableCheats = false;
+        try
+        {
+            Run("key C E LeftShift", "key L", "key V");
+            Assert.False(DebugCommands.CheatInputsEnabled);
+        }
+        finally
+        {
+            GeneralConfig.EnableCheats = true;
+        }
+        Assert.Equal(food, GM.CurrentFoodDisplay);
+        Assert.False(GM.IsVictorious);
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
+    public void WithCheatInputsOnTheKeysGiveResourcesItemsXPAndTheDebugViewsThenWinOrLose()
+    {
+        StartMap("Map6");
+        var logs = new List<string>();
+        Application.logMessageReceived += (text, stack, type) => logs.Add(text);
+        try
+        {
+            Assert.True(DebugCommands.CheatInputsEnabled);
+            int food = GM.CurrentFoodDisplay, scraps = GM.CurrentScrapsDisplay, leadership = GM.CurrentLeadershipDisplay;
+            int items = GM.GetUnequippedItems().Count();
+            Run("key L", "key I");
+            Assert.Equal((food + 500, scraps + 500, leadership + 500), (GM.CurrentFoodDisplay, GM.CurrentScrapsDisplay, GM.CurrentLeadershipDisplay));
+            Assert.Equal(items + 22, GM.GetUnequippedItems().Count());
+            var xp = People.Select(c => c.XP).ToList();
+            Run("key 2", "key 3");
+            Assert.Equal(xp.Select(x => x + 10), People.Select(c => c.XP));
+            Assert.True(DebugCommands.ThreeTavernsHack);
+
+            Assert.True(Sector("Sector03").IsFoggy);
+            Run("key F");
+            Assert.False(Sector("Sector03").IsFoggy);
+            Run("key T");
+            Assert.Equal("::LabelYes::", Shown("LabelYes"));
+            Run("frames 1", "key T");
+            Assert.Equal("***", Shown("LabelYes"));
+            Run("frames 1", "key T", "key Y");
+            Assert.Equal("Yes", Shown("LabelYes"));
+            Assert.Contains(logs, l => l.Contains("Loading 'English' language"));
+            Run("key B");
+            Assert.True(NGUIBattleScreen.Instance.IsUIOpened);
+            Run("frames 1", "key B", "key H");
+            Assert.False(NGUIBattleScreen.Instance.IsUIOpened);
+            Assert.True(DebugCommands.HideHUD);
+            Assert.False(CameraControls.UIStaticZoomCamera.enabled);
+            Run("frames 1", "key H", "key V");
+            Assert.False(DebugCommands.HideHUD);
+            Assert.Equal(Shown("Map06StoryEnding010"), Dialog());
+
+            StartTutorial();
+            Run("key C E LeftShift", "key K", "frames 5");
+            Assert.True(NGUIVictoryScreen.Instance.IsDefeated);
+            Assert.Empty(Game.Errors);
+        }
+        finally
+        {
+            DebugCommands.ShowFloorLevel = DebugCommands.ShowFloorState.Normal;
+            DebugCommands.ThreeTavernsHack = false;
+            DebugCommands.HideHUD = false;
+        }
     }
 
     static List<IMonsterState> AllMonsters()
