@@ -26,9 +26,8 @@ public static class Game
         Runner.SectorTriggers.Clear();
         DebugCommands.CheatInputsEnabled = false;
         Init.IsQuitting = false;
-        // a new process starts with no modal window open and no sector queued for a random event
+        // a new process starts with no modal window open
         typeof(HUDGeneral).GetField("_modalWindowsCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
-        ((System.Collections.IList)typeof(RandomEventsManager).GetField("_queuedHotspotsForRandomEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         Application.persistentDataPath = dataPath ?? Directory.CreateTempSubdirectory("ixvevel").FullName;
         Errors.Clear();
         Application.logMessageReceived -= Record;
