@@ -4,13 +4,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Text = IxveVel.Public.Text;
-using Xunit.Abstractions;
 
+// Jobs 9, 10, 20 and 27: story and report dialogs, objectives, credits, the Kickstarter gate and the old man, the crash popup.
 public class StoryTests
 {
-    readonly ITestOutputHelper _out;
-    public StoryTests(ITestOutputHelper output) { _out = output; }
-
     // A new game on this map as the menu starts it, on the runner's placeholder map with these triggers on named sectors.
     public static void StartMap(string map, params (string Sector, string Trigger)[] triggers)
     {
@@ -48,13 +45,6 @@ public class StoryTests
     static string Shown(string textId)
     {
         return Text.Get(textId).Translate();
-    }
-
-    void Dump()
-    {
-        _out.WriteLine("queued " + GameManager.Instance.NumberOfQueuedDialogs + " modal " + HUDGeneral.IsModalWindowOpened + " phase " + GameManager.Instance.CurrentTurnPhase + " started " + GameManager.Instance.GameStarted + " vic " + NGUIVictoryScreen.Instance.IsVictoriousOrDefeated + " story " + HUDGeneral.RootGameObject.GetComponent<HUDStoryDialog>().IsDialogOpen);
-        foreach (var e in Game.Errors) _out.WriteLine(e);
-        foreach (var l in StandInPlayer.ScreenLines()) _out.WriteLine("| " + l);
     }
 
     [Fact]
