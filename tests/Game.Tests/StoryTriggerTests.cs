@@ -284,4 +284,28 @@ public class StoryTriggerTests
         Assert.Equal(8, Sector("Sector 11").EnemiesInSector.Count(typeof(EliteSoldierMonster)));
         Assert.Empty(Game.Errors);
     }
+
+    [Theory]
+    [InlineData("Map02", "Map02StoryEnding010", "DockSector017", "GenericSectorCity15", "Elevator_Sector12")]
+    [InlineData("Map03", "Map03StoryEnding010", "Sector 37")]
+    [InlineData("Map04", "Map04StoryEnding010", "sector43")]
+    [InlineData("Map05", "Map05StoryEnding010", "Sector37")]
+    [InlineData("Map6", "Map06StoryEnding010", "Sector02", "Sector03", "Sector07")]
+    public void WithItsWinSectorsSecuredTheMapsEndingPlaysAtTheNextTurnThenTheVictoryScreen(string map, string firstText, params string[] winSectors)
+    {
+        Game.StartToMainMenu();
+        StoryTests.StartMap(map);
+        foreach (string name in winSectors.Skip(1))
+        {
+            Sector(name).UpdateState(HotspotState.Secured);
+        }
+        Assert.DoesNotContain(Text.Get(firstText).Translate(), PlayToTurn(2));
+        Assert.False(NGUIVictoryScreen.Instance.IsVictorious);
+
+        Sector(winSectors[0]).UpdateState(HotspotState.Secured);
+
+        Assert.Contains(Text.Get(firstText).Translate(), PlayToTurn(3));
+        Assert.True(NGUIVictoryScreen.Instance.IsVictorious);
+        Assert.Empty(Game.Errors);
+    }
 }
