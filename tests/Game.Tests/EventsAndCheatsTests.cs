@@ -81,6 +81,8 @@ public class EventsAndCheatsTests
             DialogOption[] options = GM.GetStoryDialog().Options;
             Run(options != null && options.Length > 1 ? "click " + options[0].Caption.Translate() : "key Return");
         }
+        // the screen closes in the frame after the last dialog, and the dashboard shows in the next
+        Runner.RunFrames(2);
         return shown;
     }
 
@@ -137,22 +139,27 @@ public class EventsAndCheatsTests
     }
 
     [Fact]
-    public void OnAMapWithDeusExEventsASuperBreachSpawnsAtTheEndOfTheFifthTurn()
+    public void OnAMapWithDeusExEventsASuperBreachSpawnsAtTheEndOfEveryFifthTurn()
     {
         StartMap("Map05", 4);
-        for (int turn = 1; turn < 5; turn++)
+        for (int breaches = 1; breaches <= 2; breaches++)
         {
+            for (int turn = 1; turn < 5; turn++)
+            {
+                EndTurn();
+                Assert.Empty(ReadDialogs());
+            }
+            Assert.DoesNotContain(AllMonsters(), m => m.MonsterLogic is SuperBreachMonster);
+
             EndTurn();
-            Assert.Empty(ReadDialogs());
+
+            Assert.Equal(Shown("SuperBreachSpawnText"), Dialog());
+            var breach = Assert.Single(AllMonsters(), m => m.MonsterLogic is SuperBreachMonster);
+            Assert.Equal(30, breach.CurrentHP);
+            Assert.Equal(breaches, (int)GameState.Instance.CurrentMapData.GetData("SB_TIMES_TRIGGERED", 0));
+            ReadDialogs();
         }
-        Assert.Empty(AllMonsters().OfType<SuperBreachMonster>());
-
-        EndTurn();
-
-        Assert.Equal(Shown("SuperBreachSpawnText"), Dialog());
-        var breach = Assert.Single(AllMonsters(), m => m.MonsterLogic is SuperBreachMonster);
-        Assert.Equal(1, (int)GameState.Instance.CurrentMapData.GetData("SB_TIMES_TRIGGERED", 0));
-        ReadDialogs();
+        Assert.Equal(11, GM.CurrentTurn);
         Assert.Empty(Game.Errors);
     }
 
