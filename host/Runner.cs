@@ -61,7 +61,9 @@ public static class Runner
                 GameObject target = GameObject.Find(words[1]);
                 if (words.Length > 3)
                 {
-                    target.SendMessage(words[2], string.Join(" ", words.Skip(3)));
+                    string arg = string.Join(" ", words.Skip(3));
+                    bool flag;
+                    target.SendMessage(words[2], bool.TryParse(arg, out flag) ? (object)flag : arg);
                 }
                 else
                 {
@@ -144,7 +146,8 @@ public static class Runner
     // The HUD scenes are not written either: as each loads, the objects that the code reaches by their scripts are
     // placed, set as their scene would: the battle screen's item box, a shield for each side and a close button on its
     // win and lose panels; the recruitment screen's class buttons; the workshop screen's script, its close button and
-    // the Yes/No of its switch confirmation, hidden until asked; the character screen's script and close button.
+    // the Yes/No of its switch confirmation, hidden until asked; the character screen's script and close button; the
+    // victory/defeat screen's buttons; the tutorial's boxes; the character selection screen's script, buttons and slots.
     static void PlaceHUDSceneObjects(string sceneName)
     {
         switch (sceneName)
@@ -174,6 +177,49 @@ public static class Runner
                 Place<CharacterScreenScript>("UIRootCharacterScreen");
                 Place<AutoButton>("UIRootCharacterScreen/ClipPanel/CloseButton").Type = AutoButtonType.CloseCharacterScreen;
                 break;
+            case "Victory_defeat_screen":
+                Place<AutoButton>("VictoryScreenUIRoot/ContinueButton").Type = AutoButtonType.ContinueVictoryOrDefeat;
+                foreach (AutoButtonType type in new[] { AutoButtonType.MainMenu, AutoButtonType.RestartLevel, AutoButtonType.LoadAutosave })
+                {
+                    Place<AutoButton>("VictoryScreenUIRoot/Defeat_screen/" + type).Type = type;
+                }
+                break;
+            case "TextTuto":
+                // the tutorial's boxes, each with the text box that a click goes on with, hidden until their step
+                var boxes = new[] { "Select_01", "Select_02", "Select_03", "Combat_01", "Combat_02", "Combat_03", "Combat_04", "Combat_05",
+                    "Pressure_01", "Pressure_03", "Blocker_01", "Blocker_02", "Blocker_03", "Fortifications_01", "Fortifications_02",
+                    "Fortifications_03", "Fortifications_04", "Healing_01", "Healing_02", "Healing_04", "Healing_05", "Healing_06",
+                    "Recruiting_01", "Recruiting_02", "Recruiting_03", "Recruiting_04", "Recruiting_05", "Map01_Intro_01", "Map01_Intro_02",
+                    "Map01_Rally_01", "Map01_Rally_02", "Map01_Rally_03", "Map01_Rally_04", "Map01_Food_01", "Map01_Leadership_01", "Map01_Scraps_01" };
+                foreach (string box in boxes)
+                {
+                    // made, not found: the game asks whether a box has its click script yet
+                    GameObject tutorial = new GameObject("Tutorial_" + box);
+                    tutorial.transform.parent = GameObject.Find("TextTutoRoot").transform;
+                    GameObject text = new GameObject("TextBox");
+                    text.transform.parent = tutorial.transform;
+                    text.AddComponent<UILabel>().text = tutorial.name;
+                }
+                break;
+            case "CharacterSelectionScreen":
+                const string selection = "UIRootCharacterSelectionScreen/ClipPanel/";
+                Place<CharacterSelectionScreenScript>("UIRootCharacterSelectionScreen");
+                Place<CharacterSelectionScreenStartButton>(selection + "StartButton");
+                Place<CharacterSelectionScreenLeftArrowButton>(selection + "CharacterScreenMenu/LeftArrow");
+                Place<CharacterSelectionScreenRightArrowButton>(selection + "CharacterScreenMenu/RightArrow");
+                Place<UILabel>(selection + "CharacterScreenMenu/ButtonSelect/Label");
+                Place<CharacterSelectionScreenSelectButton>(selection + "CharacterScreenMenu/ButtonSelect");
+                // the portrait slots of the characters to transfer, all named "Texture", and the empty slot's image
+                Texture2D empty = new Texture2D();
+                Place<UITexture>(selection + "SelectionList/BaseToken").mainTexture = empty;
+                for (int i = 0; i < 10; i++)
+                {
+                    GameObject slot = new GameObject("Texture");
+                    slot.transform.parent = GameObject.Find(selection + "SelectionList").transform;
+                    slot.AddComponent<UITexture>().mainTexture = empty;
+                    slot.AddComponent<CharacterSelectionScreenPortraitButton>();
+                }
+                break;
         }
     }
 
@@ -184,18 +230,48 @@ public static class Runner
         { "Map04", "sector43" }, { "Map05", "Sector37" }, { "Map7", "Sector15" },
     };
 
-    // The map scenes are not written: a map level gets a few linked sectors, the first one secured and the
-    // starting hotspot holding the level's init trigger, enemies on the others.
+    // The other sectors that each level's code names: win checks, story triggers, the old man's sky (a parent object).
+    static readonly Dictionary<MapLevels, string[]> OtherNamedSectors = new Dictionary<MapLevels, string[]>
+    {
+        { MapLevels.Level01, new[] { "GenericSectorCity07", "GenericSectorCity08", "GenericSectorCity09", "GenericSectorCity10",
+            "GenericSectorCity11", "GenericSectorCity12" } },
+        { MapLevels.Level02, new[] { "GenericSectorCity15", "Elevator_Sector12", "Elevator_Sector02" } },
+        { MapLevels.Level03, new[] { "Sector 01" } },
+        { MapLevels.Level04, new[] { "sector19", "sector42", "sector44", "sector45", "sector46", "sector47", "sector48", "sector53",
+            "OLDMANINTHESKY/SkySector01" } },
+        { MapLevels.Level05, new[] { "Sector12" } },
+        { MapLevels.Level06, new[] { "Sector02", "Sector03", "Sector07", "Sector43", "Sector47", "Sector52" } },
+        { MapLevels.Level07, new[] { "Sector02", "Sector21", "Sector47", "Sector61" } },
+    };
+
+    // Trigger names a run or test puts on sectors of the next map level (by sector name), as a scene's hotspots hold them.
+    public static readonly Dictionary<string, List<string>> SectorTriggers = new Dictionary<string, List<string>>();
+
+    // The map scenes are not written: a map level gets a few linked sectors and the other sectors its code names, the
+    // first one secured and the starting hotspot holding the level's init trigger, enemies on the others.
     static void PlacePlaceholderMap(string levelName)
     {
         if (!levelName.StartsWith("Map"))
         {
             return;
         }
-        var sectors = new List<GameObject>();
-        for (int i = 0; i < 4; i++)
+        if (levelName == GeneralConfig.TutorialMapName || levelName == GeneralConfig.Map1Name)
         {
-            GameObject obj = new GameObject(i == 3 && NamedSectors.ContainsKey(levelName) ? NamedSectors[levelName] : "Sector0" + (i + 1));
+            new GameObject("TUTORIAL_OBJECTS").AddComponent<IxveVel.Public.TutorialManager>();
+        }
+        MapLevels level = GeneralConfig.MapTextNameToLevelEnum(levelName);
+        string[] named;
+        OtherNamedSectors.TryGetValue(level, out named);
+        List<string> names = new[] { "Sector01", "Sector02", "Sector03", NamedSectors.ContainsKey(levelName) ? NamedSectors[levelName] : "Sector04" }
+            .Concat(named ?? new string[0]).Concat(SectorTriggers.Keys).GroupBy(name => name.Split('/').Last()).Select(group => group.First()).ToList();
+        var sectors = new List<GameObject>();
+        for (int i = 0; i < names.Count; i++)
+        {
+            GameObject obj = new GameObject(names[i].Split('/').Last());
+            if (names[i].Contains("/"))
+            {
+                obj.transform.parent = GameObject.Find(names[i].Split('/')[0]).transform;
+            }
             obj.transform.position = new Vector3(i * 50f, 0f, 0f);
             obj.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(), new Rect(0f, 0f, 4000f, 4000f), new Vector2(0.5f, 0.5f));
             obj.AddComponent<BoxCollider2D>();
@@ -216,7 +292,7 @@ public static class Runner
             if (i == 0)
             {
                 // the init triggers are named Map0InitTrigger, Map01InitTrigger, Map2InitTrigger, Map03InitTrigger...
-                string trigger = new[] { levelName, "Map0" + levelName.Substring(3) }
+                string trigger = new[] { levelName, "Map" + (int)level, "Map" + ((int)level).ToString("00") }
                     .Select(n => n + "InitTrigger").FirstOrDefault(n => typeof(Init).Assembly.GetType(n) != null);
                 if (trigger != null)
                 {
@@ -238,8 +314,13 @@ public static class Runner
             }
             else
             {
-                sector.OriginalSpawn.Add(new EnemySpawnInfo { TypeName = "RaiderMonster", Amount = i });
+                sector.OriginalSpawn.Add(new EnemySpawnInfo { TypeName = "RaiderMonster", Amount = Math.Min(i, 3) });
                 sectors[i - 1].GetComponent<Sector>().LinkedSectors.Add(obj);
+            }
+            List<string> triggers;
+            if (SectorTriggers.TryGetValue(obj.name, out triggers))
+            {
+                hotspot.TriggerNames.AddRange(triggers);
             }
             sectors.Add(obj);
         }

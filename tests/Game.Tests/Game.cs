@@ -1,3 +1,4 @@
+using System.Reflection;
 using IxveVel.InternalGameCode;
 using UnityEngine;
 using Xunit;
@@ -22,10 +23,12 @@ public static class Game
             TextManager.DestroyInstance();
         }
         Init.PrefabCache.Clear();
+        Runner.SectorTriggers.Clear();
         DebugCommands.CheatInputsEnabled = false;
         Init.IsQuitting = false;
-        // a new process starts with no modal window open
-        typeof(HUDGeneral).GetField("_modalWindowsCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
+        // a new process starts with no modal window open and no sector queued for a random event
+        typeof(HUDGeneral).GetField("_modalWindowsCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+        ((System.Collections.IList)typeof(RandomEventsManager).GetField("_queuedHotspotsForRandomEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
         Application.persistentDataPath = dataPath ?? Directory.CreateTempSubdirectory("ixvevel").FullName;
         Errors.Clear();
         Application.logMessageReceived -= Record;
