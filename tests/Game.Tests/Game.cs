@@ -33,8 +33,6 @@ public static class Game
         Errors.Clear();
         Application.logMessageReceived -= Record;
         Application.logMessageReceived += Record;
-        // nor sectors queued for an event by a game that ended before its turn's report
-        ((List<HotspotInternal>)typeof(RandomEventsManager).GetField("_queuedHotspotsForRandomEvent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
         Runner.Start();
         Runner.RunFrames(10);
     }
