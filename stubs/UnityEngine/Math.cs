@@ -182,7 +182,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random _rng = new System.Random();
+        internal static System.Random _rng = new System.Random();
         public static float value => (float)_rng.NextDouble();
         public static float Range(float min, float max) => min + (float)_rng.NextDouble() * (max - min);
         public static int Range(int min, int max) => max <= min ? min : _rng.Next(min, max);

@@ -73,6 +73,7 @@ namespace UnityEngine
             return res;
         }
 
+        // Destroys every object and clears the state, the random numbers included, so that each test starts alike.
         public static void Reset()
         {
             Scene.Clear();
@@ -82,6 +83,7 @@ namespace UnityEngine
             Input.Reset();
             Resources.Reset();
             PlayerPrefs.DeleteAll();
+            Random._rng = new System.Random(0);
             Screen.SetResolution(1280, 720, false);
             GUI.skin = null; GUI.enabled = true;
             GUI._lines.Clear();

@@ -458,11 +458,11 @@ public class MapJobsTests
             Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
         }
         Assert.Equal(BattleOutcome.Won, battle.InternalState.FinalOutcome);
+        Assert.Equal(leadership + 2, GameManager.Instance.CurrentLeadershipDisplay);
         Run("send \"BattleScreen UI Root/Panel/WINBorder/CloseButton\" OnClick", "frames 200");
         Assert.Null(Battle);
         Assert.Equal(HotspotState.Secured, Hotspot("Sector02").State);
         Assert.True(fighters[0].XP > xp);
-        Assert.Equal(leadership + 2, GameManager.Instance.CurrentLeadershipDisplay);
         Assert.Empty(Game.Errors);
     }
 
