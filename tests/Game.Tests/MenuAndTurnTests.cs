@@ -114,6 +114,17 @@ public class MenuAndTurnTests
         Assert.Empty(Game.Errors);
     }
 
+    // Upkeep spawns on an enemy sector every ninth turn, and from Map1 on once the ninth turn is past: Map6's a raider.
+    [Fact]
+    public void EnemySectorsGainASpawnAtTheUpkeepOfTheEighteenthTurn()
+    {
+        Game.StartToMainMenu();
+        Run("key C E LeftShift", "click New Game", "click Map6", "click Normal", "frames 60");
+        StoryTriggerTests.PlayToTurn(19);
+        Assert.Equal(1, Sector("Sector03").EnemiesInSector.GetAllMonsters().Count(m => m.MonsterLogic is RaiderMonster));
+        Assert.Empty(Game.Errors);
+    }
+
     [Fact]
     public void HarmlessMistakesGetTheGamesOwnAnswer()
     {
