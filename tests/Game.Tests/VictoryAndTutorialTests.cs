@@ -264,6 +264,55 @@ public class VictoryAndTutorialTests
         Run("frames 10", "mouse 0 click");
     }
 
+    // Selects the character, drops it on its own sector, away from the tokens, and clicks the task in the wheel.
+    static void ThroughTheWheel(ICharacterState character, Type task)
+    {
+        ClickOn(Token(character));
+        var sector = (HotspotInternal)character.GetLocation();
+        var spot = new GameObject("DropSpot");
+        spot.transform.position = sector.transform.position + new Vector3(0, 15);
+        StandInPlayer.PointAt(Token(character));
+        Run("frames 10", "mouse 0 down", "point DropSpot", "frames 1", "mouse 0 up", "frames 2");
+        UnityEngine.Object.Destroy(spot);
+        var tasks = sector.GetAvailableTasks(new List<ICharacterState> { character }).ToList();
+        // the wheel just opened: the last actions made
+        var wheel = UnityEngine.Object.FindObjectsOfType<AvailableActionsPopup.TaskWheelAction>().TakeLast(tasks.Count).ToList();
+        StandInPlayer.PointAt(wheel[tasks.FindIndex(t => t.GetType() == task)].gameObject);
+        Run("mouse 0 click", "frames 2");
+    }
+
+    // Selects the character and drags it onto that sector.
+    static void MoveTo(ICharacterState character, string sector)
+    {
+        ClickOn(Token(character));
+        StandInPlayer.PointAt(Token(character));
+        Run("frames 10", "mouse 0 down", "point " + sector, "frames 1", "mouse 0 up", "frames 2");
+    }
+
+    // Ends the turn with the button and plays the battle that comes until it ends, clicking the tutorial's boxes as
+    // they show; closes it.
+    static void FightNextBattle(params string[] boxes)
+    {
+        Run("send HUDDashboardRoot/EndOfTurnButton OnClick");
+        for (int i = 0; i < 300 && Battle == null; i++)
+        {
+            Run("frames 1");
+        }
+        Run("frames 2");
+        foreach (string box in boxes)
+        {
+            Assert.True(HUDGeneral.IsModalWindowOpened);
+            ClickBox(box);
+        }
+        var battle = Battle.GetOngoingBattle();
+        for (int i = 0; i < 30 && !battle.HasEnded(); i++)
+        {
+            Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
+        }
+        Assert.Equal(BattleOutcome.Won, battle.InternalState.FinalOutcome);
+        Run("send \"BattleScreen UI Root/Panel/WINBorder/CloseButton\" OnClick", "frames 100");
+    }
+
     static HUDBattleScreen Battle { get { return HUDGeneral.RootGameObject.GetComponent<HUDBattleScreen>(); } }
 
     // The tutorial box of this step is shown; a click on its text goes on to the next step.
@@ -274,61 +323,93 @@ public class VictoryAndTutorialTests
     }
 
     [Fact]
-    public void TheTutorialStepsFromSelectingCecaeliaThroughHerFirstBattleToThePressure()
+    public void TheTutorialStepsFromSelectingCecaeliaThroughBattlesHealingRecruitingAndFortifyingToItsEnd()
     {
         Game.StartToMainMenu();
-        AddTriggers("Map0", ("Sector01", "Map0StoryPreamble"), ("Sector02", "Map0StoryMulti"));
+        AddTriggers("Map0", ("Sector01", "Map0StoryPreamble"), ("Sector01", "Map0StoryObjectives"), ("Sector02", "Map0StoryMulti"),
+            ("Sector03", "Map0StoryMeregan"));
+        AddSectors("Map0", "TavernSector", "FortifySector");
+        AddTriggers("Map0", ("TavernSector", "Map0StoryTavern"), ("FortifySector", "Map0StoryFortify"));
+        // a tutorial's second sector holds one raider, as the first
+        StandInPlayer.LevelLoaded += level => GameObject.Find("Sector03").GetComponent<Sector>().OriginalSpawn[0].Amount = 1;
         Run("click New Game", "click Normal", "frames 40");
         ReadDialogs();
         Assert.Equal(TutorialSequence.Tutorial_Select_Cece, Step);
         Assert.True(GameObject.Find("TextTutoRoot/Tutorial_Select_01").activeSelf);
         Assert.False(HUDGeneral.CanEndTurn);
+        ICharacterState cecaelia = Find(typeof(CecaeliaCharacter)), leoric = Find(typeof(LeoricCharacter)), micah = Find(typeof(MicahCharacter));
 
         // only Cecaelia can be chosen
-        ClickOn(Token(Find(typeof(MicahCharacter))));
+        ClickOn(Token(micah));
         Assert.Empty(CharacterTokenSelector.Instance.GetSelectedCharacters());
-        ClickOn(Token(Find(typeof(CecaeliaCharacter))));
+        ClickOn(Token(cecaelia));
         Run("frames 2");
         Assert.Equal(TutorialSequence.Tutorial_Select_Sector, Step);
-        StandInPlayer.PointAt(Token(Find(typeof(CecaeliaCharacter))));
-        Run("frames 10", "mouse 0 down", "point Sector02", "frames 1", "mouse 0 up", "frames 2");
+        MoveTo(cecaelia, "Sector02");
         Assert.Equal(TutorialSequence.Tutorial_End_Turn1, Step);
         Assert.True(HUDGeneral.CanEndTurn);
         // from here on the others can be chosen too: they join her
-        foreach (Type hero in new[] { typeof(LeoricCharacter), typeof(MicahCharacter) })
-        {
-            ClickOn(Token(Find(hero)));
-            StandInPlayer.PointAt(Token(Find(hero)));
-            Run("frames 10", "mouse 0 down", "point Sector02", "frames 1", "mouse 0 up", "frames 2");
-        }
+        MoveTo(leoric, "Sector02");
+        MoveTo(micah, "Sector02");
         Assert.Equal(3, Sector("Sector02").GetAllCharacters().Count);
 
-        Run("send HUDDashboardRoot/EndOfTurnButton OnClick");
-        for (int i = 0; i < 300 && Battle == null; i++)
-        {
-            Run("frames 1");
-        }
-        Run("frames 2");
-        Assert.Equal(TutorialSequence.Tutorial_FirstCombat1, Step);
+        // the first battle: five boxes, one a click, then the fight; withdrawing is not offered yet
         Assert.False(TutorialManager.WithdrawButtonEnabled);
-        foreach (string box in new[] { "Tutorial_Combat_01", "Tutorial_Combat_02", "Tutorial_Combat_03", "Tutorial_Combat_04", "Tutorial_Combat_05" })
-        {
-            Assert.True(HUDGeneral.IsModalWindowOpened);
-            ClickBox(box);
-        }
-        Assert.Equal(TutorialSequence.Tutorial_Break1, Step);
-        var battle = Battle.GetOngoingBattle();
-        for (int i = 0; i < 20 && !battle.HasEnded(); i++)
-        {
-            Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
-        }
-        Assert.Equal(BattleOutcome.Won, battle.InternalState.FinalOutcome);
-        Run("send \"BattleScreen UI Root/Panel/WINBorder/CloseButton\" OnClick", "frames 100");
+        FightNextBattle("Tutorial_Combat_01", "Tutorial_Combat_02", "Tutorial_Combat_03", "Tutorial_Combat_04", "Tutorial_Combat_05");
         Assert.Contains(Text.Get("Map0StoryMulti030").Translate(), ReadDialogs());
         Assert.Equal(TutorialSequence.Tutorial_Pressure1, Step);
         ClickBox("Tutorial_Pressure_01");
         Assert.Equal(TutorialSequence.Tutorial_Pressure3, Step);
         Assert.False(HUDGeneral.CanEndTurn);
+
+        // all three attack the next sector; the second battle's boxes, and its win
+        foreach (ICharacterState hero in new[] { cecaelia, leoric, micah })
+        {
+            MoveTo(hero, "Sector03");
+        }
+        Assert.Equal(TutorialSequence.Tutorial_End_Turn2, Step);
+        FightNextBattle("Tutorial_Blocker_01", "Tutorial_Blocker_02");
+        Assert.Contains(Text.Get("Map0StoryMeregan060").Translate(), ReadDialogs());
+
+        // Meregan joins: her healing, chosen then set to heal, and the turn ends on the objectives
+        Assert.Equal(TutorialSequence.Tutorial_Healing1, Step);
+        ClickBox("Tutorial_Healing_01");
+        ClickBox("Tutorial_Healing_02");
+        Assert.Equal(TutorialSequence.Tutorial_Healing4, Step);
+        ICharacterState meregan = Find(typeof(MereganCharacter));
+        ThroughTheWheel(meregan, typeof(MedicMapTask));
+        Assert.Equal(TutorialSequence.Tutorial_EndTurn4, Step);
+        EndTurn();
+        Assert.Contains(Text.Get("Map0StoryObjectives070").Translate(), ReadDialogs());
+        Assert.Equal(TutorialSequence.Tutorial_Break3_Until_Tavern, Step);
+
+        // the tavern's sector taken: recruiting, the tavern opened, its first level chosen again, the screen closed
+        Sector("TavernSector").UpdateState(HotspotState.Secured);
+        Assert.Contains(Text.Get("Map0StoryTavern040").Translate(), ReadDialogs());
+        Assert.Equal(TutorialSequence.Tutorial_Recruiting1, Step);
+        ClickBox("Tutorial_Recruiting_01");
+        Run("point Sector01/Tavern", "frames 2", "mouse 0 click", "frames 2");
+        Assert.Equal(TutorialSequence.Tutorial_Recruiting3, Step);
+        ClickBox("Tutorial_Recruiting_03");
+        Assert.Equal(TutorialSequence.Tutorial_Recruiting4, Step);
+        Assert.False(HUDGeneral.CanEndTurn);
+        Run("send UIRootRecruitementScreen/ClipPanel/LevelSelection/Level1 OnClick", "frames 2");
+        Assert.Equal(TutorialSequence.Tutorial_Recruiting5, Step);
+        Run("send UIRootRecruitementScreen/ClipPanel/CloseButton OnClick", "frames 2");
+        Assert.Equal(TutorialSequence.Tutorial_Break4_Until_Fortify, Step);
+
+        // the fortifications: Micah fortifies, and the tutorial ends with the turn
+        Sector("FortifySector").UpdateState(HotspotState.Secured);
+        Assert.Equal(TutorialSequence.Tutorial_Fortify1, Step);
+        ClickBox("Tutorial_Fortifications_01");
+        ThroughTheWheel(micah, typeof(FortifyMapTask));
+        Assert.Equal(TutorialSequence.Tutorial_Fortify3, Step);
+        ClickBox("Tutorial_Fortifications_03");
+        Assert.Equal(TutorialSequence.Tutorial_Fortify4, Step);
+        // no one is wounded any more: Meregan goes back to guarding, else the turn would not end
+        ThroughTheWheel(meregan, typeof(GarrisonMapTask));
+        EndTurn();
+        Assert.Equal(TutorialSequence.Seq999_TutorialEnded, Step);
         Assert.Empty(Game.Errors);
     }
 
@@ -351,16 +432,7 @@ public class VictoryAndTutorialTests
         Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_02, Step);
         Assert.False(HUDGeneral.IsModalWindowOpened);
 
-        // the rally through the task wheel, Cecaelia dropped on her own sector
-        ClickOn(Token(cecaelia));
-        var spot = new GameObject("DropSpot");
-        spot.transform.position = Sector("Sector02").transform.position + new Vector3(0, 15);
-        StandInPlayer.PointAt(Token(cecaelia));
-        Run("frames 10", "mouse 0 down", "point DropSpot", "frames 1", "mouse 0 up", "frames 2");
-        var tasks = Sector("Sector02").GetAvailableTasks(new List<ICharacterState> { cecaelia }).ToList();
-        var wheel = UnityEngine.Object.FindObjectsOfType<AvailableActionsPopup.TaskWheelAction>();
-        StandInPlayer.PointAt(wheel[tasks.FindIndex(t => t is GainSectorWithLeadershipMapTask)].gameObject);
-        Run("mouse 0 click", "frames 2");
+        ThroughTheWheel(cecaelia, typeof(GainSectorWithLeadershipMapTask));
         Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_03, Step);
         ClickBox("Tutorial_Map01_Rally_03");
         Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_04, Step);
@@ -370,21 +442,52 @@ public class VictoryAndTutorialTests
         Assert.Empty(Game.Errors);
     }
 
-    // Map0's last battle ends with the boss trigger's WinMap: no victory screen, the transition to Map1 and its heroes,
-    // with no character selection.
+    // Map0's last battle, at Sector 11, waits for the Father; once fought it ends the map whatever its outcome: no victory screen,
+    // the transition to Map1 and its heroes, with no character selection.
     [Fact]
-    public void Map0IsWonWithoutTheVictoryScreenAndGoesStraightToMap01()
+    public void Map0sLastBattleWithTheFatherGoesStraightToMap01WithoutTheVictoryScreen()
     {
         Game.StartToMainMenu();
+        AddTriggers("Map0", ("Sector 11", "Map0StoryBoss"));
         Run("click New Game", "click Normal", "frames 40");
         ReadDialogs();
-        GameState.Instance.WinMap();
-        Run("frames 60");
+        // the Father has joined, as Map0StoryGate adds him, but stays behind: the battle waits for him
+        ICharacterState father = GameState.Instance.CreateCharacter(new FatherCharacter());
+        GameState.Instance.AddPerson(father, Sector("Sector01"));
+        Action<ICharacterState> toSector11 = person =>
+        {
+            GM.TeleportPerson(person, Sector("Sector 11"));
+            Sector("Sector 11").AddCharacterToTask(typeof(AttackMapTask), person, false);
+        };
+        foreach (ICharacterState person in GM.GetPeopleList().Where(p => p != father).ToList())
+        {
+            toSector11(person);
+        }
+        Run("send HUDDashboardRoot/EndOfTurnButton OnClick", "frames 2");
+        Assert.Equal(new[] { Text.Get("TutorialCannotGoWithoutFatherText").Translate() }, ReadDialogs());
+        Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
+
+        toSector11(father);
+        Run("frames 5", "send HUDDashboardRoot/EndOfTurnButton OnClick", "frames 2");
+        Assert.Contains(Text.Get("Map0StoryEnding050").Translate(), ReadDialogs());
+        for (int i = 0; i < 300 && Battle == null; i++)
+        {
+            Run("frames 1");
+        }
+        var battle = Battle.GetOngoingBattle();
+        Assert.Equal(1, Sector("Sector 11").EnemiesInSector.Count(typeof(IvarDemeryon)));
+        for (int i = 0; i < 100 && !battle.HasEnded(); i++)
+        {
+            Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 20");
+        }
+        Run("send \"BattleScreen UI Root/Panel/" + (battle.InternalState.FinalOutcome == BattleOutcome.Won ? "WIN" : "LOSE") + "Border/CloseButton\" OnClick", "frames 60");
+
         Assert.False(NGUIVictoryScreen.Instance.IsUIOpened);
         Assert.Equal(MapLevels.Level01, GM.CurrentMapLevel);
         Assert.True(HUDGeneral.TransitionScreenGameObject.transform.Find("TransitionPanel/EndOfLevel0").gameObject.activeSelf);
         Run("send TransitionScreenUIRoot/TransitionPanel/Next OnClick", "frames 30");
         Assert.False(NGUICharactersSelectionScreen.Instance.IsUIOpened);
+        Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
         Assert.Equal(5, GM.PeopleCount);
         Assert.Empty(Game.Errors);
     }
