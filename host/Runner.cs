@@ -231,8 +231,25 @@ public static class Runner
         { "Map04", "sector43" }, { "Map05", "Sector37" }, { "Map7", "Sector15" },
     };
 
-    // The map scenes are not written: a map level gets a few linked sectors, the first one secured and the
-    // starting hotspot holding the level's init trigger, enemies on the others.
+    // The other sectors that each level's code names: win checks, story triggers, the old man's sky (a parent object).
+    static readonly Dictionary<MapLevels, string[]> OtherNamedSectors = new Dictionary<MapLevels, string[]>
+    {
+        { MapLevels.Level01, new[] { "GenericSectorCity07", "GenericSectorCity08", "GenericSectorCity09", "GenericSectorCity10",
+            "GenericSectorCity11", "GenericSectorCity12" } },
+        { MapLevels.Level02, new[] { "GenericSectorCity15", "Elevator_Sector12", "Elevator_Sector02" } },
+        { MapLevels.Level03, new[] { "Sector 01" } },
+        { MapLevels.Level04, new[] { "sector19", "sector42", "sector44", "sector45", "sector46", "sector47", "sector48", "sector53",
+            "OLDMANINTHESKY/SkySector01" } },
+        { MapLevels.Level05, new[] { "Sector12" } },
+        { MapLevels.Level06, new[] { "Sector02", "Sector03", "Sector07", "Sector43", "Sector47", "Sector52" } },
+        { MapLevels.Level07, new[] { "Sector02", "Sector21", "Sector47", "Sector61" } },
+    };
+
+    // Trigger names a run or test puts on sectors of the next map level (by sector name), as a scene's hotspots hold them.
+    public static readonly Dictionary<string, List<string>> SectorTriggers = new Dictionary<string, List<string>>();
+
+    // The map scenes are not written: a map level gets a few linked sectors and the other sectors its code names, the
+    // first one secured and the starting hotspot holding the level's init trigger, enemies on the others.
     static void PlacePlaceholderMap(string levelName)
     {
         if (!levelName.StartsWith("Map"))
@@ -243,10 +260,19 @@ public static class Runner
         {
             new GameObject("TUTORIAL_OBJECTS").AddComponent<IxveVel.Public.TutorialManager>();
         }
+        MapLevels level = GeneralConfig.MapTextNameToLevelEnum(levelName);
+        string[] named;
+        OtherNamedSectors.TryGetValue(level, out named);
+        List<string> names = new[] { "Sector01", "Sector02", "Sector03", NamedSectors.ContainsKey(levelName) ? NamedSectors[levelName] : "Sector04" }
+            .Concat(named ?? new string[0]).Concat(SectorTriggers.Keys).GroupBy(name => name.Split('/').Last()).Select(group => group.First()).ToList();
         var sectors = new List<GameObject>();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < names.Count; i++)
         {
-            GameObject obj = new GameObject(i == 3 && NamedSectors.ContainsKey(levelName) ? NamedSectors[levelName] : "Sector0" + (i + 1));
+            GameObject obj = new GameObject(names[i].Split('/').Last());
+            if (names[i].Contains("/"))
+            {
+                obj.transform.parent = GameObject.Find(names[i].Split('/')[0]).transform;
+            }
             obj.transform.position = new Vector3(i * 50f, 0f, 0f);
             obj.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(), new Rect(0f, 0f, 4000f, 4000f), new Vector2(0.5f, 0.5f));
             obj.AddComponent<BoxCollider2D>();
@@ -267,7 +293,7 @@ public static class Runner
             if (i == 0)
             {
                 // the init triggers are named Map0InitTrigger, Map01InitTrigger, Map2InitTrigger, Map03InitTrigger...
-                string trigger = new[] { levelName, "Map0" + levelName.Substring(3) }
+                string trigger = new[] { levelName, "Map" + (int)level, "Map" + ((int)level).ToString("00") }
                     .Select(n => n + "InitTrigger").FirstOrDefault(n => typeof(Init).Assembly.GetType(n) != null);
                 if (trigger != null)
                 {
@@ -289,8 +315,13 @@ public static class Runner
             }
             else
             {
-                sector.OriginalSpawn.Add(new EnemySpawnInfo { TypeName = "RaiderMonster", Amount = i });
+                sector.OriginalSpawn.Add(new EnemySpawnInfo { TypeName = "RaiderMonster", Amount = Math.Min(i, 3) });
                 sectors[i - 1].GetComponent<Sector>().LinkedSectors.Add(obj);
+            }
+            List<string> triggers;
+            if (SectorTriggers.TryGetValue(obj.name, out triggers))
+            {
+                hotspot.TriggerNames.AddRange(triggers);
             }
             sectors.Add(obj);
         }

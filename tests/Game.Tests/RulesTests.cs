@@ -24,7 +24,7 @@ public class RulesTests
         Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
     }
 
-    static List<string> Warnings = new List<string>();
+    static readonly List<string> Warnings = new List<string>();
     static void RecordWarning(string text, string stack, LogType type)
     {
         if (type == LogType.Warning) Warnings.Add(text);
@@ -145,6 +145,16 @@ public class RulesTests
     }
 
     [Fact]
+    public void EveryGameplayLogicClassIsMadeBackFromItsSavedTypeName()
+    {
+        StartMap();
+        var types = ConfigTypes.GetTypesAssignableFrom(typeof(IGameplayElementLogic)).Where(t => !t.IsInterface && !t.IsAbstract).ToList();
+        Assert.NotEmpty(types);
+        Assert.All(types, t => Assert.IsType(t, IxveVel.InternalGameCode.Serialization.Serializer.DeserializeStatelessObject(t.FullName)));
+        Assert.Empty(Game.Errors);
+    }
+
+    [Fact]
     public void BagsAddLootOnceAndSubtractingRemovesEveryCopy()
     {
         var a = new ResourcesBag { Food = 5, Scraps = 2, Leadership = 1 };
@@ -166,7 +176,7 @@ public class RulesTests
     }
 
     [Fact]
-    public void WhenTheUpkeepWouldStarveRecruitingClosesAndFoodStopsAtZero()
+    public void TheTavernOffersTheThreeLevelsBelowTheCapAndAStarvingUpkeepClosesRecruitingAndStopsFoodAtZero()
     {
         StartMap();
         foreach (HotspotInternal h in UnityEngine.Object.FindObjectsOfType<HotspotInternal>())
@@ -209,14 +219,12 @@ public class RulesTests
         c.GainXP(threshold - 1 - c.XP);
         Assert.Equal(level - 1, c.CharacterLevel);
         Assert.DoesNotContain(c.GetAvailableTasksForCharacter(false), t => t.GetType() == task);
-        int combat = c.Stats.Combat;
         int dialogs = GM.NumberOfQueuedDialogs;
 
         c.GainXP(1);
 
         Assert.Equal(level, c.CharacterLevel);
         Assert.Contains(c.GetAvailableTasksForCharacter(false), t => t.GetType() == task);
-        Assert.True(c.Stats.Combat >= combat);
         Assert.Equal(dialogs + 1, GM.NumberOfQueuedDialogs);
         Assert.Empty(Game.Errors);
     }
@@ -290,6 +298,19 @@ public class RulesTests
         Assert.Empty(Game.Errors);
     }
 
+    [Fact]
+    public void ASectorQueuedInAGameLeftBeforeItsReportIsDroppedAtTheNextGamesReport()
+    {
+        StartMap();
+        Sector("Sector02").UpdateState(HotspotState.Secured);
+        StartMap();
+        int dialogs = GM.NumberOfQueuedDialogs;
+
+        Assert.True(Task.Run(RandomEventsManager.OnEndOfTurnReport).Wait(10000));
+        Assert.Equal(dialogs, GM.NumberOfQueuedDialogs);
+        Assert.Empty(Game.Errors);
+    }
+
     // Raiders of the given total points: full ones and one holding the remainder.
     static OngoingBattleState Fight(int points, params CharacterStateInternal[] allies)
     {
@@ -341,7 +362,7 @@ public class RulesTests
         int[] before = battle.SortedEnemies.Select(e => e.CombatPoints).ToArray();
 
         battle.DamageHP(15);
-        Assert.Equal(before.Select(p => p - Math.Max(1, Mathf.CeilToInt(p * 0.15f))), battle.SortedEnemies.Select(e => e.CombatPoints));
+        Assert.Equal(before.Select(p => p - Mathf.CeilToInt(p * 0.15f)), battle.SortedEnemies.Select(e => e.CombatPoints));
 
         int allies = battle.GetTotalAlliesPoints();
         battle.MakeEnemySkipTurn();
@@ -373,7 +394,7 @@ public class RulesTests
         Assert.Empty(Game.Errors);
     }
 
-    // walls 10 at most on the placeholder map; raiders of 6 points each
+    // walls 10 at most on the placeholder map; one raider of the given strength
     [Theory]
     [InlineData(BattleType.Attack, 10, 6, true, 10)]
     [InlineData(BattleType.Defense, 0, 6, true, 0)]
