@@ -21,33 +21,6 @@ public class VictoryAndTutorialTests
         return (HotspotInternal)HotspotFinder.Find(name);
     }
 
-    // Sectors a map's win check names beyond the runner's placeholder, placed as the runner places its own.
-    static void AddSectors(string map, params string[] names)
-    {
-        StandInPlayer.LevelLoaded += level =>
-        {
-            if (level != map)
-            {
-                return;
-            }
-            for (int i = 0; i < names.Length; i++)
-            {
-                GameObject obj = new GameObject(names[i]);
-                obj.transform.position = new Vector3(200f + i * 50f, 0f, 0f);
-                obj.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(), new Rect(0f, 0f, 4000f, 4000f), new Vector2(0.5f, 0.5f));
-                obj.AddComponent<BoxCollider2D>();
-                Sector sector = obj.AddComponent<Sector>();
-                sector.LinkedSectors = new List<GameObject>();
-                sector.OriginalSpawn = new List<EnemySpawnInfo>();
-                Hotspot hotspot = obj.AddComponent<Hotspot>();
-                hotspot.LinkedObject = obj;
-                hotspot.InitialState = HotspotState.Enemy;
-                hotspot.TriggerNames = new List<string>();
-                hotspot.SpawnerNames = new List<string>();
-            }
-        };
-    }
-
     // A new game on this map through the menu's map picker (cheats on), Normal.
     static void StartMap(string map)
     {
@@ -96,7 +69,6 @@ public class VictoryAndTutorialTests
     {
         Game.StartToMainMenu();
         string[] city = { "GenericSectorCity07", "GenericSectorCity08", "GenericSectorCity09", "GenericSectorCity10", "GenericSectorCity11", "GenericSectorCity12" };
-        AddSectors("Map1", city);
         StartMap("Map1");
         ReadDialogs();
         // three recruits, as the tavern adds them
@@ -211,7 +183,6 @@ public class VictoryAndTutorialTests
     public void WinningMap07EndsWithTheVideoTheCreditsAndTheMenu()
     {
         Game.StartToMainMenu();
-        AddSectors("Map7", "Sector21", "Sector47", "Sector61");
         StartMap("Map7");
         ReadDialogs();
         foreach (string name in new[] { "Sector15", "Sector21", "Sector47", "Sector61" })
@@ -241,16 +212,17 @@ public class VictoryAndTutorialTests
 
     static TutorialSequence Step { get { return (TutorialSequence)(int)GM.GetData("TUTORIAL_SEQUENCE", 0); } }
 
-    // Triggers on the runner's sectors of this map, as the map's scene holds them.
-    static void AddTriggers(string map, params (string Sector, string Trigger)[] triggers)
+    // Triggers on sectors of the next map, as its scene holds them (the runner places the sectors it lacks).
+    static void AddTriggers(params (string Sector, string Trigger)[] triggers)
     {
-        StandInPlayer.LevelLoaded += level =>
+        foreach (var (sector, trigger) in triggers)
         {
-            foreach (var (sector, trigger) in triggers.Where(t => level == map))
+            if (!Runner.SectorTriggers.ContainsKey(sector))
             {
-                GameObject.Find(sector).GetComponent<Hotspot>().TriggerNames.Add(trigger);
+                Runner.SectorTriggers[sector] = new List<string>();
             }
-        };
+            Runner.SectorTriggers[sector].Add(trigger);
+        }
     }
 
     static GameObject Token(ICharacterState c)
@@ -326,10 +298,9 @@ public class VictoryAndTutorialTests
     public void TheTutorialStepsFromSelectingCecaeliaThroughBattlesHealingRecruitingAndFortifyingToItsEnd()
     {
         Game.StartToMainMenu();
-        AddTriggers("Map0", ("Sector01", "Map0StoryPreamble"), ("Sector01", "Map0StoryObjectives"), ("Sector02", "Map0StoryMulti"),
+        AddTriggers(("Sector01", "Map0StoryPreamble"), ("Sector01", "Map0StoryObjectives"), ("Sector02", "Map0StoryMulti"),
             ("Sector03", "Map0StoryMeregan"));
-        AddSectors("Map0", "TavernSector", "FortifySector");
-        AddTriggers("Map0", ("TavernSector", "Map0StoryTavern"), ("FortifySector", "Map0StoryFortify"));
+        AddTriggers(("TavernSector", "Map0StoryTavern"), ("FortifySector", "Map0StoryFortify"));
         // a tutorial's second sector holds one raider, as the first
         StandInPlayer.LevelLoaded += level => GameObject.Find("Sector03").GetComponent<Sector>().OriginalSpawn[0].Amount = 1;
         Run("click New Game", "click Normal", "frames 40");
@@ -417,7 +388,7 @@ public class VictoryAndTutorialTests
     public void Map01sRallyTutorialStartsWhenItsSectorIsTakenAndEndsWithTheTurnOnceARallyIsSet()
     {
         Game.StartToMainMenu();
-        AddTriggers("Map1", ("Sector02", "Map01TutorialRally"));
+        AddTriggers(("Sector02", "Map01TutorialRally"));
         StartMap("Map1");
         ReadDialogs();
         Assert.Equal(TutorialSequence.Toturial_Not_Started, Step);
@@ -448,7 +419,7 @@ public class VictoryAndTutorialTests
     public void Map0sLastBattleWithTheFatherGoesStraightToMap01WithoutTheVictoryScreen()
     {
         Game.StartToMainMenu();
-        AddTriggers("Map0", ("Sector 11", "Map0StoryBoss"));
+        AddTriggers(("Sector 11", "Map0StoryBoss"));
         Run("click New Game", "click Normal", "frames 40");
         ReadDialogs();
         // the Father has joined, as Map0StoryGate adds him, but stays behind: the battle waits for him
