@@ -63,7 +63,6 @@ public class HotspotTests
     [Fact]
     public void AHotspotsStateTasksAndCharactersComeBackWithTheQuickSave()
     {
-        Init.PrefabCache.Clear();
         Game.StartToMainMenu();
         StandInPlayer.LevelLoaded += PlaceMap1Sectors;
         try
@@ -106,14 +105,12 @@ public class HotspotTests
         finally
         {
             StandInPlayer.LevelLoaded -= PlaceMap1Sectors;
-            Init.PrefabCache.Clear();
         }
     }
 
     [Fact]
     public void TasksArePerformedAtTheUpkeepAndAnAttackedSectorIsSecured()
     {
-        Init.PrefabCache.Clear();
         Game.StartToMainMenu();
         StandInPlayer.LevelLoaded += PlaceMap1Sectors;
         try
@@ -164,7 +161,6 @@ public class HotspotTests
         finally
         {
             StandInPlayer.LevelLoaded -= PlaceMap1Sectors;
-            Init.PrefabCache.Clear();
         }
     }
 }

@@ -27,24 +27,6 @@ public class VictoryAndTutorialTests
         Run("key C E LeftShift", "click New Game", "click " + map, "click Normal", "frames 60");
     }
 
-    // Reads the queued dialogs, going on with Enter; their texts.
-    static List<string> ReadDialogs()
-    {
-        var shown = new List<string>();
-        for (int i = 0; i < 100 && GM.NumberOfQueuedDialogs > 0; i++)
-        {
-            Runner.RunFrames(1);
-            DialogScreen dialog = GM.GetStoryDialog();
-            if (dialog == null)
-            {
-                break;
-            }
-            shown.Add(dialog.Text.Translate());
-            Run("key Return");
-        }
-        return shown;
-    }
-
     // Ends the turn with the dashboard's button, the enemies off the map so that no battle comes in between.
     static void EndTurn()
     {
@@ -70,7 +52,7 @@ public class VictoryAndTutorialTests
         Game.StartToMainMenu();
         string[] city = { "GenericSectorCity07", "GenericSectorCity08", "GenericSectorCity09", "GenericSectorCity10", "GenericSectorCity11", "GenericSectorCity12" };
         StartMap("Map1");
-        ReadDialogs();
+        StoryTriggerTests.ReadDialogs();
         // three recruits, as the tavern adds them
         var recruits = new List<ICharacterState>();
         for (int i = 0; i < 3; i++)
@@ -88,7 +70,7 @@ public class VictoryAndTutorialTests
         Sector("GenericSectorCity06").UpdateState(HotspotState.Secured);
         Sector("GenericSectorCity12").UpdateState(HotspotState.Secured);
         EndTurn();
-        Assert.Contains(Text.Get("Map01StoryEnding040").Translate(), ReadDialogs());
+        Assert.Contains(Text.Get("Map01StoryEnding040").Translate(), StoryTriggerTests.ReadDialogs());
         Assert.True(NGUIVictoryScreen.Instance.IsVictorious);
 
         Run("send VictoryScreenUIRoot/ContinueButton OnClick", "frames 60");
@@ -135,7 +117,7 @@ public class VictoryAndTutorialTests
         ((CharacterStateInternal)Find(typeof(MicahCharacter))).CurrentHP = 0;
         EndTurn();
         Assert.False(NGUIVictoryScreen.Instance.IsDefeated);
-        Assert.Contains(Text.Get("CharacterDeathText", "Micah").Translate(), ReadDialogs());
+        Assert.Contains(Text.Get("CharacterDeathText", "Micah").Translate(), StoryTriggerTests.ReadDialogs());
         Assert.True(NGUIVictoryScreen.Instance.IsDefeated);
         Assert.False(GameObject.Find("VictoryScreenUIRoot/ContinueButton").activeSelf);
     }
@@ -184,14 +166,14 @@ public class VictoryAndTutorialTests
     {
         Game.StartToMainMenu();
         StartMap("Map7");
-        ReadDialogs();
+        StoryTriggerTests.ReadDialogs();
         foreach (string name in new[] { "Sector15", "Sector21", "Sector47", "Sector61" })
         {
             Sector(name).UpdateState(HotspotState.Secured);
         }
-        ReadDialogs();
+        StoryTriggerTests.ReadDialogs();
         EndTurn();
-        Assert.Contains(Text.Get("Map07StoryEnding110").Translate(), ReadDialogs());
+        Assert.Contains(Text.Get("Map07StoryEnding110").Translate(), StoryTriggerTests.ReadDialogs());
         Assert.True(NGUIVictoryScreen.Instance.IsVictorious);
 
         Run("send VictoryScreenUIRoot/ContinueButton OnClick", "frames 2");
@@ -304,7 +286,7 @@ public class VictoryAndTutorialTests
         // a tutorial's second sector holds one raider, as the first
         StandInPlayer.LevelLoaded += level => GameObject.Find("Sector03").GetComponent<Sector>().OriginalSpawn[0].Amount = 1;
         Run("click New Game", "click Normal", "frames 40");
-        ReadDialogs();
+        StoryTriggerTests.ReadDialogs();
         Assert.Equal(TutorialSequence.Tutorial_Select_Cece, Step);
         Assert.True(GameObject.Find("TextTutoRoot/Tutorial_Select_01").activeSelf);
         Assert.False(HUDGeneral.CanEndTurn);
@@ -327,7 +309,7 @@ public class VictoryAndTutorialTests
         // the first battle: five boxes, one a click, then the fight; withdrawing is not offered yet
         Assert.False(TutorialManager.WithdrawButtonEnabled);
         FightNextBattle("Tutorial_Combat_01", "Tutorial_Combat_02", "Tutorial_Combat_03", "Tutorial_Combat_04", "Tutorial_Combat_05");
-        Assert.Contains(Text.Get("Map0StoryMulti030").Translate(), ReadDialogs());
+        Assert.Contains(Text.Get("Map0StoryMulti030").Translate(), StoryTriggerTests.ReadDialogs());
         Assert.Equal(TutorialSequence.Tutorial_Pressure1, Step);
         ClickBox("Tutorial_Pressure_01");
         Assert.Equal(TutorialSequence.Tutorial_Pressure3, Step);
@@ -340,7 +322,7 @@ public class VictoryAndTutorialTests
         }
         Assert.Equal(TutorialSequence.Tutorial_End_Turn2, Step);
         FightNextBattle("Tutorial_Blocker_01", "Tutorial_Blocker_02");
-        Assert.Contains(Text.Get("Map0StoryMeregan060").Translate(), ReadDialogs());
+        Assert.Contains(Text.Get("Map0StoryMeregan060").Translate(), StoryTriggerTests.ReadDialogs());
 
         // Meregan joins: her healing, chosen then set to heal, and the turn ends on the objectives
         Assert.Equal(TutorialSequence.Tutorial_Healing1, Step);
@@ -351,12 +333,12 @@ public class VictoryAndTutorialTests
         ThroughTheWheel(meregan, typeof(MedicMapTask));
         Assert.Equal(TutorialSequence.Tutorial_EndTurn4, Step);
         EndTurn();
-        Assert.Contains(Text.Get("Map0StoryObjectives070").Translate(), ReadDialogs());
+        Assert.Contains(Text.Get("Map0StoryObjectives070").Translate(), StoryTriggerTests.ReadDialogs());
         Assert.Equal(TutorialSequence.Tutorial_Break3_Until_Tavern, Step);
 
         // the tavern's sector taken: recruiting, the tavern opened, its first level chosen again, the screen closed
         Sector("TavernSector").UpdateState(HotspotState.Secured);
-        Assert.Contains(Text.Get("Map0StoryTavern040").Translate(), ReadDialogs());
+        Assert.Contains(Text.Get("Map0StoryTavern040").Translate(), StoryTriggerTests.ReadDialogs());
         Assert.Equal(TutorialSequence.Tutorial_Recruiting1, Step);
         ClickBox("Tutorial_Recruiting_01");
         Run("point Sector01/Tavern", "frames 2", "mouse 0 click", "frames 2");
@@ -390,7 +372,7 @@ public class VictoryAndTutorialTests
         Game.StartToMainMenu();
         AddTriggers(("Sector02", "Map01TutorialRally"));
         StartMap("Map1");
-        ReadDialogs();
+        StoryTriggerTests.ReadDialogs();
         Assert.Equal(TutorialSequence.Toturial_Not_Started, Step);
         ICharacterState cecaelia = Find(typeof(CecaeliaCharacter));
 
@@ -421,7 +403,7 @@ public class VictoryAndTutorialTests
         Game.StartToMainMenu();
         AddTriggers(("Sector 11", "Map0StoryBoss"));
         Run("click New Game", "click Normal", "frames 40");
-        ReadDialogs();
+        StoryTriggerTests.ReadDialogs();
         // the Father has joined, as Map0StoryGate adds him, but stays behind: the battle waits for him
         ICharacterState father = GameState.Instance.CreateCharacter(new FatherCharacter());
         GameState.Instance.AddPerson(father, Sector("Sector01"));
@@ -435,12 +417,12 @@ public class VictoryAndTutorialTests
             toSector11(person);
         }
         Run("send HUDDashboardRoot/EndOfTurnButton OnClick", "frames 2");
-        Assert.Equal(new[] { Text.Get("TutorialCannotGoWithoutFatherText").Translate() }, ReadDialogs());
+        Assert.Equal(new[] { Text.Get("TutorialCannotGoWithoutFatherText").Translate() }, StoryTriggerTests.ReadDialogs());
         Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
 
         toSector11(father);
         Run("frames 5", "send HUDDashboardRoot/EndOfTurnButton OnClick", "frames 2");
-        Assert.Contains(Text.Get("Map0StoryEnding050").Translate(), ReadDialogs());
+        Assert.Contains(Text.Get("Map0StoryEnding050").Translate(), StoryTriggerTests.ReadDialogs());
         for (int i = 0; i < 300 && Battle == null; i++)
         {
             Run("frames 1");
