@@ -60,107 +60,96 @@ public class HotspotTests
         Assert.Equal(TurnPhase.PlayerActions, GameManager.Instance.CurrentTurnPhase);
     }
 
-    [Fact]
-    public void AHotspotsStateTasksAndCharactersComeBackWithTheQuickSave()
+    // A new Map1 game on the layout above (StandInPlayer.Reset at the next start drops the handler).
+    static void StartMap1()
     {
         Game.StartToMainMenu();
         StandInPlayer.LevelLoaded += PlaceMap1Sectors;
-        try
+        ScenesTransitions.LoadAndStartMap("Map1", DifficultyLevels.Normal, null, true);
+        RunUntilPlayerActionsOfTurn(1);
+    }
+
+    [Fact]
+    public void AHotspotsStateTasksAndCharactersComeBackWithTheQuickSave()
+    {
+        StartMap1();
+
+        HotspotInternal home = Find("GenericSectorCity06");
+        HotspotInternal next = Find("GenericSectorCity07");
+        ICharacterState mover = new List<ICharacterState>(GameManager.Instance.GetPeopleList())[0];
+        System.Type moverType = mover.CharacterLogic.GetType();
+        ((CharacterStateInternal)mover).SetLocation(next);
+        next.AddCharacterToTask(typeof(AttackMapTask), mover, false);
+        home.CurrentSectorHP = 7;
+        home.ResourcesGenerationCurrentValue = 4;
+        home.StoreData("HOTSPOT_TEST_TOKEN", 12);
+        Find("GenericSectorCity08").RemoveFogOfWar();
+        GameManager.Instance.Serializer.QuickSaveGame();
+
+        ScenesTransitions.LoadQuickSave();
+        HotspotInternal saved = home;
+        for (int i = 0; i < 100 && !Object.FindObjectsOfType<HotspotInternal>().Any(h => h.name == saved.name && h != saved); i++)
         {
-            ScenesTransitions.LoadAndStartMap("Map1", DifficultyLevels.Normal, null, true);
-            RunUntilPlayerActionsOfTurn(1);
-
-            HotspotInternal home = Find("GenericSectorCity06");
-            HotspotInternal next = Find("GenericSectorCity07");
-            ICharacterState mover = new List<ICharacterState>(GameManager.Instance.GetPeopleList())[0];
-            System.Type moverType = mover.CharacterLogic.GetType();
-            ((CharacterStateInternal)mover).SetLocation(next);
-            next.AddCharacterToTask(typeof(AttackMapTask), mover, false);
-            home.CurrentSectorHP = 7;
-            home.ResourcesGenerationCurrentValue = 4;
-            home.StoreData("HOTSPOT_TEST_TOKEN", 12);
-            Find("GenericSectorCity08").RemoveFogOfWar();
-            GameManager.Instance.Serializer.QuickSaveGame();
-
-            ScenesTransitions.LoadQuickSave();
-            HotspotInternal saved = home;
-            for (int i = 0; i < 100 && !Object.FindObjectsOfType<HotspotInternal>().Any(h => h.name == saved.name && h != saved); i++)
-            {
-                Runner.RunFrames(1);
-            }
-
-            home = Find("GenericSectorCity06");
-            next = Find("GenericSectorCity07");
-            Assert.Equal(7, home.CurrentSectorHP);
-            Assert.Equal(4, home.ResourcesGenerationCurrentValue);
-            Assert.Equal(12, home.GetData("HOTSPOT_TEST_TOKEN", 0));
-            Assert.Equal(HotspotState.Enemy, next.State);
-            Assert.False(Find("GenericSectorCity08").IsFoggy);
-            Assert.Equal(2, Find("GenericSectorCity08").EnemiesInSector.Count());
-            ICharacterState attacker = Assert.Single(next.GetAllCharacters());
-            Assert.Equal(moverType, attacker.CharacterLogic.GetType());
-            Assert.IsType<AttackMapTask>(next.GetTaskForCharacter(attacker));
-            Assert.True(Game.Errors.Count == 0, string.Join("\n", Game.Errors));
+            Runner.RunFrames(1);
         }
-        finally
-        {
-            StandInPlayer.LevelLoaded -= PlaceMap1Sectors;
-        }
+
+        home = Find("GenericSectorCity06");
+        next = Find("GenericSectorCity07");
+        Assert.Equal(7, home.CurrentSectorHP);
+        Assert.Equal(4, home.ResourcesGenerationCurrentValue);
+        Assert.Equal(12, home.GetData("HOTSPOT_TEST_TOKEN", 0));
+        Assert.Equal(HotspotState.Enemy, next.State);
+        Assert.False(Find("GenericSectorCity08").IsFoggy);
+        Assert.Equal(2, Find("GenericSectorCity08").EnemiesInSector.Count());
+        ICharacterState attacker = Assert.Single(next.GetAllCharacters());
+        Assert.Equal(moverType, attacker.CharacterLogic.GetType());
+        Assert.IsType<AttackMapTask>(next.GetTaskForCharacter(attacker));
+        Assert.True(Game.Errors.Count == 0, string.Join("\n", Game.Errors));
     }
 
     [Fact]
     public void TasksArePerformedAtTheUpkeepAndAnAttackedSectorIsSecured()
     {
-        Game.StartToMainMenu();
-        StandInPlayer.LevelLoaded += PlaceMap1Sectors;
-        try
-        {
-            ScenesTransitions.LoadAndStartMap("Map1", DifficultyLevels.Normal, null, true);
-            RunUntilPlayerActionsOfTurn(1);
+        StartMap1();
 
-            HotspotInternal home = Find("GenericSectorCity06");
-            HotspotInternal next = Find("GenericSectorCity07");
-            HotspotInternal far = Find("GenericSectorCity08");
-            List<ICharacterState> people = new List<ICharacterState>(GameManager.Instance.GetPeopleList());
-            Assert.NotEmpty(people);
-            Assert.Equal(people.Count, home.GetTaskBeingPerformed<GarrisonMapTask>().GetInvolvedCharacters().Count);
-            Assert.Equal(HotspotState.Enemy, next.State);
-            Assert.False(next.IsFoggy);
-            Assert.True(far.IsFoggy);
-            Assert.Equal(2, far.EnemiesInSector.Count());
+        HotspotInternal home = Find("GenericSectorCity06");
+        HotspotInternal next = Find("GenericSectorCity07");
+        HotspotInternal far = Find("GenericSectorCity08");
+        List<ICharacterState> people = new List<ICharacterState>(GameManager.Instance.GetPeopleList());
+        Assert.NotEmpty(people);
+        Assert.Equal(people.Count, home.GetTaskBeingPerformed<GarrisonMapTask>().GetInvolvedCharacters().Count);
+        Assert.Equal(HotspotState.Enemy, next.State);
+        Assert.False(next.IsFoggy);
+        Assert.True(far.IsFoggy);
+        Assert.Equal(2, far.EnemiesInSector.Count());
 
-            // the task wheel of the home sector: a mechanic fortifies
-            ICharacterState mechanic = people.Find(c => c.Stats.Mechanics > 0);
-            List<ICharacterState> wheelPeople = new List<ICharacterState> { mechanic };
-            List<BaseMapTask> offered = new List<BaseMapTask>(home.GetAvailableTasks(wheelPeople));
-            int fortify = offered.FindIndex(t => t is FortifyMapTask);
-            Assert.True(fortify >= 0);
-            GameManager.GetAvailableActionsPopupOptions(wheelPeople, home)[fortify].Action();
-            Assert.Same(offered[fortify], home.GetTaskForCharacter(mechanic));
+        // the task wheel of the home sector: a mechanic fortifies
+        ICharacterState mechanic = people.Find(c => c.Stats.Mechanics > 0);
+        List<ICharacterState> wheelPeople = new List<ICharacterState> { mechanic };
+        List<BaseMapTask> offered = new List<BaseMapTask>(home.GetAvailableTasks(wheelPeople));
+        int fortify = offered.FindIndex(t => t is FortifyMapTask);
+        Assert.True(fortify >= 0);
+        GameManager.GetAvailableActionsPopupOptions(wheelPeople, home)[fortify].Action();
+        Assert.Same(offered[fortify], home.GetTaskForCharacter(mechanic));
 
-            // another one attacks the empty enemy sector next door
-            ICharacterState attacker = people.Find(c => c != mechanic);
-            ((CharacterStateInternal)attacker).SetLocation(next);
-            List<ICharacterState> attackers = new List<ICharacterState> { attacker };
-            int attack = new List<BaseMapTask>(next.GetAvailableTasks(attackers)).FindIndex(t => t is AttackMapTask);
-            Assert.True(attack >= 0);
-            GameManager.GetAvailableActionsPopupOptions(attackers, next)[attack].Action();
-            Assert.IsType<AttackMapTask>(next.GetTaskForCharacter(attacker));
+        // another one attacks the empty enemy sector next door
+        ICharacterState attacker = people.Find(c => c != mechanic);
+        ((CharacterStateInternal)attacker).SetLocation(next);
+        List<ICharacterState> attackers = new List<ICharacterState> { attacker };
+        int attack = new List<BaseMapTask>(next.GetAvailableTasks(attackers)).FindIndex(t => t is AttackMapTask);
+        Assert.True(attack >= 0);
+        GameManager.GetAvailableActionsPopupOptions(attackers, next)[attack].Action();
+        Assert.IsType<AttackMapTask>(next.GetTaskForCharacter(attacker));
 
-            int walls = home.CurrentSectorHP;
-            GameManager.Instance.OnPlayerEndActionPhase();
-            RunUntilPlayerActionsOfTurn(2);
+        int walls = home.CurrentSectorHP;
+        GameManager.Instance.OnPlayerEndActionPhase();
+        RunUntilPlayerActionsOfTurn(2);
 
-            Assert.Equal(System.Math.Min(home.MaxSectorHP, walls + mechanic.Stats.Mechanics * GameConfig.NumberOfWallHPPerMechanicPoint), home.CurrentSectorHP);
-            Assert.Equal(HotspotState.Secured, next.State);
-            Assert.IsType<GarrisonMapTask>(next.GetTaskForCharacter(attacker));
-            Assert.False(far.IsFoggy);
-            Assert.Equal(HotspotState.Enemy, far.State);
-            Assert.True(Game.Errors.Count == 0, string.Join("\n", Game.Errors));
-        }
-        finally
-        {
-            StandInPlayer.LevelLoaded -= PlaceMap1Sectors;
-        }
+        Assert.Equal(System.Math.Min(home.MaxSectorHP, walls + mechanic.Stats.Mechanics * GameConfig.NumberOfWallHPPerMechanicPoint), home.CurrentSectorHP);
+        Assert.Equal(HotspotState.Secured, next.State);
+        Assert.IsType<GarrisonMapTask>(next.GetTaskForCharacter(attacker));
+        Assert.False(far.IsFoggy);
+        Assert.Equal(HotspotState.Enemy, far.State);
+        Assert.True(Game.Errors.Count == 0, string.Join("\n", Game.Errors));
     }
 }
