@@ -188,7 +188,7 @@ namespace IxveVel.InternalGameCode
                     Debug.Log("Loading player data from file...");
                     System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                     bf.Binder = new PlayerConfigsBinder();
-                    FileStream file = File.Open(Path.Combine(Application.persistentDataPath, ConfigDataFile), FileMode.Open);
+                    using FileStream file = File.Open(Path.Combine(Application.persistentDataPath, ConfigDataFile), FileMode.Open);
                     PlayerConfigs data = (PlayerConfigs)bf.Deserialize(file);
                     file.Close();
 
@@ -197,6 +197,7 @@ namespace IxveVel.InternalGameCode
                     GeneralConfig.MusicVolume = data.musicVolume;
                     GeneralConfig.SoundFXVolume = data.soundVolume;
                     GeneralConfig.MasterVolume = data.masterVolume;
+                    GeneralConfig.IsFullScreen = data.IsFullScreen;
                     Screen.SetResolution(data.screenWidth, data.screenHeight, data.IsFullScreen);
 
                     //unlock the old man sky quest if we had unlocked it before.

@@ -217,11 +217,14 @@ public class MenuAndTurnTests
     {
         Game.StartToMainMenu();
         Run("click Options", "slide \"Sound Sliders/MasterVolumeGroup/Slider\" 50", "slide \"Sound Sliders/MusicVolumeGroup/Slider\" 100");
-        Run("click 1920 x 1080", "click 1600 x 900", "click Full Screen", "click Back");
+        Run("click 1920 x 1080", "click 1600 x 900", "click Full Screen", "click Full Screen", "click Back");
         string folder = Application.persistentDataPath;
-        Assert.True(File.Exists(Path.Combine(folder, Init.ConfigDataFile)));
+        string file = Path.Combine(folder, Init.ConfigDataFile);
+        Assert.True(File.Exists(file));
 
+        // a new process starts with the defaults of its statics
         GeneralConfig.MasterVolume = GeneralConfig.MusicVolume = GeneralConfig.SoundFXVolume = 0f;
+        GeneralConfig.IsFullScreen = false;
         Game.StartToMainMenu(folder);
 
         Assert.Equal(0.5f, GeneralConfig.MasterVolume);
@@ -229,8 +232,16 @@ public class MenuAndTurnTests
         Assert.Equal(0.5f * 0.75f / 0.8f, GeneralConfig.SoundFXVolume, 4);
         Assert.Equal(1600, Screen.width);
         Assert.Equal(900, Screen.height);
-        Assert.False(Screen.fullScreen);
+        Assert.True(Screen.fullScreen);
+        Assert.True(GeneralConfig.IsFullScreen);
         Assert.Empty(Game.Errors);
+
+        // a damaged file: the defaults, and the options are still saved
+        File.WriteAllText(file, "damaged");
+        Game.StartToMainMenu(folder);
+        Run("click Options", "click Back");
+        Assert.Empty(Game.Errors);
+        Assert.NotEqual("damaged", File.ReadAllText(file));
     }
 
     [Fact]
