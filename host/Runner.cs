@@ -54,7 +54,7 @@ public static class Runner
                 RunFrames(int.Parse(words[1]));
                 break;
             case "key":
-                StandInPlayer.PressKeys(words.Skip(1).Select(ParseKey).ToArray());
+                StandInPlayer.PressKeys(words.Skip(1).Select(StandInPlayer.ParseKey).ToArray());
                 RunFrames(1);
                 break;
             case "send":
@@ -94,7 +94,7 @@ public static class Runner
                 break;
             case "mouse":
                 int button = int.Parse(words[1]);
-                KeyCode[] held = words.Skip(3).Select(ParseKey).ToArray();
+                KeyCode[] held = words.Skip(3).Select(StandInPlayer.ParseKey).ToArray();
                 if (words[2] != "up")
                 {
                     StandInPlayer.SetMouseButton(button, true);
@@ -132,15 +132,6 @@ public static class Runner
     static float Number(string text)
     {
         return float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
-    }
-
-    static KeyCode ParseKey(string name)
-    {
-        if (name.Length == 1 && char.IsDigit(name[0]))
-        {
-            name = "Alpha" + name;
-        }
-        return (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
     }
 
     // The HUD scenes are not written either: as each loads, the objects that the code reaches by their scripts are

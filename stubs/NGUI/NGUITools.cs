@@ -42,11 +42,9 @@ public static class NGUIText
 {
     public enum Alignment
     {
-        Automatic,
         Left,
         Center,
         Right,
-        Justified,
     }
 }
 

@@ -1,5 +1,4 @@
 // Stand-in for NGUI's buttons and event delegates (UIButtonColor, UIButton, EventDelegate), written for this project.
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -9,16 +8,12 @@ public class UIButtonColor : MonoBehaviour
     public enum State
     {
         Normal,
-        Hover,
-        Pressed,
         Disabled,
     }
 
-    public State state { get; private set; }
-
+    // The state sets the button's look only, and nothing is drawn here.
     public void SetState(State state, bool instant)
     {
-        this.state = state;
     }
 }
 
@@ -30,11 +25,7 @@ public class UIButton : UIButtonColor
     public bool isEnabled
     {
         get { return _isEnabled && enabled; }
-        set
-        {
-            _isEnabled = value;
-            SetState(value ? State.Normal : State.Disabled, true);
-        }
+        set { _isEnabled = value; }
     }
 
     // NGUI sends OnClick to the clicked object; the button then runs its delegates if it is enabled.
@@ -52,7 +43,6 @@ public class EventDelegate
     public class Parameter
     {
         public object value;
-        public Type expectedType = typeof(object);
     }
 
     public delegate void Callback();
@@ -72,11 +62,10 @@ public class EventDelegate
     {
         _target = target;
         _method = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        ParameterInfo[] infos = _method != null ? _method.GetParameters() : new ParameterInfo[0];
-        _parameters = new Parameter[infos.Length];
-        for (int i = 0; i < infos.Length; i++)
+        _parameters = new Parameter[_method != null ? _method.GetParameters().Length : 0];
+        for (int i = 0; i < _parameters.Length; i++)
         {
-            _parameters[i] = new Parameter { expectedType = infos[i].ParameterType };
+            _parameters[i] = new Parameter();
         }
     }
 

@@ -68,7 +68,6 @@ public class UITooltip : MonoBehaviour
 {
     public enum TooltipType
     {
-        Type1,
         Type2,
     }
 
@@ -81,17 +80,15 @@ public class UITooltip : MonoBehaviour
         get { return _owner != null && _owner == UICamera.hoveredObject ? _text : null; }
     }
 
-    public static TooltipType type { get; private set; }
-
     public static void Show(string tooltipText)
-    {
-        Show(tooltipText, TooltipType.Type1);
-    }
-
-    public static void Show(string tooltipText, TooltipType tooltipType)
     {
         _text = tooltipText;
         _owner = UICamera.hoveredObject;
-        type = tooltipType;
+    }
+
+    // The type picks the tooltip's look only.
+    public static void Show(string tooltipText, TooltipType tooltipType)
+    {
+        Show(tooltipText);
     }
 }

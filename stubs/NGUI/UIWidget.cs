@@ -19,7 +19,7 @@ public class UIWidget : MonoBehaviour
 public class UILabel : UIWidget
 {
     public string text = string.Empty;
-    public NGUIText.Alignment alignment = NGUIText.Alignment.Automatic;
+    public NGUIText.Alignment alignment;
 
     // For the runner's screen: the text of every active label, without NGUI's [b], [FF0000], [-] markup.
     internal static IEnumerable<string> ScreenTexts()

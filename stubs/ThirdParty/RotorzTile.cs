@@ -1,7 +1,7 @@
 // Stand-in for Rotorz Tile System, written for this project: the game only imports the namespace.
 namespace Rotorz.Tile
 {
-    public static class RotorzTilePlaceholder
+    internal static class RotorzTilePlaceholder
     {
     }
 }

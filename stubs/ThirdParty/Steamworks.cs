@@ -9,10 +9,8 @@ namespace Valve.Steamworks
         }
     }
 
+    // The game's Steam callback structs hold one; no code reads its values.
     public enum EResult
     {
-        k_EResultOK = 1,
-        k_EResultFail = 2,
-        k_EResultNoConnection = 3,
     }
 }

@@ -7,8 +7,8 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum LogType { Error, Assert, Warning, Log, Exception }
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+    public enum DeviceType { Handheld, Desktop }
+    public enum ScreenOrientation { AutoRotation }
 
     public static class Application
     {
@@ -17,7 +17,7 @@ namespace UnityEngine
         internal static bool _quit;
         internal static string _pendingLevel;
         static string _persistent;
-        static readonly List<string> _levels = new List<string>(), _additive = new List<string>();
+        static readonly List<string> _additive = new List<string>();
 
         public static void RegisterLogCallback(LogCallback handler) => _logCallback = handler;
         public static event LogCallback logMessageReceived;
@@ -37,8 +37,6 @@ namespace UnityEngine
         }
         public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Assets");
         public static bool isEditor => false;
-        public static string loadedLevelName { get; private set; } = "";
-        public static int loadedLevel => _levels.IndexOf(loadedLevelName);
 
         public static void Quit() => _quit = true;
         public static void LoadLevel(string name) => _pendingLevel = name;
@@ -55,16 +53,12 @@ namespace UnityEngine
             if (name == null) return;
             _pendingLevel = null;
             foreach (var go in Scene.All.ToList()) if (!go._dead && go.transform._parent == null && !go._keep) Scene.DestroyGameObject(go);
-            if (!_levels.Contains(name)) _levels.Add(name);
-            loadedLevelName = name;
             StandInPlayer.RaiseLevelLoaded(name);
-            foreach (var mb in Scene.Behaviours.ToList())
-                if (mb.isActiveAndEnabled) Scene.Send(mb.gameObject, mb, "OnLevelWasLoaded", loadedLevel);
         }
 
         internal static void Reset()
         {
-            _logCallback = null; _quit = false; _pendingLevel = null; _additive.Clear(); loadedLevelName = ""; _levels.Clear();
+            _logCallback = null; _quit = false; _pendingLevel = null; _additive.Clear();
         }
     }
 
@@ -93,7 +87,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static float _step = 1f / 30f;
+        const float Step = 1f / 30f;
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
@@ -106,7 +100,7 @@ namespace UnityEngine
         internal static void Advance()
         {
             frameCount++;
-            unscaledDeltaTime = captureFramerate > 0 ? 1f / captureFramerate : _step;
+            unscaledDeltaTime = captureFramerate > 0 ? 1f / captureFramerate : Step;
             unscaledTime += unscaledDeltaTime;
             deltaTime = unscaledDeltaTime * timeScale;
             time += deltaTime;
@@ -118,7 +112,6 @@ namespace UnityEngine
     {
         public int width { get; set; }
         public int height { get; set; }
-        public override string ToString() => width + " x " + height;
     }
 
     public static class Screen
@@ -129,7 +122,7 @@ namespace UnityEngine
         public static bool fullScreen { get; set; }
         public static bool lockCursor { get; set; }
         public static bool showCursor { get; set; } = true;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
+        public static ScreenOrientation orientation { get; set; }
         public static bool autorotateToPortrait { get; set; }
         public static bool autorotateToPortraitUpsideDown { get; set; }
         public static bool autorotateToLandscapeLeft { get; set; } = true;
@@ -142,15 +135,13 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, string> _values = new Dictionary<string, string>();
         public static void SetString(string key, string value) => _values[key] = value;
-        public static string GetString(string key) => _values.TryGetValue(key, out var v) ? v : "";
         public static void DeleteAll() => _values.Clear();
     }
 
     public static class QualitySettings
     {
         public static int vSyncCount { get; set; } = 1;
-        public static int GetQualityLevel() => _level;
-        static int _level = 3;
+        static int _level;
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => _level = index;
     }
 

@@ -13,28 +13,16 @@ namespace UnityEngine
         public GameObject gameObject => _go;
         public Transform transform => _go?.transform;
         public override string name { get => _go?.name; set { if (_go != null) _go.name = value; } }
-        public string tag { get => _go.tag; set => _go.tag = value; }
 
         public T GetComponent<T>() => _go.GetComponent<T>();
-        public T[] GetComponents<T>() => _go.GetComponents<T>();
         public T GetComponentInChildren<T>() => _go.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => _go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => _go.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => _go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => _go.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>() => _go.GetComponentsInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive) => _go.GetComponentsInParent<T>(includeInactive);
 
         public void SendMessage(string methodName) => _go.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => _go.SendMessage(methodName, value);
-        public void SendMessage(string methodName, SendMessageOptions options) => _go.SendMessage(methodName, null, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => _go.SendMessage(methodName, value, options);
 
-        public Camera camera => _go.camera;
         public Renderer renderer => _go.renderer;
         public ParticleSystem particleSystem => _go.particleSystem;
-        public Collider collider => _go.collider;
-        public AudioSource audio => _go.audio;
     }
 
     public class Behaviour : Component
@@ -60,8 +48,6 @@ namespace UnityEngine
         Vector3 _localPosition;
         Quaternion _localRotation = Quaternion.identity;
         Vector3 _localScale = Vector3.one;
-
-        protected Transform() { }
 
         public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
         public Quaternion localRotation { get => _localRotation; set => _localRotation = value; }

@@ -13,7 +13,7 @@ namespace UnityEngine
             get
             {
                 var cams = Scene.All.Where(g => g.activeInHierarchy && (g.tag == "MainCamera" || g.name == "Main Camera")).Select(g => g.Own(typeof(Camera)) as Camera).Where(c => c != null && c.enabled);
-                var cam = cams.FirstOrDefault(c => c.tag == "MainCamera") ?? cams.FirstOrDefault();
+                var cam = cams.FirstOrDefault(c => c.gameObject.tag == "MainCamera") ?? cams.FirstOrDefault();
                 if (cam != null) return cam;
                 var go = GameObject.Find("Main Camera");
                 go.tag = "MainCamera";
@@ -69,12 +69,12 @@ namespace UnityEngine
 
     public class ParticleSystemRenderer : Renderer { }
 
+    // Particles are not drawn here: Play and Stop have nothing to do.
     public class ParticleSystem : Component
     {
         public float startSize { get; set; } = 1f;
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
     }
 
     // Sound plays silently: a clip lasts 0 seconds here, so a source is never left playing.
@@ -141,9 +141,7 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform => collider?.transform;
         public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 
@@ -177,7 +175,7 @@ namespace UnityEngine
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => RaycastAll(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
-            var hits = Pointed(origin, origin, layerMask).Select(c => new RaycastHit2D { collider = c, point = origin }).ToList();
+            var hits = Pointed(origin, origin, layerMask).Select(c => new RaycastHit2D { collider = c }).ToList();
             var dir = direction.normalized;
             var found = new List<RaycastHit2D>();
             foreach (var c in Live(layerMask))
@@ -186,7 +184,7 @@ namespace UnityEngine
                 var b = c.bounds;
                 float t0 = 0, t1 = distance;
                 if (Slab(origin.x, dir.x, b.min.x, b.max.x, ref t0, ref t1) && Slab(origin.y, dir.y, b.min.y, b.max.y, ref t0, ref t1))
-                    found.Add(new RaycastHit2D { collider = c, point = origin + dir * t0, distance = t0 });
+                    found.Add(new RaycastHit2D { collider = c, distance = t0 });
             }
             hits.AddRange(found.OrderBy(h => h.distance));
             return hits.ToArray();

@@ -13,7 +13,6 @@ namespace UnityEngine
         internal bool _activeSelf = true, _keep, _placeholder, _asset;
         Transform _transform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, typeof(Transform)) { }
         internal GameObject(string name, bool asset, Type transformType)
         {
@@ -75,13 +74,6 @@ namespace UnityEngine
             }
             return _placeholder ? Scene.AddBlank(this, type) : null;
         }
-        public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            var res = new List<T>();
-            for (var t = transform; t != null; t = t._parent) res.AddRange(t._go.GetComponents<T>());
-            return res.ToArray();
-        }
 
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
@@ -95,8 +87,6 @@ namespace UnityEngine
         public Camera camera => GetComponent<Camera>();
         public Renderer renderer => GetComponent<Renderer>();
         public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
-        public Collider collider => GetComponent<Collider>();
-        public AudioSource audio => GetComponent<AudioSource>();
 
         public static GameObject Find(string name) => Scene.Find(name);
         public static GameObject FindGameObjectWithTag(string tag) => Scene.All.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
@@ -133,14 +123,13 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
         }
 
-        internal static bool Send(GameObject go, string name, object value) => Send(go, null, name, value);
-        internal static bool Send(GameObject go, Component only, string name, object value)
+        internal static bool Send(GameObject go, string name, object value)
         {
             if (go == null || !go.activeInHierarchy) return false;
             bool found = false;
             foreach (var c in go._components.ToArray())
             {
-                if (!(c is MonoBehaviour mb) || !c.Alive || only != null && c != only) continue;
+                if (!(c is MonoBehaviour mb) || !c.Alive) continue;
                 MethodInfo m = null;
                 for (var k = c.GetType(); k != null && m == null; k = k.BaseType)
                 {

@@ -1,14 +1,13 @@
 // Stand-in for Unity's IMGUI (GUI, GUILayout, GUIStyle, GUIContent, GUISkin, GUIUtility, RectOffset): draws nothing, records what it was given, written for this project.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+    public enum TextAnchor { UpperLeft, MiddleCenter }
+    public enum FontStyle { Bold }
+    public enum ScaleMode { ScaleAndCrop, ScaleToFit }
 
     public class RectOffset
     {
@@ -22,17 +21,14 @@ namespace UnityEngine
     public class GUIStyleState
     {
         public Texture2D background { get; set; }
-        public Color textColor { get; set; } = Color.black;
+        public Color textColor { get; set; }
     }
 
     public class GUIContent
     {
         public string text { get; set; } = "";
-        public Texture image { get; set; }
-        public GUIContent() { }
         public GUIContent(string text) { this.text = text ?? ""; }
         public static GUIContent none => new GUIContent("");
-        public override string ToString() => text;
     }
 
     public class GUIStyle
@@ -71,9 +67,7 @@ namespace UnityEngine
         {
             var lines = GUI.StripTags(content?.text).Split('\n');
             float size = fontSize > 0 ? fontSize : 13;
-            float w = lines.Max(l => l.Length) * size * 0.6f, h = lines.Length * size * 1.3f;
-            if (content?.image != null) { w += content.image.width; h = Math.Max(h, content.image.height); }
-            return new Vector2(w + padding.horizontal, h + padding.vertical);
+            return new Vector2(lines.Max(l => l.Length) * size * 0.6f + padding.horizontal, lines.Length * size * 1.3f + padding.vertical);
         }
     }
 
@@ -153,7 +147,8 @@ namespace UnityEngine
         // The last laid-out rect, for GUILayoutUtility.GetLastRect: the content's size unless an option fixes it.
         static void Last(GUILayoutOption[] options, string text, GUIStyle style)
         {
-            var r = new Rect(Vector2.zero, (style ?? GUI.skin.label).CalcSize(new GUIContent(text)));
+            var size = (style ?? GUI.skin.label).CalcSize(new GUIContent(text));
+            var r = new Rect(0, 0, size.x, size.y);
             foreach (var o in options ?? new GUILayoutOption[0])
                 if (o._width) r.width = o._value; else r.height = o._value;
             GUILayoutUtility._last = r;

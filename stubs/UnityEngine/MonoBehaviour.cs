@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -17,7 +16,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour _owner;
-        internal IEnumerator _routine;
         internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         internal object _wait;
         internal float _until;
@@ -89,14 +87,12 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { _owner = this, _routine = routine };
+            var co = new Coroutine { _owner = this };
             co._stack.Push(routine);
             Coroutine.Running.Add(co);
             co.Step();
             return co;
         }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in Coroutine.Running) if (c._owner == this && c._routine == routine) c._done = true; }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine._done = true; }
         public void StopAllCoroutines() { foreach (var c in Coroutine.Running) if (c._owner == this) c._done = true; }
     }
 }

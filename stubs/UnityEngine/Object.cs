@@ -1,9 +1,7 @@
 // Stand-in for Unity's UnityEngine.Object (null semantics of destroyed objects, Instantiate, Destroy, Find*), written for this project.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -19,7 +17,6 @@ namespace UnityEngine
 
         public virtual string name { get => _name; set => _name = value; }
         internal virtual bool Alive => !_dead;
-        public override string ToString() => name + " (" + GetType().FullName + ")";
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || !o.Alive;
         public static bool operator ==(Object a, Object b)
@@ -54,7 +51,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Scene.Clone(original, null, null);
         public static Object Instantiate(Object original) => Scene.Clone(original, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Scene.Clone(original, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Scene.Clone(original, position, rotation);
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();

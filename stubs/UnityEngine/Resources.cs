@@ -7,14 +7,12 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureWrapMode { Clamp }
 
     public class TextAsset : Object
     {
         internal byte[] _bytes = new byte[0];
         public string text => Encoding.UTF8.GetString(_bytes).TrimStart('\uFEFF');
-        public byte[] bytes => _bytes;
-        public override string ToString() => text;
     }
 
     // Art is blank: a texture is 64 x 64 and draws nothing.
@@ -38,10 +36,7 @@ namespace UnityEngine
             => new Sprite { texture = texture, rect = rect, _pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = texture?.name ?? "" };
     }
 
-    public class AudioClip : Object
-    {
-        public float length => 0f;
-    }
+    public class AudioClip : Object { }
 
     public class Font : Object { }
 
@@ -53,26 +48,18 @@ namespace UnityEngine
     public class Material : Object
     {
         public Shader shader { get; set; }
-        public Color color { get; set; } = Color.white;
-        readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
-        public void SetColor(string property, Color c) => _colors[property] = c;
+        // Nothing is drawn here: a shader colour has nowhere to go.
+        public void SetColor(string property, Color c) { }
     }
 
     public class Mesh : Object
     {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public Vector3[] normals { get; private set; } = new Vector3[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public int[] triangles { get; set; } = new int[0];
-        public Bounds bounds { get; private set; }
-        public void RecalculateBounds()
-        {
-            var b = new Bounds(vertices.Length > 0 ? vertices[0] : Vector3.zero, Vector3.zero);
-            foreach (var v in vertices) b.Encapsulate(v);
-            bounds = b;
-        }
-        // Flat meshes facing the camera, as the game builds them.
-        public void RecalculateNormals() => normals = vertices.Select(v => -Vector3.forward).ToArray();
+        public Vector3[] vertices { get; set; }
+        public Vector2[] uv { get; set; }
+        public int[] triangles { get; set; }
+        // Nothing draws a mesh here: it has no bounds or normals to work out.
+        public void RecalculateBounds() { }
+        public void RecalculateNormals() { }
         public void Optimize() { }
     }
 

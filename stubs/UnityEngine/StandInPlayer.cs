@@ -16,11 +16,10 @@ namespace UnityEngine
         static List<string> _screen = new List<string>();
 
         public static bool QuitRequested => Application._quit;
-        public static float FrameSeconds { get => Time._step; set => Time._step = value; }
         public static GameObject PointedObject { get; private set; }
 
-        /// <summary>A key from the runner's name for it: a KeyCode name, a letter or digit, or enter/esc/space/up/down/left/right; None when unknown.</summary>
-        public static KeyCode ParseKey(string name) => Input.ParseKey(name);
+        /// <summary>A key from its KeyCode name, a letter or a digit, as the runner and Input.GetKey(string) name it; an unknown name throws.</summary>
+        public static KeyCode ParseKey(string name) => Enum.Parse<KeyCode>(name.Length == 1 && char.IsDigit(name[0]) ? "Alpha" + name : name, true);
         public static void PressKeys(params KeyCode[] keys) { foreach (var k in keys) Input._pending.Add(k); }
         public static void SetMouseButton(int button, bool down) => Input._mouseWanted[button] = down;
         public static void Wheel(float delta) => Input._pendingWheel += delta;

@@ -33,9 +33,12 @@ namespace UnityEngine.Events
     }
 }
 
+// The game only imports the namespace.
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off, On }
+    internal static class RenderingPlaceholder
+    {
+    }
 }
 
 namespace UnityEngine.UI
@@ -67,18 +70,6 @@ namespace UnityEngine.UI
         public void OnPointerClick(object eventData = null) { if (IsActive() && interactable) onClick.Invoke(); }
     }
 
-    public class Toggle : Selectable
-    {
-        public class ToggleEvent : UnityEvent<bool> { }
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        bool _isOn;
-        public bool isOn
-        {
-            get => _isOn;
-            set { if (_isOn == value) return; _isOn = value; onValueChanged.Invoke(value); }
-        }
-    }
-
     public class Slider : Selectable
     {
         public class SliderEvent : UnityEvent<float> { }
@@ -95,25 +86,21 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Selectable
     {
-        public class ScrollEvent : UnityEvent<float> { }
-        public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
         float _value;
         public float value
         {
             get => _value;
-            set { var v = Mathf.Clamp01(value); if (_value == v) return; _value = v; onValueChanged.Invoke(v); }
+            set => _value = Mathf.Clamp01(value);
         }
     }
 
     public class InputField : Selectable
     {
-        public class OnChangeEvent : UnityEvent<string> { }
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         string _text = "";
         public string text
         {
             get => _text;
-            set { var v = value ?? ""; if (_text == v) return; _text = v; onValueChanged.Invoke(v); }
+            set => _text = value ?? "";
         }
     }
 }
