@@ -2,9 +2,7 @@ using System.Collections.Generic;
 
 namespace IxveVel.InternalGameCode
 {
-    /// <summary>
-    /// Queue of the map animations that the tasks ask for during upkeep, played together once the upkeep is over.
-    /// </summary>
+    // Map animations that the tasks ask for during upkeep, played once the upkeep is over
     public class MapAnimator
     {
         private const float DelayBetweenTokenAnimations = 0.3f;
@@ -36,9 +34,7 @@ namespace IxveVel.InternalGameCode
             _specialAnimations.Add(new KeyValuePair<HotspotInternal, SpecialMapAnimation>(hotspot, animation));
         }
 
-        /// <summary>
-        /// Token animations of a same hotspot play one after the other; special animations play with their own delays.
-        /// </summary>
+        // token animations of a same hotspot play one after the other
         public void PlayAllAnimations()
         {
             Dictionary<HotspotInternal, float> delays = new Dictionary<HotspotInternal, float>();

@@ -2,9 +2,7 @@ using UnityEngine;
 
 namespace IxveVel.InternalGameCode
 {
-    /// <summary>
-    /// A monster's token on the map, the twin of CharacterToken.
-    /// </summary>
+    // A monster's token on the map, the twin of CharacterToken
     public class EnemyToken : BaseCharacterHostToken
     {
         public MonsterStateInternal Enemy;

@@ -4,10 +4,6 @@ using IxveVel.Public;
 
 namespace IxveVel.InternalGameCode.Utils
 {
-    /// <summary>
-    /// Fills a translated text's remaining {0}, {1}... places with the dialog's arguments (a character gives its name),
-    /// and lists monsters as "2 Swarm, 1 Raider".
-    /// </summary>
     public static class TextFormatter
     {
         public static string Format(string text, object[] args)

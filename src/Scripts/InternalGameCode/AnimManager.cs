@@ -3,9 +3,7 @@ using UnityEngine;
 
 namespace IxveVel.InternalGameCode.Visual
 {
-    /// <summary>
-    /// Plays an animation scene (the title screen, a cutscene) loaded over the map, and unloads it.
-    /// </summary>
+    // An animation scene (the title screen, a cutscene) loaded over the map
     public class AnimManager
     {
         private string _playingAnimName;

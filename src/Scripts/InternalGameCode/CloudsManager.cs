@@ -3,9 +3,7 @@ using UnityEngine;
 
 namespace IxveVel.InternalGameCode.Visual
 {
-    /// <summary>
-    /// Fog of war: a cloud over every foggy sector, fading away when its fog is removed (none in the cheats' map mode).
-    /// </summary>
+    // Fog of war: a cloud over every foggy sector
     public class CloudsManager
     {
         private const string CloudsSpritePath = "UI/Clouds";

@@ -3,9 +3,7 @@ using UnityEngine;
 
 namespace IxveVel.InternalGameCode
 {
-    /// <summary>
-    /// One combatant of the battle screen: a character or a monster and its combat points during the fight.
-    /// </summary>
+    // A character or a monster on the battle screen, with its combat points during the fight
     public class BattleFigurine
     {
         private int _combatPoints;
@@ -54,9 +52,7 @@ namespace IxveVel.InternalGameCode
 
         public GameObject GameObject { get; set; }
 
-        /// <summary>
-        /// Removes up to 'damage' combat points and returns how many were removed.
-        /// </summary>
+        // returns the points actually removed
         public int TakeDamage(int damage)
         {
             int taken = Mathf.Clamp(damage, 0, _combatPoints);

@@ -5,9 +5,6 @@ using UnityEngine;
 
 namespace IxveVel.InternalGameCode
 {
-    /// <summary>
-    /// A battle planned for this turn: who fights whom, where, and how it ended.
-    /// </summary>
     public class BattleStateInternal : IBattleState
     {
         private MonstersBag _enemies;
@@ -34,10 +31,8 @@ namespace IxveVel.InternalGameCode
         public BattleType BattleType { get { return _battleType; } }
         public BattleOutcome FinalOutcome { get; set; }
 
-        /// <summary>
-        /// Whether the enemies get to fight. With considerFortifications, the sector's walls take the
-        /// assault of a defense battle first: they lose the enemies' strength, and only a breach starts the fight.
-        /// </summary>
+        // With considerFortifications, the walls take a defense battle's assault first: they lose the enemies' strength,
+        // and only a breach starts the fight
         public bool DoesBattleTrigger(bool considerFortifications)
         {
             if (_enemies.IsEmpty || _enemies.GetTotalStrengthForAllBattleTypes() <= 0)
@@ -72,17 +67,12 @@ namespace IxveVel.InternalGameCode
             return strength > walls;
         }
 
-        /// <summary>
-        /// Defenders are gathered again just before the fight: earlier battles of the turn may have changed them.
-        /// </summary>
+        // earlier battles of the turn may have changed the defenders
         public void UpdateDefenders()
         {
             _allies = FloorManager.GetPeopleDefendingOrAttackingSector(_battleLocation);
         }
 
-        /// <summary>
-        /// Combat experience for the allies who fought it out.
-        /// </summary>
         public void Train()
         {
             foreach (ICharacterState ally in _allies)

@@ -2,9 +2,6 @@ using UnityEngine;
 
 namespace IxveVel.InternalGameCode
 {
-    /// <summary>
-    /// One side's big shield on the battle screen: its combat points, and a bar of what is left of the points it started with.
-    /// </summary>
     public class CombatShieldsScript : MonoBehaviour
     {
         public bool IsAlliesShield;

@@ -5,12 +5,8 @@ using UnityEngine;
 
 namespace IxveVel.InternalGameCode
 {
-    /// <summary>
-    /// The fight on the battle screen, round by round. A round: the allies strike the enemies, then
-    /// (after a short pause) the enemies strike back at the blocker. Strikes are rolled from the
-    /// striking side's total combat points; the blocker's armor lessens a blow, what he can't take goes
-    /// on to the other allies. One battle item can be used per round.
-    /// </summary>
+    // A round: the allies strike, then after a pause the enemies strike back at the blocker. Strikes are rolled from the
+    // striking side's total points; the blocker's armor lessens a blow, what he can't take goes on to the other allies
     public class OngoingBattleState : IOngoingBattleState
     {
         private const float EnemiesTurnDelay = 1.0f;
@@ -100,9 +96,7 @@ namespace IxveVel.InternalGameCode
             max = Mathf.Max(min, Mathf.CeilToInt(points * GameConfig.DamageRollFactorForMaxValue));
         }
 
-        /// <summary>
-        /// Keeps a standing blocker: one knocked out of the fight can take no more blows, the strongest ally takes over.
-        /// </summary>
+        // a knocked-out blocker takes no more blows: the strongest ally standing takes over
         public void CheckIfBlockingCharacterCanDie()
         {
             if (SelectedBlocker != null && SelectedBlocker.Enabled)
@@ -121,9 +115,6 @@ namespace IxveVel.InternalGameCode
             SelectedBlocker = strongest;
         }
 
-        /// <summary>
-        /// The player attacks: the allies strike now, the enemies answer after a pause (IsWaiting until then).
-        /// </summary>
         public void PerformBattleTurnStart()
         {
             ItemUseMessage = null;
@@ -217,9 +208,6 @@ namespace IxveVel.InternalGameCode
             ItemUseMessage = Text.Get("BattleEnemiesSkipTurn").Translate();
         }
 
-        /// <summary>
-        /// Every enemy loses that percentage of its combat points (at least one).
-        /// </summary>
         public void DamageHP(int percent)
         {
             foreach (BattleFigurine enemy in _sortedEnemies)
@@ -230,9 +218,6 @@ namespace IxveVel.InternalGameCode
             DebugUtils.GameplayInfo("Battle item deals {0}% damage, enemies have {1} points left", percent, GetTotalEnemyPoints());
         }
 
-        /// <summary>
-        /// Writes the fight's results back: characters' and monsters' HP; fallen monsters leave the enemies.
-        /// </summary>
         public void UpdateHPs()
         {
             foreach (BattleFigurine ally in _sortedAllies)

@@ -3,10 +3,7 @@ using UnityEngine;
 
 namespace IxveVel.InternalGameCode
 {
-    /// <summary>
-    /// Loads each character image once: the full body from its path ("Characters/KasemBody"), the face from the matching
-    /// token ("Characters/Tokens/TokenKasem").
-    /// </summary>
+    // The face of "Characters/KasemBody" is its token, "Characters/Tokens/TokenKasem"
     public static class CharacterTexturesCache
     {
         private static readonly Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
@@ -29,10 +26,13 @@ namespace IxveVel.InternalGameCode
             if (!_sprites.TryGetValue(facePath, out sprite) || sprite == null)
             {
                 sprite = Resources.Load<Sprite>(facePath);
-                Texture2D texture = GetTexture(facePath) as Texture2D;
-                if (sprite == null && texture != null)
+                if (sprite == null)
                 {
-                    sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+                    Texture2D texture = GetTexture(facePath) as Texture2D;
+                    if (texture != null)
+                    {
+                        sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+                    }
                 }
                 _sprites[facePath] = sprite;
             }

@@ -24,9 +24,7 @@ namespace IxveVel.InternalGameCode
         public List<Tuplet<string, object>> ExtraData = new List<Tuplet<string, object>>();
     }
 
-    /// <summary>
-    /// Persistent half of a hotspot: what a HotspotInternal keeps between saves and map loads.
-    /// </summary>
+    // What a HotspotInternal keeps between saves and map loads
     public class HotspotDataState : DataState
     {
         [DoNotPersist]

@@ -6,10 +6,7 @@ using IxveVel.InternalGameCode.Serialization;
 
 namespace IxveVel.InternalGameCode
 {
-    /// <summary>
-    /// Runtime side of a scene Hotspot: state, enemies, walls, fog, triggers, spawners and the map tasks of the characters in it.
-    /// The sector-wide values (state, enemies, walls, resources, fog) are kept by the main hotspot of the sector.
-    /// </summary>
+    // The sector-wide values (state, enemies, walls, resources, fog) are kept by the main hotspot of the sector
     public class HotspotInternal : CharacterHostComponent, IHotspotState, IReceivesHotspotEvents
     {
         public static IMonsterState StrongestSpawnedEnemy { get; set; }
@@ -385,9 +382,6 @@ namespace IxveVel.InternalGameCode
             return newTask;
         }
 
-        /// <summary>
-        /// The tasks of this hotspot that the given characters know and that the sector offers now.
-        /// </summary>
         public IEnumerable<BaseMapTask> GetAvailableTasks(List<ICharacterState> characters)
         {
             List<BaseMapTask> tasks = new List<BaseMapTask>();
@@ -469,10 +463,7 @@ namespace IxveVel.InternalGameCode
             return (task != null && task.IsTaskEnabled()) ? task : null;
         }
 
-        /// <summary>
-        /// Characters whose task the sector does not offer any more go back to the default task of the sector;
-        /// characters left with no HP (after the battles and the healing of the turn) die.
-        /// </summary>
+        // characters whose task the sector no longer offers go back to its default task
         public void TasksAndPeopleUpkeep()
         {
             foreach (BaseMapTask task in GetTasksBeingPerformed())
@@ -501,9 +492,6 @@ namespace IxveVel.InternalGameCode
             }
         }
 
-        /// <summary>
-        /// End of the upkeep: walls built by the Fortify task, rally points of the rally task, enemy spawns and moves.
-        /// </summary>
         public void TickAtUpkeepPhase()
         {
             if (!IsMainSectorHotspot)
@@ -618,9 +606,6 @@ namespace IxveVel.InternalGameCode
             }
         }
 
-        /// <summary>
-        /// A secured main sector yields the resources it exploits, then the tasks, building and triggers add theirs.
-        /// </summary>
         public void GatherEffectsOnStatThisTurn(List<IEffectOnStat> list)
         {
             if (IsMainSectorHotspot && State == HotspotState.Secured)

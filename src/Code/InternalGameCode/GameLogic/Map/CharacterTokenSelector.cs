@@ -4,10 +4,6 @@ using UnityEngine;
 
 namespace IxveVel.InternalGameCode
 {
-    /// <summary>
-    /// Knows every token group on the map: the selection of character tokens (click, Shift, Ctrl, box), whether the
-    /// selected characters are being dragged, and the HUD texts for the selection's combined stats.
-    /// </summary>
     public class CharacterTokenSelector : MonoBehaviour
     {
         private static CharacterTokenSelector _instance;
@@ -16,14 +12,7 @@ namespace IxveVel.InternalGameCode
 
         public static CharacterTokenSelector Instance
         {
-            get
-            {
-                if (_instance == null)
-                {
-                    _instance = new GameObject("CharacterTokenSelector").AddComponent<CharacterTokenSelector>();
-                }
-                return _instance;
-            }
+            get { return _instance; }
         }
 
         public bool IsDraggingCharacters { get; set; }

@@ -3,10 +3,7 @@ using UnityEngine;
 
 namespace IxveVel.InternalGameCode
 {
-    /// <summary>
-    /// Sits beside a sector's main hotspot: owns the sector's two life shields (allies' when secured, enemies' otherwise)
-    /// in the dynamic HUD and feeds them, and the overview opened from the shield, the sector's values every frame.
-    /// </summary>
+    // On a sector's main hotspot: its two life shields in the dynamic HUD (allies' when secured, enemies' otherwise)
     public class SectorHealthBar : MonoBehaviour
     {
         private const string LifeShieldPrefabPath = "Prefab/UI/LifeShield";
@@ -21,7 +18,7 @@ namespace IxveVel.InternalGameCode
             get { return _alliesShield != null ? _alliesShield.gameObject : null; }
         }
 
-        /// <summary>A secured sector that enemies would attack this turn</summary>
+        // a secured sector that enemies attack this turn
         public bool IsSectorVulnerable
         {
             get

@@ -4,10 +4,6 @@ using UnityEngine;
 
 namespace IxveVel.InternalGameCode
 {
-    /// <summary>
-    /// Runtime side of a scene Sector: its links, its main hotspot, its stats (resources, rally, defense) and the mouse
-    /// target that receives the characters dropped on it.
-    /// </summary>
     public class SectorInternal : MonoBehaviour, IColliderMouseDownHit
     {
         public List<SectorInternal> _linkedSectors = new List<SectorInternal>();
@@ -136,7 +132,7 @@ namespace IxveVel.InternalGameCode
         public int SectorStatCurrentLeadership { get { return GetCurrentResourceValue(SectorStatMaxLeadership); } }
         public int SectorStatCurrentScraps { get { return GetCurrentResourceValue(SectorStatMaxScraps); } }
 
-        /// <summary>Rally (leadership) points needed before the sector gives all its resources</summary>
+        // rally points needed before the sector gives all its resources
         public int SectorStatResourcesMaxValue
         {
             get
@@ -201,7 +197,7 @@ namespace IxveVel.InternalGameCode
             }
         }
 
-        /// <summary>Hovered: the sector's highlight; while characters are dragged: the highlight of the sectors they can go to</summary>
+        // highlighted when hovered, or when the dragged characters can go there
         private void UpdateHighlight()
         {
             HotspotInternal main = MainHotspot;
@@ -255,10 +251,7 @@ namespace IxveVel.InternalGameCode
             IsHighlighted = false;
         }
 
-        /// <summary>
-        /// Drop of the dragged characters: moved to this sector when it's one of the reachable targets, or, dropped back
-        /// on the sector they're in, the task wheel of their hotspot opens.
-        /// </summary>
+        // dropped back on the sector they're in, the characters get the task wheel of their hotspot
         public bool ColliderMouseUp(ClickType clickType)
         {
             if (clickType != ClickType.LeftClick || !CharacterTokenSelector.Instance.IsDraggingCharacters

@@ -1,13 +1,9 @@
-using System.Collections.Generic;
 using IxveVel.Public;
 using UnityEngine;
 
 namespace IxveVel.InternalGameCode
 {
-    /// <summary>
-    /// Mouse target of a special building (tavern, workshop...) on the map: highlights it, takes the characters dropped
-    /// on it and hands a click to the building's logic.
-    /// </summary>
+    // Mouse target of a special building (tavern, workshop...) on the map
     public class SpecialBuildingColliderWrapper : MonoBehaviour, IColliderMouseDownHit
     {
         private HotspotInternal _hotspot;
@@ -18,12 +14,6 @@ namespace IxveVel.InternalGameCode
             _hotspot = hotspot;
         }
 
-        public HotspotInternal Hotspot
-        {
-            get { return _hotspot; }
-        }
-
-        /// <summary>Gives each special building of the sector (its hotspot's LinkedObject) its wrapper</summary>
         public static void SetupForSector(SectorInternal sector)
         {
             foreach (HotspotInternal hotspot in FindObjectsOfType<HotspotInternal>())
@@ -82,21 +72,10 @@ namespace IxveVel.InternalGameCode
             Highlight(false);
         }
 
+        // characters dropped on the building are dropped on its sector
         public bool ColliderMouseUp(ClickType clickType)
         {
-            if (clickType != ClickType.LeftClick || _hotspot == null || !CharacterTokenSelector.Instance.IsDraggingCharacters
-                || GameManager.Instance.CurrentTurnPhase != TurnPhase.PlayerActions)
-            {
-                return false;
-            }
-
-            List<CharacterHostComponent> targets = GameManager.Instance.TargetHotspots;
-            if (targets != null && targets.Contains(_hotspot))
-            {
-                GameManager.Instance.MovePeople(_hotspot);
-                return true;
-            }
-            return _hotspot.LinkedSector.ColliderMouseUp(clickType);
+            return _hotspot != null && _hotspot.LinkedSector.ColliderMouseUp(clickType);
         }
 
         public void ColliderMouseHover()
