@@ -112,6 +112,15 @@ public static class Runner
                 StandInPlayer.Wheel(Number(words[1]));
                 RunFrames(1);
                 break;
+            case "type":
+                // a player types only into a field that is shown and open
+                InputField field = GameObject.Find(words[1]).GetComponent<InputField>();
+                if (field.IsActive() && field.interactable)
+                {
+                    field.text += string.Join(" ", words.Skip(2));
+                }
+                RunFrames(1);
+                break;
             case "slide":
                 GameObject.Find(words[1]).GetComponent<Slider>().value = Number(words[2]);
                 RunFrames(1);
@@ -180,10 +189,20 @@ public static class Runner
                 break;
             case "Victory_defeat_screen":
                 Place<AutoButton>("VictoryScreenUIRoot/ContinueButton").Type = AutoButtonType.ContinueVictoryOrDefeat;
-                foreach (AutoButtonType type in new[] { AutoButtonType.MainMenu, AutoButtonType.RestartLevel, AutoButtonType.LoadAutosave })
+                foreach (AutoButtonType type in new[] { AutoButtonType.MainMenu, AutoButtonType.RestartLevel, AutoButtonType.LoadAutosave, AutoButtonType.LoadGame })
                 {
                     Place<AutoButton>("VictoryScreenUIRoot/Defeat_screen/" + type).Type = type;
                 }
+                break;
+            case "Dashboard":
+                // the dashboard's and the report screen's NGUI buttons whose AutoButton type the Inspector sets
+                foreach (AutoButtonType type in new[] { AutoButtonType.ItemsListButton, AutoButtonType.CharactersListButton, AutoButtonType.ObjectiveScreenButton, AutoButtonType.CharacterScreen })
+                {
+                    Place<AutoButton>("HUDDashboardRoot/" + type).Type = type;
+                }
+                break;
+            case "ReportScreen":
+                Place<AutoButton>("ReportScreenUIRoot/ReportScreen/CloseReportScreen").Type = AutoButtonType.CloseReportScreen;
                 break;
             case "TextTuto":
                 // the tutorial's boxes, each with the text box that a click goes on with, hidden until their step
@@ -329,7 +348,7 @@ public static class Runner
 
     // The HUD scenes are blank but for what the Inspector sets. The title scene that AnimManager loads over the game:
     // its menu objects, found by path, under a root named after it, the buttons wired as the Inspector wires them.
-    static GameObject _savedGameRow, _resolutionButton;
+    static GameObject _savedGameRow, _resolutionButton, _lifeShield;
 
     static void PlaceHudScenes(string levelName)
     {
@@ -340,6 +359,17 @@ public static class Runner
             GameObject button = GameObject.Find(dashboard ? "HUDDashboardRoot/EndOfTurnButton" : "TransitionScreenUIRoot/TransitionPanel/Next");
             button.AddComponent<UIButton>();
             button.AddComponent<AutoButton>().Type = dashboard ? AutoButtonType.EndOfTurnButton : AutoButtonType.TransitionScreenNextButton;
+        }
+        if (levelName == "Dashboard" && Resources.Load("Prefab/UI/LifeShield") != _lifeShield)
+        {
+            // the sectors' life shield prefab as the game loads it (afresh after a reset): the arrow that opens the
+            // sector's overview, and the overview, hidden until then, with its close button
+            _lifeShield = (GameObject)Resources.Load("Prefab/UI/LifeShield");
+            Part(_lifeShield, "Panel/Arrow Up").AddComponent<SectorOverviewOpenButton>();
+            GameObject overview = Part(_lifeShield, "Panel/SmallOverview");
+            overview.AddComponent<SectorOverviewScript>();
+            Part(overview, "CloseButton").AddComponent<SectorOverviewCloseButton>();
+            overview.SetActive(false);
         }
         if (levelName != HUDMainMenu.TitleScreenAnimName)
         {
@@ -421,6 +451,11 @@ public static class Runner
         AddButton(options, "Panel Resolution/FullScreenToggle", "Full Screen", setter.ToggleFullScreenMode);
         Part(options, "Panel Resolution/FullScreenToggle/Checkmark").AddComponent<Image>();
         AddButton(options, "Back", null, () => { manager.SavePlayerConfigData(); manager.ReplaceMenu(main); });
+        // the Kickstarter group: the code field and the Unlock button beside it
+        InputField code = Part(options, "Kickstarter/SecretCode").AddComponent<InputField>();
+        code.textComponent = Part(code.gameObject, "Text").AddComponent<Text>();
+        Button unlock = AddButton(options, "Kickstarter/UnlockButton", "Unlock", null);
+        unlock.onClick.AddListener(unlock.gameObject.AddComponent<KickstarterSideQuestUnlock>().OnClickUnlockButton);
     }
 
     static GameObject Part(GameObject parent, string path)

@@ -42,7 +42,9 @@ namespace UnityEngine
         internal static float _pendingWheel;
         static float _wheel;
 
-        public static Vector3 mousePosition { get; internal set; }
+        // until the runner moves it, the pointer rests at the centre of the screen, where the edges scroll nothing
+        static Vector3? _mousePosition;
+        public static Vector3 mousePosition { get => _mousePosition ?? new Vector3(Screen.width / 2f, Screen.height / 2f, 0f); internal set => _mousePosition = value; }
         public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
 
@@ -109,7 +111,7 @@ namespace UnityEngine
         {
             _pending.Clear(); _held.Clear(); _down.Clear(); _up.Clear(); _pendingWheel = _wheel = 0;
             for (int i = 0; i < 3; i++) _mouseWanted[i] = _mouse[i] = _mouseDown[i] = _mouseUp[i] = false;
-            mousePosition = Vector3.zero;
+            _mousePosition = null;
         }
     }
 }

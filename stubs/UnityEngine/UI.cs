@@ -110,10 +110,12 @@ namespace UnityEngine.UI
         public class OnChangeEvent : UnityEvent<string> { }
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         string _text = "";
+        // the Text that shows what the field holds
+        public Text textComponent { get; set; }
         public string text
         {
             get => _text;
-            set { var v = value ?? ""; if (_text == v) return; _text = v; onValueChanged.Invoke(v); }
+            set { var v = value ?? ""; if (_text == v) return; _text = v; if (textComponent != null) textComponent.text = v; onValueChanged.Invoke(v); }
         }
     }
 }

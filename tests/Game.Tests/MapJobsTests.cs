@@ -373,6 +373,24 @@ public class MapJobsTests
         Assert.Empty(Game.Errors);
     }
 
+    // The dashboard's items list shows the unequipped items (each one's tooltip on hover) and a second click closes it;
+    // its characters list shows everyone
+    [Fact]
+    public void TheDashboardOpensTheItemsListAndTheCharactersList()
+    {
+        StartMap();
+        GameManager.Instance.CreateItemAndAddItemToGlobalInventory(new CombatKnife());
+        Run("point HUDDashboardRoot/ItemsListButton", "mouse 0 click");
+        string screen = Run("point \"HUDDashboardRoot/ItemList/Scroll Panel/Scroll View/Grid/UITexture\"", "frames 1", "screen");
+        Assert.Contains("| Tooltip: " + new CombatKnife().DisplayName.Translate(), screen);
+        Run("point HUDDashboardRoot/ItemsListButton", "mouse 0 click");
+        Assert.False(NGUIHUDDashboard.Instance.IsItemsListOpened());
+
+        screen = Run("point HUDDashboardRoot/CharactersListButton", "mouse 0 click", "screen");
+        Assert.All(People, c => Assert.Contains("| " + c.CharacterInfo.FullName.Translate(), screen));
+        Assert.Empty(Game.Errors);
+    }
+
     // A level 1 mechanic (as a story trigger adds one) one XP short of level 2 fortifies: the upkeep's XP levels
     // him up, the report says so with the new skill, and crafting is among his skills
     [Fact]
@@ -393,8 +411,8 @@ public class MapJobsTests
         Assert.Empty(Game.Errors);
     }
 
-    // The life shields show each sector's values; the overview opened from the secured sector's shield (its prefab
-    // holds "Arrow Up" and "SmallOverview", built here the same way) shows its walls and resources
+    // The life shields show each sector's values; the overview opened from the secured sector's shield shows its walls
+    // and resources
     [Fact]
     public void TheLifeShieldsAndTheSectorOverviewShowTheSectorsValues()
     {
@@ -410,18 +428,13 @@ public class MapJobsTests
         Assert.Equal("??", GameObject.Find("EnemiesShield_Sector03/Panel/Label").GetComponent<UILabel>().text);
 
         GameObject arrow = shield.Find("Panel/Arrow Up").gameObject;
-        arrow.AddComponent<SectorOverviewOpenButton>();
         GameObject overview = shield.Find("Panel/SmallOverview").gameObject;
-        overview.SetActive(false);
-        overview.AddComponent<SectorOverviewScript>();
-        shield.Find("Panel/SmallOverview/CloseButton").gameObject.AddComponent<SectorOverviewCloseButton>();
-        Runner.RunFrames(1);
-        StandInPlayer.PointAt(arrow);
-        Run("mouse 0 click", "frames 2");
+        Assert.False(overview.activeSelf);
+        Run("point \"AlliesShield_Sector01/Panel/Arrow Up\"", "mouse 0 click", "frames 2");
         Assert.True(overview.activeSelf);
         Assert.Equal($"{home.CurrentSectorHP}/{home.MaxSectorHP}", overview.transform.Find("Fortify_progress/Label").GetComponent<UILabel>().text);
         Assert.Equal($"{home.LinkedSector.SectorStatCurrentFood}/{home.LinkedSector.SectorStatMaxFood}", overview.transform.Find("Resources/FoodResources").GetComponent<UILabel>().text);
-        Run("send \"AlliesShield_Sector01/Panel/SmallOverview/CloseButton\" OnClick", "frames 1");
+        Run("point \"AlliesShield_Sector01/Panel/SmallOverview/CloseButton\"", "mouse 0 click");
         Assert.False(overview.activeSelf);
         Assert.True(arrow.activeSelf);
         Assert.Empty(Game.Errors);

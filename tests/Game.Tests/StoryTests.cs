@@ -31,14 +31,11 @@ public class StoryTests
         return (HotspotInternal)HotspotFinder.Find(name);
     }
 
-    // An NGUI button of the HUD carrying an AutoButton of this type, clicked as NGUI does.
-    public static void Click(GameObject screen, AutoButtonType type)
+    // An NGUI button of the runner's HUD, clicked as a player clicks it.
+    static void Click(string path)
     {
-        GameObject button = screen.transform.Find(type.ToString()).gameObject;
-        button.GetComponent<UIButton>();
-        button.GetComponent<AutoButton>().Type = type;
-        Runner.RunFrames(1);
-        button.SendMessage("OnClick");
+        Runner.Execute("point " + path, TextWriter.Null);
+        Runner.Execute("mouse 0 click", TextWriter.Null);
         Runner.RunFrames(1);
     }
 
@@ -84,17 +81,16 @@ public class StoryTests
     public void AWrongKickstarterCodeIsRefusedAndTheQuestStaysLocked()
     {
         Game.StartToMainMenu();
-        GameObject button = GameObject.Find("Canvas/Panel Options/Kickstarter/UnlockButton");
-        KickstarterSideQuestUnlock unlock = button.GetComponent<KickstarterSideQuestUnlock>();
-        InputField code = GameObject.Find("Canvas/Panel Options/Kickstarter/SecretCode").GetComponent<InputField>();
-        code.text = "not-the-code";
+        Runner.Execute("click Options", TextWriter.Null);
+        Runner.Execute("type \"Canvas/Panel Options/Kickstarter/SecretCode\" not-the-code", TextWriter.Null);
 
-        button.SendMessage("OnClickUnlockButton");
+        Runner.Execute("click Unlock", TextWriter.Null);
         Runner.RunFrames(1);
 
         Assert.False(GameManager.Instance.IsOldManQuestEnabled);
-        Assert.True(button.activeSelf);
-        Assert.Equal("not-the-code", code.text);
+        Assert.Contains("not-the-code", StandInPlayer.ScreenLines());
+        Assert.Contains("Unlock", StandInPlayer.ScreenLines());
+        Assert.True(GameObject.Find("Canvas/Panel Options/Kickstarter/SecretCode").GetComponent<InputField>().interactable);
         Assert.Empty(Game.Errors);
     }
 
@@ -110,6 +106,9 @@ public class StoryTests
 
         Assert.True(GameManager.Instance.IsOldManQuestEnabled);
         Assert.Equal(0.3f, GeneralConfig.MusicVolume);
+        Runner.Execute("click Options", TextWriter.Null);
+        Assert.Contains("Content Unlocked!", StandInPlayer.ScreenLines());
+        Assert.DoesNotContain("Unlock", StandInPlayer.ScreenLines());
         Assert.Empty(Game.Errors);
     }
 
@@ -161,7 +160,7 @@ public class StoryTests
         HUDReportScreen.Instance.GetObject("ReportScreen/CloseButton").GetComponent<ReportScreenCloseButton>().SendMessage("OnClick");
         Runner.RunFrames(1);
         Assert.Contains(Shown("Map04StoryIntro080"), StandInPlayer.ScreenLines());
-        Click(HUDGeneral.ReportScreenGameObject, AutoButtonType.CloseReportScreen);
+        Click("ReportScreenUIRoot/ReportScreen/CloseReportScreen");
 
         Assert.Equal(0, GameManager.Instance.NumberOfQueuedDialogs);
         Assert.DoesNotContain(Shown("Map04StoryIntro080"), StandInPlayer.ScreenLines());
@@ -210,7 +209,7 @@ public class StoryTests
             Sector("GenericSectorCity09").UpdateState(HotspotState.Secured);
         }
 
-        Click(HUDGeneral.HUDDashboardGameObject, AutoButtonType.ObjectiveScreenButton);
+        Click("HUDDashboardRoot/ObjectiveScreenButton");
 
         string report = StandInPlayer.ScreenLines().Last();
         Assert.StartsWith(Shown(header), report);
