@@ -58,7 +58,7 @@ public static class Runner
                 RunFrames(1);
                 break;
             case "send":
-                GameObject target = GameObject.Find(words[1]);
+                GameObject target = Find(words[1]);
                 if (words.Length > 3)
                 {
                     string arg = string.Join(" ", words.Skip(3));
@@ -86,7 +86,7 @@ public static class Runner
                 RunFrames(1);
                 break;
             case "point":
-                StandInPlayer.PointAt(GameObject.Find(rest));
+                StandInPlayer.PointAt(Find(rest));
                 break;
             case "move":
                 StandInPlayer.SetMousePosition(new Vector3(Number(words[1]), Number(words[2]), 0f));
@@ -116,6 +116,14 @@ public static class Runner
                 GameObject.Find(words[1]).GetComponent<Slider>().value = Number(words[2]);
                 RunFrames(1);
                 break;
+            case "trigger":
+                // story triggers on a sector of the next map to load, as its scene's hotspot names them
+                if (!SectorTriggers.ContainsKey(words[1]))
+                {
+                    SectorTriggers[words[1]] = new List<string>();
+                }
+                SectorTriggers[words[1]].AddRange(words.Skip(2));
+                break;
             case "screen":
                 foreach (string text in StandInPlayer.ScreenLines())
                 {
@@ -127,6 +135,18 @@ public static class Runner
                 break;
         }
         return !StandInPlayer.QuitRequested;
+    }
+
+    // PATH#N: the Nth (from 1) of the objects at PATH under one parent, as the clones of one prefab are (the task wheel's entries).
+    static GameObject Find(string path)
+    {
+        int hash = path.LastIndexOf('#');
+        if (hash < 0)
+        {
+            return GameObject.Find(path);
+        }
+        Transform first = GameObject.Find(path.Substring(0, hash)).transform;
+        return first.parent.Cast<Transform>().Where(t => t.name == first.name).ElementAt(int.Parse(path.Substring(hash + 1)) - 1).gameObject;
     }
 
     static float Number(string text)
@@ -248,6 +268,14 @@ public static class Runner
     // Trigger names a run or test puts on sectors of the next map level (by sector name), as a scene's hotspots hold them.
     public static readonly Dictionary<string, List<string>> SectorTriggers = new Dictionary<string, List<string>>();
 
+    // The tutorial maps' scenes hold their tutorial's story triggers, so that a new game starts the tutorial.
+    static readonly (string Map, string Sector, string Trigger)[] TutorialTriggers =
+    {
+        ("Map0", "Sector01", "Map0StoryPreamble"), ("Map0", "Sector01", "Map0StoryObjectives"), ("Map0", "Sector02", "Map0StoryMulti"),
+        ("Map0", "Sector03", "Map0StoryMeregan"), ("Map0", "TavernSector", "Map0StoryTavern"), ("Map0", "FortifySector", "Map0StoryFortify"),
+        ("Map1", "Sector01", "Map01StoryIntro"), ("Map1", "Sector02", "Map01TutorialRally"),
+    };
+
     // The map scenes are not written: a map level gets a few linked sectors and the other sectors its code names, the
     // first one secured and the starting hotspot holding the level's init trigger, enemies on the others.
     static void PlacePlaceholderMap(string levelName)
@@ -263,8 +291,10 @@ public static class Runner
         MapLevels level = GeneralConfig.MapTextNameToLevelEnum(levelName);
         string[] named;
         OtherNamedSectors.TryGetValue(level, out named);
+        var triggers = TutorialTriggers.Where(t => t.Map == levelName).Select(t => (t.Sector, t.Trigger))
+            .Concat(SectorTriggers.SelectMany(pair => pair.Value.Select(trigger => (Sector: pair.Key, Trigger: trigger)))).ToList();
         List<string> names = new[] { "Sector01", "Sector02", "Sector03", NamedSectors.ContainsKey(levelName) ? NamedSectors[levelName] : "Sector04" }
-            .Concat(named ?? new string[0]).Concat(SectorTriggers.Keys).GroupBy(name => name.Split('/').Last()).Select(group => group.First()).ToList();
+            .Concat(named ?? new string[0]).Concat(triggers.Select(t => t.Sector)).GroupBy(name => name.Split('/').Last()).Select(group => group.First()).ToList();
         var sectors = new List<GameObject>();
         for (int i = 0; i < names.Count; i++)
         {
@@ -318,11 +348,7 @@ public static class Runner
                 sector.OriginalSpawn.Add(new EnemySpawnInfo { TypeName = "RaiderMonster", Amount = Math.Min(i, 3) });
                 sectors[i - 1].GetComponent<Sector>().LinkedSectors.Add(obj);
             }
-            List<string> triggers;
-            if (SectorTriggers.TryGetValue(obj.name, out triggers))
-            {
-                hotspot.TriggerNames.AddRange(triggers);
-            }
+            hotspot.TriggerNames.AddRange(triggers.Where(t => t.Sector == obj.name).Select(t => t.Trigger));
             sectors.Add(obj);
         }
     }

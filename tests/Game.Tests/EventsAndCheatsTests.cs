@@ -233,9 +233,10 @@ public class EventsAndCheatsTests
     [Fact]
     public void TheTutorialMapPlaysNoEvents()
     {
-        StartTutorial();
-        Sector("Sector02").UpdateState(HotspotState.Secured);
-        GM.TeleportPerson(People.First(), Sector("Sector02"));
+        Game.StartTutorial();
+        // a sector that holds no story trigger of the tutorial
+        Sector("Sector 11").UpdateState(HotspotState.Secured);
+        GM.TeleportPerson(People.First(), Sector("Sector 11"));
 
         EndTurn();
 
@@ -243,17 +244,10 @@ public class EventsAndCheatsTests
         Assert.Empty(Game.Errors);
     }
 
-    // A new game on the tutorial map, as a player without cheats starts one.
-    static void StartTutorial()
-    {
-        Game.StartToMainMenu();
-        Run("click New Game", "click Normal", "frames 40");
-    }
-
     [Fact]
     public void CheatKeysDoNothingWithoutCheatsOrWithTheirInputsOff()
     {
-        StartTutorial();
+        Game.StartTutorial();
         int food = GM.CurrentFoodDisplay;
         Run("key L", "key V");
         Assert.Equal(food, GM.CurrentFoodDisplay);
@@ -311,7 +305,7 @@ public class EventsAndCheatsTests
             Assert.False(DebugCommands.HideHUD);
             Assert.Equal(Shown("Map06StoryEnding010"), Dialog());
 
-            StartTutorial();
+            Game.StartTutorial();
             Run("key C E LeftShift", "key K", "frames 5");
             Assert.True(NGUIVictoryScreen.Instance.IsDefeated);
             Assert.Empty(Game.Errors);

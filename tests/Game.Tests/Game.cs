@@ -1,6 +1,7 @@
 using System.Reflection;
 using IxveVel.InternalGameCode;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -34,6 +35,25 @@ public static class Game
         Application.logMessageReceived += Record;
         Runner.Start();
         Runner.RunFrames(10);
+    }
+
+    // New Game, Normal: the tutorial, as a player starts it. Its preamble read, its first step taken (Cecaelia chosen and
+    // dragged onto the next sector), from which on the turn may end, and Cecaelia dragged back to guard the first sector.
+    public static void StartTutorial()
+    {
+        StartToMainMenu();
+        Runner.Execute("click New Game", TextWriter.Null);
+        Runner.Execute("click Normal", TextWriter.Null);
+        Runner.RunFrames(40);
+        StoryTriggerTests.ReadDialogs();
+        foreach (string sector in new[] { "Sector02", "Sector01" })
+        {
+            StandInPlayer.PointAt(Object.FindObjectsOfType<CharacterToken>().First(t => t.Character.CharacterLogic is CecaeliaCharacter).gameObject);
+            foreach (string line in new[] { "frames 10", "mouse 0 click", "frames 10", "mouse 0 down", "point " + sector, "frames 1", "mouse 0 up", "frames 2" })
+            {
+                Runner.Execute(line, TextWriter.Null);
+            }
+        }
     }
 
     static void Record(string text, string stack, LogType type)

@@ -86,10 +86,9 @@ public class MapJobsTests
         spot.transform.position = hotspot.transform.position + new Vector3(0, 15);
         Drag(Token(people[0]), "DropSpot");
         UnityEngine.Object.Destroy(spot);
-        var wheel = UnityEngine.Object.FindObjectsOfType<AvailableActionsPopup.TaskWheelAction>();
-        Assert.Equal(tasks.Count, wheel.Length);
-        StandInPlayer.PointAt(wheel[tasks.FindIndex(t => t.GetType() == taskType)].gameObject);
-        Run("mouse 0 click");
+        Assert.Equal(tasks.Count, UnityEngine.Object.FindObjectsOfType<AvailableActionsPopup.TaskWheelAction>().Length);
+        // the wheel's entries, clones of one prefab, in the order of the tasks
+        Run("point AssignationBar(Clone)/TaskAssignationToken(Clone)#" + (tasks.FindIndex(t => t.GetType() == taskType) + 1), "mouse 0 click");
         Runner.RunFrames(1);
     }
 

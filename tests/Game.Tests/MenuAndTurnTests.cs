@@ -47,8 +47,7 @@ public class MenuAndTurnTests
 
     static void StartNewGame()
     {
-        Game.StartToMainMenu();
-        Run("click New Game", "click Normal", "frames 40");
+        Game.StartTutorial();
         // no enemies next to the starting sector: the turn ends without a battle (battles are the battle screen's job)
         Sector("Sector02").EnemiesInSector.Clear();
     }
@@ -62,6 +61,9 @@ public class MenuAndTurnTests
         Run("click New Game", "click Normal", "frames 40");
         Assert.False(GM.ShouldShowMainMenuUI);
         Assert.Null(GameObject.FindObjectOfType<Canvas>());
+        // the tutorial's preamble is read first
+        StoryTriggerTests.ReadDialogs();
+        Run("frames 1");
 
         Run("key Escape", "frames 2");
         Assert.True(GM.ShouldShowMainMenuUI);
@@ -199,7 +201,8 @@ public class MenuAndTurnTests
         Run("key C LeftShift E", "key V", "frames 60", "send TransitionScreenUIRoot/TransitionPanel/Next OnClick", "frames 60");
         Assert.Equal(MapLevels.Level01, GM.CurrentMapLevel);
         Sector("Sector02").EnemiesInSector.Clear();
-        Run("key Return", "frames 100");
+        StoryTriggerTests.ReadDialogs();
+        Run("frames 1", "key Return", "frames 100");
         Assert.Equal(2, GM.CurrentTurn);
 
         Run("key Escape", "frames 2", "click Restart Map", "click Yes", "frames 60");
@@ -247,7 +250,9 @@ public class MenuAndTurnTests
     [Fact]
     public void TheCameraMovesWithKeysAndDragAndZoomsWithTheWheelWithinItsLimits()
     {
-        StartNewGame();
+        // a map past the tutorial, whose boxes draw the camera to themselves; cheat inputs off again for the map's own limits
+        Game.StartToMainMenu();
+        Run("key C E LeftShift", "click New Game", "click Map6", "click Normal", "frames 60", "key C E LeftShift");
         Run("move 960 540");
         float x = GM.CameraPosition.x;
         Run("key D");

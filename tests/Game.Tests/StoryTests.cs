@@ -8,16 +8,13 @@ using Text = IxveVel.Public.Text;
 // Jobs 9, 10, 20 and 27: story and report dialogs, objectives, credits, the Kickstarter gate and the old man, the crash popup.
 public class StoryTests
 {
-    // A new game on this map as the menu starts it, on the runner's placeholder map with these triggers on named sectors.
+    // A new game on this map as the menu starts it, on the runner's placeholder map with these triggers put on named
+    // sectors by the runner's command.
     public static void StartMap(string map, params (string Sector, string Trigger)[] triggers)
     {
         foreach (var (sector, trigger) in triggers)
         {
-            if (!Runner.SectorTriggers.ContainsKey(sector))
-            {
-                Runner.SectorTriggers[sector] = new List<string>();
-            }
-            Runner.SectorTriggers[sector].Add(trigger);
+            Runner.Execute("trigger \"" + sector + "\" " + trigger, TextWriter.Null);
         }
         MainMenuUiFunctions menu = GameObject.Find("Menu Manager").GetComponent<MainMenuUiFunctions>();
         Runner.RunFrames(1);
@@ -174,6 +171,7 @@ public class StoryTests
     {
         Game.StartToMainMenu();
         StartMap("Map1");
+        StoryTriggerTests.ReadDialogs();
         string taken = null;
         new CinematicDialogScreen(Text.Get("Map01StoryIntro010"))
         {
@@ -206,6 +204,9 @@ public class StoryTests
         StartMap(map, ("Sector04", "Map02StoryPlug"), ("Sector04", "Map06StoryEldrich"), ("Sector04", "Map06StoryMeregan"));
         if (map == "Map1")
         {
+            // Map01's intro read, and the camera back from its zoom with the dashboard
+            StoryTriggerTests.ReadDialogs();
+            Runner.RunFrames(30);
             Sector("GenericSectorCity06").UpdateState(HotspotState.Secured);
             Sector("GenericSectorCity09").UpdateState(HotspotState.Secured);
         }

@@ -255,9 +255,9 @@ public class StoryTriggerTests
     public void TheTutorialsLastAttackWithTheFatherBringsTheEndingAndTheBoss()
     {
         Game.StartToMainMenu();
-        StoryTests.StartMap("Map0", ("Sector02", "Map0StoryGate"), ("Sector 11", "Map0StoryBoss"));
+        StoryTests.StartMap("Map0", ("StorySector", "Map0StoryGate"), ("Sector 11", "Map0StoryBoss"));
         ReadDialogs();
-        Sector("Sector02").UpdateState(HotspotState.Secured);
+        Sector("StorySector").UpdateState(HotspotState.Secured);
         ReadDialogs();
         TutorialManager.AdvanceTutorial(TutorialSequence.Tutorial_Break5);
 

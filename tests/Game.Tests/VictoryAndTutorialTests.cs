@@ -52,7 +52,9 @@ public class VictoryAndTutorialTests
         Game.StartToMainMenu();
         string[] city = { "GenericSectorCity07", "GenericSectorCity08", "GenericSectorCity09", "GenericSectorCity10", "GenericSectorCity11", "GenericSectorCity12" };
         StartMap("Map1");
+        // the intro read, and the camera back from its zoom with the dashboard
         StoryTriggerTests.ReadDialogs();
+        Run("frames 30");
         // three recruits, as the tavern adds them
         var recruits = new List<ICharacterState>();
         for (int i = 0; i < 3; i++)
@@ -112,8 +114,7 @@ public class VictoryAndTutorialTests
     // Micah, a hero, is left with no HP after a battle: he dies at the upkeep, and once his death is read the map is lost.
     static void LoseMap0ByAHerosDeath()
     {
-        Game.StartToMainMenu();
-        Run("click New Game", "click Normal", "frames 40");
+        Game.StartTutorial();
         ((CharacterStateInternal)Find(typeof(MicahCharacter))).CurrentHP = 0;
         EndTurn();
         Assert.False(NGUIVictoryScreen.Instance.IsDefeated);
@@ -149,8 +150,7 @@ public class VictoryAndTutorialTests
     [Fact]
     public void WithNoPeopleLeftTheMapIsLostAtTheEndOfTheTurn()
     {
-        Game.StartToMainMenu();
-        Run("click New Game", "click Normal", "frames 40");
+        Game.StartTutorial();
         foreach (ICharacterState character in GM.GetPeopleList().ToList())
         {
             GM.RemovePerson(character);
@@ -193,19 +193,6 @@ public class VictoryAndTutorialTests
     }
 
     static TutorialSequence Step { get { return (TutorialSequence)(int)GM.GetData("TUTORIAL_SEQUENCE", 0); } }
-
-    // Triggers on sectors of the next map, as its scene holds them (the runner places the sectors it lacks).
-    static void AddTriggers(params (string Sector, string Trigger)[] triggers)
-    {
-        foreach (var (sector, trigger) in triggers)
-        {
-            if (!Runner.SectorTriggers.ContainsKey(sector))
-            {
-                Runner.SectorTriggers[sector] = new List<string>();
-            }
-            Runner.SectorTriggers[sector].Add(trigger);
-        }
-    }
 
     static GameObject Token(ICharacterState c)
     {
@@ -280,9 +267,6 @@ public class VictoryAndTutorialTests
     public void TheTutorialStepsFromSelectingCecaeliaThroughBattlesHealingRecruitingAndFortifyingToItsEnd()
     {
         Game.StartToMainMenu();
-        AddTriggers(("Sector01", "Map0StoryPreamble"), ("Sector01", "Map0StoryObjectives"), ("Sector02", "Map0StoryMulti"),
-            ("Sector03", "Map0StoryMeregan"));
-        AddTriggers(("TavernSector", "Map0StoryTavern"), ("FortifySector", "Map0StoryFortify"));
         // a tutorial's second sector holds one raider, as the first
         StandInPlayer.LevelLoaded += level => GameObject.Find("Sector03").GetComponent<Sector>().OriginalSpawn[0].Amount = 1;
         Run("click New Game", "click Normal", "frames 40");
@@ -370,7 +354,6 @@ public class VictoryAndTutorialTests
     public void Map01sRallyTutorialStartsWhenItsSectorIsTakenAndEndsWithTheTurnOnceARallyIsSet()
     {
         Game.StartToMainMenu();
-        AddTriggers(("Sector02", "Map01TutorialRally"));
         StartMap("Map1");
         StoryTriggerTests.ReadDialogs();
         Assert.Equal(TutorialSequence.Toturial_Not_Started, Step);
@@ -401,9 +384,12 @@ public class VictoryAndTutorialTests
     public void Map0sLastBattleWithTheFatherGoesStraightToMap01WithoutTheVictoryScreen()
     {
         Game.StartToMainMenu();
-        AddTriggers(("Sector 11", "Map0StoryBoss"));
+        Run("trigger \"Sector 11\" Map0StoryBoss");
         Run("click New Game", "click Normal", "frames 40");
         StoryTriggerTests.ReadDialogs();
+        Run("frames 30");
+        // the tutorial played to its end, as the test above plays it
+        TutorialManager.AdvanceTutorial(TutorialSequence.Seq999_TutorialEnded);
         // the Father has joined, as Map0StoryGate adds him, but stays behind: the battle waits for him
         ICharacterState father = GameState.Instance.CreateCharacter(new FatherCharacter());
         GameState.Instance.AddPerson(father, Sector("Sector01"));
