@@ -58,7 +58,7 @@ public static class Runner
                 RunFrames(1);
                 break;
             case "send":
-                GameObject target = GameObject.Find(words[1]);
+                GameObject target = Find(words[1]);
                 if (words.Length > 3)
                 {
                     string arg = string.Join(" ", words.Skip(3));
@@ -86,7 +86,7 @@ public static class Runner
                 RunFrames(1);
                 break;
             case "point":
-                StandInPlayer.PointAt(GameObject.Find(rest));
+                StandInPlayer.PointAt(Find(rest));
                 break;
             case "move":
                 StandInPlayer.SetMousePosition(new Vector3(Number(words[1]), Number(words[2]), 0f));
@@ -112,9 +112,26 @@ public static class Runner
                 StandInPlayer.Wheel(Number(words[1]));
                 RunFrames(1);
                 break;
+            case "type":
+                // a player types only into a field that is shown and open
+                InputField field = GameObject.Find(words[1]).GetComponent<InputField>();
+                if (field.IsActive() && field.interactable)
+                {
+                    field.text += string.Join(" ", words.Skip(2));
+                }
+                RunFrames(1);
+                break;
             case "slide":
                 GameObject.Find(words[1]).GetComponent<Slider>().value = Number(words[2]);
                 RunFrames(1);
+                break;
+            case "trigger":
+                // story triggers on a sector of the next map to load, as its scene's hotspot names them
+                if (!SectorTriggers.ContainsKey(words[1]))
+                {
+                    SectorTriggers[words[1]] = new List<string>();
+                }
+                SectorTriggers[words[1]].AddRange(words.Skip(2));
                 break;
             case "screen":
                 foreach (string text in StandInPlayer.ScreenLines())
@@ -127,6 +144,18 @@ public static class Runner
                 break;
         }
         return !StandInPlayer.QuitRequested;
+    }
+
+    // PATH#N: the Nth (from 1) of the objects at PATH under one parent, as the clones of one prefab are (the task wheel's entries).
+    static GameObject Find(string path)
+    {
+        int hash = path.LastIndexOf('#');
+        if (hash < 0)
+        {
+            return GameObject.Find(path);
+        }
+        Transform first = GameObject.Find(path.Substring(0, hash)).transform;
+        return first.parent.Cast<Transform>().Where(t => t.name == first.name).ElementAt(int.Parse(path.Substring(hash + 1)) - 1).gameObject;
     }
 
     static float Number(string text)
@@ -171,10 +200,20 @@ public static class Runner
                 break;
             case "Victory_defeat_screen":
                 Place<AutoButton>("VictoryScreenUIRoot/ContinueButton").Type = AutoButtonType.ContinueVictoryOrDefeat;
-                foreach (AutoButtonType type in new[] { AutoButtonType.MainMenu, AutoButtonType.RestartLevel, AutoButtonType.LoadAutosave })
+                foreach (AutoButtonType type in new[] { AutoButtonType.MainMenu, AutoButtonType.RestartLevel, AutoButtonType.LoadAutosave, AutoButtonType.LoadGame })
                 {
                     Place<AutoButton>("VictoryScreenUIRoot/Defeat_screen/" + type).Type = type;
                 }
+                break;
+            case "Dashboard":
+                // the dashboard's and the report screen's NGUI buttons whose AutoButton type the Inspector sets
+                foreach (AutoButtonType type in new[] { AutoButtonType.ItemsListButton, AutoButtonType.CharactersListButton, AutoButtonType.ObjectiveScreenButton, AutoButtonType.CharacterScreen })
+                {
+                    Place<AutoButton>("HUDDashboardRoot/" + type).Type = type;
+                }
+                break;
+            case "ReportScreen":
+                Place<AutoButton>("ReportScreenUIRoot/ReportScreen/CloseReportScreen").Type = AutoButtonType.CloseReportScreen;
                 break;
             case "TextTuto":
                 // the tutorial's boxes, each with the text box that a click goes on with, hidden until their step
@@ -239,6 +278,14 @@ public static class Runner
     // Trigger names a run or test puts on sectors of the next map level (by sector name), as a scene's hotspots hold them.
     public static readonly Dictionary<string, List<string>> SectorTriggers = new Dictionary<string, List<string>>();
 
+    // The tutorial maps' scenes hold their tutorial's story triggers, so that a new game starts the tutorial.
+    static readonly (string Map, string Sector, string Trigger)[] TutorialTriggers =
+    {
+        ("Map0", "Sector01", "Map0StoryPreamble"), ("Map0", "Sector01", "Map0StoryObjectives"), ("Map0", "Sector02", "Map0StoryMulti"),
+        ("Map0", "Sector03", "Map0StoryMeregan"), ("Map0", "TavernSector", "Map0StoryTavern"), ("Map0", "FortifySector", "Map0StoryFortify"),
+        ("Map1", "Sector01", "Map01StoryIntro"), ("Map1", "Sector02", "Map01TutorialRally"),
+    };
+
     // The map scenes are not written: a map level gets a few linked sectors and the other sectors its code names, the
     // first one secured and the starting hotspot holding the level's init trigger, enemies on the others.
     static void PlacePlaceholderMap(string levelName)
@@ -254,8 +301,10 @@ public static class Runner
         MapLevels level = GeneralConfig.MapTextNameToLevelEnum(levelName);
         string[] named;
         OtherNamedSectors.TryGetValue(level, out named);
+        var triggers = TutorialTriggers.Where(t => t.Map == levelName).Select(t => (t.Sector, t.Trigger))
+            .Concat(SectorTriggers.SelectMany(pair => pair.Value.Select(trigger => (Sector: pair.Key, Trigger: trigger)))).ToList();
         List<string> names = new[] { "Sector01", "Sector02", "Sector03", NamedSectors.ContainsKey(levelName) ? NamedSectors[levelName] : "Sector04" }
-            .Concat(named ?? new string[0]).Concat(SectorTriggers.Keys).GroupBy(name => name.Split('/').Last()).Select(group => group.First()).ToList();
+            .Concat(named ?? new string[0]).Concat(triggers.Select(t => t.Sector)).GroupBy(name => name.Split('/').Last()).Select(group => group.First()).ToList();
         var sectors = new List<GameObject>();
         for (int i = 0; i < names.Count; i++)
         {
@@ -309,18 +358,14 @@ public static class Runner
                 sector.OriginalSpawn.Add(new EnemySpawnInfo { TypeName = "RaiderMonster", Amount = Math.Min(i, 3) });
                 sectors[i - 1].GetComponent<Sector>().LinkedSectors.Add(obj);
             }
-            List<string> triggers;
-            if (SectorTriggers.TryGetValue(obj.name, out triggers))
-            {
-                hotspot.TriggerNames.AddRange(triggers);
-            }
+            hotspot.TriggerNames.AddRange(triggers.Where(t => t.Sector == obj.name).Select(t => t.Trigger));
             sectors.Add(obj);
         }
     }
 
     // The HUD scenes are blank but for what the Inspector sets. The title scene that AnimManager loads over the game:
     // its menu objects, found by path, under a root named after it, the buttons wired as the Inspector wires them.
-    static GameObject _savedGameRow, _resolutionButton;
+    static GameObject _savedGameRow, _resolutionButton, _lifeShield;
 
     static void PlaceHudScenes(string levelName)
     {
@@ -331,6 +376,17 @@ public static class Runner
             GameObject button = GameObject.Find(dashboard ? "HUDDashboardRoot/EndOfTurnButton" : "TransitionScreenUIRoot/TransitionPanel/Next");
             button.AddComponent<UIButton>();
             button.AddComponent<AutoButton>().Type = dashboard ? AutoButtonType.EndOfTurnButton : AutoButtonType.TransitionScreenNextButton;
+        }
+        if (levelName == "Dashboard" && Resources.Load("Prefab/UI/LifeShield") != _lifeShield)
+        {
+            // the sectors' life shield prefab as the game loads it (afresh after a reset): the arrow that opens the
+            // sector's overview, and the overview, hidden until then, with its close button
+            _lifeShield = (GameObject)Resources.Load("Prefab/UI/LifeShield");
+            Part(_lifeShield, "Panel/Arrow Up").AddComponent<SectorOverviewOpenButton>();
+            GameObject overview = Part(_lifeShield, "Panel/SmallOverview");
+            overview.AddComponent<SectorOverviewScript>();
+            Part(overview, "CloseButton").AddComponent<SectorOverviewCloseButton>();
+            overview.SetActive(false);
         }
         if (levelName != HUDMainMenu.TitleScreenAnimName)
         {
@@ -412,6 +468,11 @@ public static class Runner
         AddButton(options, "Panel Resolution/FullScreenToggle", "Full Screen", setter.ToggleFullScreenMode);
         Part(options, "Panel Resolution/FullScreenToggle/Checkmark").AddComponent<Image>();
         AddButton(options, "Back", null, () => { manager.SavePlayerConfigData(); manager.ReplaceMenu(main); });
+        // the Kickstarter group: the code field and the Unlock button beside it
+        InputField code = Part(options, "Kickstarter/SecretCode").AddComponent<InputField>();
+        code.textComponent = Part(code.gameObject, "Text").AddComponent<Text>();
+        Button unlock = AddButton(options, "Kickstarter/UnlockButton", "Unlock", null);
+        unlock.onClick.AddListener(unlock.gameObject.AddComponent<KickstarterSideQuestUnlock>().OnClickUnlockButton);
     }
 
     static GameObject Part(GameObject parent, string path)

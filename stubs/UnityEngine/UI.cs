@@ -97,10 +97,12 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         string _text = "";
+        // the Text that shows what the field holds
+        public Text textComponent { get; set; }
         public string text
         {
             get => _text;
-            set => _text = value ?? "";
+            set { _text = value ?? ""; if (textComponent != null) textComponent.text = _text; }
         }
     }
 }

@@ -8,16 +8,13 @@ using Text = IxveVel.Public.Text;
 // Jobs 9, 10, 20 and 27: story and report dialogs, objectives, credits, the Kickstarter gate and the old man, the crash popup.
 public class StoryTests
 {
-    // A new game on this map as the menu starts it, on the runner's placeholder map with these triggers on named sectors.
+    // A new game on this map as the menu starts it, on the runner's placeholder map with these triggers put on named
+    // sectors by the runner's command.
     public static void StartMap(string map, params (string Sector, string Trigger)[] triggers)
     {
         foreach (var (sector, trigger) in triggers)
         {
-            if (!Runner.SectorTriggers.ContainsKey(sector))
-            {
-                Runner.SectorTriggers[sector] = new List<string>();
-            }
-            Runner.SectorTriggers[sector].Add(trigger);
+            Runner.Execute("trigger \"" + sector + "\" " + trigger, TextWriter.Null);
         }
         MainMenuUiFunctions menu = GameObject.Find("Menu Manager").GetComponent<MainMenuUiFunctions>();
         Runner.RunFrames(1);
@@ -31,14 +28,11 @@ public class StoryTests
         return (HotspotInternal)HotspotFinder.Find(name);
     }
 
-    // An NGUI button of the HUD carrying an AutoButton of this type, clicked as NGUI does.
-    public static void Click(GameObject screen, AutoButtonType type)
+    // An NGUI button of the runner's HUD, clicked as a player clicks it.
+    static void Click(string path)
     {
-        GameObject button = screen.transform.Find(type.ToString()).gameObject;
-        button.GetComponent<UIButton>();
-        button.GetComponent<AutoButton>().Type = type;
-        Runner.RunFrames(1);
-        button.SendMessage("OnClick");
+        Runner.Execute("point " + path, TextWriter.Null);
+        Runner.Execute("mouse 0 click", TextWriter.Null);
         Runner.RunFrames(1);
     }
 
@@ -84,17 +78,16 @@ public class StoryTests
     public void AWrongKickstarterCodeIsRefusedAndTheQuestStaysLocked()
     {
         Game.StartToMainMenu();
-        GameObject button = GameObject.Find("Canvas/Panel Options/Kickstarter/UnlockButton");
-        KickstarterSideQuestUnlock unlock = button.GetComponent<KickstarterSideQuestUnlock>();
-        InputField code = GameObject.Find("Canvas/Panel Options/Kickstarter/SecretCode").GetComponent<InputField>();
-        code.text = "not-the-code";
+        Runner.Execute("click Options", TextWriter.Null);
+        Runner.Execute("type \"Canvas/Panel Options/Kickstarter/SecretCode\" not-the-code", TextWriter.Null);
 
-        button.SendMessage("OnClickUnlockButton");
+        Runner.Execute("click Unlock", TextWriter.Null);
         Runner.RunFrames(1);
 
         Assert.False(GameManager.Instance.IsOldManQuestEnabled);
-        Assert.True(button.activeSelf);
-        Assert.Equal("not-the-code", code.text);
+        Assert.Contains("not-the-code", StandInPlayer.ScreenLines());
+        Assert.Contains("Unlock", StandInPlayer.ScreenLines());
+        Assert.True(GameObject.Find("Canvas/Panel Options/Kickstarter/SecretCode").GetComponent<InputField>().interactable);
         Assert.Empty(Game.Errors);
     }
 
@@ -110,6 +103,9 @@ public class StoryTests
 
         Assert.True(GameManager.Instance.IsOldManQuestEnabled);
         Assert.Equal(0.3f, GeneralConfig.MusicVolume);
+        Runner.Execute("click Options", TextWriter.Null);
+        Assert.Contains("Content Unlocked!", StandInPlayer.ScreenLines());
+        Assert.DoesNotContain("Unlock", StandInPlayer.ScreenLines());
         Assert.Empty(Game.Errors);
     }
 
@@ -161,7 +157,7 @@ public class StoryTests
         HUDReportScreen.Instance.GetObject("ReportScreen/CloseButton").GetComponent<ReportScreenCloseButton>().SendMessage("OnClick");
         Runner.RunFrames(1);
         Assert.Contains(Shown("Map04StoryIntro080"), StandInPlayer.ScreenLines());
-        Click(HUDGeneral.ReportScreenGameObject, AutoButtonType.CloseReportScreen);
+        Click("ReportScreenUIRoot/ReportScreen/CloseReportScreen");
 
         Assert.Equal(0, GameManager.Instance.NumberOfQueuedDialogs);
         Assert.DoesNotContain(Shown("Map04StoryIntro080"), StandInPlayer.ScreenLines());
@@ -174,6 +170,7 @@ public class StoryTests
     {
         Game.StartToMainMenu();
         StartMap("Map1");
+        StoryTriggerTests.ReadDialogs();
         string taken = null;
         new CinematicDialogScreen(Text.Get("Map01StoryIntro010"))
         {
@@ -206,11 +203,14 @@ public class StoryTests
         StartMap(map, ("Sector04", "Map02StoryPlug"), ("Sector04", "Map06StoryEldrich"), ("Sector04", "Map06StoryMeregan"));
         if (map == "Map1")
         {
+            // Map01's intro read, and the camera back from its zoom with the dashboard
+            StoryTriggerTests.ReadDialogs();
+            Runner.RunFrames(30);
             Sector("GenericSectorCity06").UpdateState(HotspotState.Secured);
             Sector("GenericSectorCity09").UpdateState(HotspotState.Secured);
         }
 
-        Click(HUDGeneral.HUDDashboardGameObject, AutoButtonType.ObjectiveScreenButton);
+        Click("HUDDashboardRoot/ObjectiveScreenButton");
 
         string report = StandInPlayer.ScreenLines().Last();
         Assert.StartsWith(Shown(header), report);
