@@ -2,97 +2,40 @@ using IxveVel.InternalGameCode;
 using IxveVel.Public;
 using UnityEngine;
 using Xunit;
-using Text = IxveVel.Public.Text;
 
 // Events at the end of the turn as RandomEventsManager chooses them (JOBS.md 21) and the debug and cheat keys (25).
 public class EventsAndCheatsTests
 {
     static GameManager GM => GameManager.Instance;
-    static HotspotInternal Sector(string name) => (HotspotInternal)HotspotFinder.Find(name);
-    static List<CharacterStateInternal> People => GM.GetPeopleList().Cast<CharacterStateInternal>().ToList();
-    static string Shown(string textId, params object[] args) => Text.Get(textId, args).Translate();
 
-    static void Run(params string[] lines)
-    {
-        foreach (var l in lines) Runner.Execute(l, TextWriter.Null);
-    }
-
-    // A new game on this map through the menu's map picker (cheat inputs on: C, Shift+E), Normal. With extraSectors,
-    // the map scene holds that many more enemy sectors in a chain from the starting sector.
-    static void StartMap(string map, int extraSectors = 0)
-    {
-        Game.StartToMainMenu();
-        StandInPlayer.LevelLoaded += level => { if (level == map) AddSectors(extraSectors); };
-        Run("key C E LeftShift", "click New Game", "click " + map, "click Normal", "frames 60");
-        Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
-    }
-
-    // Enemy sectors linked in a chain to the starting one, below the runner's, placed as the runner places its sectors.
+    // Puts this many more enemy sectors on the map's scene as it loads, linked in a chain to the starting one, below the
+    // runner's, placed as the runner places its sectors.
     static void AddSectors(int count)
     {
-        GameObject last = UnityEngine.Object.FindObjectsOfType<Hotspot>().Single(h => h.StartingHotspot).gameObject;
-        for (int i = 0; i < count; i++)
+        StandInPlayer.LevelLoaded += level =>
         {
-            GameObject obj = new GameObject("ExtraSector" + i);
-            obj.transform.position = new Vector3(i * 50f, -100f, 0f);
-            obj.AddComponent<SpriteRenderer>();
-            obj.AddComponent<BoxCollider2D>();
-            Sector sector = obj.AddComponent<Sector>();
-            sector.LinkedSectors = new List<GameObject> { last };
-            sector.OriginalSpawn = new List<EnemySpawnInfo>();
-            Hotspot hotspot = obj.AddComponent<Hotspot>();
-            hotspot.LinkedObject = obj;
-            hotspot.InitialState = HotspotState.Enemy;
-            hotspot.TriggerNames = new List<string>();
-            hotspot.SpawnerNames = new List<string>();
-            last = obj;
-        }
-    }
-
-    // Ends the turn with the dashboard's button and runs frames until the next turn's actions. Enemies are taken off
-    // the map first, so that no battle comes in between.
-    static void EndTurn()
-    {
-        int turn = GM.CurrentTurn;
-        GM.VisitAllHotspotsInternal(h => h.EnemiesInSector.Clear(), true);
-        Run("send HUDDashboardRoot/EndOfTurnButton OnClick");
-        for (int i = 0; i < 300 && (GM.CurrentTurn == turn || GM.CurrentTurnPhase != TurnPhase.PlayerActions); i++)
-        {
-            Runner.RunFrames(1);
-        }
-        Assert.Equal(turn + 1, GM.CurrentTurn);
-    }
-
-    // The text of the story dialog on screen, or null.
-    static string Dialog()
-    {
-        Runner.RunFrames(1);
-        DialogScreen dialog = GM.GetStoryDialog();
-        return dialog == null ? null : IxveVel.InternalGameCode.Utils.TextFormatter.Format(dialog.Text.Translate(), dialog.FormattingArguments);
-    }
-
-    // Reads each queued dialog as it shows and goes on with Enter, or its first option where it has several.
-    static List<string> ReadDialogs()
-    {
-        var shown = new List<string>();
-        for (int i = 0; i < 50 && GM.NumberOfQueuedDialogs > 0 && Dialog() != null; i++)
-        {
-            shown.Add(Dialog());
-            DialogOption[] options = GM.GetStoryDialog().Options;
-            Run(options != null && options.Length > 1 ? "click " + options[0].Caption.Translate() : "key Return");
-        }
-        // the screen closes in the frame after the last dialog, and the dashboard shows in the next
-        Runner.RunFrames(2);
-        return shown;
-    }
-
-    static GameObject Token(ICharacterState c) => UnityEngine.Object.FindObjectsOfType<CharacterToken>().First(t => t.Character == c && !t.HasBeenDestroyed).gameObject;
-
-    // Drags a character's token onto a sector, as the player sends one.
-    static void Drag(ICharacterState c, string sector)
-    {
-        StandInPlayer.PointAt(Token(c));
-        Run("frames 10", "mouse 0 down", "point " + sector, "frames 1", "mouse 0 up", "frames 1");
+            if (!level.StartsWith("Map"))
+            {
+                return;
+            }
+            GameObject last = UnityEngine.Object.FindObjectsOfType<Hotspot>().Single(h => h.StartingHotspot).gameObject;
+            for (int i = 0; i < count; i++)
+            {
+                GameObject obj = new GameObject("ExtraSector" + i);
+                obj.transform.position = new Vector3(i * 50f, -100f, 0f);
+                obj.AddComponent<SpriteRenderer>();
+                obj.AddComponent<BoxCollider2D>();
+                Sector sector = obj.AddComponent<Sector>();
+                sector.LinkedSectors = new List<GameObject> { last };
+                sector.OriginalSpawn = new List<EnemySpawnInfo>();
+                Hotspot hotspot = obj.AddComponent<Hotspot>();
+                hotspot.LinkedObject = obj;
+                hotspot.InitialState = HotspotState.Enemy;
+                hotspot.TriggerNames = new List<string>();
+                hotspot.SpawnerNames = new List<string>();
+                last = obj;
+            }
+        };
     }
 
     // The exploration events of this map but one, stored as already played, as the game stores them.
@@ -104,25 +47,28 @@ public class EventsAndCheatsTests
     [Fact]
     public void ASectorSecuredAtTheEndOfTheTurnPlaysALootOrExplorationEventWhoseOptionRuns()
     {
-        StartMap("Map6");
+        Game.StartMap();
         MarkPlayedAllBut(typeof(ExplorationClassmate));
-        CharacterStateInternal scout = People.First();
-        Sector("Sector02").EnemiesInSector.Clear();
-        Drag(scout, "Sector02");
+        CharacterStateInternal scout = Game.People.First();
+        Game.Sector("Sector02").EnemiesInSector.Clear();
+        Game.Drag(scout, "Sector02");
         int items = GM.GetUnequippedItems().Count();
         int people = GM.PeopleCount;
 
-        EndTurn();
+        Game.EndTurn();
 
-        Assert.Equal(HotspotState.Secured, Sector("Sector02").State);
-        string first = Dialog();
-        if (first.StartsWith(Shown("ExplorationClassmate010", "").TrimEnd('.')))
+        Assert.Equal(HotspotState.Secured, Game.Sector("Sector02").State);
+        // the attack over, the scout guards the sector taken, and the next one shows from under the fog
+        Assert.IsType<GarrisonMapTask>(Game.Sector("Sector02").GetTaskForCharacter(scout));
+        Assert.False(Game.Sector("Sector03").IsFoggy);
+        string first = Game.Dialog();
+        if (first.StartsWith(Game.Shown("ExplorationClassmate010", "").TrimEnd('.')))
         {
-            Run("key Return");
-            Assert.Equal(Shown("ExplorationClassmate015"), Dialog());
+            Game.Run("key Return");
+            Assert.Equal(Game.Shown("ExplorationClassmate015"), Game.Dialog());
             int leadership = GM.CurrentLeadershipDisplay;
-            Run("click " + Shown("ExplorationClassmate030"));
-            Assert.Equal(Shown("ExplorationClassmate035"), Dialog());
+            Game.Run("click " + Game.Shown("ExplorationClassmate030"));
+            Assert.Equal(Game.Shown("ExplorationClassmate035"), Game.Dialog());
             Assert.Equal(leadership + ExplorationClassmate.LeadershipGained, GM.CurrentLeadershipDisplay);
             Assert.Equal(people, GM.PeopleCount);
         }
@@ -133,7 +79,7 @@ public class EventsAndCheatsTests
                 .First(i => first.Contains(i.DisplayName.Translate()));
             Assert.True(GameConfig.HasFoundBlueprint(item) || GM.GetUnequippedItems().Count() == items + 1);
         }
-        ReadDialogs();
+        Game.ReadDialogs();
         Assert.Equal(0, GM.NumberOfQueuedDialogs);
         Assert.Empty(Game.Errors);
     }
@@ -141,23 +87,23 @@ public class EventsAndCheatsTests
     [Fact]
     public void OnAMapWithDeusExEventsASuperBreachSpawnsAtTheEndOfEveryFifthTurn()
     {
-        StartMap("Map05", 4);
+        Game.StartMap("Map05", () => AddSectors(4));
         for (int breaches = 1; breaches <= 2; breaches++)
         {
             for (int turn = 1; turn < 5; turn++)
             {
-                EndTurn();
-                Assert.Empty(ReadDialogs());
+                Game.EndTurn();
+                Assert.Empty(Game.ReadDialogs());
             }
             Assert.DoesNotContain(AllMonsters(), m => m.MonsterLogic is SuperBreachMonster);
 
-            EndTurn();
+            Game.EndTurn();
 
-            Assert.Equal(Shown("SuperBreachSpawnText"), Dialog());
+            Assert.Equal(Game.Shown("SuperBreachSpawnText"), Game.Dialog());
             var breach = Assert.Single(AllMonsters(), m => m.MonsterLogic is SuperBreachMonster);
             Assert.Equal(30, breach.CurrentHP);
             Assert.Equal(breaches, (int)GameState.Instance.CurrentMapData.GetData("SB_TIMES_TRIGGERED", 0));
-            ReadDialogs();
+            Game.ReadDialogs();
         }
         Assert.Equal(11, GM.CurrentTurn);
         Assert.Empty(Game.Errors);
@@ -168,23 +114,23 @@ public class EventsAndCheatsTests
     [Fact]
     public void OnAMapWithoutBlueprintsALootEventGivesTheItemWithoutItsBlueprint()
     {
-        StartMap("Map03", 30);
+        Game.StartMap("Map03", () => AddSectors(30));
         var chain = Enumerable.Range(0, 30).Select(i => "ExtraSector" + i).ToList();
         string loot = null;
         for (int next = 0; next < chain.Count && loot == null; next++)
         {
-            Sector(chain[next]).EnemiesInSector.Clear();
-            Drag(People.OrderByDescending(c => c.CurrentHP).First(), chain[next]);
+            Game.Sector(chain[next]).EnemiesInSector.Clear();
+            Game.Drag(Game.People.OrderByDescending(c => c.CurrentHP).First(), chain[next]);
             var items = GM.GetUnequippedItems().ToList();
-            EndTurn();
-            Assert.Equal(HotspotState.Secured, Sector(chain[next]).State);
-            if (Dialog() != null && GM.GetStoryDialog().Text.Ids.StartsWith("ItemEvent"))
+            Game.EndTurn();
+            Assert.Equal(HotspotState.Secured, Game.Sector(chain[next]).State);
+            if (Game.Dialog() != null && GM.GetStoryDialog().Text.Ids.StartsWith("ItemEvent"))
             {
                 loot = GM.GetStoryDialog().Text.Ids;
                 IItemLogic item = Assert.Single(GM.GetUnequippedItems().Except(items)).ItemLogic;
                 Assert.False(GameConfig.HasFoundBlueprint(item));
             }
-            ReadDialogs();
+            Game.ReadDialogs();
         }
         Assert.Contains(loot, new[] { "ItemEvent010", "ItemEvent030" });
         Assert.Empty(Game.Errors);
@@ -193,11 +139,11 @@ public class EventsAndCheatsTests
     [Fact]
     public void ASectorSecuredWithNobodyInItPlaysNoEventAndAMapWithoutDeusExHasNoSuperBreach()
     {
-        StartMap("Map6", 4);
-        Sector("Sector02").UpdateState(HotspotState.Secured);
+        Game.StartMap("Map6", () => AddSectors(4));
+        Game.Sector("Sector02").UpdateState(HotspotState.Secured);
         for (int turn = 1; turn <= 5; turn++)
         {
-            EndTurn();
+            Game.EndTurn();
             Assert.Equal(0, GM.NumberOfQueuedDialogs);
         }
         Assert.DoesNotContain(AllMonsters(), m => m.MonsterLogic is SuperBreachMonster);
@@ -207,15 +153,15 @@ public class EventsAndCheatsTests
     [Fact]
     public void WhenEveryExplorationEventHasBeenPlayedTheyArePlayedAgain()
     {
-        StartMap("Map6");
+        Game.StartMap();
         MarkPlayedAllBut(null);
-        Sector("Sector02").EnemiesInSector.Clear();
-        Drag(People.First(), "Sector02");
+        Game.Sector("Sector02").EnemiesInSector.Clear();
+        Game.Drag(Game.People.First(), "Sector02");
 
-        EndTurn();
+        Game.EndTurn();
 
         var played = (List<string>)GM.GetData("PLAYED_EVENTS_TOKEN", new List<string>());
-        Assert.NotNull(Dialog());
+        Assert.NotNull(Game.Dialog());
         string shown = GM.GetStoryDialog().Text.Ids;
         if (played.Count == 1)
         {
@@ -235,10 +181,10 @@ public class EventsAndCheatsTests
     {
         Game.StartTutorial();
         // a sector that holds no story trigger of the tutorial
-        Sector("Sector 11").UpdateState(HotspotState.Secured);
-        GM.TeleportPerson(People.First(), Sector("Sector 11"));
+        Game.Sector("Sector 11").UpdateState(HotspotState.Secured);
+        GM.TeleportPerson(Game.People.First(), Game.Sector("Sector 11"));
 
-        EndTurn();
+        Game.EndTurn();
 
         Assert.Equal(0, GM.NumberOfQueuedDialogs);
         Assert.Empty(Game.Errors);
@@ -249,12 +195,12 @@ public class EventsAndCheatsTests
     {
         Game.StartTutorial();
         int food = GM.CurrentFoodDisplay;
-        Run("key L", "key V");
+        Game.Run("key L", "key V");
         Assert.Equal(food, GM.CurrentFoodDisplay);
         GeneralConfig.EnableCheats = false;
         try
         {
-            Run("key C E LeftShift", "key L", "key V");
+            Game.Run("key C E LeftShift", "key L", "key V");
             Assert.False(DebugCommands.CheatInputsEnabled);
         }
         finally
@@ -269,7 +215,7 @@ public class EventsAndCheatsTests
     [Fact]
     public void WithCheatInputsOnTheKeysGiveResourcesItemsXPAndTheDebugViewsThenWinOrLose()
     {
-        StartMap("Map6");
+        Game.StartMap();
         var logs = new List<string>();
         Application.logMessageReceived += (text, stack, type) => logs.Add(text);
         try
@@ -277,36 +223,36 @@ public class EventsAndCheatsTests
             Assert.True(DebugCommands.CheatInputsEnabled);
             int food = GM.CurrentFoodDisplay, scraps = GM.CurrentScrapsDisplay, leadership = GM.CurrentLeadershipDisplay;
             int items = GM.GetUnequippedItems().Count();
-            Run("key L", "key I");
+            Game.Run("key L", "key I");
             Assert.Equal((food + 500, scraps + 500, leadership + 500), (GM.CurrentFoodDisplay, GM.CurrentScrapsDisplay, GM.CurrentLeadershipDisplay));
             Assert.Equal(items + 22, GM.GetUnequippedItems().Count());
-            var xp = People.Select(c => c.XP).ToList();
-            Run("key 2", "key 3");
-            Assert.Equal(xp.Select(x => x + 10), People.Select(c => c.XP));
+            var xp = Game.People.Select(c => c.XP).ToList();
+            Game.Run("key 2", "key 3");
+            Assert.Equal(xp.Select(x => x + 10), Game.People.Select(c => c.XP));
             Assert.True(DebugCommands.ThreeTavernsHack);
 
-            Assert.True(Sector("Sector03").IsFoggy);
-            Run("key F");
-            Assert.False(Sector("Sector03").IsFoggy);
-            Run("key T");
-            Assert.Equal("::LabelYes::", Shown("LabelYes"));
-            Run("frames 1", "key T");
-            Assert.Equal("***", Shown("LabelYes"));
-            Run("frames 1", "key T", "key Y");
-            Assert.Equal("Yes", Shown("LabelYes"));
+            Assert.True(Game.Sector("Sector03").IsFoggy);
+            Game.Run("key F");
+            Assert.False(Game.Sector("Sector03").IsFoggy);
+            Game.Run("key T");
+            Assert.Equal("::LabelYes::", Game.Shown("LabelYes"));
+            Game.Run("frames 1", "key T");
+            Assert.Equal("***", Game.Shown("LabelYes"));
+            Game.Run("frames 1", "key T", "key Y");
+            Assert.Equal("Yes", Game.Shown("LabelYes"));
             Assert.Contains(logs, l => l.Contains("Loading 'English' language"));
-            Run("key B");
+            Game.Run("key B");
             Assert.True(NGUIBattleScreen.Instance.IsUIOpened);
-            Run("frames 1", "key B", "key H");
+            Game.Run("frames 1", "key B", "key H");
             Assert.False(NGUIBattleScreen.Instance.IsUIOpened);
             Assert.True(DebugCommands.HideHUD);
             Assert.False(CameraControls.UIStaticZoomCamera.enabled);
-            Run("frames 1", "key H", "key V");
+            Game.Run("frames 1", "key H", "key V");
             Assert.False(DebugCommands.HideHUD);
-            Assert.Equal(Shown("Map06StoryEnding010"), Dialog());
+            Assert.Equal(Game.Shown("Map06StoryEnding010"), Game.Dialog());
 
             Game.StartTutorial();
-            Run("key C E LeftShift", "key K", "frames 5");
+            Game.Run("key C E LeftShift", "key K", "frames 5");
             Assert.True(NGUIVictoryScreen.Instance.IsDefeated);
             Assert.Empty(Game.Errors);
         }

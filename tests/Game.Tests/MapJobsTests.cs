@@ -3,93 +3,45 @@ using IxveVel.Public;
 using UnityEngine;
 using Xunit;
 
-// Jobs on the map (JOBS.md 12, 13, 15-19, 26), started as the menu starts a new game on the runner's placeholder map.
+// Jobs on the map (JOBS.md 12, 13, 15-19, 26), started as the menu starts a new game on the runner's placeholder map
+// (Game.StartMap's Map6: nine characters in Sector01, next to the enemies of Sector02).
 public class MapJobsTests
 {
-    // New game through the main menu as a player starts one on another map: cheats on (C, Shift+E), New Game, the
-    // map picker's Map6, Normal. Map6 starts with nine characters in Sector01, next to the enemies of Sector02.
-    static void StartMap()
-    {
-        Game.StartToMainMenu();
-        Run("key C E LeftShift", "click New Game", "click Map6", "click Normal", "frames 60");
-        Assert.Equal(MapLevels.Level06, GameManager.Instance.CurrentMapLevel);
-    }
-
-    static string Run(params string[] lines)
-    {
-        var w = new StringWriter();
-        foreach (var l in lines) Runner.Execute(l, w);
-        return w.ToString();
-    }
-
-    static HotspotInternal Hotspot(string sector) => GameObject.Find(sector).GetComponent<HotspotInternal>();
-    static List<CharacterStateInternal> People => GameManager.Instance.GetPeopleList().Cast<CharacterStateInternal>().ToList();
     static List<CharacterStateInternal> Selected => CharacterTokenSelector.Instance.GetSelectedCharacters().ToList();
-    static GameObject Token(ICharacterState c) => UnityEngine.Object.FindObjectsOfType<CharacterToken>().First(t => t.Character == c && !t.HasBeenDestroyed).gameObject;
-
-    static string Click(GameObject go, string keys = "")
-    {
-        StandInPlayer.PointAt(go);
-        return Run("frames 10", "mouse 0 click " + keys);
-    }
-
-    static void Drag(GameObject from, string toPath)
-    {
-        StandInPlayer.PointAt(from);
-        Run("frames 10", "mouse 0 down", "point " + toPath, "frames 1", "mouse 0 up", "frames 1");
-    }
 
     static List<CharacterStateInternal> Box(Vector3 from, Vector3 to)
     {
         var a = new GameObject("BoxCornerA"); a.transform.position = from;
         var b = new GameObject("BoxCornerB"); b.transform.position = to;
-        Run("point BoxCornerA", "frames 1", "mouse 0 down", "point BoxCornerB", "frames 1", "mouse 0 up", "frames 1");
+        Game.Run("point BoxCornerA", "frames 1", "mouse 0 down", "point BoxCornerB", "frames 1", "mouse 0 up", "frames 1");
         return Selected;
     }
 
     [Fact]
     public void SelectWithClickShiftCtrlAndBoxThenMoveGivesTheDefaultTask()
     {
-        StartMap();
-        var p = People;
-        Click(Token(p[0]));
+        Game.StartMap();
+        var p = Game.People;
+        Game.Click(Game.Token(p[0]));
         Assert.Equal(new[] { p[0] }, Selected);
-        Click(Token(p[1]), "LeftShift");
+        Game.Click(Game.Token(p[1]), "LeftShift");
         Assert.Equal(new[] { p[0], p[1] }.ToHashSet(), Selected.ToHashSet());
-        Click(Token(p[0]), "LeftControl");
+        Game.Click(Game.Token(p[0]), "LeftControl");
         Assert.Equal(new[] { p[1] }, Selected);
-        Drag(Token(p[1]), "Sector02");
+        Game.Drag(p[1], "Sector02");
         Assert.Equal("Sector02", ((HotspotInternal)p[1].GetLocation()).name);
-        Assert.IsType<AttackMapTask>(Hotspot("Sector02").GetTaskForCharacter(p[1]));
+        Assert.IsType<AttackMapTask>(Game.Sector("Sector02").GetTaskForCharacter(p[1]));
 
         // a box from left of Sector01 to its centre selects the tokens on its left half; they all go to Sector02
         var boxed = Box(new Vector3(-15, 5), new Vector3(0, -5));
         Assert.InRange(boxed.Count, 2, 6);
-        Drag(Token(boxed[0]), "Sector02");
-        Assert.All(boxed, c => Assert.IsType<AttackMapTask>(Hotspot("Sector02").GetTaskForCharacter(c)));
+        Game.Drag(boxed[0], "Sector02");
+        Assert.All(boxed, c => Assert.IsType<AttackMapTask>(Game.Sector("Sector02").GetTaskForCharacter(c)));
 
-        Click(Token(p[1]));
-        Drag(Token(p[1]), "Sector01");
-        Assert.IsType<GarrisonMapTask>(Hotspot("Sector01").GetTaskForCharacter(p[1]));
+        Game.Click(Game.Token(p[1]));
+        Game.Drag(p[1], "Sector01");
+        Assert.IsType<GarrisonMapTask>(Game.Sector("Sector01").GetTaskForCharacter(p[1]));
         Assert.Empty(Game.Errors);
-    }
-
-    // Selects the characters (click, then Shift-click), drops them back on their sector, and clicks the task in the wheel.
-    static void AssignThroughTheWheel(Type taskType, params CharacterStateInternal[] people)
-    {
-        Click(Token(people[0]));
-        foreach (var c in people.Skip(1)) Click(Token(c), "LeftShift");
-        var hotspot = (HotspotInternal)people[0].GetLocation();
-        var tasks = hotspot.GetAvailableTasks(people.Cast<ICharacterState>().ToList()).ToList();
-        // dropped on their own sector, away from the tokens
-        var spot = new GameObject("DropSpot");
-        spot.transform.position = hotspot.transform.position + new Vector3(0, 15);
-        Drag(Token(people[0]), "DropSpot");
-        UnityEngine.Object.Destroy(spot);
-        Assert.Equal(tasks.Count, UnityEngine.Object.FindObjectsOfType<AvailableActionsPopup.TaskWheelAction>().Length);
-        // the wheel's entries, clones of one prefab, in the order of the tasks
-        Run("point AssignationBar(Clone)/TaskAssignationToken(Clone)#" + (tasks.FindIndex(t => t.GetType() == taskType) + 1), "mouse 0 click");
-        Runner.RunFrames(1);
     }
 
     // Ends the turn with Enter, plays the battles that come (Attack until the end, then Close) and closes the
@@ -105,7 +57,7 @@ public class MapJobsTests
         Runner.Execute("key Return", w);
         for (int i = 0; i < 1000 && !(GameManager.Instance.CurrentTurn > turn && GameManager.Instance.CurrentTurnPhase == TurnPhase.PlayerActions && !HUDGeneral.IsModalWindowOpened); i++)
         {
-            var battle = Battle?.GetOngoingBattle();
+            var battle = Game.Battle?.GetOngoingBattle();
             if (battle != null && battle != seen)
             {
                 _battles++;
@@ -129,11 +81,11 @@ public class MapJobsTests
     [Fact]
     public void FortifyThroughTheWheelAddsWallHPAtUpkeep()
     {
-        StartMap();
-        var mechanics = People.Where(c => c.Stats.Mechanics > 0).ToArray();
-        var sector = Hotspot("Sector01");
+        Game.StartMap();
+        var mechanics = Game.People.Where(c => c.Stats.Mechanics > 0).ToArray();
+        var sector = Game.Sector("Sector01");
         sector.CurrentSectorHP = 0;
-        AssignThroughTheWheel(typeof(FortifyMapTask), mechanics);
+        Game.ThroughTheWheel(typeof(FortifyMapTask), mechanics);
         Assert.All(mechanics, c => Assert.IsType<FortifyMapTask>(sector.GetTaskForCharacter(c)));
         int xp = mechanics[0].XP;
         FinishTurn();
@@ -145,14 +97,14 @@ public class MapJobsTests
     [Fact]
     public void GarrisonThroughTheWheelDefendsTheSectorWhenEnemiesAttack()
     {
-        StartMap();
-        var leoric = People.First(c => c.CharacterLogic is LeoricCharacter);
-        var sector = Hotspot("Sector01");
-        AssignThroughTheWheel(typeof(FortifyMapTask), leoric);
-        AssignThroughTheWheel(typeof(GarrisonMapTask), leoric);
+        Game.StartMap();
+        var leoric = Game.People.First(c => c.CharacterLogic is LeoricCharacter);
+        var sector = Game.Sector("Sector01");
+        Game.ThroughTheWheel(typeof(FortifyMapTask), leoric);
+        Game.ThroughTheWheel(typeof(GarrisonMapTask), leoric);
         Assert.IsType<GarrisonMapTask>(sector.GetTaskForCharacter(leoric));
-        EndTurnToBattle();
-        var battle = Battle.GetOngoingBattle();
+        Game.EndTurnToBattle();
+        var battle = Game.Battle.GetOngoingBattle();
         Assert.Equal(BattleType.Defense, battle.InternalState.BattleType);
         Assert.Contains(leoric, battle.InternalState.Allies);
         Assert.Empty(Game.Errors);
@@ -161,11 +113,11 @@ public class MapJobsTests
     [Fact]
     public void FlashFortifyRaisesWallsAndRallyAtOnceAndCosts20ScrapsAtUpkeep()
     {
-        StartMap();
-        var medic = People.First(c => c.CharacterLogic is MicahCharacter);
-        var sector = Hotspot("Sector01");
+        Game.StartMap();
+        var medic = Game.People.First(c => c.CharacterLogic is MicahCharacter);
+        var sector = Game.Sector("Sector01");
         int scraps = GameManager.Instance.CurrentScrapsDisplay;
-        AssignThroughTheWheel(typeof(FlashFortifyMapTask), medic);
+        Game.ThroughTheWheel(typeof(FlashFortifyMapTask), medic);
         Assert.Equal(sector.MaxSectorHP, sector.CurrentSectorHP);
         Assert.Equal(Math.Min(2 * medic.Stats.Medicine, sector.LinkedSector.SectorStatResourcesMaxValue), sector.ResourcesGenerationCurrentValue);
         Assert.Equal(scraps - 20, GameManager.Instance.CurrentScrapsDisplay);
@@ -179,10 +131,10 @@ public class MapJobsTests
     [Fact]
     public void BombardmentCosts15ScrapsAndKeepsTheNextEnemySectorFromAttacking()
     {
-        StartMap();
-        var leoric = People.First(c => c.CharacterLogic is LeoricCharacter);
+        Game.StartMap();
+        var leoric = Game.People.First(c => c.CharacterLogic is LeoricCharacter);
         int scraps = GameManager.Instance.CurrentScrapsDisplay;
-        AssignThroughTheWheel(typeof(BombardmentMapTask), leoric);
+        Game.ThroughTheWheel(typeof(BombardmentMapTask), leoric);
         Assert.Equal(scraps - 15, GameManager.Instance.CurrentScrapsDisplay);
         int generated = GameManager.Instance.ScrapsGenerated;
         FinishTurn();
@@ -195,11 +147,11 @@ public class MapJobsTests
     [Fact]
     public void RallyAddsTheLeadersPointsToTheSectorsRallyAtUpkeep()
     {
-        StartMap();
-        var leader = People.First(c => c.CharacterLogic is CecaeliaCharacter);
-        var sector = Hotspot("Sector01");
+        Game.StartMap();
+        var leader = Game.People.First(c => c.CharacterLogic is CecaeliaCharacter);
+        var sector = Game.Sector("Sector01");
         sector.ResourcesGenerationCurrentValue = 0;
-        AssignThroughTheWheel(typeof(GainSectorWithLeadershipMapTask), leader);
+        Game.ThroughTheWheel(typeof(GainSectorWithLeadershipMapTask), leader);
         FinishTurn();
         Assert.Equal(Math.Min(leader.Stats.Leadership, sector.LinkedSector.SectorStatResourcesMaxValue), sector.ResourcesGenerationCurrentValue);
         Assert.Empty(Game.Errors);
@@ -208,14 +160,14 @@ public class MapJobsTests
     [Fact]
     public void MilitiaInAnEnemySectorSpends20LeadershipAndWoundsTheEnemies()
     {
-        StartMap();
-        var leader = People.First(c => c.CharacterLogic is CecaeliaCharacter);
-        Click(Token(leader));
-        Drag(Token(leader), "Sector02");
-        var enemySector = Hotspot("Sector02");
+        Game.StartMap();
+        var leader = Game.People.First(c => c.CharacterLogic is CecaeliaCharacter);
+        Game.Click(Game.Token(leader));
+        Game.Drag(leader, "Sector02");
+        var enemySector = Game.Sector("Sector02");
         int leadership = GameManager.Instance.CurrentLeadershipDisplay;
         int hp = enemySector.EnemiesInSector.GetUnrolledEnemyList().Sum(m => m.CurrentHP);
-        AssignThroughTheWheel(typeof(MilitiaMapTask), leader);
+        Game.ThroughTheWheel(typeof(MilitiaMapTask), leader);
         Assert.Equal(leadership - 20, GameManager.Instance.CurrentLeadershipDisplay);
         FinishTurn();
         Assert.True(enemySector.EnemiesInSector.GetUnrolledEnemyList().Sum(m => m.CurrentHP) < hp);
@@ -226,12 +178,12 @@ public class MapJobsTests
     [Fact]
     public void MedicSpendsFoodToHealTheWoundedAtUpkeep()
     {
-        StartMap();
-        var medic = People.First(c => c.CharacterLogic is MicahCharacter);
-        var wounded = People.First(c => c.CharacterLogic is LeoricCharacter);
+        Game.StartMap();
+        var medic = Game.People.First(c => c.CharacterLogic is MicahCharacter);
+        var wounded = Game.People.First(c => c.CharacterLogic is LeoricCharacter);
         wounded.ModifyHPs(-5);
         int food = GameManager.Instance.CurrentFoodDisplay;
-        AssignThroughTheWheel(typeof(MedicMapTask), medic);
+        Game.ThroughTheWheel(typeof(MedicMapTask), medic);
         Assert.Equal(food - 5, GameManager.Instance.CurrentFoodDisplay);
         FinishTurn();
         Assert.Equal(wounded.Stats.Combat, wounded.CurrentHP);
@@ -241,37 +193,37 @@ public class MapJobsTests
     [Fact]
     public void RecruitInTheSecuredTavernSpendsLeadershipAndPlacesTheNewCharacter()
     {
-        StartMap();
-        int people = People.Count;
+        Game.StartMap();
+        int people = Game.People.Count;
         int leadership = GameManager.Instance.CurrentLeadershipDisplay;
-        Run("point Sector01/Tavern", "frames 2", "mouse 0 click", "frames 2");
+        Game.Run("point Sector01/Tavern", "frames 2", "mouse 0 click", "frames 2");
         Assert.True(NGUIRecruitScreen.Instance.IsUIOpened);
-        Run("send \"UIRootRecruitementScreen/ClipPanel/ClassSelection/Mechanic\" OnClick");
-        Run("send \"UIRootRecruitementScreen/ClipPanel/LevelSelection/Level1\" OnClick");
+        Game.Run("send \"UIRootRecruitementScreen/ClipPanel/ClassSelection/Mechanic\" OnClick");
+        Game.Run("send \"UIRootRecruitementScreen/ClipPanel/LevelSelection/Level1\" OnClick");
         int cost = GameObject.Find("UIRootRecruitementScreen/ClipPanel/ConfirmButton/RecruitButton").GetComponent<OnConfirmRecruitCharacter>().LeadershipCost;
-        string report = Run("send \"UIRootRecruitementScreen/ClipPanel/ConfirmButton/RecruitButton\" OnClick", "frames 5", "screen");
+        string report = Game.Run("send \"UIRootRecruitementScreen/ClipPanel/ConfirmButton/RecruitButton\" OnClick", "frames 5", "screen");
         Assert.Contains(Text.Get("RecruitTaskSuccess").Translate(), report);
         Assert.False(NGUIRecruitScreen.Instance.IsUIOpened);
-        Assert.Equal(people + 1, People.Count);
-        var recruit = People.Last();
+        Assert.Equal(people + 1, Game.People.Count);
+        var recruit = Game.People.Last();
         Assert.Equal(GenericCharacterArchetype.Mechanic, recruit.CharacterInfo.Archetype);
         Assert.Equal("Sector01", ((HotspotInternal)recruit.GetLocation()).name);
         Assert.Equal(leadership - cost, GameManager.Instance.CurrentLeadershipDisplay);
-        Run("key Return", "frames 2");
+        Game.Run("key Return", "frames 2");
         Assert.Empty(Game.Errors);
     }
 
     [Fact]
     public void WithoutEnoughLeadershipTheRecruitButtonIsDisabledAndAClickRecruitsNoOne()
     {
-        StartMap();
+        Game.StartMap();
         GameManager.Instance.ModifyCurrentLeadership(10 - GameManager.Instance.CurrentLeadershipDisplay);
-        int people = People.Count;
-        Run("point Sector01/Tavern", "frames 2", "mouse 0 click", "frames 2");
+        int people = Game.People.Count;
+        Game.Run("point Sector01/Tavern", "frames 2", "mouse 0 click", "frames 2");
         Assert.False(GameObject.Find("UIRootRecruitementScreen/ClipPanel/ConfirmButton/RecruitButton").GetComponent<UIButton>().isEnabled);
-        Run("point UIRootRecruitementScreen/ClipPanel/ConfirmButton/RecruitButton", "mouse 0 click", "frames 2");
+        Game.Run("point UIRootRecruitementScreen/ClipPanel/ConfirmButton/RecruitButton", "mouse 0 click", "frames 2");
         Assert.True(NGUIRecruitScreen.Instance.IsUIOpened);
-        Assert.Equal(people, People.Count);
+        Assert.Equal(people, Game.People.Count);
         Assert.Equal(10, GameManager.Instance.CurrentLeadershipDisplay);
         Assert.Empty(Game.Errors);
     }
@@ -279,11 +231,11 @@ public class MapJobsTests
     [Fact]
     public void WithoutEnoughScrapsTheBombardmentIsGreyedInTheWheelAndAClickAssignsNothing()
     {
-        StartMap();
+        Game.StartMap();
         GameManager.Instance.ModifyCurrentScraps(10 - GameManager.Instance.CurrentScrapsDisplay);
-        var leoric = People.First(c => c.CharacterLogic is LeoricCharacter);
-        AssignThroughTheWheel(typeof(BombardmentMapTask), leoric);
-        Assert.IsType<GarrisonMapTask>(Hotspot("Sector01").GetTaskForCharacter(leoric));
+        var leoric = Game.People.First(c => c.CharacterLogic is LeoricCharacter);
+        Game.ThroughTheWheel(typeof(BombardmentMapTask), leoric);
+        Assert.IsType<GarrisonMapTask>(Game.Sector("Sector01").GetTaskForCharacter(leoric));
         Assert.Equal(10, GameManager.Instance.CurrentScrapsDisplay);
         Assert.Empty(Game.Errors);
     }
@@ -291,27 +243,21 @@ public class MapJobsTests
     static WorkshopScreenItemsListButton CraftItem(Type item) =>
         UnityEngine.Object.FindObjectsOfType<WorkshopScreenItemsListButton>().First(b => b.Item != null && b.Item.ItemLogic.GetType() == item);
 
-    static void ClickOn(Component c)
-    {
-        StandInPlayer.PointAt(c.gameObject);
-        Run("mouse 0 click");
-    }
-
     // The workshop opens as the crafting task is first given, then by a click on it; the item slot lists the items
     [Fact]
     public void WorkshopCraftsTheChosenItemAtUpkeepAfterASwitch()
     {
-        StartMap();
-        var leoric = People.First(c => c.CharacterLogic is LeoricCharacter);
+        Game.StartMap();
+        var leoric = Game.People.First(c => c.CharacterLogic is LeoricCharacter);
         var workshop = (Workshop)GameObject.Find("Sector01/Workshop").GetComponent<HotspotInternal>().SpecialBuilding;
         int scraps = GameManager.Instance.CurrentScrapsDisplay;
-        AssignThroughTheWheel(typeof(CraftingMapTask), leoric);
+        Game.ThroughTheWheel(typeof(CraftingMapTask), leoric);
         Assert.True(NGUICraftingScreen.Instance.IsUIOpened);
-        Run("send \"UIRootCraftingScreen/ClipPanel/ItemSlot\" OnClick");
-        ClickOn(CraftItem(typeof(ChainShirt)));
+        Game.Run("send \"UIRootCraftingScreen/ClipPanel/ItemSlot\" OnClick");
+        Game.Click(CraftItem(typeof(ChainShirt)).gameObject);
         Assert.IsType<ChainShirt>(workshop.ItemBeingCrafted);
         Assert.Equal(scraps - 40, GameManager.Instance.CurrentScrapsDisplay);
-        Run("send \"UIRootCraftingScreen/ClipPanel/CloseButton\" OnClick");
+        Game.Run("send \"UIRootCraftingScreen/ClipPanel/CloseButton\" OnClick");
         Assert.False(NGUICraftingScreen.Instance.IsUIOpened);
 
         int generated = GameManager.Instance.ScrapsGenerated;
@@ -319,17 +265,17 @@ public class MapJobsTests
         Assert.Equal(leoric.Stats.Mechanics, workshop.CraftingProgress);
 
         // switching to another item asks first, then gives the first one's scraps back
-        Run("point Sector01/Workshop", "frames 2", "mouse 0 click");
+        Game.Run("point Sector01/Workshop", "frames 2", "mouse 0 click");
         Assert.True(NGUICraftingScreen.Instance.IsUIOpened);
-        Run("send \"UIRootCraftingScreen/ClipPanel/ItemSlot\" OnClick");
-        ClickOn(CraftItem(typeof(BigWrench)));
+        Game.Run("send \"UIRootCraftingScreen/ClipPanel/ItemSlot\" OnClick");
+        Game.Click(CraftItem(typeof(BigWrench)).gameObject);
         Assert.True(NGUICraftingScreen.Instance.ModalPanel.activeSelf);
         Assert.IsType<ChainShirt>(workshop.ItemBeingCrafted);
-        Run("frames 1", "send \"UIRootCraftingScreen/ClipPanel/Panel/ButtonYes\" OnClick");
+        Game.Run("frames 1", "send \"UIRootCraftingScreen/ClipPanel/Panel/ButtonYes\" OnClick");
         Assert.IsType<BigWrench>(workshop.ItemBeingCrafted);
         Assert.Equal(0, workshop.CraftingProgress);
         Assert.Equal(scraps + generated - 15, GameManager.Instance.CurrentScrapsDisplay);
-        Run("send \"UIRootCraftingScreen/ClipPanel/CloseButton\" OnClick");
+        Game.Run("send \"UIRootCraftingScreen/ClipPanel/CloseButton\" OnClick");
 
         string turn = FinishTurn();
         Assert.Contains(GameManager.Instance.GetUnequippedItems(), i => i.ItemLogic is BigWrench);
@@ -344,11 +290,11 @@ public class MapJobsTests
     [Fact]
     public void TheCharacterScreenShowsStatsAndSkillsAndEquipsAndUnequipsAnItem()
     {
-        StartMap();
-        var leoric = People.First(c => c.CharacterLogic is LeoricCharacter);
+        Game.StartMap();
+        var leoric = Game.People.First(c => c.CharacterLogic is LeoricCharacter);
         GameManager.Instance.CreateItemAndAddItemToGlobalInventory(new CombatKnife());
-        StandInPlayer.PointAt(Token(leoric));
-        string screen = Run("frames 10", "mouse 1 click", "frames 2", "screen");
+        StandInPlayer.PointAt(Game.Token(leoric));
+        string screen = Game.Run("frames 10", "mouse 1 click", "frames 2", "screen");
         Assert.True(NGUICharacterScreen.Instance.IsUIOpened);
         Assert.Contains("| " + leoric.CharacterInfo.FullName.Translate(), screen);
         Assert.Contains("| " + leoric.Stats.Mechanics, screen);
@@ -357,17 +303,17 @@ public class MapJobsTests
             skills.Find("Skill1").GetComponent<CharacterScreenSkillButton>().TooltipText);
         Assert.False(skills.Find("Skill6").gameObject.activeSelf);
 
-        Run("send \"UIRootCharacterScreen/ClipPanel/ItemsPanel/slot 1\" OnClick");
-        ClickOn(EquipListEntry(b => b.Item != null && b.Item.ItemLogic is CombatKnife));
+        Game.Run("send \"UIRootCharacterScreen/ClipPanel/ItemsPanel/slot 1\" OnClick");
+        Game.Click(EquipListEntry(b => b.Item != null && b.Item.ItemLogic is CombatKnife).gameObject);
         Assert.IsType<CombatKnife>(((IItemState)leoric.GetCombatItem()).ItemLogic);
         Assert.Empty(GameManager.Instance.GetUnequippedItems());
 
-        Run("send \"UIRootCharacterScreen/ClipPanel/ItemsPanel/slot 1\" OnClick");
-        ClickOn(EquipListEntry(b => b.Item == null));
+        Game.Run("send \"UIRootCharacterScreen/ClipPanel/ItemsPanel/slot 1\" OnClick");
+        Game.Click(EquipListEntry(b => b.Item == null).gameObject);
         Assert.Null(leoric.GetCombatItem());
         Assert.Single(GameManager.Instance.GetUnequippedItems());
 
-        Run("send \"UIRootCharacterScreen/ClipPanel/CloseButton\" OnClick", "frames 2");
+        Game.Run("send \"UIRootCharacterScreen/ClipPanel/CloseButton\" OnClick", "frames 2");
         Assert.False(NGUICharacterScreen.Instance.IsUIOpened);
         Assert.Empty(Game.Errors);
     }
@@ -377,33 +323,36 @@ public class MapJobsTests
     [Fact]
     public void TheDashboardOpensTheItemsListAndTheCharactersList()
     {
-        StartMap();
+        Game.StartMap();
         GameManager.Instance.CreateItemAndAddItemToGlobalInventory(new CombatKnife());
-        Run("point HUDDashboardRoot/ItemsListButton", "mouse 0 click");
-        string screen = Run("point \"HUDDashboardRoot/ItemList/Scroll Panel/Scroll View/Grid/UITexture\"", "frames 1", "screen");
+        Game.Run("point HUDDashboardRoot/ItemsListButton", "mouse 0 click");
+        string screen = Game.Run("point \"HUDDashboardRoot/ItemList/Scroll Panel/Scroll View/Grid/UITexture\"", "frames 1", "screen");
         Assert.Contains("| Tooltip: " + new CombatKnife().DisplayName.Translate(), screen);
-        Run("point HUDDashboardRoot/ItemsListButton", "mouse 0 click");
+        Game.Run("point HUDDashboardRoot/ItemsListButton", "mouse 0 click");
         Assert.False(NGUIHUDDashboard.Instance.IsItemsListOpened());
 
-        screen = Run("point HUDDashboardRoot/CharactersListButton", "mouse 0 click", "screen");
-        Assert.All(People, c => Assert.Contains("| " + c.CharacterInfo.FullName.Translate(), screen));
+        screen = Game.Run("point HUDDashboardRoot/CharactersListButton", "mouse 0 click", "screen");
+        Assert.All(Game.People, c => Assert.Contains("| " + c.CharacterInfo.FullName.Translate(), screen));
         Assert.Empty(Game.Errors);
     }
 
-    // A level 1 mechanic (as a story trigger adds one) one XP short of level 2 fortifies: the upkeep's XP levels
-    // him up, the report says so with the new skill, and crafting is among his skills
+    // A level 1 mechanic (as a story trigger adds one) one XP short of level 2 fortifies: the bare walls gain his
+    // mechanics points alone, the upkeep's XP levels him up, the report says so with the new skill, and crafting is
+    // among his skills
     [Fact]
     public void XPAtUpkeepLevelsUpWithItsReportAndTheNewSkill()
     {
-        StartMap();
+        Game.StartMap();
         var mechanic = (CharacterStateInternal)GameManager.Instance.CreateCharacter(new GenericCharacter(GenericCharacterArchetype.Mechanic));
-        GameManager.Instance.AddPerson(mechanic, Hotspot("Sector01"), 1);
+        GameManager.Instance.AddPerson(mechanic, Game.Sector("Sector01"), 1);
         Runner.RunFrames(2);
         mechanic.GainXP(mechanic.XPNeededForNextLevel - 1);
         Assert.Equal(1, mechanic.CharacterLevel);
         Assert.DoesNotContain(mechanic.GetAvailableTasksForCharacter(false), t => t is CraftingMapTask);
-        AssignThroughTheWheel(typeof(FortifyMapTask), mechanic);
+        Game.ThroughTheWheel(typeof(FortifyMapTask), mechanic);
+        int walls = mechanic.Stats.Mechanics * GameConfig.NumberOfWallHPPerMechanicPoint;
         string turn = FinishTurn();
+        Assert.Equal(walls, Game.Sector("Sector01").CurrentSectorHP);
         Assert.Equal(2, mechanic.CharacterLevel);
         Assert.Contains(Text.Get("UnlockedNewTask").Translate(), turn);
         Assert.Contains(mechanic.GetAvailableTasksForCharacter(false), t => t is CraftingMapTask);
@@ -415,65 +364,54 @@ public class MapJobsTests
     [Fact]
     public void TheLifeShieldsAndTheSectorOverviewShowTheSectorsValues()
     {
-        StartMap();
-        var medic = People.First(c => c.CharacterLogic is MicahCharacter);
-        AssignThroughTheWheel(typeof(FlashFortifyMapTask), medic);
-        var home = Hotspot("Sector01");
+        Game.StartMap();
+        var medic = Game.People.First(c => c.CharacterLogic is MicahCharacter);
+        Game.ThroughTheWheel(typeof(FlashFortifyMapTask), medic);
+        var home = Game.Sector("Sector01");
         Transform shield = GameObject.Find("AlliesShield_Sector01").transform;
         Assert.Equal($"{home.CurrentSectorHP}/{home.MaxSectorHP}", shield.Find("Panel/Sector_info/Fortify_progress/Label").GetComponent<UILabel>().text);
         Assert.Equal(StatUtils.GetCombinedHP(FloorManager.GetPeopleDefendingOrAttackingSector(home)).ToString(), shield.Find("Panel/Label").GetComponent<UILabel>().text);
-        Assert.Equal(Hotspot("Sector02").EnemiesInSector.GetTotalStrengthForAllBattleTypes().ToString(),
+        Assert.Equal(Game.Sector("Sector02").EnemiesInSector.GetTotalStrengthForAllBattleTypes().ToString(),
             GameObject.Find("EnemiesShield_Sector02/Panel/Label").GetComponent<UILabel>().text);
         Assert.Equal("??", GameObject.Find("EnemiesShield_Sector03/Panel/Label").GetComponent<UILabel>().text);
 
         GameObject arrow = shield.Find("Panel/Arrow Up").gameObject;
         GameObject overview = shield.Find("Panel/SmallOverview").gameObject;
         Assert.False(overview.activeSelf);
-        Run("point \"AlliesShield_Sector01/Panel/Arrow Up\"", "mouse 0 click", "frames 2");
+        Game.Run("point \"AlliesShield_Sector01/Panel/Arrow Up\"", "mouse 0 click", "frames 2");
         Assert.True(overview.activeSelf);
         Assert.Equal($"{home.CurrentSectorHP}/{home.MaxSectorHP}", overview.transform.Find("Fortify_progress/Label").GetComponent<UILabel>().text);
         Assert.Equal($"{home.LinkedSector.SectorStatCurrentFood}/{home.LinkedSector.SectorStatMaxFood}", overview.transform.Find("Resources/FoodResources").GetComponent<UILabel>().text);
-        Run("point \"AlliesShield_Sector01/Panel/SmallOverview/CloseButton\"", "mouse 0 click");
+        Game.Run("point \"AlliesShield_Sector01/Panel/SmallOverview/CloseButton\"", "mouse 0 click");
         Assert.False(overview.activeSelf);
         Assert.True(arrow.activeSelf);
         Assert.Empty(Game.Errors);
     }
 
-    // Ends the turn with Enter and runs frames until the battle screen opens or the next turn starts.
-    static void EndTurnToBattle()
-    {
-        int turn = GameManager.Instance.CurrentTurn;
-        Run("key Return");
-        for (int i = 0; i < 300 && GameManager.Instance.CurrentTurn == turn && Battle == null; i++) Runner.RunFrames(1);
-        Runner.RunFrames(2);
-    }
-
-    static HUDBattleScreen Battle => HUDGeneral.RootGameObject.GetComponent<HUDBattleScreen>();
-
     [Fact]
     public void AnAttackOpensTheBattleScreenAndAWinSecuresTheSector()
     {
-        StartMap();
-        var fighters = People.Where(c => c.Stats.Combat >= 38).ToArray();
-        Click(Token(fighters[0]));
-        foreach (var c in fighters.Skip(1)) Click(Token(c), "LeftShift");
-        Drag(Token(fighters[0]), "Sector02");
-        AssignThroughTheWheel(typeof(AttackMapTask), fighters);
+        Game.StartMap();
+        var fighters = Game.People.Where(c => c.Stats.Combat >= 38).ToArray();
+        Game.Click(Game.Token(fighters[0]));
+        foreach (var c in fighters.Skip(1)) Game.Click(Game.Token(c), "LeftShift");
+        Game.Drag(fighters[0], "Sector02");
+        Game.ThroughTheWheel(typeof(AttackMapTask), fighters);
         int leadership = GameManager.Instance.CurrentLeadershipDisplay;
         int xp = fighters[0].XP;
-        EndTurnToBattle();
-        Assert.NotNull(Battle);
-        var battle = Battle.GetOngoingBattle();
+        Game.EndTurnToBattle();
+        Assert.NotNull(Game.Battle);
+        var battle = Game.Battle.GetOngoingBattle();
         Assert.Equal(BattleType.Attack, battle.InternalState.BattleType);
         for (int i = 0; i < 20 && !battle.HasEnded(); i++)
         {
-            Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
+            Game.Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
         }
         Assert.Equal(BattleOutcome.Won, battle.InternalState.FinalOutcome);
         Assert.Equal(leadership + 2, GameManager.Instance.CurrentLeadershipDisplay);
-        Run("send \"BattleScreen UI Root/Panel/WINBorder/CloseButton\" OnClick", "frames 200");
-        Assert.Null(Battle);
-        Assert.Equal(HotspotState.Secured, Hotspot("Sector02").State);
+        Game.Run("send \"BattleScreen UI Root/Panel/WINBorder/CloseButton\" OnClick", "frames 200");
+        Assert.Null(Game.Battle);
+        Assert.Equal(HotspotState.Secured, Game.Sector("Sector02").State);
         Assert.True(fighters[0].XP > xp);
         Assert.Empty(Game.Errors);
     }
@@ -483,47 +421,47 @@ public class MapJobsTests
     [Fact]
     public void WithdrawingFromADefenceAfterTheFirstRoundLosesTheSector()
     {
-        StartMap();
+        Game.StartMap();
         var horde = new MonstersBag();
         horde.AddMonster(new SuperBreachMonsterMap6(), 6);
-        Hotspot("Sector02").SpawnNewEnemies(horde);
-        EndTurnToBattle();
-        var battle = Battle.GetOngoingBattle();
+        Game.Sector("Sector02").SpawnNewEnemies(horde);
+        Game.EndTurnToBattle();
+        var battle = Game.Battle.GetOngoingBattle();
         Assert.Equal(BattleType.Defense, battle.InternalState.BattleType);
-        Run("send \"BattleScreen UI Root/Panel/WithdrawButton\" OnClick");
-        Assert.NotNull(Battle);
-        Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
+        Game.Run("send \"BattleScreen UI Root/Panel/WithdrawButton\" OnClick");
+        Assert.NotNull(Game.Battle);
+        Game.Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
         Assert.False(battle.HasEnded());
-        Run("send \"BattleScreen UI Root/Panel/WithdrawButton\" OnClick", "frames 2");
+        Game.Run("send \"BattleScreen UI Root/Panel/WithdrawButton\" OnClick", "frames 2");
         Assert.Equal(BattleOutcome.Lost, battle.InternalState.FinalOutcome);
-        Assert.Equal(HotspotState.Enemy, Hotspot("Sector01").State);
+        Assert.Equal(HotspotState.Enemy, Game.Sector("Sector01").State);
         Assert.Empty(Game.Errors);
     }
 
     [Fact]
     public void InABattleAnItemIsUsedThenTheCharacterWithdraws()
     {
-        StartMap();
-        var leoric = People.First(c => c.CharacterLogic is LeoricCharacter);
-        Click(Token(leoric));
-        Drag(Token(leoric), "Sector02");
+        Game.StartMap();
+        var leoric = Game.People.First(c => c.CharacterLogic is LeoricCharacter);
+        Game.Click(Game.Token(leoric));
+        Game.Drag(leoric, "Sector02");
         GameManager.Instance.CreateItemAndAddItemToGlobalInventory(new FragGrenade());
-        EndTurnToBattle();
-        var battle = Battle.GetOngoingBattle();
+        Game.EndTurnToBattle();
+        var battle = Game.Battle.GetOngoingBattle();
         int enemies = battle.GetTotalEnemyPoints();
         int xp = leoric.XP;
-        Run("send \"BattleScreen UI Root/Panel/UseItemButton\" OnClick", "frames 2");
-        ClickOn(Assert.Single(UnityEngine.Object.FindObjectsOfType<BattleScreenItemsListButton>()));
-        Run("frames 2");
+        Game.Run("send \"BattleScreen UI Root/Panel/UseItemButton\" OnClick", "frames 2");
+        Game.Click(Assert.Single(UnityEngine.Object.FindObjectsOfType<BattleScreenItemsListButton>()).gameObject);
+        Game.Run("frames 2");
         Assert.True(battle.GetTotalEnemyPoints() < enemies);
         Assert.Empty(GameManager.Instance.GetUnequippedItems());
-        Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
+        Game.Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
         Assert.False(battle.HasEnded());
         Assert.Equal(2, battle.BattleTurn);
-        Run("send \"BattleScreen UI Root/Panel/WithdrawButton\" OnClick", "frames 100");
+        Game.Run("send \"BattleScreen UI Root/Panel/WithdrawButton\" OnClick", "frames 100");
         Assert.Equal(BattleOutcome.Lost, battle.InternalState.FinalOutcome);
-        Assert.Null(Battle);
-        Assert.Equal(HotspotState.Enemy, Hotspot("Sector02").State);
+        Assert.Null(Game.Battle);
+        Assert.Equal(HotspotState.Enemy, Game.Sector("Sector02").State);
         Assert.Equal(xp, leoric.XP);
         Assert.Empty(Game.Errors);
     }

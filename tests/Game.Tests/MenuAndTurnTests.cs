@@ -17,14 +17,6 @@ public class MenuAndTurnTests
         }
     }
 
-    static void Run(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            Runner.Execute(line, TextWriter.Null);
-        }
-    }
-
     static List<string> Shown()
     {
         return StandInPlayer.ScreenLines();
@@ -33,11 +25,6 @@ public class MenuAndTurnTests
     static GameManager GM
     {
         get { return GameManager.Instance; }
-    }
-
-    static HotspotInternal Sector(string name)
-    {
-        return (HotspotInternal)HotspotFinder.Find(name);
     }
 
     static string SaveFile(string name)
@@ -49,7 +36,7 @@ public class MenuAndTurnTests
     {
         Game.StartTutorial();
         // no enemies next to the starting sector: the turn ends without a battle (battles are the battle screen's job)
-        Sector("Sector02").EnemiesInSector.Clear();
+        Game.Sector("Sector02").EnemiesInSector.Clear();
     }
 
     [Fact]
@@ -58,22 +45,22 @@ public class MenuAndTurnTests
         Game.StartToMainMenu();
         Assert.Contains("New Game", Shown());
         Assert.DoesNotContain("Resume Game", Shown());
-        Run("click New Game", "click Normal", "frames 40");
+        Game.Run("click New Game", "click Normal", "frames 40");
         Assert.False(GM.ShouldShowMainMenuUI);
         Assert.Null(GameObject.FindObjectOfType<Canvas>());
         // the tutorial's preamble is read first
-        StoryTriggerTests.ReadDialogs();
-        Run("frames 1");
+        Game.ReadDialogs();
+        Game.Run("frames 1");
 
-        Run("key Escape", "frames 2");
+        Game.Run("key Escape", "frames 2");
         Assert.True(GM.ShouldShowMainMenuUI);
         Assert.Contains("Resume Game", Shown());
-        Run("click Resume Game", "frames 2");
+        Game.Run("click Resume Game", "frames 2");
         Assert.False(GM.ShouldShowMainMenuUI);
-        Run("key Escape", "frames 2", "key Escape", "frames 2");
+        Game.Run("key Escape", "frames 2", "key Escape", "frames 2");
         Assert.False(GM.ShouldShowMainMenuUI);
 
-        Run("key Escape", "frames 2");
+        Game.Run("key Escape", "frames 2");
         Assert.False(Runner.Execute("click Quit", TextWriter.Null));
         Assert.True(StandInPlayer.QuitRequested);
         Assert.Empty(Game.Errors);
@@ -83,9 +70,9 @@ public class MenuAndTurnTests
     public void ANewGameThroughTheMapPickerStartsTurnOneWithTheHeroesOnTheStartingHotspot()
     {
         Game.StartToMainMenu();
-        Run("key C LeftShift E", "click New Game");
+        Game.Run("key C LeftShift E", "click New Game");
         Assert.Contains(GeneralConfig.Map2Name, Shown());
-        Run("click " + GeneralConfig.TutorialMapName, "click Hard", "frames 40");
+        Game.Run("click " + GeneralConfig.TutorialMapName, "click Hard", "frames 40");
 
         Assert.True(GM.GameStarted);
         Assert.Equal(DifficultyLevels.Hard, GM.DifficultyLevel);
@@ -100,12 +87,12 @@ public class MenuAndTurnTests
     public void EndingTheTurnRunsEveryPhaseUpkeepAndTheAutosave()
     {
         StartNewGame();
-        HotspotInternal start = Sector("Sector01");
+        HotspotInternal start = Game.Sector("Sector01");
         start.ResourcesGenerationCurrentValue = start.LinkedSector.SectorStatResourcesMaxValue;
         GM.GlobalTriggers.Add(new PhaseRecorder());
         Phases.Clear();
 
-        Run("send HUDDashboardRoot/EndOfTurnButton OnClick", "frames 100");
+        Game.Run("send HUDDashboardRoot/EndOfTurnButton OnClick", "frames 100");
 
         Assert.Equal(new[] { TurnPhase.EndOfTurn, TurnPhase.PrepareBattles, TurnPhase.ManageBattles, TurnPhase.Upkeep, TurnPhase.Report, TurnPhase.PlayerActions }, Phases);
         Assert.Equal(2, GM.CurrentTurn);
@@ -120,10 +107,9 @@ public class MenuAndTurnTests
     [Fact]
     public void EnemySectorsGainASpawnAtTheUpkeepOfTheEighteenthTurn()
     {
-        Game.StartToMainMenu();
-        Run("key C E LeftShift", "click New Game", "click Map6", "click Normal", "frames 60");
+        Game.StartMap();
         StoryTriggerTests.PlayToTurn(19);
-        Assert.Equal(1, Sector("Sector03").EnemiesInSector.GetAllMonsters().Count(m => m.MonsterLogic is RaiderMonster));
+        Assert.Equal(1, Game.Sector("Sector03").EnemiesInSector.GetAllMonsters().Count(m => m.MonsterLogic is RaiderMonster));
         Assert.Empty(Game.Errors);
     }
 
@@ -131,12 +117,12 @@ public class MenuAndTurnTests
     public void HarmlessMistakesGetTheGamesOwnAnswer()
     {
         StartNewGame();
-        Run("key F9", "frames 5");
+        Game.Run("key F9", "frames 5");
         Assert.Equal(1, GM.CurrentTurn);
 
         CharacterStateInternal idle = (CharacterStateInternal)GM.GetPeopleList().First();
         ((HotspotInternal)idle.Location).RemoveCharacterFromTasks(idle);
-        Run("key Return", "frames 5");
+        Game.Run("key Return", "frames 5");
 
         Assert.Contains(Text.Get("IdleCharactersText").Translate(), Shown());
         Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
@@ -149,31 +135,31 @@ public class MenuAndTurnTests
     {
         StartNewGame();
         var names = GM.GetPeopleList().Select(c => c.CharacterInfo.FullName.Translate()).ToList();
-        Run("key Escape", "frames 2", "click Save Game", "send \"Panel/New Save Game/SaveGameButton\" OnClickLoadGameButton", "frames 2");
-        Run("key F5", "frames 2", "key Return", "frames 2");
+        Game.Run("key Escape", "frames 2", "click Save Game", "send \"Panel/New Save Game/SaveGameButton\" OnClickLoadGameButton", "frames 2");
+        Game.Run("key F5", "frames 2", "key Return", "frames 2");
         Assert.True(File.Exists(SaveFile("1")));
         Assert.True(File.Exists(SaveFile("QuickSave")));
-        Run("key Return", "frames 100");
+        Game.Run("key Return", "frames 100");
         Assert.Equal(2, GM.CurrentTurn);
 
-        Run("key Escape", "frames 2", "click Save Game", "send \"Panel/SC.save.1.xml/SaveGameButton\" OnClickLoadGameButton", "click Yes", "frames 2");
-        Run("key F9", "frames 30");
+        Game.Run("key Escape", "frames 2", "click Save Game", "send \"Panel/SC.save.1.xml/SaveGameButton\" OnClickLoadGameButton", "click Yes", "frames 2");
+        Game.Run("key F9", "frames 30");
         Assert.Equal(1, GM.CurrentTurn);
         Assert.Equal(500, GM.CurrentFoodDisplay);
 
-        Run("key Escape", "frames 2", "click Load Game", "send \"Panel/SC.save.1.xml/SaveGameButton\" OnClickLoadGameButton", "frames 30");
+        Game.Run("key Escape", "frames 2", "click Load Game", "send \"Panel/SC.save.1.xml/SaveGameButton\" OnClickLoadGameButton", "frames 30");
         Assert.Equal(2, GM.CurrentTurn);
         Assert.Equal(494, GM.CurrentFoodDisplay);
         Assert.Equal(3, GM.PeopleCount);
         Assert.All(GM.GetPeopleList(), c => Assert.Equal("Sector01", ((CharacterStateInternal)c).Location.name));
         Assert.Equal(names, GM.GetPeopleList().Select(c => c.CharacterInfo.FullName.Translate()));
 
-        Run("key Escape", "frames 2", "click Load Game", "send \"Panel/SC.save.AutoSave.xml/SaveGameButton\" OnClickLoadGameButton", "frames 30");
+        Game.Run("key Escape", "frames 2", "click Load Game", "send \"Panel/SC.save.AutoSave.xml/SaveGameButton\" OnClickLoadGameButton", "frames 30");
         Assert.Equal(1, GM.CurrentTurn);
 
-        Run("key Escape", "frames 2", "click Load Game", "send \"Panel/SC.save.1.xml/DeleteButton\" OnPointerClick");
+        Game.Run("key Escape", "frames 2", "click Load Game", "send \"Panel/SC.save.1.xml/DeleteButton\" OnPointerClick");
         Assert.Contains("Delete Save file 1?", Shown());
-        Run("click Yes");
+        Game.Run("click Yes");
         Assert.False(File.Exists(SaveFile("1")));
         Assert.DoesNotContain(Shown(), line => line.StartsWith("Save Game 1 "));
         Assert.Empty(Game.Errors);
@@ -183,10 +169,10 @@ public class MenuAndTurnTests
     public void RestartingTheTutorialMapStartsItAfresh()
     {
         StartNewGame();
-        Run("key Return", "frames 100");
+        Game.Run("key Return", "frames 100");
         Assert.Equal(2, GM.CurrentTurn);
 
-        Run("key Escape", "frames 2", "click Restart Map", "click Yes", "frames 40");
+        Game.Run("key Escape", "frames 2", "click Restart Map", "click Yes", "frames 40");
 
         Assert.Equal(MapLevels.Level00_Tutorial, GM.CurrentMapLevel);
         Assert.Equal(1, GM.CurrentTurn);
@@ -198,16 +184,16 @@ public class MenuAndTurnTests
     public void RestartingAMapLoadsItsCheckpointFromTheEndOfThePreviousMap()
     {
         StartNewGame();
-        Run("key C LeftShift E", "key V", "frames 60", "send TransitionScreenUIRoot/TransitionPanel/Next OnClick", "frames 60");
+        Game.Run("key C LeftShift E", "key V", "frames 60", "send TransitionScreenUIRoot/TransitionPanel/Next OnClick", "frames 60");
         Assert.Equal(MapLevels.Level01, GM.CurrentMapLevel);
-        Sector("Sector02").EnemiesInSector.Clear();
-        StoryTriggerTests.ReadDialogs();
-        Run("frames 1", "key Return", "frames 100");
+        Game.Sector("Sector02").EnemiesInSector.Clear();
+        Game.ReadDialogs();
+        Game.Run("frames 1", "key Return", "frames 100");
         Assert.Equal(2, GM.CurrentTurn);
 
-        Run("key Escape", "frames 2", "click Restart Map", "click Yes", "frames 60");
+        Game.Run("key Escape", "frames 2", "click Restart Map", "click Yes", "frames 60");
         Assert.True(ScenesTransitions.IsInTransition);
-        Run("send TransitionScreenUIRoot/TransitionPanel/Next OnClick", "frames 60");
+        Game.Run("send TransitionScreenUIRoot/TransitionPanel/Next OnClick", "frames 60");
 
         Assert.Equal(MapLevels.Level01, GM.CurrentMapLevel);
         Assert.Equal(1, GM.CurrentTurn);
@@ -219,8 +205,8 @@ public class MenuAndTurnTests
     public void OptionsAreSavedToPlayerConfigsAndReadBackAtTheNextStart()
     {
         Game.StartToMainMenu();
-        Run("click Options", "slide \"Sound Sliders/MasterVolumeGroup/Slider\" 50", "slide \"Sound Sliders/MusicVolumeGroup/Slider\" 100");
-        Run("click 1920 x 1080", "click 1600 x 900", "click Full Screen", "click Full Screen", "click Back");
+        Game.Run("click Options", "slide \"Sound Sliders/MasterVolumeGroup/Slider\" 50", "slide \"Sound Sliders/MusicVolumeGroup/Slider\" 100");
+        Game.Run("click 1920 x 1080", "click 1600 x 900", "click Full Screen", "click Full Screen", "click Back");
         string folder = Application.persistentDataPath;
         string file = Path.Combine(folder, Init.ConfigDataFile);
         Assert.True(File.Exists(file));
@@ -242,7 +228,7 @@ public class MenuAndTurnTests
         // a damaged file: the defaults, and the options are still saved
         File.WriteAllText(file, "damaged");
         Game.StartToMainMenu(folder);
-        Run("click Options", "click Back");
+        Game.Run("click Options", "click Back");
         Assert.Empty(Game.Errors);
         Assert.NotEqual("damaged", File.ReadAllText(file));
     }
@@ -251,25 +237,24 @@ public class MenuAndTurnTests
     public void TheCameraMovesWithKeysAndDragAndZoomsWithTheWheelWithinItsLimits()
     {
         // a map past the tutorial, whose boxes draw the camera to themselves; cheat inputs off again for the map's own limits
-        Game.StartToMainMenu();
-        Run("key C E LeftShift", "click New Game", "click Map6", "click Normal", "frames 60", "key C E LeftShift");
-        Run("move 960 540");
+        Game.StartMap();
+        Game.Run("key C E LeftShift", "move 960 540");
         float x = GM.CameraPosition.x;
-        Run("key D");
+        Game.Run("key D");
         Assert.True(GM.CameraPosition.x > x);
         for (int i = 0; i < 40; i++)
         {
-            Run("key D");
+            Game.Run("key D");
         }
         Rect limits = GM.GetNavigableFloorDimensions(false);
         Assert.Equal(limits.xMax, GM.CameraPosition.x);
 
-        Run("mouse 1 down", "move 1160 540", "mouse 1 up");
+        Game.Run("mouse 1 down", "move 1160 540", "mouse 1 up");
         Assert.True(GM.CameraPosition.x < limits.xMax);
 
-        Run("wheel 1");
+        Game.Run("wheel 1");
         Assert.Equal(30f, GM.CameraOrthoSize);
-        Run("wheel -50");
+        Game.Run("wheel -50");
         Assert.Equal(110f, GM.CameraOrthoSize);
         Assert.Empty(Game.Errors);
     }

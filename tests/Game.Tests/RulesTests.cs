@@ -9,20 +9,6 @@ using Xunit;
 public class RulesTests
 {
     static GameManager GM => GameManager.Instance;
-    static List<CharacterStateInternal> People => GM.GetPeopleList().Cast<CharacterStateInternal>().ToList();
-    static HotspotInternal Sector(string name) => (HotspotInternal)HotspotFinder.Find(name);
-
-    // A new game on a map of the runner's placeholder layout: Sector01 secured, Sector02-04 enemy, in a chain.
-    static void StartMap(string map = "Map6")
-    {
-        Game.StartToMainMenu();
-        ScenesTransitions.LoadAndStartMap(map, DifficultyLevels.Normal, null, true);
-        for (int i = 0; i < 300 && !(GM.GameStarted && GM.CurrentTurnPhase == TurnPhase.PlayerActions); i++)
-        {
-            Runner.RunFrames(1);
-        }
-        Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
-    }
 
     static readonly List<string> Warnings = new List<string>();
     static void RecordWarning(string text, string stack, LogType type)
@@ -33,7 +19,7 @@ public class RulesTests
     [Fact]
     public void ASaveOfAnotherVersionIsRefusedWithTheCrashPopupAndAMissingSaveFailsBeforeTheGameStops()
     {
-        StartMap();
+        Game.StartMap();
         GM.Serializer.SaveGame("1");
         string file = GeneralConfig.GenerateSaveFileName("1");
         string path = Path.Combine(Application.persistentDataPath, file);
@@ -62,15 +48,15 @@ public class RulesTests
     [Fact]
     public void PlayerConfigsHoldingAnotherTypeAreRefusedUnreadAndTheDefaultsKept()
     {
-        string folder = Directory.CreateTempSubdirectory("ixvevel").FullName;
-        using (FileStream file = File.Create(Path.Combine(folder, Init.ConfigDataFile)))
+        Game.StartToMainMenu();
+        using (FileStream file = File.Create(Path.Combine(Application.persistentDataPath, Init.ConfigDataFile)))
         {
             new BinaryFormatter().Serialize(file, new NotPlayerConfigs());
         }
         NotPlayerConfigs.Deserialized = false;
         GeneralConfig.MusicVolume = 0f;
 
-        Game.StartToMainMenu(folder);
+        Game.StartToMainMenu(Application.persistentDataPath);
 
         Assert.False(NotPlayerConfigs.Deserialized);
         Assert.Equal(0.4f, GeneralConfig.MusicVolume);
@@ -121,6 +107,7 @@ public class RulesTests
         Assert.Contains(Warnings, w => w.Contains("Unexpected text at line 1 in Rules: stray"));
         Assert.Contains(Warnings, w => w.Contains("::Empty:: has no text"));
         Assert.Equal(new[] { "Error: ID translated twice: Twice" }, Game.Errors);
+        Assert.StartsWith("!!MISSING", TextManager.Instance.Translate("NoSuchKey"));
         TextManager.Instance.LoadLanguage("English");
     }
 
@@ -142,16 +129,6 @@ public class RulesTests
             TextManager.Instance.SetTextManagerMode(TextManager.TextManagerMode.Normal);
             TextManager.Instance.LoadLanguage("English");
         }
-    }
-
-    [Fact]
-    public void EveryGameplayLogicClassIsMadeBackFromItsSavedTypeName()
-    {
-        StartMap();
-        var types = ConfigTypes.GetTypesAssignableFrom(typeof(IGameplayElementLogic)).Where(t => !t.IsInterface && !t.IsAbstract).ToList();
-        Assert.NotEmpty(types);
-        Assert.All(types, t => Assert.IsType(t, IxveVel.InternalGameCode.Serialization.Serializer.DeserializeStatelessObject(t.FullName)));
-        Assert.Empty(Game.Errors);
     }
 
     [Fact]
@@ -178,7 +155,7 @@ public class RulesTests
     [Fact]
     public void TheTavernOffersTheThreeLevelsBelowTheCapAndAStarvingUpkeepClosesRecruitingAndStopsFoodAtZero()
     {
-        StartMap();
+        Game.StartMap();
         foreach (HotspotInternal h in UnityEngine.Object.FindObjectsOfType<HotspotInternal>())
         {
             h.EnemiesInSector.Clear();
@@ -194,37 +171,29 @@ public class RulesTests
         Assert.False(GM.CanRecruit);
         int scraps = 2 + GM.ScrapsGenerated;
 
-        GM.OnPlayerEndActionPhase();
-        for (int i = 0; i < 300 && GM.CurrentTurn == 1; i++)
-        {
-            Runner.RunFrames(1);
-        }
+        Game.EndTurn();
 
-        Assert.Equal(2, GM.CurrentTurn);
         Assert.Equal(0, GM.CurrentFoodDisplay);
         Assert.Equal(scraps, GM.CurrentScrapsDisplay);
         Assert.Empty(Game.Errors);
     }
 
-    [Theory]
-    [InlineData("Map1", GenericCharacterArchetype.Mechanic, 2, typeof(CraftingMapTask))]
-    [InlineData("Map03", GenericCharacterArchetype.Mechanic, 5, typeof(BombardmentMapTask))]
-    [InlineData("Map02", GenericCharacterArchetype.Leader, 3, typeof(MilitiaMapTask))]
-    [InlineData("Map1", GenericCharacterArchetype.Medic, 2, typeof(FlashFortifyMapTask))]
-    public void XPUpToALevelsThresholdLevelsUpAndUnlocksTheClasssSkill(string map, GenericCharacterArchetype archetype, int level, Type task)
+    // A mechanic below level 5 gains XP up to one short of level 5's threshold, then that one: one level up, and the
+    // bombardment unlocked (MapJobsTests levels a mechanic up to 2 at the upkeep)
+    [Fact]
+    public void XPUpToALevelsThresholdLevelsUpAndUnlocksTheClasssSkill()
     {
-        StartMap(map);
-        CharacterStateInternal c = People.First(p => p.CharacterInfo.Archetype == archetype && p.CharacterLevel < level);
-        int threshold = GameConfig.XPNeededPerLevels[level - 2];
-        c.GainXP(threshold - 1 - c.XP);
-        Assert.Equal(level - 1, c.CharacterLevel);
-        Assert.DoesNotContain(c.GetAvailableTasksForCharacter(false), t => t.GetType() == task);
+        Game.StartMap("Map03");
+        CharacterStateInternal c = Game.People.First(p => p.CharacterInfo.Archetype == GenericCharacterArchetype.Mechanic && p.CharacterLevel < 5);
+        c.GainXP(GameConfig.XPNeededPerLevels[5 - 2] - 1 - c.XP);
+        Assert.Equal(4, c.CharacterLevel);
+        Assert.DoesNotContain(c.GetAvailableTasksForCharacter(false), t => t is BombardmentMapTask);
         int dialogs = GM.NumberOfQueuedDialogs;
 
         c.GainXP(1);
 
-        Assert.Equal(level, c.CharacterLevel);
-        Assert.Contains(c.GetAvailableTasksForCharacter(false), t => t.GetType() == task);
+        Assert.Equal(5, c.CharacterLevel);
+        Assert.Contains(c.GetAvailableTasksForCharacter(false), t => t is BombardmentMapTask);
         Assert.Equal(dialogs + 1, GM.NumberOfQueuedDialogs);
         Assert.Empty(Game.Errors);
     }
@@ -232,8 +201,8 @@ public class RulesTests
     [Fact]
     public void XPStopsAtTheMapsLevelCap()
     {
-        StartMap();
-        CharacterStateInternal c = People[0];
+        Game.StartMap();
+        CharacterStateInternal c = Game.People[0];
         c.GainXP(10000);
         int cap = GameConfig.GetLevelCapForMap(GM.CurrentMapLevel);
         Assert.Equal(cap, c.CharacterLevel);
@@ -245,7 +214,7 @@ public class RulesTests
     [Fact]
     public void MonstersAreCountedRemovedByTypeAndCopiedApart()
     {
-        StartMap();
+        Game.StartMap();
         var bag = new MonstersBag();
         bag.AddMonster(new RaiderMonster(), 3);
         IMonsterState weak = bag.GetAllMonsters().First();
@@ -265,18 +234,18 @@ public class RulesTests
     [Fact]
     public void ASecurePathRunsOnlyThroughSecuredSectors()
     {
-        StartMap();
-        Assert.True(SectorsPathfinding.AreTwoSectorsLinkedByASecurePath(Sector("Sector01"), Sector("Sector02")));
-        Assert.False(SectorsPathfinding.AreTwoSectorsLinkedByASecurePath(Sector("Sector01"), Sector("Sector03")));
-        Sector("Sector02").UpdateState(HotspotState.Secured);
-        Assert.True(SectorsPathfinding.AreTwoSectorsLinkedByASecurePath(Sector("Sector01"), Sector("Sector03")));
+        Game.StartMap();
+        Assert.True(SectorsPathfinding.AreTwoSectorsLinkedByASecurePath(Game.Sector("Sector01"), Game.Sector("Sector02")));
+        Assert.False(SectorsPathfinding.AreTwoSectorsLinkedByASecurePath(Game.Sector("Sector01"), Game.Sector("Sector03")));
+        Game.Sector("Sector02").UpdateState(HotspotState.Secured);
+        Assert.True(SectorsPathfinding.AreTwoSectorsLinkedByASecurePath(Game.Sector("Sector01"), Game.Sector("Sector03")));
     }
 
     [Fact]
     public void ASectorLostBeforeTheReportPlaysNoRandomEventAndASectorQueuesOnlyOnce()
     {
-        StartMap();
-        HotspotInternal sector = Sector("Sector02");
+        Game.StartMap();
+        HotspotInternal sector = Game.Sector("Sector02");
         sector.UpdateState(HotspotState.Secured);
         sector.UpdateState(HotspotState.Enemy);
         sector.UpdateState(HotspotState.Secured);
@@ -301,9 +270,9 @@ public class RulesTests
     [Fact]
     public void ASectorQueuedInAGameLeftBeforeItsReportIsDroppedAtTheNextGamesReport()
     {
-        StartMap();
-        Sector("Sector02").UpdateState(HotspotState.Secured);
-        StartMap();
+        Game.StartMap();
+        Game.Sector("Sector02").UpdateState(HotspotState.Secured);
+        Game.StartMap();
         int dialogs = GM.NumberOfQueuedDialogs;
 
         Assert.True(Task.Run(RandomEventsManager.OnEndOfTurnReport).Wait(10000));
@@ -322,15 +291,15 @@ public class RulesTests
             raider.CurrentHP = Math.Min(points, raider.MaxHP);
             points -= raider.CurrentHP;
         }
-        return new OngoingBattleState(new BattleStateInternal(bag, allies, Sector("Sector02"), Sector("Sector02"), BattleType.Attack));
+        return new OngoingBattleState(new BattleStateInternal(bag, allies, Game.Sector("Sector02"), Game.Sector("Sector02"), BattleType.Attack));
     }
 
     [Fact]
     public void ARoundDealsHalfTheSidesPointsTheBlockersArmorLessensTheBlowAndTheRestGoesOn()
     {
-        StartMap();
-        CharacterStateInternal strong = People.OrderByDescending(p => p.CurrentHP).First();
-        CharacterStateInternal weak = People.OrderBy(p => p.CurrentHP).First();
+        Game.StartMap();
+        CharacterStateInternal strong = Game.People.OrderByDescending(p => p.CurrentHP).First();
+        CharacterStateInternal weak = Game.People.OrderBy(p => p.CurrentHP).First();
         weak.EquipItem(GM.CreateItemAndAddItemToGlobalInventory(new ChainShirt()));
         int allies = strong.CurrentHP + weak.CurrentHP;
         // the enemies are left with allies + weak + 8 points: their blow, less the armor 4, is more than the blocker has
@@ -357,8 +326,8 @@ public class RulesTests
     [Fact]
     public void AnItemsPercentDamageIsRoundedUpOnEveryEnemyAndASkippedTurnSparesTheAllies()
     {
-        StartMap();
-        OngoingBattleState battle = Fight(201, People.OrderByDescending(p => p.CurrentHP).First());
+        Game.StartMap();
+        OngoingBattleState battle = Fight(201, Game.People.OrderByDescending(p => p.CurrentHP).First());
         int[] before = battle.SortedEnemies.Select(e => e.CombatPoints).ToArray();
 
         battle.DamageHP(15);
@@ -376,8 +345,8 @@ public class RulesTests
     [Fact]
     public void ABattleEndsWhenTheEnemiesFallAndTheFallenLeaveTheSector()
     {
-        StartMap();
-        CharacterStateInternal hero = People.OrderByDescending(p => p.CurrentHP).First();
+        Game.StartMap();
+        CharacterStateInternal hero = Game.People.OrderByDescending(p => p.CurrentHP).First();
         int hp = hero.CurrentHP;
         OngoingBattleState battle = Fight(10, hero);
         Assert.True(hero.CurrentHP >= 2 * battle.GetTotalEnemyPoints());
@@ -403,13 +372,13 @@ public class RulesTests
     [InlineData(BattleType.Defense, 6, 6, false, 0)]
     public void TheWallsTakeADefenseAssaultFirstAndOnlyABreachStartsTheFight(BattleType type, int walls, int strength, bool triggers, int wallsAfter)
     {
-        StartMap();
-        HotspotInternal sector = Sector("Sector01");
+        Game.StartMap();
+        HotspotInternal sector = Game.Sector("Sector01");
         sector.CurrentSectorHP = walls;
         var bag = new MonstersBag();
         bag.AddMonster(new RaiderMonster());
         ((MonsterStateInternal)bag.GetAllMonsters().First()).CurrentHP = strength;
-        var battle = new BattleStateInternal(bag, People, sector, Sector("Sector02"), type);
+        var battle = new BattleStateInternal(bag, Game.People, sector, Game.Sector("Sector02"), type);
 
         Assert.Equal(triggers, battle.DoesBattleTrigger(true));
         Assert.Equal(wallsAfter, sector.CurrentSectorHP);

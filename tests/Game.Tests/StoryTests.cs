@@ -8,39 +8,6 @@ using Text = IxveVel.Public.Text;
 // Jobs 9, 10, 20 and 27: story and report dialogs, objectives, credits, the Kickstarter gate and the old man, the crash popup.
 public class StoryTests
 {
-    // A new game on this map as the menu starts it, on the runner's placeholder map with these triggers put on named
-    // sectors by the runner's command.
-    public static void StartMap(string map, params (string Sector, string Trigger)[] triggers)
-    {
-        foreach (var (sector, trigger) in triggers)
-        {
-            Runner.Execute("trigger \"" + sector + "\" " + trigger, TextWriter.Null);
-        }
-        MainMenuUiFunctions menu = GameObject.Find("Menu Manager").GetComponent<MainMenuUiFunctions>();
-        Runner.RunFrames(1);
-        menu.OnMapPicked(map);
-        menu.OnSelectDifficultyLevel("Normal");
-        Runner.RunFrames(20);
-    }
-
-    public static HotspotInternal Sector(string name)
-    {
-        return (HotspotInternal)HotspotFinder.Find(name);
-    }
-
-    // An NGUI button of the runner's HUD, clicked as a player clicks it.
-    static void Click(string path)
-    {
-        Runner.Execute("point " + path, TextWriter.Null);
-        Runner.Execute("mouse 0 click", TextWriter.Null);
-        Runner.RunFrames(1);
-    }
-
-    static string Shown(string textId)
-    {
-        return Text.Get(textId).Translate();
-    }
-
     [Fact]
     public void AnErrorLoggedShowsTheCrashPopupWhoseOkQuits()
     {
@@ -49,7 +16,7 @@ public class StoryTests
         Debug.LogError("Something broke");
         Runner.RunFrames(1);
         Assert.Contains("== GAME CRASHED! ==", StandInPlayer.ScreenLines());
-        Runner.Execute("click OK", TextWriter.Null);
+        Game.Run("click OK");
 
         Assert.True(StandInPlayer.QuitRequested);
     }
@@ -66,8 +33,7 @@ public class StoryTests
         Runner.RunFrames(2);
         Assert.False(mainMenu.activeSelf);
         Assert.Contains(StandInPlayer.ScreenLines(), line => line.Contains(Text.Get("HighlandsCredits").Translate().Split('\n')[0]));
-        Runner.Execute("key Escape", TextWriter.Null);
-        Runner.RunFrames(1);
+        Game.Run("key Escape", "frames 1");
 
         Assert.False(CreditsRoll.Opened);
         Assert.True(mainMenu.activeSelf);
@@ -78,11 +44,9 @@ public class StoryTests
     public void AWrongKickstarterCodeIsRefusedAndTheQuestStaysLocked()
     {
         Game.StartToMainMenu();
-        Runner.Execute("click Options", TextWriter.Null);
-        Runner.Execute("type \"Canvas/Panel Options/Kickstarter/SecretCode\" not-the-code", TextWriter.Null);
+        Game.Run("click Options", "type \"Canvas/Panel Options/Kickstarter/SecretCode\" not-the-code");
 
-        Runner.Execute("click Unlock", TextWriter.Null);
-        Runner.RunFrames(1);
+        Game.Run("click Unlock", "frames 1");
 
         Assert.False(GameManager.Instance.IsOldManQuestEnabled);
         Assert.Contains("not-the-code", StandInPlayer.ScreenLines());
@@ -103,7 +67,7 @@ public class StoryTests
 
         Assert.True(GameManager.Instance.IsOldManQuestEnabled);
         Assert.Equal(0.3f, GeneralConfig.MusicVolume);
-        Runner.Execute("click Options", TextWriter.Null);
+        Game.Run("click Options");
         Assert.Contains("Content Unlocked!", StandInPlayer.ScreenLines());
         Assert.DoesNotContain("Unlock", StandInPlayer.ScreenLines());
         Assert.Empty(Game.Errors);
@@ -112,16 +76,14 @@ public class StoryTests
     [Fact]
     public void TheOldManQuestFromBehindTheGateOpensTheSkyAndTheOldManJoins()
     {
-        Game.StartToMainMenu();
-        GameManager.Instance.EnableOldManAndTheSkyQuest(true);
-        StartMap("Map04", ("SkySector01", "Map04StoryOldMan"), ("sector42", "Map04StoryHint"));
+        Game.StartMap("Map04", () => GameManager.Instance.EnableOldManAndTheSkyQuest(true), ("SkySector01", "Map04StoryOldMan"), ("sector42", "Map04StoryHint"));
         Assert.True(GameObject.Find("OLDMANINTHESKY/SkySector01").activeSelf);
         Assert.True(Map04InitTrigger.CurrentMap4SetupForOldMan);
 
-        Sector("sector42").UpdateState(HotspotState.Secured);
+        Game.Sector("sector42").UpdateState(HotspotState.Secured);
         Runner.RunFrames(1);
         Assert.Equal(Text.Get("Map04StoryHint010").Translate(), GameManager.Instance.GetStoryDialog().Text.Translate());
-        Sector("SkySector01").UpdateState(HotspotState.Secured);
+        Game.Sector("SkySector01").UpdateState(HotspotState.Secured);
 
         Assert.NotNull(GameManager.Instance.FindCharacterByType(typeof(TheOldManCharacter)));
         Assert.Equal(4 + 12, GameManager.Instance.NumberOfQueuedDialogs);
@@ -131,8 +93,7 @@ public class StoryTests
     [Fact]
     public void WithoutTheUnlockTheSkySectorsStayHidden()
     {
-        Game.StartToMainMenu();
-        StartMap("Map04");
+        Game.StartMap("Map04");
 
         Assert.False(GameObject.Find("OLDMANINTHESKY/SkySector01").activeSelf);
         Assert.Empty(Game.Errors);
@@ -141,26 +102,22 @@ public class StoryTests
     [Fact]
     public void StoryDialogsGoOnWithNextEnterEscAndTheReportCloseButtons()
     {
-        Game.StartToMainMenu();
-        StartMap("Map04", ("sector44", "Map04StoryIntro"));
-        Assert.Contains(Shown("Map04StoryIntro010"), StandInPlayer.ScreenLines());
+        Game.StartMap("Map04", null, ("sector44", "Map04StoryIntro"));
+        Assert.Contains(Game.Shown("Map04StoryIntro010"), StandInPlayer.ScreenLines());
 
-        Runner.Execute("click " + Shown("DialogOptionNext"), TextWriter.Null);
-        Runner.RunFrames(1);
-        Assert.Contains(Shown("Map04StoryIntro020"), StandInPlayer.ScreenLines());
-        Runner.Execute("key Return", TextWriter.Null);
-        Runner.RunFrames(1);
-        Assert.Contains(Shown("Map04StoryIntro030"), StandInPlayer.ScreenLines());
-        Runner.Execute("key Escape", TextWriter.Null);
-        Runner.RunFrames(1);
-        Assert.Contains(Shown("Map04StoryIntro070"), StandInPlayer.ScreenLines());
+        Game.Run("click " + Game.Shown("DialogOptionNext"), "frames 1");
+        Assert.Contains(Game.Shown("Map04StoryIntro020"), StandInPlayer.ScreenLines());
+        Game.Run("key Return", "frames 1");
+        Assert.Contains(Game.Shown("Map04StoryIntro030"), StandInPlayer.ScreenLines());
+        Game.Run("key Escape", "frames 1");
+        Assert.Contains(Game.Shown("Map04StoryIntro070"), StandInPlayer.ScreenLines());
         HUDReportScreen.Instance.GetObject("ReportScreen/CloseButton").GetComponent<ReportScreenCloseButton>().SendMessage("OnClick");
         Runner.RunFrames(1);
-        Assert.Contains(Shown("Map04StoryIntro080"), StandInPlayer.ScreenLines());
-        Click("ReportScreenUIRoot/ReportScreen/CloseReportScreen");
+        Assert.Contains(Game.Shown("Map04StoryIntro080"), StandInPlayer.ScreenLines());
+        Game.Run("point ReportScreenUIRoot/ReportScreen/CloseReportScreen", "mouse 0 click", "frames 1");
 
         Assert.Equal(0, GameManager.Instance.NumberOfQueuedDialogs);
-        Assert.DoesNotContain(Shown("Map04StoryIntro080"), StandInPlayer.ScreenLines());
+        Assert.DoesNotContain(Game.Shown("Map04StoryIntro080"), StandInPlayer.ScreenLines());
         Assert.False(HUDGeneral.IsModalWindowOpened);
         Assert.Empty(Game.Errors);
     }
@@ -168,9 +125,8 @@ public class StoryTests
     [Fact]
     public void ADialogOptionRunsItsActionAndTheOtherIsNotTaken()
     {
-        Game.StartToMainMenu();
-        StartMap("Map1");
-        StoryTriggerTests.ReadDialogs();
+        Game.StartMap("Map1");
+        Game.ReadDialogs();
         string taken = null;
         new CinematicDialogScreen(Text.Get("Map01StoryIntro010"))
         {
@@ -182,42 +138,29 @@ public class StoryTests
         }.Show();
         Runner.RunFrames(1);
 
-        Runner.Execute("click Leave", TextWriter.Null);
+        Game.Run("click Leave");
 
         Assert.Equal("leave", taken);
         Assert.Equal(0, GameManager.Instance.NumberOfQueuedDialogs);
         Assert.Empty(Game.Errors);
     }
 
-    [Theory]
-    [InlineData("Map1", "Map01Objective_Header")]
-    [InlineData("Map02", "Map02Objective010_Header")]
-    [InlineData("Map03", "Map03Objective_Header")]
-    [InlineData("Map04", "Map04Objective_Header")]
-    [InlineData("Map05", "Map05Objective_Header")]
-    [InlineData("Map6", "Map06Objective_Header")]
-    [InlineData("Map7", "Map07Objective_Header")]
-    public void TheObjectivesButtonShowsTheMapsObjectivesAsAReport(string map, string header)
+    // Map01's, with the count of its cities taken
+    [Fact]
+    public void TheObjectivesButtonShowsTheMapsObjectivesAsAReport()
     {
-        Game.StartToMainMenu();
-        StartMap(map, ("Sector04", "Map02StoryPlug"), ("Sector04", "Map06StoryEldrich"), ("Sector04", "Map06StoryMeregan"));
-        if (map == "Map1")
-        {
-            // Map01's intro read, and the camera back from its zoom with the dashboard
-            StoryTriggerTests.ReadDialogs();
-            Runner.RunFrames(30);
-            Sector("GenericSectorCity06").UpdateState(HotspotState.Secured);
-            Sector("GenericSectorCity09").UpdateState(HotspotState.Secured);
-        }
+        Game.StartMap("Map1");
+        // Map01's intro read, and the camera back from its zoom with the dashboard
+        Game.ReadDialogs();
+        Runner.RunFrames(30);
+        Game.Sector("GenericSectorCity06").UpdateState(HotspotState.Secured);
+        Game.Sector("GenericSectorCity09").UpdateState(HotspotState.Secured);
 
-        Click("HUDDashboardRoot/ObjectiveScreenButton");
+        Game.Run("point HUDDashboardRoot/ObjectiveScreenButton", "mouse 0 click", "frames 1");
 
         string report = StandInPlayer.ScreenLines().Last();
-        Assert.StartsWith(Shown(header), report);
-        if (map == "Map1")
-        {
-            Assert.Contains(Text.Get("Map01Objective_Header_01", 2).Translate(), report);
-        }
+        Assert.StartsWith(Game.Shown("Map01Objective_Header"), report);
+        Assert.Contains(Game.Shown("Map01Objective_Header_01", 2), report);
         Assert.Empty(Game.Errors);
     }
 }

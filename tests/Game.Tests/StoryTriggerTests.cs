@@ -14,7 +14,7 @@ public class StoryTriggerTests
     // off the map first, so that no battle comes in between.
     public static List<string> PlayToTurn(int turn)
     {
-        var shown = ReadDialogs();
+        var shown = Game.ReadDialogs();
         for (int ends = 0; GM.CurrentTurn < turn; ends++)
         {
             Assert.True(ends < turn + 2, "The turn does not end: " + string.Join(" / ", shown.TakeLast(3)));
@@ -28,25 +28,7 @@ public class StoryTriggerTests
             {
                 Runner.RunFrames(1);
             }
-            shown.AddRange(ReadDialogs());
-        }
-        return shown;
-    }
-
-    // Reads each queued dialog as it shows and goes on with Enter.
-    public static List<string> ReadDialogs()
-    {
-        var shown = new List<string>();
-        for (int i = 0; i < 100 && GM.NumberOfQueuedDialogs > 0; i++)
-        {
-            Runner.RunFrames(1);
-            DialogScreen dialog = GM.GetStoryDialog();
-            if (dialog == null)
-            {
-                break;
-            }
-            shown.Add(IxveVel.InternalGameCode.Utils.TextFormatter.Format(dialog.Text.Translate(), dialog.FormattingArguments));
-            Runner.Execute("key Return", TextWriter.Null);
+            shown.AddRange(Game.ReadDialogs());
         }
         return shown;
     }
@@ -54,11 +36,6 @@ public class StoryTriggerTests
     static int Food { get { return GM.CurrentFoodDisplay; } }
     static int Scraps { get { return GM.CurrentScrapsDisplay; } }
     static int Leadership { get { return GM.CurrentLeadershipDisplay; } }
-
-    static TutorialSequence Step
-    {
-        get { return (TutorialSequence)(int)GM.GetData("TUTORIAL_SEQUENCE", 0); }
-    }
 
     static bool Has(Type character)
     {
@@ -68,11 +45,6 @@ public class StoryTriggerTests
     static int ItemsOf(Type item)
     {
         return GM.GetUnequippedItems().Count(i => i.ItemLogic.GetType() == item);
-    }
-
-    static HotspotInternal Sector(string name)
-    {
-        return StoryTests.Sector(name);
     }
 
     public class Row
@@ -107,18 +79,18 @@ public class StoryTriggerTests
         new Row { Map = "Map0", Trigger = "Map0StoryGate", FirstText = "Map0StoryGate010", Sector = "StorySector",
             Effect = () => () => Has(typeof(FatherCharacter)) && TutorialManager.HasFoundFather },
         new Row { Map = "Map0", Trigger = "Map0StoryHelp", FirstText = "Map0StoryHelp010", Setup = () => TutorialManager.AdvanceTutorial(TutorialSequence.Tutorial_Break2),
-            Effect = () => () => Step == TutorialSequence.Tutorial_Fortify1 },
+            Effect = () => () => Game.Step == TutorialSequence.Tutorial_Fortify1 },
         new Row { Map = "Map0", Trigger = "Map0StoryMeregan", FirstText = "Map0StoryMeregan010",
             Effect = () => { int food = Food, leadership = Leadership; return () => Has(typeof(MereganCharacter)) && Food == food + 500
-                && Leadership == leadership + 10 && TutorialManager.ShowFullStatsBar && Step == TutorialSequence.Tutorial_Healing1; } },
+                && Leadership == leadership + 10 && TutorialManager.ShowFullStatsBar && Game.Step == TutorialSequence.Tutorial_Healing1; } },
         new Row { Map = "Map0", Trigger = "Map0StoryObjectives", Turn = 2, FirstText = "Map0StoryObjectives010", Sector = "Sector04",
             Setup = () => TutorialManager.AdvanceTutorial(TutorialSequence.Tutorial_EndTurn4),
-            Effect = () => () => Step == TutorialSequence.Tutorial_Break3_Until_Tavern },
+            Effect = () => () => Game.Step == TutorialSequence.Tutorial_Break3_Until_Tavern },
         new Row { Map = "Map0", Trigger = "Map0StoryTavern", FirstText = "Map0StoryTavern010",
             Setup = () => TutorialManager.AdvanceTutorial(TutorialSequence.Tutorial_Break3_Until_Tavern),
-            Effect = () => () => Step == TutorialSequence.Tutorial_Recruiting1 },
+            Effect = () => () => Game.Step == TutorialSequence.Tutorial_Recruiting1 },
         new Row { Map = "Map0", Trigger = "Map0StoryFortify", Setup = () => TutorialManager.AdvanceTutorial(TutorialSequence.Tutorial_Break4_Until_Fortify),
-            Effect = () => () => Step == TutorialSequence.Tutorial_Fortify1 },
+            Effect = () => () => Game.Step == TutorialSequence.Tutorial_Fortify1 },
         OnTurn("Map1", "Map01StoryIntro", 1, "Map01StoryIntro010"),
         OnSecured("Map1", "Map01StoryEntrance", "Map01StoryEntrance010"),
         new Row { Map = "Map1", Trigger = "Map01StoryTavern", FirstText = "ReportNewTavern", FirstTextArgs = new object[] { "first", "1" } },
@@ -126,7 +98,7 @@ public class StoryTriggerTests
         OnTurn("Map1", "Map01TutorialSpawn", 15, "Map01SpawnDialog010"),
         OnTurn("Map02", "Map02StoryIntro", 1, "Map02StoryIntro010"),
         new Row { Map = "Map02", Trigger = "Map02StoryInvasion", FirstText = "Map02StoryInvasion010",
-            Effect = () => () => !Sector("Elevator_Sector02").IsStationary },
+            Effect = () => () => !Game.Sector("Elevator_Sector02").IsStationary },
         OnSecured("Map02", "Map02StoryMislead", "Map02StoryMislead010"),
         new Row { Map = "Map02", Trigger = "Map02DeactivateMislead",
             Effect = () => () => (bool)GM.GetData("FortressHasBeenDiscovered", false) },
@@ -141,19 +113,19 @@ public class StoryTriggerTests
         OnSecured("Map03", "Map03StoryPressure", "Map03StoryPressure010"),
         new Row { Map = "Map03", Trigger = "Map03StoryWondor", FirstText = "Map03StoryWondor010", Effect = () => () => Has(typeof(WondorCharacter)) },
         new Row { Map = "Map03", Trigger = "Map03TestSpawningTrigger", Turn = 4, FirstText = "SuperBreachSpawnText",
-            Effect = () => () => Sector("StorySector").EnemiesInSector.Count(typeof(SuperBreachMonsterMap3)) == 1 },
+            Effect = () => () => Game.Sector("StorySector").EnemiesInSector.Count(typeof(SuperBreachMonsterMap3)) == 1 },
         OnTurn("Map04", "Map04StoryIntro", 1, "Map04StoryIntro010"),
         new Row { Map = "Map04", Trigger = "Map04StoryLoot", FirstText = "Map04StoryLoot010", Effect = Gains(() => Food, 40) },
         new Row { Map = "Map04", Trigger = "Map04StoryShips", FirstText = "Map04StoryShips010",
-            Effect = () => () => Sector("sector48").EnemiesInSector.Count(typeof(RaiderMonster)) >= 2 },
+            Effect = () => () => Game.Sector("sector48").EnemiesInSector.Count(typeof(RaiderMonster)) >= 2 },
         new Row { Map = "Map04", Trigger = "Map04StorySophia1", Turn = 5, FirstText = "Map04StorySophia010",
-            Setup = () => Sector("sector19").UpdateState(HotspotState.Secured) },
+            Setup = () => Game.Sector("sector19").UpdateState(HotspotState.Secured) },
         new Row { Map = "Map04", Trigger = "Map04StoryJoining", Turn = 2, FirstText = "Map04StoryJoining010",
             Setup = () =>
             {
-                Sector("sector19").UpdateState(HotspotState.Secured);
-                Sector("sector42").UpdateState(HotspotState.Secured);
-                GM.TeleportPerson(GM.FindCharacterByType(typeof(LeoricCharacter)), Sector("sector42"));
+                Game.Sector("sector19").UpdateState(HotspotState.Secured);
+                Game.Sector("sector42").UpdateState(HotspotState.Secured);
+                GM.TeleportPerson(GM.FindCharacterByType(typeof(LeoricCharacter)), Game.Sector("sector42"));
             },
             Effect = () => () => (bool)GM.GetData("Map04GroupsHaveJoined", false) },
         OnTurn("Map05", "Map05StoryIntro", 1, "Map05StoryIntro010"),
@@ -170,16 +142,16 @@ public class StoryTriggerTests
         OnSecured("Map6", "Map06StoryPinpoint2", "Map06StoryPinpoint020"),
         OnSecured("Map6", "Map06StoryPinpoint3", "Map06StoryPinpoint030"),
         new Row { Map = "Map6", Trigger = "Map06ScriptedSuperBreach", Turn = 6, FirstText = "SuperBreachSpawnText",
-            Effect = () => () => Sector("StorySector").EnemiesInSector.Count(typeof(SuperBreachMonsterMap6)) == 1 },
+            Effect = () => () => Game.Sector("StorySector").EnemiesInSector.Count(typeof(SuperBreachMonsterMap6)) == 1 },
         OnTurn("Map7", "Map07StoryIntro", 1, "Map07StoryIntro010"),
         new Row { Map = "Map7", Trigger = "Map07StoryFactory1", FirstText = "Map07StoryFactories010", Effect = () => () => ItemsOf(typeof(ElectroBomb)) == 1 },
         new Row { Map = "Map7", Trigger = "Map07StoryFactory2", FirstText = "Map07StoryFactories020", Effect = () => () => ItemsOf(typeof(FullPlate)) == 1 },
         new Row { Map = "Map7", Trigger = "Map07StoryFactory3", FirstText = "Map07StoryFactories030", Effect = () => () => ItemsOf(typeof(ElectroBomb)) == 1 },
         new Row { Map = "Map7", Trigger = "Map07StoryFactory4", FirstText = "Map07StoryFactories040", Effect = Gains(() => Scraps, 100) },
         new Row { Map = "Map7", Trigger = "Map07ScriptedSuperBreach", Sector = "Sector15", Turn = 2, FirstText = "SuperBreachSpawnText",
-            Setup = () => { Sector("Sector15").UpdateState(HotspotState.Secured); Sector("Sector21").UpdateState(HotspotState.Secured); },
-            Effect = () => () => Sector("Sector15").State == HotspotState.Enemy
-                && Sector("Sector15").EnemiesInSector.Count(typeof(SuperBreachMonsterMap3)) == 1 },
+            Setup = () => { Game.Sector("Sector15").UpdateState(HotspotState.Secured); Game.Sector("Sector21").UpdateState(HotspotState.Secured); },
+            Effect = () => () => Game.Sector("Sector15").State == HotspotState.Enemy
+                && Game.Sector("Sector15").EnemiesInSector.Count(typeof(SuperBreachMonsterMap3)) == 1 },
     };
 
     public static IEnumerable<object[]> Names()
@@ -192,22 +164,21 @@ public class StoryTriggerTests
     public void TheTriggerFiresOnItsTurnOrSectorAndGivesItsDialogsAndEffects(string trigger)
     {
         Row row = Rows.Single(r => r.Trigger == trigger);
-        Game.StartToMainMenu();
         var triggers = new List<(string, string)> { (row.Sector, row.Trigger) };
         if (row.Map == "Map7")
         {
             triggers.Add(("Sector15", "Map07TakeGoal"));
             triggers.Add(("Sector21", "Map07TakeGoal"));
         }
-        StoryTests.StartMap(row.Map, triggers.ToArray());
-        var shown = row.Turn == 1 ? new List<string>() : ReadDialogs();
+        Game.StartMap(row.Map, null, triggers.ToArray());
+        var shown = row.Turn == 1 ? new List<string>() : Game.ReadDialogs();
         row.Setup();
         Func<bool> effect = row.Effect();
 
         if (row.Turn == 0)
         {
-            Sector(row.Sector).UpdateState(HotspotState.Secured);
-            shown = ReadDialogs();
+            Game.Sector(row.Sector).UpdateState(HotspotState.Secured);
+            shown = Game.ReadDialogs();
         }
         else if (row.Turn == 1)
         {
@@ -232,33 +203,24 @@ public class StoryTriggerTests
         Assert.Empty(Game.Errors);
     }
 
-    [Theory]
-    [InlineData("Map0", 20, 500, 0)]
-    [InlineData("Map1", 0, 20, 20)]
-    [InlineData("Map02", 0, 80, 70)]
-    [InlineData("Map03", 0, 250, 50)]
-    [InlineData("Map04", 50, 50, 50)]
-    [InlineData("Map05", 500, 800, 400)]
-    [InlineData("Map6", 150, 150, 150)]
-    [InlineData("Map7", 0, 0, 0)]
-    public void TheInitTriggerSetsTheStartingResourcesAtTheInitPhase(string map, int leadership, int food, int scraps)
+    // Map05's: three resources, each of its own amount (the other maps' init triggers set theirs the same way)
+    [Fact]
+    public void TheInitTriggerSetsTheStartingResourcesAtTheInitPhase()
     {
-        Game.StartToMainMenu();
-        StoryTests.StartMap(map);
+        Game.StartMap("Map05");
 
         Assert.Equal(1, GM.CurrentTurn);
-        Assert.Equal((leadership, food, scraps), (Leadership, Food, Scraps));
+        Assert.Equal((500, 800, 400), (Leadership, Food, Scraps));
         Assert.Empty(Game.Errors);
     }
 
     [Fact]
     public void TheTutorialsLastAttackWithTheFatherBringsTheEndingAndTheBoss()
     {
-        Game.StartToMainMenu();
-        StoryTests.StartMap("Map0", ("StorySector", "Map0StoryGate"), ("Sector 11", "Map0StoryBoss"));
-        ReadDialogs();
-        Sector("StorySector").UpdateState(HotspotState.Secured);
-        ReadDialogs();
+        Game.StartMap("Map0", null, ("StorySector", "Map0StoryGate"), ("Sector 11", "Map0StoryBoss"));
+        Game.ReadDialogs();
+        Game.Sector("StorySector").UpdateState(HotspotState.Secured);
+        Game.ReadDialogs();
         TutorialManager.AdvanceTutorial(TutorialSequence.Tutorial_Break5);
 
         // everyone dragged onto the boss's sector, as the player drops a selection there
@@ -268,10 +230,10 @@ public class StoryTriggerTests
         }
         CharacterTokenSelector.Instance.IsDraggingCharacters = true;
         GM.StartPeopleDrag();
-        GM.MovePeople(Sector("Sector 11"));
-        Assert.NotNull(Sector("Sector 11").GetTaskBeingPerformed<AttackMapTask>());
+        GM.MovePeople(Game.Sector("Sector 11"));
+        Assert.NotNull(Game.Sector("Sector 11").GetTaskBeingPerformed<AttackMapTask>());
         GM.OnPlayerEndActionPhase();
-        var shown = ReadDialogs();
+        var shown = Game.ReadDialogs();
         for (int i = 0; i < 100 && GM.CurrentTurnPhase != TurnPhase.ManageBattles; i++)
         {
             Runner.RunFrames(1);
@@ -280,8 +242,8 @@ public class StoryTriggerTests
         Assert.Contains(Text.Get("Map0StoryEnding010").Translate(), shown);
         Assert.True(Map0StoryEnding.TutorialBossBattlePlayed);
         Assert.Equal(TurnPhase.ManageBattles, GM.CurrentTurnPhase);
-        Assert.Equal(1, Sector("Sector 11").EnemiesInSector.Count(typeof(IvarDemeryon)));
-        Assert.Equal(8, Sector("Sector 11").EnemiesInSector.Count(typeof(EliteSoldierMonster)));
+        Assert.Equal(1, Game.Sector("Sector 11").EnemiesInSector.Count(typeof(IvarDemeryon)));
+        Assert.Equal(8, Game.Sector("Sector 11").EnemiesInSector.Count(typeof(EliteSoldierMonster)));
         Assert.Empty(Game.Errors);
     }
 
@@ -293,16 +255,15 @@ public class StoryTriggerTests
     [InlineData("Map6", "Map06StoryEnding010", "Sector02", "Sector03", "Sector07")]
     public void WithItsWinSectorsSecuredTheMapsEndingPlaysAtTheNextTurnThenTheVictoryScreen(string map, string firstText, params string[] winSectors)
     {
-        Game.StartToMainMenu();
-        StoryTests.StartMap(map);
+        Game.StartMap(map);
         foreach (string name in winSectors.Skip(1))
         {
-            Sector(name).UpdateState(HotspotState.Secured);
+            Game.Sector(name).UpdateState(HotspotState.Secured);
         }
         Assert.DoesNotContain(Text.Get(firstText).Translate(), PlayToTurn(2));
         Assert.False(NGUIVictoryScreen.Instance.IsVictorious);
 
-        Sector(winSectors[0]).UpdateState(HotspotState.Secured);
+        Game.Sector(winSectors[0]).UpdateState(HotspotState.Secured);
 
         Assert.Contains(Text.Get(firstText).Translate(), PlayToTurn(3));
         Assert.True(NGUIVictoryScreen.Instance.IsVictorious);

@@ -8,32 +8,6 @@ public class VictoryAndTutorialTests
 {
     static GameManager GM { get { return GameManager.Instance; } }
 
-    static void Run(params string[] lines)
-    {
-        foreach (string line in lines)
-        {
-            Runner.Execute(line, TextWriter.Null);
-        }
-    }
-
-    static HotspotInternal Sector(string name)
-    {
-        return (HotspotInternal)HotspotFinder.Find(name);
-    }
-
-    // A new game on this map through the menu's map picker (cheats on), Normal.
-    static void StartMap(string map)
-    {
-        Run("key C E LeftShift", "click New Game", "click " + map, "click Normal", "frames 60");
-    }
-
-    // Ends the turn with the dashboard's button, the enemies off the map so that no battle comes in between.
-    static void EndTurn()
-    {
-        GM.VisitAllHotspotsInternal(h => h.EnemiesInSector.Clear(), true);
-        Run("send HUDDashboardRoot/EndOfTurnButton OnClick", "frames 100");
-    }
-
     static string Names(IEnumerable<ICharacterState> people)
     {
         return string.Join(",", people.Select(c => c.CharacterInfo.FullName.Translate()));
@@ -49,36 +23,35 @@ public class VictoryAndTutorialTests
     [Fact]
     public void WinningMap01GoesThroughTheTransitionAndSelectionToMap02WithTheChosenCharacters()
     {
-        Game.StartToMainMenu();
         string[] city = { "GenericSectorCity07", "GenericSectorCity08", "GenericSectorCity09", "GenericSectorCity10", "GenericSectorCity11", "GenericSectorCity12" };
-        StartMap("Map1");
+        Game.StartMap("Map1");
         // the intro read, and the camera back from its zoom with the dashboard
-        StoryTriggerTests.ReadDialogs();
-        Run("frames 30");
+        Game.ReadDialogs();
+        Game.Run("frames 30");
         // three recruits, as the tavern adds them
         var recruits = new List<ICharacterState>();
         for (int i = 0; i < 3; i++)
         {
             recruits.Add(GameState.Instance.CreateCharacter(new GenericCharacter((GenericCharacterArchetype)i)));
-            GameState.Instance.AddPerson(recruits[i], Sector("Sector01"));
+            GameState.Instance.AddPerson(recruits[i], Game.Sector("Sector01"));
         }
         foreach (string name in city.Take(5))
         {
-            Sector(name).UpdateState(HotspotState.Secured);
+            Game.Sector(name).UpdateState(HotspotState.Secured);
         }
-        EndTurn();
+        Game.EndTurn();
         Assert.False(NGUIVictoryScreen.Instance.IsVictorious);
 
-        Sector("GenericSectorCity06").UpdateState(HotspotState.Secured);
-        Sector("GenericSectorCity12").UpdateState(HotspotState.Secured);
-        EndTurn();
-        Assert.Contains(Text.Get("Map01StoryEnding040").Translate(), StoryTriggerTests.ReadDialogs());
+        Game.Sector("GenericSectorCity06").UpdateState(HotspotState.Secured);
+        Game.Sector("GenericSectorCity12").UpdateState(HotspotState.Secured);
+        Game.EndTurn();
+        Assert.Contains(Text.Get("Map01StoryEnding040").Translate(), Game.ReadDialogs());
         Assert.True(NGUIVictoryScreen.Instance.IsVictorious);
 
-        Run("send VictoryScreenUIRoot/ContinueButton OnClick", "frames 60");
+        Game.Run("send VictoryScreenUIRoot/ContinueButton OnClick", "frames 60");
         Assert.Equal(MapLevels.Level02, GM.CurrentMapLevel);
         Assert.True(HUDGeneral.TransitionScreenGameObject.transform.Find("TransitionPanel/EndOfLevel1").gameObject.activeSelf);
-        Run("send TransitionScreenUIRoot/TransitionPanel/Next OnClick", "frames 10");
+        Game.Run("send TransitionScreenUIRoot/TransitionPanel/Next OnClick", "frames 10");
         Assert.True(NGUICharactersSelectionScreen.Instance.IsUIOpened);
         var script = NGUICharactersSelectionScreen.Instance.script;
         // Map02 takes its five heroes and two more: the heroes are chosen already, the last recruit is shown
@@ -89,19 +62,19 @@ public class VictoryAndTutorialTests
         Func<string> shown = () => GameObject.Find(Menu + "NameLabel").GetComponent<UILabel>().text;
         Assert.Equal(recruits[2].CharacterInfo.FullName.Translate(), shown());
         // the arrows go round the recruits, past the heroes; Select adds the one shown
-        Run("send " + Menu + "RightArrow OnClick");
+        Game.Run("send " + Menu + "RightArrow OnClick");
         Assert.Equal(recruits[0].CharacterInfo.FullName.Translate(), shown());
-        Run("send " + Menu + "ButtonSelect OnClick", "send " + Menu + "RightArrow OnClick", "send " + Menu + "ButtonSelect OnClick");
+        Game.Run("send " + Menu + "ButtonSelect OnClick", "send " + Menu + "RightArrow OnClick", "send " + Menu + "ButtonSelect OnClick");
         Assert.Equal("Remove", GameObject.Find(Menu + "ButtonSelect/Label").GetComponent<UILabel>().text);
         // a click on a chosen character's portrait shows that character
         GameObject portrait = GameObject.Find(Selection + "SelectionList").GetComponentsInChildren<CharacterSelectionScreenPortraitButton>()
             .First(p => p.shownCharacter == recruits[0]).gameObject;
         portrait.SendMessage("OnClick");
         Assert.Equal(recruits[0].CharacterInfo.FullName.Translate(), shown());
-        Run("frames 1");
+        Game.Run("frames 1");
         Assert.True(start.isEnabled);
 
-        Run("send " + Selection + "StartButton OnClick", "frames 30");
+        Game.Run("send " + Selection + "StartButton OnClick", "frames 30");
         Assert.Equal(1, GM.CurrentTurn);
         Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
         Assert.Equal(7, GM.PeopleCount);
@@ -116,9 +89,9 @@ public class VictoryAndTutorialTests
     {
         Game.StartTutorial();
         ((CharacterStateInternal)Find(typeof(MicahCharacter))).CurrentHP = 0;
-        EndTurn();
+        Game.EndTurn();
         Assert.False(NGUIVictoryScreen.Instance.IsDefeated);
-        Assert.Contains(Text.Get("CharacterDeathText", "Micah").Translate(), StoryTriggerTests.ReadDialogs());
+        Assert.Contains(Text.Get("CharacterDeathText", "Micah").Translate(), Game.ReadDialogs());
         Assert.True(NGUIVictoryScreen.Instance.IsDefeated);
         Assert.False(GameObject.Find("VictoryScreenUIRoot/ContinueButton").activeSelf);
     }
@@ -130,7 +103,7 @@ public class VictoryAndTutorialTests
     public void TheDefeatScreensButtonsGoToTheMenuRestartTheMapOrLoadTheAutosave(AutoButtonType button)
     {
         LoseMap0ByAHerosDeath();
-        Run("send VictoryScreenUIRoot/Defeat_screen/" + button + " OnClick", "frames 40");
+        Game.Run("send VictoryScreenUIRoot/Defeat_screen/" + button + " OnClick", "frames 40");
         Assert.False(NGUIVictoryScreen.Instance.IsUIOpened);
         if (button == AutoButtonType.MainMenu)
         {
@@ -156,7 +129,7 @@ public class VictoryAndTutorialTests
             GM.RemovePerson(character);
         }
         Assert.False(NGUIVictoryScreen.Instance.IsDefeated);
-        EndTurn();
+        Game.EndTurn();
         Assert.True(NGUIVictoryScreen.Instance.IsDefeated);
         Assert.Empty(Game.Errors);
     }
@@ -164,103 +137,64 @@ public class VictoryAndTutorialTests
     [Fact]
     public void WinningMap07EndsWithTheVideoTheCreditsAndTheMenu()
     {
-        Game.StartToMainMenu();
-        StartMap("Map7");
-        StoryTriggerTests.ReadDialogs();
+        Game.StartMap("Map7");
+        Game.ReadDialogs();
         foreach (string name in new[] { "Sector15", "Sector21", "Sector47", "Sector61" })
         {
-            Sector(name).UpdateState(HotspotState.Secured);
+            Game.Sector(name).UpdateState(HotspotState.Secured);
         }
-        StoryTriggerTests.ReadDialogs();
-        EndTurn();
-        Assert.Contains(Text.Get("Map07StoryEnding110").Translate(), StoryTriggerTests.ReadDialogs());
+        Game.ReadDialogs();
+        Game.EndTurn();
+        Assert.Contains(Text.Get("Map07StoryEnding110").Translate(), Game.ReadDialogs());
         Assert.True(NGUIVictoryScreen.Instance.IsVictorious);
 
-        Run("send VictoryScreenUIRoot/ContinueButton OnClick", "frames 2");
+        Game.Run("send VictoryScreenUIRoot/ContinueButton OnClick", "frames 2");
         Assert.False(GM.GameStarted);
         Assert.True(CreditsRoll.Opened);
         Assert.Contains(StandInPlayer.ScreenLines(), line => line.Contains(Text.Get("HighlandsCredits").Translate().Split('\n')[0]));
-        Run("key Escape", "frames 2");
+        Game.Run("key Escape", "frames 2");
         Assert.False(CreditsRoll.Opened);
         Assert.True(GM.ShouldShowMainMenuUI);
         Assert.Contains(StandInPlayer.ScreenLines(), line => line.Contains("New Game"));
         // the victory screen stays under the menu until the next game starts
-        Run("click New Game", "click Map0", "click Normal", "frames 60");
+        Game.Run("click New Game", "click Map0", "click Normal", "frames 60");
         Assert.Equal(MapLevels.Level00_Tutorial, GM.CurrentMapLevel);
         Assert.True(GM.GameStarted);
         Assert.False(NGUIVictoryScreen.Instance.IsUIOpened);
         Assert.Empty(Game.Errors);
     }
 
-    static TutorialSequence Step { get { return (TutorialSequence)(int)GM.GetData("TUTORIAL_SEQUENCE", 0); } }
-
-    static GameObject Token(ICharacterState c)
-    {
-        return UnityEngine.Object.FindObjectsOfType<CharacterToken>().First(t => t.Character == c && !t.HasBeenDestroyed).gameObject;
-    }
-
-    static void ClickOn(GameObject target)
-    {
-        StandInPlayer.PointAt(target);
-        Run("frames 10", "mouse 0 click");
-    }
-
-    // Selects the character, drops it on its own sector, away from the tokens, and clicks the task in the wheel.
-    static void ThroughTheWheel(ICharacterState character, Type task)
-    {
-        ClickOn(Token(character));
-        var sector = (HotspotInternal)character.GetLocation();
-        var spot = new GameObject("DropSpot");
-        spot.transform.position = sector.transform.position + new Vector3(0, 15);
-        StandInPlayer.PointAt(Token(character));
-        Run("frames 10", "mouse 0 down", "point DropSpot", "frames 1", "mouse 0 up", "frames 2");
-        UnityEngine.Object.Destroy(spot);
-        var tasks = sector.GetAvailableTasks(new List<ICharacterState> { character }).ToList();
-        // the wheel just opened: the last actions made
-        var wheel = UnityEngine.Object.FindObjectsOfType<AvailableActionsPopup.TaskWheelAction>().TakeLast(tasks.Count).ToList();
-        StandInPlayer.PointAt(wheel[tasks.FindIndex(t => t.GetType() == task)].gameObject);
-        Run("mouse 0 click", "frames 2");
-    }
-
     // Selects the character and drags it onto that sector.
     static void MoveTo(ICharacterState character, string sector)
     {
-        ClickOn(Token(character));
-        StandInPlayer.PointAt(Token(character));
-        Run("frames 10", "mouse 0 down", "point " + sector, "frames 1", "mouse 0 up", "frames 2");
+        Game.Click(Game.Token(character));
+        Game.Drag(character, sector);
     }
 
-    // Ends the turn with the button and plays the battle that comes until it ends, clicking the tutorial's boxes as
+    // Ends the turn with Enter and plays the battle that comes until it ends, clicking the tutorial's boxes as
     // they show; closes it.
     static void FightNextBattle(params string[] boxes)
     {
-        Run("send HUDDashboardRoot/EndOfTurnButton OnClick");
-        for (int i = 0; i < 300 && Battle == null; i++)
-        {
-            Run("frames 1");
-        }
-        Run("frames 2");
+        Game.EndTurnToBattle();
         foreach (string box in boxes)
         {
             Assert.True(HUDGeneral.IsModalWindowOpened);
             ClickBox(box);
         }
-        var battle = Battle.GetOngoingBattle();
+        var battle = Game.Battle.GetOngoingBattle();
         for (int i = 0; i < 30 && !battle.HasEnded(); i++)
         {
-            Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
+            Game.Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 60");
         }
         Assert.Equal(BattleOutcome.Won, battle.InternalState.FinalOutcome);
-        Run("send \"BattleScreen UI Root/Panel/WINBorder/CloseButton\" OnClick", "frames 100");
+        Game.Run("send \"BattleScreen UI Root/Panel/WINBorder/CloseButton\" OnClick", "frames 100");
     }
-
-    static HUDBattleScreen Battle { get { return HUDGeneral.RootGameObject.GetComponent<HUDBattleScreen>(); } }
 
     // The tutorial box of this step is shown; a click on its text goes on to the next step.
     static void ClickBox(string box)
     {
         Assert.True(GameObject.Find("TextTutoRoot/" + box).activeSelf, box);
-        Run("send TextTutoRoot/" + box + "/TextBox OnPress true");
+        Game.Run("send TextTutoRoot/" + box + "/TextBox OnPress true");
     }
 
     [Fact]
@@ -269,34 +203,34 @@ public class VictoryAndTutorialTests
         Game.StartToMainMenu();
         // a tutorial's second sector holds one raider, as the first
         StandInPlayer.LevelLoaded += level => GameObject.Find("Sector03").GetComponent<Sector>().OriginalSpawn[0].Amount = 1;
-        Run("click New Game", "click Normal", "frames 40");
-        StoryTriggerTests.ReadDialogs();
-        Assert.Equal(TutorialSequence.Tutorial_Select_Cece, Step);
+        Game.Run("click New Game", "click Normal", "frames 40");
+        Game.ReadDialogs();
+        Assert.Equal(TutorialSequence.Tutorial_Select_Cece, Game.Step);
         Assert.True(GameObject.Find("TextTutoRoot/Tutorial_Select_01").activeSelf);
         Assert.False(HUDGeneral.CanEndTurn);
         ICharacterState cecaelia = Find(typeof(CecaeliaCharacter)), leoric = Find(typeof(LeoricCharacter)), micah = Find(typeof(MicahCharacter));
 
         // only Cecaelia can be chosen
-        ClickOn(Token(micah));
+        Game.Click(Game.Token(micah));
         Assert.Empty(CharacterTokenSelector.Instance.GetSelectedCharacters());
-        ClickOn(Token(cecaelia));
-        Run("frames 2");
-        Assert.Equal(TutorialSequence.Tutorial_Select_Sector, Step);
+        Game.Click(Game.Token(cecaelia));
+        Game.Run("frames 2");
+        Assert.Equal(TutorialSequence.Tutorial_Select_Sector, Game.Step);
         MoveTo(cecaelia, "Sector02");
-        Assert.Equal(TutorialSequence.Tutorial_End_Turn1, Step);
+        Assert.Equal(TutorialSequence.Tutorial_End_Turn1, Game.Step);
         Assert.True(HUDGeneral.CanEndTurn);
         // from here on the others can be chosen too: they join her
         MoveTo(leoric, "Sector02");
         MoveTo(micah, "Sector02");
-        Assert.Equal(3, Sector("Sector02").GetAllCharacters().Count);
+        Assert.Equal(3, Game.Sector("Sector02").GetAllCharacters().Count);
 
         // the first battle: five boxes, one a click, then the fight; withdrawing is not offered yet
         Assert.False(TutorialManager.WithdrawButtonEnabled);
         FightNextBattle("Tutorial_Combat_01", "Tutorial_Combat_02", "Tutorial_Combat_03", "Tutorial_Combat_04", "Tutorial_Combat_05");
-        Assert.Contains(Text.Get("Map0StoryMulti030").Translate(), StoryTriggerTests.ReadDialogs());
-        Assert.Equal(TutorialSequence.Tutorial_Pressure1, Step);
+        Assert.Contains(Text.Get("Map0StoryMulti030").Translate(), Game.ReadDialogs());
+        Assert.Equal(TutorialSequence.Tutorial_Pressure1, Game.Step);
         ClickBox("Tutorial_Pressure_01");
-        Assert.Equal(TutorialSequence.Tutorial_Pressure3, Step);
+        Assert.Equal(TutorialSequence.Tutorial_Pressure3, Game.Step);
         Assert.False(HUDGeneral.CanEndTurn);
 
         // all three attack the next sector; the second battle's boxes, and its win
@@ -304,77 +238,77 @@ public class VictoryAndTutorialTests
         {
             MoveTo(hero, "Sector03");
         }
-        Assert.Equal(TutorialSequence.Tutorial_End_Turn2, Step);
+        Assert.Equal(TutorialSequence.Tutorial_End_Turn2, Game.Step);
         FightNextBattle("Tutorial_Blocker_01", "Tutorial_Blocker_02");
-        Assert.Contains(Text.Get("Map0StoryMeregan060").Translate(), StoryTriggerTests.ReadDialogs());
+        Assert.Contains(Text.Get("Map0StoryMeregan060").Translate(), Game.ReadDialogs());
 
         // Meregan joins: her healing, chosen then set to heal, and the turn ends on the objectives
-        Assert.Equal(TutorialSequence.Tutorial_Healing1, Step);
+        Assert.Equal(TutorialSequence.Tutorial_Healing1, Game.Step);
         ClickBox("Tutorial_Healing_01");
         ClickBox("Tutorial_Healing_02");
-        Assert.Equal(TutorialSequence.Tutorial_Healing4, Step);
+        Assert.Equal(TutorialSequence.Tutorial_Healing4, Game.Step);
         ICharacterState meregan = Find(typeof(MereganCharacter));
-        ThroughTheWheel(meregan, typeof(MedicMapTask));
-        Assert.Equal(TutorialSequence.Tutorial_EndTurn4, Step);
-        EndTurn();
-        Assert.Contains(Text.Get("Map0StoryObjectives070").Translate(), StoryTriggerTests.ReadDialogs());
-        Assert.Equal(TutorialSequence.Tutorial_Break3_Until_Tavern, Step);
+        Game.ThroughTheWheel(typeof(MedicMapTask), meregan);
+        Assert.Equal(TutorialSequence.Tutorial_EndTurn4, Game.Step);
+        Game.EndTurn();
+        Assert.Contains(Text.Get("Map0StoryObjectives070").Translate(), Game.ReadDialogs());
+        Assert.Equal(TutorialSequence.Tutorial_Break3_Until_Tavern, Game.Step);
 
         // the tavern's sector taken: recruiting, the tavern opened, its first level chosen again, the screen closed
-        Sector("TavernSector").UpdateState(HotspotState.Secured);
-        Assert.Contains(Text.Get("Map0StoryTavern040").Translate(), StoryTriggerTests.ReadDialogs());
-        Assert.Equal(TutorialSequence.Tutorial_Recruiting1, Step);
+        Game.Sector("TavernSector").UpdateState(HotspotState.Secured);
+        Assert.Contains(Text.Get("Map0StoryTavern040").Translate(), Game.ReadDialogs());
+        Assert.Equal(TutorialSequence.Tutorial_Recruiting1, Game.Step);
         ClickBox("Tutorial_Recruiting_01");
-        Run("point Sector01/Tavern", "frames 2", "mouse 0 click", "frames 2");
-        Assert.Equal(TutorialSequence.Tutorial_Recruiting3, Step);
+        Game.Run("point Sector01/Tavern", "frames 2", "mouse 0 click", "frames 2");
+        Assert.Equal(TutorialSequence.Tutorial_Recruiting3, Game.Step);
         ClickBox("Tutorial_Recruiting_03");
-        Assert.Equal(TutorialSequence.Tutorial_Recruiting4, Step);
+        Assert.Equal(TutorialSequence.Tutorial_Recruiting4, Game.Step);
         Assert.False(HUDGeneral.CanEndTurn);
-        Run("send UIRootRecruitementScreen/ClipPanel/LevelSelection/Level1 OnClick", "frames 2");
-        Assert.Equal(TutorialSequence.Tutorial_Recruiting5, Step);
-        Run("send UIRootRecruitementScreen/ClipPanel/CloseButton OnClick", "frames 2");
-        Assert.Equal(TutorialSequence.Tutorial_Break4_Until_Fortify, Step);
+        Game.Run("send UIRootRecruitementScreen/ClipPanel/LevelSelection/Level1 OnClick", "frames 2");
+        Assert.Equal(TutorialSequence.Tutorial_Recruiting5, Game.Step);
+        Game.Run("send UIRootRecruitementScreen/ClipPanel/CloseButton OnClick", "frames 2");
+        Assert.Equal(TutorialSequence.Tutorial_Break4_Until_Fortify, Game.Step);
 
         // the fortifications: Micah fortifies, and the tutorial ends with the turn
-        Sector("FortifySector").UpdateState(HotspotState.Secured);
-        Assert.Equal(TutorialSequence.Tutorial_Fortify1, Step);
+        Game.Sector("FortifySector").UpdateState(HotspotState.Secured);
+        Assert.Equal(TutorialSequence.Tutorial_Fortify1, Game.Step);
         ClickBox("Tutorial_Fortifications_01");
-        ThroughTheWheel(micah, typeof(FortifyMapTask));
-        Assert.Equal(TutorialSequence.Tutorial_Fortify3, Step);
+        Game.ThroughTheWheel(typeof(FortifyMapTask), micah);
+        Assert.Equal(TutorialSequence.Tutorial_Fortify3, Game.Step);
         ClickBox("Tutorial_Fortifications_03");
-        Assert.Equal(TutorialSequence.Tutorial_Fortify4, Step);
-        // no one is wounded any more: Meregan goes back to guarding, else the turn would not end
-        ThroughTheWheel(meregan, typeof(GarrisonMapTask));
-        EndTurn();
-        Assert.Equal(TutorialSequence.Seq999_TutorialEnded, Step);
+        Assert.Equal(TutorialSequence.Tutorial_Fortify4, Game.Step);
+        // no one is wounded any more: the healers (Meregan, and Leoric, still selected as she was chosen) go back to
+        // guarding, else the turn would not end
+        Game.ThroughTheWheel(typeof(GarrisonMapTask), meregan, leoric);
+        Game.EndTurn();
+        Assert.Equal(TutorialSequence.Seq999_TutorialEnded, Game.Step);
         Assert.Empty(Game.Errors);
     }
 
     [Fact]
     public void Map01sRallyTutorialStartsWhenItsSectorIsTakenAndEndsWithTheTurnOnceARallyIsSet()
     {
-        Game.StartToMainMenu();
-        StartMap("Map1");
-        StoryTriggerTests.ReadDialogs();
-        Assert.Equal(TutorialSequence.Toturial_Not_Started, Step);
+        Game.StartMap("Map1");
+        Game.ReadDialogs();
+        Assert.Equal(TutorialSequence.Toturial_Not_Started, Game.Step);
         ICharacterState cecaelia = Find(typeof(CecaeliaCharacter));
 
-        Sector("Sector02").UpdateState(HotspotState.Secured);
-        Run("frames 2");
-        Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_01, Step);
-        Assert.Same(Sector("Sector02"), cecaelia.GetLocation());
+        Game.Sector("Sector02").UpdateState(HotspotState.Secured);
+        Game.Run("frames 2");
+        Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_01, Game.Step);
+        Assert.Same(Game.Sector("Sector02"), cecaelia.GetLocation());
         Assert.True(HUDGeneral.IsModalWindowOpened);
         ClickBox("Tutorial_Map01_Rally_01");
-        Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_02, Step);
+        Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_02, Game.Step);
         Assert.False(HUDGeneral.IsModalWindowOpened);
 
-        ThroughTheWheel(cecaelia, typeof(GainSectorWithLeadershipMapTask));
-        Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_03, Step);
+        Game.ThroughTheWheel(typeof(GainSectorWithLeadershipMapTask), cecaelia);
+        Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_03, Game.Step);
         ClickBox("Tutorial_Map01_Rally_03");
-        Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_04, Step);
+        Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_04, Game.Step);
 
-        EndTurn();
-        Assert.Equal(TutorialSequence.Seq999_TutorialEnded, Step);
+        Game.EndTurn();
+        Assert.Equal(TutorialSequence.Seq999_TutorialEnded, Game.Step);
         Assert.Empty(Game.Errors);
     }
 
@@ -384,47 +318,47 @@ public class VictoryAndTutorialTests
     public void Map0sLastBattleWithTheFatherGoesStraightToMap01WithoutTheVictoryScreen()
     {
         Game.StartToMainMenu();
-        Run("trigger \"Sector 11\" Map0StoryBoss");
-        Run("click New Game", "click Normal", "frames 40");
-        StoryTriggerTests.ReadDialogs();
-        Run("frames 30");
+        Game.Run("trigger \"Sector 11\" Map0StoryBoss");
+        Game.Run("click New Game", "click Normal", "frames 40");
+        Game.ReadDialogs();
+        Game.Run("frames 30");
         // the tutorial played to its end, as the test above plays it
         TutorialManager.AdvanceTutorial(TutorialSequence.Seq999_TutorialEnded);
         // the Father has joined, as Map0StoryGate adds him, but stays behind: the battle waits for him
         ICharacterState father = GameState.Instance.CreateCharacter(new FatherCharacter());
-        GameState.Instance.AddPerson(father, Sector("Sector01"));
+        GameState.Instance.AddPerson(father, Game.Sector("Sector01"));
         Action<ICharacterState> toSector11 = person =>
         {
-            GM.TeleportPerson(person, Sector("Sector 11"));
-            Sector("Sector 11").AddCharacterToTask(typeof(AttackMapTask), person, false);
+            GM.TeleportPerson(person, Game.Sector("Sector 11"));
+            Game.Sector("Sector 11").AddCharacterToTask(typeof(AttackMapTask), person, false);
         };
         foreach (ICharacterState person in GM.GetPeopleList().Where(p => p != father).ToList())
         {
             toSector11(person);
         }
-        Run("send HUDDashboardRoot/EndOfTurnButton OnClick", "frames 2");
-        Assert.Equal(new[] { Text.Get("TutorialCannotGoWithoutFatherText").Translate() }, StoryTriggerTests.ReadDialogs());
+        Game.Run("send HUDDashboardRoot/EndOfTurnButton OnClick", "frames 2");
+        Assert.Equal(new[] { Text.Get("TutorialCannotGoWithoutFatherText").Translate() }, Game.ReadDialogs());
         Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
 
         toSector11(father);
-        Run("frames 5", "send HUDDashboardRoot/EndOfTurnButton OnClick", "frames 2");
-        Assert.Contains(Text.Get("Map0StoryEnding050").Translate(), StoryTriggerTests.ReadDialogs());
-        for (int i = 0; i < 300 && Battle == null; i++)
+        Game.Run("frames 5", "send HUDDashboardRoot/EndOfTurnButton OnClick", "frames 2");
+        Assert.Contains(Text.Get("Map0StoryEnding050").Translate(), Game.ReadDialogs());
+        for (int i = 0; i < 300 && Game.Battle == null; i++)
         {
-            Run("frames 1");
+            Game.Run("frames 1");
         }
-        var battle = Battle.GetOngoingBattle();
-        Assert.Equal(1, Sector("Sector 11").EnemiesInSector.Count(typeof(IvarDemeryon)));
+        var battle = Game.Battle.GetOngoingBattle();
+        Assert.Equal(1, Game.Sector("Sector 11").EnemiesInSector.Count(typeof(IvarDemeryon)));
         for (int i = 0; i < 100 && !battle.HasEnded(); i++)
         {
-            Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 20");
+            Game.Run("send \"BattleScreen UI Root/Panel/AttackButton\" OnClick", "frames 20");
         }
-        Run("send \"BattleScreen UI Root/Panel/" + (battle.InternalState.FinalOutcome == BattleOutcome.Won ? "WIN" : "LOSE") + "Border/CloseButton\" OnClick", "frames 60");
+        Game.Run("send \"BattleScreen UI Root/Panel/" + (battle.InternalState.FinalOutcome == BattleOutcome.Won ? "WIN" : "LOSE") + "Border/CloseButton\" OnClick", "frames 60");
 
         Assert.False(NGUIVictoryScreen.Instance.IsUIOpened);
         Assert.Equal(MapLevels.Level01, GM.CurrentMapLevel);
         Assert.True(HUDGeneral.TransitionScreenGameObject.transform.Find("TransitionPanel/EndOfLevel0").gameObject.activeSelf);
-        Run("send TransitionScreenUIRoot/TransitionPanel/Next OnClick", "frames 30");
+        Game.Run("send TransitionScreenUIRoot/TransitionPanel/Next OnClick", "frames 30");
         Assert.False(NGUICharactersSelectionScreen.Instance.IsUIOpened);
         Assert.Equal(TurnPhase.PlayerActions, GM.CurrentTurnPhase);
         Assert.Equal(5, GM.PeopleCount);
