@@ -87,9 +87,7 @@ public static class Game
         ReadDialogs();
         foreach (string sector in new[] { "Sector02", "Sector01" })
         {
-            ICharacterState cecaelia = GM.FindCharacterByType(typeof(CecaeliaCharacter));
-            Click(Token(cecaelia));
-            Drag(cecaelia, sector);
+            MoveTo(GM.FindCharacterByType(typeof(CecaeliaCharacter)), sector);
         }
     }
 
@@ -123,6 +121,13 @@ public static class Game
     {
         StandInPlayer.PointAt(Token(c));
         Run("frames 10", "mouse 0 down", "point " + path, "frames 1", "mouse 0 up", "frames 2");
+    }
+
+    // Selects the character and drags it onto that sector.
+    public static void MoveTo(ICharacterState character, string sector)
+    {
+        Click(Token(character));
+        Drag(character, sector);
     }
 
     // Selects the characters (a click, then Shift-clicks), drags them back onto their sector, away from the tokens, and

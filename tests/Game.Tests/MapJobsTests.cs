@@ -162,8 +162,7 @@ public class MapJobsTests
     {
         Game.StartMap();
         var leader = Game.People.First(c => c.CharacterLogic is CecaeliaCharacter);
-        Game.Click(Game.Token(leader));
-        Game.Drag(leader, "Sector02");
+        Game.MoveTo(leader, "Sector02");
         var enemySector = Game.Sector("Sector02");
         int leadership = GameManager.Instance.CurrentLeadershipDisplay;
         int hp = enemySector.EnemiesInSector.GetUnrolledEnemyList().Sum(m => m.CurrentHP);
@@ -443,8 +442,7 @@ public class MapJobsTests
     {
         Game.StartMap();
         var leoric = Game.People.First(c => c.CharacterLogic is LeoricCharacter);
-        Game.Click(Game.Token(leoric));
-        Game.Drag(leoric, "Sector02");
+        Game.MoveTo(leoric, "Sector02");
         GameManager.Instance.CreateItemAndAddItemToGlobalInventory(new FragGrenade());
         Game.EndTurnToBattle();
         var battle = Game.Battle.GetOngoingBattle();

@@ -164,13 +164,6 @@ public class VictoryAndTutorialTests
         Assert.Empty(Game.Errors);
     }
 
-    // Selects the character and drags it onto that sector.
-    static void MoveTo(ICharacterState character, string sector)
-    {
-        Game.Click(Game.Token(character));
-        Game.Drag(character, sector);
-    }
-
     // Ends the turn with Enter and plays the battle that comes until it ends, clicking the tutorial's boxes as
     // they show; closes it.
     static void FightNextBattle(params string[] boxes)
@@ -216,12 +209,12 @@ public class VictoryAndTutorialTests
         Game.Click(Game.Token(cecaelia));
         Game.Run("frames 2");
         Assert.Equal(TutorialSequence.Tutorial_Select_Sector, Game.Step);
-        MoveTo(cecaelia, "Sector02");
+        Game.MoveTo(cecaelia, "Sector02");
         Assert.Equal(TutorialSequence.Tutorial_End_Turn1, Game.Step);
         Assert.True(HUDGeneral.CanEndTurn);
         // from here on the others can be chosen too: they join her
-        MoveTo(leoric, "Sector02");
-        MoveTo(micah, "Sector02");
+        Game.MoveTo(leoric, "Sector02");
+        Game.MoveTo(micah, "Sector02");
         Assert.Equal(3, Game.Sector("Sector02").GetAllCharacters().Count);
 
         // the first battle: five boxes, one a click, then the fight; withdrawing is not offered yet
@@ -236,7 +229,7 @@ public class VictoryAndTutorialTests
         // all three attack the next sector; the second battle's boxes, and its win
         foreach (ICharacterState hero in new[] { cecaelia, leoric, micah })
         {
-            MoveTo(hero, "Sector03");
+            Game.MoveTo(hero, "Sector03");
         }
         Assert.Equal(TutorialSequence.Tutorial_End_Turn2, Game.Step);
         FightNextBattle("Tutorial_Blocker_01", "Tutorial_Blocker_02");
