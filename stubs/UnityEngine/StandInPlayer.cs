@@ -40,8 +40,9 @@ namespace UnityEngine
             Time.Advance();
             Input.BeginFrame();
             if (PointedObject) Input.mousePosition = Camera.main.WorldToScreenPoint(PointedObject.transform.position);
-            try { FrameStarted?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
+            // as in Unity, what the pointer's handling adds first updates in the next frame
             var list = Scene.Behaviours.ToList();
+            try { FrameStarted?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
             foreach (var mb in list)
                 if (mb._live && !mb._started && mb.Alive) { mb._started = true; Scene.Call(mb, "Start"); }
             foreach (var mb in list)

@@ -148,7 +148,7 @@ public class VictoryAndTutorialTests
         Assert.Contains(Text.Get("Map07StoryEnding110").Translate(), Game.ReadDialogs());
         Assert.True(NGUIVictoryScreen.Instance.IsVictorious);
 
-        Game.Run("send VictoryScreenUIRoot/ContinueButton OnClick", "frames 2");
+        Game.Run("point VictoryScreenUIRoot/ContinueButton", "mouse 0 click", "frames 2");
         Assert.False(GM.GameStarted);
         Assert.True(CreditsRoll.Opened);
         Assert.Contains(StandInPlayer.ScreenLines(), line => line.Contains(Text.Get("HighlandsCredits").Translate().Split('\n')[0]));
