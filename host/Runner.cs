@@ -278,12 +278,14 @@ public static class Runner
     // Trigger names a run or test puts on sectors of the next map level (by sector name), as a scene's hotspots hold them.
     public static readonly Dictionary<string, List<string>> SectorTriggers = new Dictionary<string, List<string>>();
 
-    // The tutorial maps' scenes hold their tutorial's story triggers, so that a new game starts the tutorial.
-    static readonly (string Map, string Sector, string Trigger)[] TutorialTriggers =
+    // The tutorial maps' scenes hold their tutorial's story triggers, so that a new game starts the tutorial; Map02's
+    // and Map6's hold the triggers that the objectives screen looks up by type, each on a sector past the start.
+    static readonly (string Map, string Sector, string Trigger)[] SceneTriggers =
     {
         ("Map0", "Sector01", "Map0StoryPreamble"), ("Map0", "Sector01", "Map0StoryObjectives"), ("Map0", "Sector02", "Map0StoryMulti"),
         ("Map0", "Sector03", "Map0StoryMeregan"), ("Map0", "TavernSector", "Map0StoryTavern"), ("Map0", "FortifySector", "Map0StoryFortify"),
         ("Map1", "Sector01", "Map01StoryIntro"), ("Map1", "Sector02", "Map01TutorialRally"),
+        ("Map02", "Elevator_Sector02", "Map02StoryPlug"), ("Map6", "Sector04", "Map06StoryMeregan"), ("Map6", "Sector52", "Map06StoryEldrich"),
     };
 
     // The map scenes are not written: a map level gets a few linked sectors and the other sectors its code names, the
@@ -301,7 +303,7 @@ public static class Runner
         MapLevels level = GeneralConfig.MapTextNameToLevelEnum(levelName);
         string[] named;
         OtherNamedSectors.TryGetValue(level, out named);
-        var triggers = TutorialTriggers.Where(t => t.Map == levelName).Select(t => (t.Sector, t.Trigger))
+        var triggers = SceneTriggers.Where(t => t.Map == levelName).Select(t => (t.Sector, t.Trigger))
             .Concat(SectorTriggers.SelectMany(pair => pair.Value.Select(trigger => (Sector: pair.Key, Trigger: trigger)))).ToList();
         List<string> names = new[] { "Sector01", "Sector02", "Sector03", NamedSectors.ContainsKey(levelName) ? NamedSectors[levelName] : "Sector04" }
             .Concat(named ?? new string[0]).Concat(triggers.Select(t => t.Sector)).GroupBy(name => name.Split('/').Last()).Select(group => group.First()).ToList();

@@ -145,22 +145,27 @@ public class StoryTests
         Assert.Empty(Game.Errors);
     }
 
-    // Map01's, with the count of its cities taken
-    [Fact]
-    public void TheObjectivesButtonShowsTheMapsObjectivesAsAReport()
+    // Map01's, with the count of its cities taken; Map6's on the runner's map as it starts, whose scene holds the
+    // triggers that the screen looks up
+    [Theory]
+    [InlineData("Map1", "Map01Objective_Header", "Map01Objective_Header_01", "GenericSectorCity06", "GenericSectorCity09")]
+    [InlineData("Map6", "Map06Objective_Header", "Map06Objective_03")]
+    public void TheObjectivesButtonShowsTheMapsObjectivesAsAReport(string map, string header, string line, params string[] secured)
     {
-        Game.StartMap("Map1");
+        Game.StartMap(map);
         // Map01's intro read, and the camera back from its zoom with the dashboard
         Game.ReadDialogs();
         Runner.RunFrames(30);
-        Game.Sector("GenericSectorCity06").UpdateState(HotspotState.Secured);
-        Game.Sector("GenericSectorCity09").UpdateState(HotspotState.Secured);
+        foreach (string sector in secured)
+        {
+            Game.Sector(sector).UpdateState(HotspotState.Secured);
+        }
 
         Game.Run("point HUDDashboardRoot/ObjectiveScreenButton", "mouse 0 click", "frames 1");
 
         string report = StandInPlayer.ScreenLines().Last();
-        Assert.StartsWith(Game.Shown("Map01Objective_Header"), report);
-        Assert.Contains(Game.Shown("Map01Objective_Header_01", 2), report);
+        Assert.StartsWith(Game.Shown(header), report);
+        Assert.Contains(Game.Shown(line, secured.Length).TrimEnd(), report);
         Assert.Empty(Game.Errors);
     }
 }
