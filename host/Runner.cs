@@ -389,6 +389,9 @@ public static class Runner
             overview.AddComponent<SectorOverviewScript>();
             Part(overview, "CloseButton").AddComponent<SectorOverviewCloseButton>();
             overview.SetActive(false);
+            // the task wheel's entries, NGUI buttons that the static HUD root holds on the UI layer (5), with their collider
+            GameObject.Find("HUDUIRootStaticZoom").layer = 5;
+            ((GameObject)Resources.Load("Prefab/UI/TaskAssignationToken")).AddComponent<BoxCollider>();
         }
         if (levelName != HUDMainMenu.TitleScreenAnimName)
         {

@@ -27,7 +27,13 @@ namespace UnityEngine
         public static void PointAt(GameObject go)
         {
             PointedObject = go;
-            if (go != null) Input.mousePosition = Camera.main.WorldToScreenPoint(go.transform.position);
+            if (go != null) Input.mousePosition = ScreenPoint(go);
+        }
+        // Where the object is drawn: through a camera that draws its layer, the main one drawing what no other does.
+        static Vector3 ScreenPoint(GameObject go)
+        {
+            var cam = Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c != Camera.main && (c.cullingMask & (1 << go.layer)) != 0) ?? Camera.main;
+            return cam.WorldToScreenPoint(go.transform.position);
         }
         public static void ClickCaption(string caption) => _pendingClick = GUI.StripTags(caption).Trim();
         static string _pendingClick;
@@ -39,7 +45,7 @@ namespace UnityEngine
             Scene.FlushDestroys();
             Time.Advance();
             Input.BeginFrame();
-            if (PointedObject) Input.mousePosition = Camera.main.WorldToScreenPoint(PointedObject.transform.position);
+            if (PointedObject) Input.mousePosition = ScreenPoint(PointedObject);
             // as in Unity, what the pointer's handling adds first updates in the next frame
             var list = Scene.Behaviours.ToList();
             try { FrameStarted?.Invoke(); } catch (Exception e) { Debug.LogException(e); }

@@ -157,16 +157,24 @@ public class MapJobsTests
         Assert.Empty(Game.Errors);
     }
 
+    // As a player: the first token (Leoric) sent to Sector02, the next (Cecaelia) on to Sector03 and dropped back there;
+    // her wheel's one entry, Militia, clicked. The click is the wheel's alone: the map beneath it (Micah's token) takes none.
     [Fact]
     public void MilitiaInAnEnemySectorSpends20LeadershipAndWoundsTheEnemies()
     {
         Game.StartMap();
         var leader = Game.People.First(c => c.CharacterLogic is CecaeliaCharacter);
-        Game.MoveTo(leader, "Sector02");
-        var enemySector = Game.Sector("Sector02");
+        var enemySector = Game.Sector("Sector03");
         int leadership = GameManager.Instance.CurrentLeadershipDisplay;
         int hp = enemySector.EnemiesInSector.GetUnrolledEnemyList().Sum(m => m.CurrentHP);
-        Game.ThroughTheWheel(typeof(MilitiaMapTask), leader);
+        foreach (var (token, sector) in new[] { ("Sector01/CharacterToken", "Sector02"), ("Sector01/CharacterToken", "Sector03"), ("Sector03/CharacterToken", "Sector03") })
+        {
+            Game.Run("point " + token, "frames 10", "mouse 0 click", "mouse 0 down", "point " + sector, "frames 2", "mouse 0 up", "frames 3");
+        }
+        Game.Run("point \"AssignationBar(Clone)/TaskAssignationToken(Clone)#1\"", "frames 2", "mouse 0 click", "frames 3");
+        Assert.IsType<MilitiaMapTask>(enemySector.GetTaskForCharacter(leader));
+        Assert.DoesNotContain(HUDGeneral.HUDUIRootStaticZoom.transform.Cast<Transform>(), t => t.name == "AssignationBar(Clone)");
+        Assert.Empty(Selected);
         Assert.Equal(leadership - 20, GameManager.Instance.CurrentLeadershipDisplay);
         FinishTurn();
         Assert.True(enemySector.EnemiesInSector.GetUnrolledEnemyList().Sum(m => m.CurrentHP) < hp);
