@@ -155,7 +155,7 @@ public static class Runner
             return GameObject.Find(path);
         }
         Transform first = GameObject.Find(path.Substring(0, hash)).transform;
-        return first.parent.Cast<Transform>().Where(t => t.name == first.name).ElementAt(int.Parse(path.Substring(hash + 1)) - 1).gameObject;
+        return first.parent?.Cast<Transform>().Where(t => t.name == first.name).ElementAtOrDefault(int.Parse(path.Substring(hash + 1)) - 1)?.gameObject;
     }
 
     static float Number(string text)

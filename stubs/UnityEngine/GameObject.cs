@@ -178,10 +178,11 @@ namespace UnityEngine
             return c;
         }
 
-        // A scene placeholder lacks a component the code asks for: add a blank one, as if the scene held it.
+        // A scene placeholder lacks a component the code asks for: add a blank one, as if the scene held it;
+        // never a nested class, which no scene can hold (Unity attaches a scene's script by its own file).
         internal static Component AddBlank(GameObject go, Type type)
         {
-            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface) return null;
+            if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || type.IsNested) return null;
             var c = Add(go, type, true);
             if (c is SpriteRenderer sr) sr.sprite = new Sprite { name = go.name };
             // A scene's extra cameras (UI, particles, background) draw their own layer; the UI layer is 5.

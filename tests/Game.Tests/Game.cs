@@ -169,11 +169,11 @@ public static class Game
         Assert.Equal(turn + 1, GM.CurrentTurn);
     }
 
-    // Ends the turn with Enter and runs frames until the battle screen opens or the next turn starts.
-    public static void EndTurnToBattle()
+    // Ends the turn with Enter (or these commands) and runs frames until the battle screen opens or the next turn starts.
+    public static void EndTurnToBattle(params string[] commands)
     {
         int turn = GM.CurrentTurn;
-        Run("key Return");
+        Run(commands.Length > 0 ? commands : new[] { "key Return" });
         for (int i = 0; i < 300 && GM.CurrentTurn == turn && Battle == null; i++)
         {
             Runner.RunFrames(1);

@@ -103,7 +103,10 @@ public class MapJobsTests
         Game.ThroughTheWheel(typeof(FortifyMapTask), leoric);
         Game.ThroughTheWheel(typeof(GarrisonMapTask), leoric);
         Assert.IsType<GarrisonMapTask>(sector.GetTaskForCharacter(leoric));
-        Game.EndTurnToBattle();
+        // his wheel opened again and left with no entry chosen, the turn ended with the dashboard's button
+        Game.MoveTo(leoric, "Sector01");
+        Assert.Contains(HUDGeneral.HUDUIRootStaticZoom.transform.Cast<Transform>(), t => t.name == "AssignationBar(Clone)");
+        Game.EndTurnToBattle("point HUDDashboardRoot/EndOfTurnButton", "frames 3", "mouse 0 click");
         var battle = Game.Battle.GetOngoingBattle();
         Assert.Equal(BattleType.Defense, battle.InternalState.BattleType);
         Assert.Contains(leoric, battle.InternalState.Allies);
