@@ -28,7 +28,8 @@ public static class Runner
 
     static T Place<T>(string path) where T : Component
     {
-        return GameObject.Find(path).GetComponent<T>();
+        GameObject placed = GameObject.Find(path);
+        return placed.GetComponent<T>() ?? placed.AddComponent<T>();
     }
 
     public static void RunFrames(int count)
@@ -305,6 +306,7 @@ public static class Runner
         OtherNamedSectors.TryGetValue(level, out named);
         var triggers = SceneTriggers.Where(t => t.Map == levelName).Select(t => (t.Sector, t.Trigger))
             .Concat(SectorTriggers.SelectMany(pair => pair.Value.Select(trigger => (Sector: pair.Key, Trigger: trigger)))).ToList();
+        SectorTriggers.Clear();
         List<string> names = new[] { "Sector01", "Sector02", "Sector03", NamedSectors.ContainsKey(levelName) ? NamedSectors[levelName] : "Sector04" }
             .Concat(named ?? new string[0]).Concat(triggers.Select(t => t.Sector)).GroupBy(name => name.Split('/').Last()).Select(group => group.First()).ToList();
         var sectors = new List<GameObject>();

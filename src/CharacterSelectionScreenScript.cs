@@ -321,6 +321,7 @@ public class CharacterSelectionScreenScript : MonoBehaviour
                 newCharacter.AutoLevel(mapStartingCondition.TargetLevelOfSpecialCharacters);
                 NGUICharactersSelectionScreen.Instance.CharactersListAtTheEndOfTheMap.Add((CharacterStateInternal)newCharacter);
                 SelectedCharactersToTransferToTheNextMap.Add((CharacterStateInternal)newCharacter);
+                displayedToken.GetComponent<CharacterSelectionScreenPortraitButton>().shownCharacter = (CharacterStateInternal)newCharacter;
                 displayedToken.mainTexture = (specialCharacter.CharacterState.FaceTexture);
             }
             ++IndexOfTokenDisplayer;

@@ -72,10 +72,13 @@ namespace IxveVel.InternalGameCode
                     _wmpMovie.UnloadMovie();
                 }
 
-                Time.captureFramerate = _previousCaptureFramerate;
-                QualitySettings.vSyncCount = _previousVSyncSetting;
-                Screen.showCursor = _previousShowCursor;
-                Screen.lockCursor = _previousLockCursor;
+                if (_ready)
+                {
+                    Time.captureFramerate = _previousCaptureFramerate;
+                    QualitySettings.vSyncCount = _previousVSyncSetting;
+                    Screen.showCursor = _previousShowCursor;
+                    Screen.lockCursor = _previousLockCursor;
+                }
 
                 Destroy(this);
                 if (_resumeCallback != null)

@@ -81,12 +81,12 @@ namespace IxveVel.InternalGameCode
 
         public override void PlayAnimation(float extraDelay)
         {
-            TriggerMapAnim(_prefabLocation, _delay, _scale, _parentTransform, _soundToPlay);
+            TriggerMapAnim(_prefabLocation, _delay + extraDelay, _scale, _parentTransform, _soundToPlay);
         }
 
         public void TriggerMapAnim(string prefabLocation, float delay, float scale, Transform parentTransform, AudioClip soundToPlay)
         {
-            var prefab = Init.LoadPrefab(prefabLocation);
+            var prefab = prefabLocation != null ? Init.LoadPrefab(prefabLocation) : _prefab;
             var go = (GameObject)GameObject.Instantiate(prefab);
             go.SetActive(false);
             go.transform.parent = parentTransform;

@@ -82,8 +82,8 @@ namespace IxveVel.InternalGameCode
 			UpdateWidgetLocation();
 			
 			// Remove everything in the grid, and create the task tokens
-			foreach(Transform child in _taskWheel.transform) {
-				GameObject.DestroyImmediate(child.gameObject);
+			for(int i = _taskWheel.transform.childCount - 1; i >= 0; i--) {
+				GameObject.DestroyImmediate(_taskWheel.transform.GetChild(i).gameObject);
 			}
 			
 			// Create the Task Tokens

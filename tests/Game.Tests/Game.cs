@@ -12,6 +12,8 @@ using Xunit;
 public static class Game
 {
     public static readonly List<string> Errors = new List<string>();
+    // every line the game logged since the start
+    public static readonly List<string> Logged = new List<string>();
 
     static GameManager GM => GameManager.Instance;
 
@@ -56,6 +58,7 @@ public static class Game
         }
         Application.persistentDataPath = dataPath;
         Errors.Clear();
+        Logged.Clear();
         Application.logMessageReceived -= Record;
         Application.logMessageReceived += Record;
         Runner.Start();
@@ -210,6 +213,7 @@ public static class Game
 
     static void Record(string text, string stack, LogType type)
     {
+        Logged.Add(text);
         if (type == LogType.Error || type == LogType.Exception || type == LogType.Assert)
         {
             Errors.Add(type + ": " + text);

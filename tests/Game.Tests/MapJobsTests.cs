@@ -131,6 +131,26 @@ public class MapJobsTests
         Assert.Empty(Game.Errors);
     }
 
+    // With the walls whole the task raises the rally alone; a second character joining it sets the rally afresh.
+    [Fact]
+    public void WithTheWallsWholeFlashFortifyRaisesTheRallyAndAJoiningCharacterDoesNotRaiseItTwice()
+    {
+        Game.StartMap();
+        var medic = Game.People.First(c => c.CharacterLogic is MicahCharacter);
+        var leoric = Game.People.First(c => c.CharacterLogic is LeoricCharacter);
+        var sector = Game.Sector("Sector01");
+        sector.CurrentSectorHP = sector.MaxSectorHP;
+        sector.ResourcesGenerationCurrentValue = 0;
+        Game.ThroughTheWheel(typeof(FlashFortifyMapTask), medic);
+        Assert.Equal(2 * medic.Stats.Medicine, sector.ResourcesGenerationCurrentValue);
+
+        Game.ThroughTheWheel(typeof(FlashFortifyMapTask), medic, leoric);
+        Assert.IsType<FlashFortifyMapTask>(sector.GetTaskForCharacter(leoric));
+        Assert.Equal(2 * (medic.Stats.Medicine + leoric.Stats.Medicine), sector.ResourcesGenerationCurrentValue);
+        Assert.Equal(sector.MaxSectorHP, sector.CurrentSectorHP);
+        Assert.Empty(Game.Errors);
+    }
+
     [Fact]
     public void BombardmentCosts15ScrapsAndKeepsTheNextEnemySectorFromAttacking()
     {
@@ -157,6 +177,17 @@ public class MapJobsTests
         Game.ThroughTheWheel(typeof(GainSectorWithLeadershipMapTask), leader);
         FinishTurn();
         Assert.Equal(Math.Min(leader.Stats.Leadership, sector.LinkedSector.SectorStatResourcesMaxValue), sector.ResourcesGenerationCurrentValue);
+        Assert.Empty(Game.Errors);
+    }
+
+    // The rally a sector needs for its resources, a price for each resource point that rises from map to map: Map05's
+    // between Map04's 20 and Map6's 40.
+    [Fact]
+    public void OnMap05EachOfASectorsResourcePointsNeeds30Rally()
+    {
+        Game.StartMap("Map05");
+        SectorInternal sector = Game.Sector("Sector01").LinkedSector;
+        Assert.Equal(30 * (sector.SectorStatMaxFood + sector.SectorStatMaxLeadership + sector.SectorStatMaxScraps), sector.SectorStatResourcesMaxValue);
         Assert.Empty(Game.Errors);
     }
 

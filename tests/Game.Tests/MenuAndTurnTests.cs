@@ -231,6 +231,37 @@ public class MenuAndTurnTests
         Game.Run("click Options", "click Back");
         Assert.Empty(Game.Errors);
         Assert.NotEqual("damaged", File.ReadAllText(file));
+
+        // the master volume saved at zero: at the next start the options open, and the master raised again brings the music back
+        Game.Run("click Options", "slide \"Sound Sliders/MasterVolumeGroup/Slider\" 0", "click Back");
+        Game.StartToMainMenu(folder);
+        Game.Run("click Options", "slide \"Sound Sliders/MasterVolumeGroup/Slider\" 50");
+        Assert.Equal(0.5f, GeneralConfig.MusicVolume);
+        Assert.Empty(Game.Errors);
+    }
+
+    // A zoom on a sector, as a story dialog makes one, goes on from where the camera is: when it ends before it has
+    // arrived, and when another follows one drawn aside by an offset.
+    [Fact]
+    public void AZoomOnASectorGoesOnFromWhereTheCameraIs()
+    {
+        Game.StartMap();
+        Runner.RunFrames(60);
+        int handle = GM.ZoomToRoom(Game.Sector("Sector03"));
+        Runner.RunFrames(5);
+        float halfway = GM.CameraPosition.x;
+        GM.UnzoomRoom(handle);
+        Runner.RunFrames(1);
+        Assert.InRange(GM.CameraPosition.x, halfway - 5f, halfway);
+
+        Runner.RunFrames(60);
+        GM.ZoomToRoom(new ZoomInfo(Game.Sector("Sector03")) { PositionOffsetPercent = new Vector2(0.25f, 0f) });
+        Runner.RunFrames(60);
+        float aside = GM.CameraPosition.x;
+        GM.ZoomToRoom(Game.Sector("Sector02"));
+        Runner.RunFrames(1);
+        Assert.InRange(GM.CameraPosition.x, aside - 5f, aside);
+        Assert.Empty(Game.Errors);
     }
 
     [Fact]

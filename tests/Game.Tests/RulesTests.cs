@@ -229,6 +229,35 @@ public class RulesTests
         Assert.Same(weak, bag.GetAllMonsters().Single());
         Assert.Equal(3, copy.Count());
         Assert.DoesNotContain(copy.GetAllMonsters(), m => bag.GetAllMonsters().Contains(m));
+
+        // a copy keeps each monster's kind, and the monsters copied stay their own logic's state
+        var kinds = new MonstersBag();
+        kinds.AddMonster(new EliteSoldierMonster());
+        kinds.AddMonster(new FrenzySwarmMonster());
+        kinds.AddMonster(new IvarDemeryon());
+        MonstersBag kindsCopy = kinds.CreateCopy();
+        Assert.Equal(kinds.GetAllMonsters().Select(m => m.MonsterLogic.GetType()), kindsCopy.GetAllMonsters().Select(m => m.MonsterLogic.GetType()));
+        Assert.All(kinds.GetAllMonsters(), m => Assert.Same(m, m.MonsterLogic.MonsterState));
+    }
+
+    // Two super breaches in a sector lead its enemy tokens, and sorting the tokens again keeps their order.
+    [Fact]
+    public void TwoSuperBreachesInASectorKeepTheirOrderWhenItsTokensAreSortedAgain()
+    {
+        Game.StartMap();
+        HotspotInternal sector = Game.Sector("Sector02");
+        var breaches = new MonstersBag();
+        breaches.AddMonster(new SuperBreachMonster(), 2);
+        sector.SpawnNewEnemies(breaches);
+        Runner.RunFrames(1);
+        Func<List<int>> order = () => breaches.GetAllMonsters()
+            .Select(m => UnityEngine.Object.FindObjectsOfType<EnemyToken>().Single(t => t.Enemy == m && !t.HasBeenDestroyed).GetComponent<SpriteRenderer>().sortingOrder).ToList();
+        List<int> before = order();
+        Assert.Equal(new[] { 100, 95 }, before.OrderByDescending(o => o));
+
+        sector.SortCharacterTokens();
+        Assert.Equal(before, order());
+        Assert.Empty(Game.Errors);
     }
 
     [Fact]

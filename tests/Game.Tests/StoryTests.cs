@@ -166,6 +166,7 @@ public class StoryTests
         string report = StandInPlayer.ScreenLines().Last();
         Assert.StartsWith(Game.Shown(header), report);
         Assert.Contains(Game.Shown(line, secured.Length).TrimEnd(), report);
+        Assert.DoesNotContain(Game.Logged, l => l.StartsWith("Calling ToString() directly"));
         Assert.Empty(Game.Errors);
     }
 }

@@ -289,6 +289,8 @@ public class VictoryAndTutorialTests
         Game.Sector("Sector02").UpdateState(HotspotState.Secured);
         Game.Run("frames 2");
         Assert.Equal(TutorialSequence.Tutorial_Map01_Rally_01, Game.Step);
+        // the step is taken once, not again at every frame while its box waits for the click
+        Assert.Single(Game.Logged, line => line == "ADVANCING TUTORIAL: Tutorial_Map01_Rally_01");
         Assert.Same(Game.Sector("Sector02"), cecaelia.GetLocation());
         Assert.True(HUDGeneral.IsModalWindowOpened);
         ClickBox("Tutorial_Map01_Rally_01");

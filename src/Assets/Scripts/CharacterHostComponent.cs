@@ -52,9 +52,9 @@ namespace IxveVel.InternalGameCode
                 
                 if (etA != null && etB != null)
                 {
-                    if (etA.Enemy.MonsterLogic is SuperBreachMonster)
+                    if (etA.Enemy.MonsterLogic is SuperBreachMonster && !(etB.Enemy.MonsterLogic is SuperBreachMonster))
                         return -1;
-                    if (etB.Enemy.MonsterLogic is SuperBreachMonster)
+                    if (etB.Enemy.MonsterLogic is SuperBreachMonster && !(etA.Enemy.MonsterLogic is SuperBreachMonster))
                         return 1;
                     return etA.Enemy.MaxHP.CompareTo(etB.Enemy.MaxHP);
                 }
@@ -70,7 +70,7 @@ namespace IxveVel.InternalGameCode
                 CharacterToken ctB = ct2 as CharacterToken;
 
                 if (ctA.Task == null)
-                    return 1;
+                    return ctB.Task == null ? 0 : 1;
                 if (ctB.Task == null)
                     return -1;
 

@@ -313,7 +313,7 @@ public abstract class UISet {
 			_buttonsStyle = new GUIStyle(GUI.skin.button);
 			SkinButton(_buttonsStyle, Resources.Load<Texture2D>(GetUISetElementPath(ButtonsNormalImagePath)),
 				Resources.Load<Texture2D>(GetUISetElementPath(ButtonsHighlightImagePath)),
-				ButtonsFontColorNormal, ButtonsFontColorHighlight, Vector2.zero, FontPath, ButtonsFontSize);
+				ButtonsFontColorNormal, ButtonsFontColorHighlight, Vector2.zero, GetUISetElementPath(FontPath), ButtonsFontSize);
 		}
 
 		return _buttonsStyle;

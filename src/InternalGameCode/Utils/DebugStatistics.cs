@@ -4,6 +4,7 @@ using System.IO;
 using IxveVel.Public;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 namespace IxveVel.InternalGameCode.Utils
 {
@@ -84,19 +85,19 @@ namespace IxveVel.InternalGameCode.Utils
 
             float avg = total / list.Count;
 
-            sw.Write("{0:0.0}", min);
+            sw.Write(min.ToString("0.0", CultureInfo.InvariantCulture));
             sw.Write(",");
 
-            sw.Write("{0:0.0}", max);
+            sw.Write(max.ToString("0.0", CultureInfo.InvariantCulture));
             sw.Write(",");
 
-            sw.Write("{0:0.0}", avg);
+            sw.Write(avg.ToString("0.0", CultureInfo.InvariantCulture));
 
             if (includesTotal)
             {
                 sw.Write(",");
 
-                sw.Write("{0:0.0}", total);
+                sw.Write(total.ToString("0.0", CultureInfo.InvariantCulture));
             }
         }
 

@@ -5,7 +5,7 @@ namespace IxveVel.Public
 {
     public class ZoomOnHotspotScope : QueuedDialogScope
     {
-        private static IHotspotState _hotspotToZoom;
+        private IHotspotState _hotspotToZoom;
 
         public ZoomOnHotspotScope(IHotspotState hotspot)
         {

@@ -113,7 +113,7 @@ namespace IxveVel.InternalGameCode
 				bool hasFinished = LerpToPosition(_lastFixedPosition, currentZoomStackElement.TargetPosition, currentZoomStackElement.ZoomInfo.PositionOffsetPercent, _lastFixedOrthoSize, currentZoomStackElement.TargetOrthoSize, _lastFixedAlpha, currentZoomStackElement.TargetAlpha, currentZoomStackElement.ZoomStartTime, currentZoomStackElement.ZoomInfo.OnlyPanCamera);
 				if (hasFinished)
 				{
-					_lastFixedPosition = currentZoomStackElement.TargetPosition;
+					_lastFixedPosition = GameManager.Instance.CameraPosition;
 					_lastFixedOrthoSize = currentZoomStackElement.TargetOrthoSize;
 					_lastFixedAlpha = currentZoomStackElement.TargetAlpha;
 					currentZoomStackElement.HasFinished = true;
@@ -222,6 +222,10 @@ namespace IxveVel.InternalGameCode
 					if (_zoomedRoomStack.Count > 0)
 					{
 						// Reset the start time of the next highest one on the stack to be the one with highest priority, so the lerp time resets
+						// and the lerp starts from where the camera is now
+						_lastFixedPosition = GameManager.Instance.CameraPosition;
+						_lastFixedOrthoSize = GameManager.Instance.CameraOrthoSize;
+						_lastFixedAlpha = GameManager.Instance.GetDimmedAlphaMultiplier();
 						ZoomStackElement elementWithHighestPriority = GetRoomZoomWithHighestPriority();
 						elementWithHighestPriority.ResetTime();
 					}

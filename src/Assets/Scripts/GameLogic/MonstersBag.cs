@@ -85,7 +85,7 @@ namespace IxveVel.Public {
 		}
 		
 		public void RemoveForType( Type enemyLogicType, int howMany ) {
-			for ( int i = _monstersList.Count - 1; i >= 0; --i ) {
+			for ( int i = _monstersList.Count - 1; i >= 0 && howMany > 0; --i ) {
 				if ( enemyLogicType == _monstersList[ i ].MonsterLogic.GetType() ) {
 					_monstersList.RemoveAt( i );
 					--howMany;

@@ -15,8 +15,8 @@ public class SoundManager : MonoBehaviour
     // Use this for initialization
     private void Start ()
 	{	    
-	    unmodifiedMusicVolume = GeneralConfig.MusicVolume/ GeneralConfig.MasterVolume;
-	    unmodifiedSoundVolume = GeneralConfig.SoundFXVolume / GeneralConfig.MasterVolume;
+	    unmodifiedMusicVolume = GeneralConfig.MasterVolume > 0 ? GeneralConfig.MusicVolume/ GeneralConfig.MasterVolume : 1f;
+	    unmodifiedSoundVolume = GeneralConfig.MasterVolume > 0 ? GeneralConfig.SoundFXVolume / GeneralConfig.MasterVolume : 1f;
 
 	    _masterSlider = GameObject.Find("Canvas/Panel Options/Sound Sliders/MasterVolumeGroup/Slider").GetComponent<Slider>();
 	    _musicSlider = GameObject.Find("Canvas/Panel Options/Sound Sliders/MusicVolumeGroup/Slider").GetComponent<Slider>();

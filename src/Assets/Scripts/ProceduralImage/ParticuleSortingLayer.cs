@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class ParticleSortingLayer : MonoBehaviour
+public class ParticuleSortingLayer : MonoBehaviour
 {
 	void Start()
 	{

@@ -534,7 +534,7 @@ public class GameConfig : IGameLogic, IGameplayElementLogic
                     standardValue = 20;
                     break;
                 case MapLevels.Level05:
-                    standardValue = 5;
+                    standardValue = 30;
                     break;
                 case MapLevels.Level06:
                     standardValue = 40;
@@ -588,7 +588,7 @@ public class GameConfig : IGameLogic, IGameplayElementLogic
         MonstersBag spawn = new MonstersBag();
 
         spawn.AddMonster(new SwarmMonster(), ((HotspotInternal)hotspot).LinkedSector.SectorComponent.OriginalSpawnNumberOfSwarms);
-        spawn.AddMonster(new RaiderMonster(), ((HotspotInternal)hotspot).LinkedSector.SectorComponent.SpawnFrenzySwarms);
+        spawn.AddMonster(new FrenzySwarmMonster(), ((HotspotInternal)hotspot).LinkedSector.SectorComponent.SpawnFrenzySwarms);
         spawn.AddMonster(new JeanClaudeVanSwarmMonster(), ((HotspotInternal)hotspot).LinkedSector.SectorComponent.SpawnSuperSwarm);
 
         foreach (EnemySpawnInfo spawnInfo in ((HotspotInternal)hotspot).LinkedSector.SectorComponent.OriginalSpawn)

@@ -149,6 +149,8 @@ public class RecruitScreenScript : MonoBehaviour {
 
         while (counter <= 3) {
             foreach (IGameplayAction action in _currentTavern.GetGameplayActions()) {
+                if (counter > 3)
+                    break;
                 var level = $"ClipPanel/LevelSelection/Level{counter}/Level{counter}Label";
                 var label = transform.Find(level).GetComponent<UILabel>();
                 label.text = Text.Get("TaskNameInstantGameplayAction", action.DisplayName.Translate(), action.ActionCost).Translate();

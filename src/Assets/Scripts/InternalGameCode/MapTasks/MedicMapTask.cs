@@ -53,8 +53,8 @@ namespace IxveVel.InternalGameCode
             // Put the assigned healers first in the queue!
             foreach (ICharacterState doctor in doctors)
             {
-                if (!patients.Contains(doctor))
-                    yield return (CharacterStateInternal)doctor;
+                patients.Remove(doctor);
+                yield return (CharacterStateInternal)doctor;
             }
 
             // Then put all other patients!

@@ -281,6 +281,7 @@ namespace IxveVel.InternalGameCode
             {
                 return false;
             }
+            _queuedHotspotsForRandomEvent.Remove(bestCandidate);
 
             // First pass, we want to skip events that we've already visited ...
             if (!TriggerRandomEventInternal(bestCandidate))

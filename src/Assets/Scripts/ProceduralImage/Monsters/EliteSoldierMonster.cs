@@ -36,7 +36,7 @@ public class EliteSoldierMonster : BaseMonster
 
 	public override IMonsterLogic Clone()
 	{
-		return new RaiderMonster();
+		return new EliteSoldierMonster();
 	}
 
 

@@ -36,7 +36,7 @@ public class FrenzySwarmMonster : BaseMonster
 
 	public override IMonsterLogic Clone()
 	{
-		return new RaiderMonster();
+		return new FrenzySwarmMonster();
 	}
 
 

@@ -36,7 +36,7 @@ public class IvarDemeryon : BaseMonster
 
 	public override IMonsterLogic Clone()
 	{
-		return new MercsMonster();
+		return new IvarDemeryon();
 	}
 
 

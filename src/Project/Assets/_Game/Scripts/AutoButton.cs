@@ -306,7 +306,7 @@ public class AutoButton : MonoBehaviour
         foreach (UntranslatedText untrText in bulletTextObjectives)
         {
             strBuilder.Append("- ");
-            strBuilder.Append(untrText);
+            strBuilder.Append(untrText.Translate());
         }
 
         // Use the Report Screen for objectives (thus creating a fake text id).

@@ -144,7 +144,7 @@ namespace IxveVel.InternalGameCode
 
         private void DisableOverseerEffect()
         {
-            if (SectorHPIncrementSavedValue > 0)
+            if (SectorHPIncrementSavedValue > 0 || SectorRallyIncrementSavedValue > 0)
             {
                 _data.LinkedHotspot.CurrentSectorHP -= SectorHPIncrementSavedValue;
                 _data.LinkedHotspot.ResourcesGenerationCurrentValue -= SectorRallyIncrementSavedValue;

@@ -32,6 +32,7 @@ public class RoomActionsDialog_CharList : ISpecializedRoomActionsDialog
     readonly List<PeopleToggleState> _peopleList = new List<PeopleToggleState>();
     readonly List<CharacterStateInternal> _charactersForSelection;
     readonly UntranslatedText _title;
+    readonly CharacterHostComponent _hotspot;
 
     Stat? _sortBy;
     bool _inverseSort;
@@ -42,6 +43,7 @@ public class RoomActionsDialog_CharList : ISpecializedRoomActionsDialog
         _forSelection = forSelection;
 
         _charactersForSelection = charactersForSelection;
+        _hotspot = hotspot;
 
         if (forSelection)
         {
@@ -288,6 +290,11 @@ public class RoomActionsDialog_CharList : ISpecializedRoomActionsDialog
                         selectedChars.Add(peopleToggleState.Character);
                     }
                 }
+                foreach (ICharacterState character in selectedChars)
+                {
+                    ((CharacterStateInternal)character).SetLocation(_hotspot);
+                }
+                _hotspot.OnMovePeople(selectedChars);
 
                 _parentDialog.CloseRoomActionsDialog();
             }

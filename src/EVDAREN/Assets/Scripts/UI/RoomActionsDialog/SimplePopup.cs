@@ -47,7 +47,7 @@ public class SimplePopup : MonoBehaviour
     {
         foreach (var option in _options)
         {
-            if (option.IsDefault && option.Action != null)
+            if (option.IsDefault && !option.IsDisabled && option.Action != null)
             {
                 option.Action();
             }

@@ -854,10 +854,6 @@ namespace IxveVel.Public
 					}
 					break;
 				
-				case TutorialSequence.Tutorial_Map01_Rally_01:
-						AdvanceTutorial(TutorialSequence.Tutorial_Map01_Rally_01);
-					break;
-				
 				case TutorialSequence.Tutorial_Map01_Rally_02:
 					if (IsCharacterPerformingTask(typeof(CecaeliaCharacter),typeof(GainSectorWithLeadershipMapTask)) || 
 						IsCharacterPerformingTask(typeof(UrielCharacter),typeof(GainSectorWithLeadershipMapTask)))

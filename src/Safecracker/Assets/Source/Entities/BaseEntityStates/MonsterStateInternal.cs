@@ -112,7 +112,7 @@ namespace IxveVel.InternalGameCode
 		
         public IMonsterState Clone()
         {
-            var copy = new MonsterStateInternal(MonsterLogic, MaxHP);
+            var copy = new MonsterStateInternal(((BaseMonster)MonsterLogic).Clone(), MaxHP);
 			((MonsterStateInternal)copy).CurrentHP = CurrentHP;
             return copy;
         }

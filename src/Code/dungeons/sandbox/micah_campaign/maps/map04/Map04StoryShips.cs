@@ -55,6 +55,11 @@ public class Map04StoryShips : BaseTrigger
 		{
 		}
 
+		sector = HotspotFinder.Find("sector44");
+		using (new UnfogSectorAndZoomScope(sector))
+		{
+		}
+
 		sector = HotspotFinder.Find("sector45");
 		using (new UnfogSectorAndZoomScope(sector))
 		{
