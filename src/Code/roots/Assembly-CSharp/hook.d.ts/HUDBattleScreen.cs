@@ -402,6 +402,7 @@ namespace IxveVel.InternalGameCode
             if (CloseItemButton.isEnabled)
             {
                 _openedBattleScreen._itemBox.SetActive(false);
+                _openedBattleScreen.availableItems = GetAvailableBattleItems();
             }
 
         }
@@ -473,7 +474,7 @@ namespace IxveVel.InternalGameCode
             bool battleHasEnded = _openedBattle.HasEnded();
 
             AttackButton.isEnabled = !TutorialManager.IsTutorialBlockingPopupOpened && !_showItemsScreen && !battleHasEnded && !_openedBattle.IsWaiting;
-            UseItemButton.isEnabled = !TutorialManager.IsTutorialBlockingPopupOpened && !_showItemsScreen && _openedBattle.CanUseItems && GetAvailableBattleItems().Count > 0 && !battleHasEnded && !_openedBattle.IsWaiting;
+            UseItemButton.isEnabled = !TutorialManager.IsTutorialBlockingPopupOpened && !_showItemsScreen && _openedBattle.CanUseItems && availableItems.Count > 0 && !battleHasEnded && !_openedBattle.IsWaiting;
             WithdrawButton.isEnabled = _openedBattle.BattleTurn > 1 && !TutorialManager.IsTutorialBlockingPopupOpened && TutorialManager.WithdrawButtonEnabled && !_showItemsScreen && !battleHasEnded && !_openedBattle.IsWaiting;
 
             if (battleHasEnded && _openedBattle.InternalState.FinalOutcome == BattleOutcome.Unknown)
