@@ -115,14 +115,13 @@ namespace IxveVel.InternalGameCode.Utils
             sw.Write("CorridorsWithEnemies");
             sw.Write(",");
 
+            sw.Write("NumberOfFrontlines");
+            sw.Write(",");
 
             AppendHeaderForList(sw, "NumberOfEnemies", true);
             sw.Write(",");
 
             AppendHeaderForList(sw, "CorridorLevel", false);
-            sw.Write(",");
-
-            sw.Write("NumberOfFrontlines");
             sw.Write(",");
 
             sw.Write("Characters");

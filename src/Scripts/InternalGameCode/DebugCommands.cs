@@ -112,7 +112,7 @@ namespace IxveVel.InternalGameCode
                     if (Input.GetKeyDown("h"))
                     {
                         HideHUD = !HideHUD;
-                        Screen.showCursor = false;
+                        Screen.showCursor = !HideHUD;
                         CameraControls.UIStaticZoomCamera.enabled = !HideHUD;
                     }
                 }

@@ -457,7 +457,7 @@ namespace IxveVel.InternalGameCode
                     _soundObjects.RemoveAt(i);
                 }
             }
-            if (_soundObjects.Count > MAX_POLYPHONY)
+            if (_soundObjects.Count >= MAX_POLYPHONY)
             {
                 DebugUtils.LogWarning("MAX_POLYPHONY REACHED: {0}", MAX_POLYPHONY);
                 return null;
