@@ -149,13 +149,13 @@ namespace IxveVel.InternalGameCode.Serialization
       {
          
          List<string> gameSaves = new List<string>();
-         string[] sf = Directory.GetFiles(Application.persistentDataPath);
-         foreach (var VARIABLE in sf)
+         string[] files = Directory.GetFiles(Application.persistentDataPath);
+         foreach (var filePath in files)
          {
-            string _fileName = Path.GetFileName(VARIABLE);
-            if (_fileName.StartsWith("SC.save") && _fileName.EndsWith(".xml"))
+            string fileName = Path.GetFileName(filePath);
+            if (fileName.StartsWith("SC.save") && fileName.EndsWith(".xml"))
             {
-               gameSaves.Add(_fileName);
+               gameSaves.Add(fileName);
             }
          }
          return gameSaves;
