@@ -161,9 +161,9 @@ namespace IxveVel.InternalGameCode.Serialization
          return gameSaves;
       }
 
-      public string GetGameLastWriteTime(string _fileName)
+      public string GetGameLastWriteTime(string fileName)
       {
-         return File.GetLastWriteTime(GetSaveFilePath(_fileName)).ToString();
+         return File.GetLastWriteTime(GetSaveFilePath(fileName)).ToString();
       }
       
       public bool CanLoadGame(string name)
