@@ -44,17 +44,17 @@ public class LifeShieldScript : MonoBehaviour {
   public static readonly Color RESOURCE_GRAYED_OUT_COLOR = new Color(0.6f, 0.6f, 0.6f);
 
   public static UITexture FindUITextureAndReplaceUISprite(Transform t) {
-    UITexture uiResearch = t.GetComponent<UITexture>();
-    if (uiResearch == null) {
+    UITexture uiTexture = t.GetComponent<UITexture>();
+    if (uiTexture == null) {
       var uiSprite = t.GetComponent<UISprite>();
       if (uiSprite != null) {
         int spriteDepht = uiSprite.depth;
         DestroyImmediate(uiSprite);
-        uiResearch = t.gameObject.AddComponent<UITexture>();
-        uiResearch.depth = spriteDepht;
+        uiTexture = t.gameObject.AddComponent<UITexture>();
+        uiTexture.depth = spriteDepht;
       }
     }
-    return uiResearch;
+    return uiTexture;
   }
 
   // Useful when using a script for the UI (LifeShite script) -> avoid a GameObject.Find
