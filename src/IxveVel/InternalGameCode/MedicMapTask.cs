@@ -38,12 +38,12 @@ namespace IxveVel.InternalGameCode
             var unionCharacterListForTesting = BaseMapTask.UnionList(newAssignees, this.GetInvolvedCharacters());
             int maxFoodAvailable = GameManager.Instance.CurrentFoodDisplay + this.FoodReservedForHealingSavedValue;
             int totalHPHealed;
-            int hpToHealPerRound = CalculateHealingParameters(unionCharacterListForTesting, maxFoodAvailable, out totalHPHealed);
-            if (hpToHealPerRound == 0)
+            int foodConsumed = CalculateHealingParameters(unionCharacterListForTesting, maxFoodAvailable, out totalHPHealed);
+            if (foodConsumed == 0)
             {
                 return Text.Get("MapTaskMedic020");
             }
-            return Text.Get("MapTaskMedic010", totalHPHealed, hpToHealPerRound);
+            return Text.Get("MapTaskMedic010", totalHPHealed, foodConsumed);
         }
 
         private IEnumerable<CharacterStateInternal> GetPatients(List<ICharacterState> doctors)
@@ -190,8 +190,8 @@ namespace IxveVel.InternalGameCode
         public override bool CanEnableTask(List<ICharacterState> newAssignees)
         {
             int maxFoodAvailable = GameManager.Instance.CurrentFoodDisplay + this.FoodReservedForHealingSavedValue;
-            int hpToHealPerRound = CalculateHealingParameters(newAssignees, maxFoodAvailable);
-            return (hpToHealPerRound > 0) && (hpToHealPerRound <= maxFoodAvailable);
+            int foodConsumed = CalculateHealingParameters(newAssignees, maxFoodAvailable);
+            return (foodConsumed > 0) && (foodConsumed <= maxFoodAvailable);
         }
 
         protected override void OnTaskEnabled()
