@@ -7,7 +7,7 @@ namespace IxveVel.Public {
 			GameObject sectorObject = GameObject.Find( name );
 			if ( sectorObject != null )
 				foreach ( HotspotInternal hc in sectorObject.GetComponentsInChildren<HotspotInternal>() )
-					if ( (int)hc.HotspotType == (int)HotspotType.MainSector )
+					if ( hc.HotspotType == HotspotType.MainSector )
 						return hc;
 			
 			DebugUtils.LogError( "Could not find MainSector hotspot for GameObject: {0}", name );
