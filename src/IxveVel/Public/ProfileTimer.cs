@@ -64,7 +64,7 @@ namespace IxveVel.Public {
 				long avgTicks = info.TotalTicks / info.NumberOfPasses;
 				double avgMs = new TimeSpan( avgTicks ).TotalMilliseconds;
 				double totalMs = new TimeSpan( info.TotalTicks ).TotalMilliseconds;
-				double percent = totalMs / (double)deltaTimeMs * 100.0;
+				double percent = totalMs / deltaTimeMs * 100.0;
 				if ( percent > minPercent )
 					yield return string.Format("PERF_WARNING '{0}' total:{2:0.00}ms ({4:0.00}% of {5:0.00}ms) avg:{1:0.00}ms calls:{3}", scopeName, avgMs, totalMs, info.NumberOfPasses, percent, deltaTimeMs);
 			}
