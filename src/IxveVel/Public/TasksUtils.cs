@@ -88,7 +88,7 @@ namespace IxveVel.Public
             }
             totalStatPoints += person.Stats.GetStat(statUsed);
          }
-         numberOfTurns+= Mathf.FloorToInt((float)totalStatPoints / steps);
+         numberOfTurns+= Mathf.FloorToInt(totalStatPoints / steps);
          return numberOfTurns;
       }
 
