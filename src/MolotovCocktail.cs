@@ -113,13 +113,13 @@ public class MolotovCocktail : BaseItem
 	{
 		get
 		{
-			return Text.Get("BombDescription", 9);
+			return Text.Get("BombDescription", AmountOfDamage);
 		}
 	}
 
 
 	public override void Use(IOngoingBattleState battle)
 	{
-		battle.DamageHP(9);
+		battle.DamageHP(AmountOfDamage);
 	}
 }
