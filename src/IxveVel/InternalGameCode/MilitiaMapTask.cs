@@ -132,8 +132,7 @@ namespace IxveVel.InternalGameCode
 
             foreach (ICharacterState character in list2)
             {
-                bool wasRemoved = copyOfList1.Remove(character);
-                if (!wasRemoved)
+                if (!copyOfList1.Remove(character))
                 {
                     // found char that was NOT in [list1]!
                     return false;

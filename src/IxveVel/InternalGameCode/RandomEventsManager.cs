@@ -118,8 +118,7 @@ namespace IxveVel.InternalGameCode
             IEnumerable<BaseLootEvent> playableEvents;
             if (hasBluePrint)
             {
-                IEnumerable<BaseLootEvent> bpEvents = GameConfig.GetBlueprintEvents();
-                playableEvents = bpEvents;
+                playableEvents = GameConfig.GetBlueprintEvents();
             }
             else
             {
@@ -288,8 +287,7 @@ namespace IxveVel.InternalGameCode
             {
                 // We ran out of uncommon events, retrigger *some* even if we've already been there ...
                 ClearPlayedEventsFromSaveGame();
-                bool success = TriggerRandomEventInternal(bestCandidate);
-                if (!success)
+                if (!TriggerRandomEventInternal(bestCandidate))
                 {
                     throw new Exception("Did not find any random event to trigger even after clearing the shuffle list!");
                 }

@@ -48,8 +48,7 @@ namespace IxveVel.Public {
 		}
 		
 		public List<IItemLogic> GenerateLootItems() {
-			List<IItemLogic> items = new List<IItemLogic>( Serializer.DeserializeStatelessObjectList<IItemLogic>( LootItems.ToArray() ) );
-			return items;
+			return new List<IItemLogic>( Serializer.DeserializeStatelessObjectList<IItemLogic>( LootItems.ToArray() ) );
 		}
 		
 		public static ResourcesBag Empty {
