@@ -50,9 +50,10 @@ public static class NGUIText
 
 public static class NGUIMath
 {
-    // The widget's rectangle in world space (widgets are centred on their transform here).
-    public static Bounds CalculateAbsoluteWidgetBoundsForWidget(UIWidget w)
+    // The rectangle of the widget on this transform in world space (widgets are centred on their transform here).
+    public static Bounds CalculateAbsoluteWidgetBounds(Transform trans)
     {
+        UIWidget w = trans.GetComponent<UIWidget>();
         Vector3 scale = w.transform.lossyScale;
         return new Bounds(w.transform.position, new Vector3(Mathf.Abs(w.width * scale.x), Mathf.Abs(w.height * scale.y), 0f));
     }

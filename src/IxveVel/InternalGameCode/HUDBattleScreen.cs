@@ -161,7 +161,7 @@ namespace IxveVel.InternalGameCode
                 backgroundSprite = alliesRect.GetComponent<UISprite>();
             }
 
-            Bounds backgroundBounds = NGUIMath.CalculateAbsoluteWidgetBoundsForWidget(backgroundSprite);
+            Bounds backgroundBounds = NGUIMath.CalculateAbsoluteWidgetBounds(backgroundSprite.transform);
             
             // Brute force an acceptable layout
             float size = backgroundBounds.size.y;
@@ -265,13 +265,13 @@ namespace IxveVel.InternalGameCode
             UIButton button = hitbox.GetComponent<UIButton>();
 
             // Set scale
-            Bounds bounds = NGUIMath.CalculateAbsoluteWidgetBoundsForWidget(hitbox.GetComponent<UISprite>());
+            Bounds bounds = NGUIMath.CalculateAbsoluteWidgetBounds(hitbox.GetComponent<UISprite>().transform);
             float heightScale = targetSize.x / bounds.size.x;
             float widthScale = targetSize.y / bounds.size.y;
             root.transform.localScale = Vector3.one * Mathf.Min(widthScale, heightScale);
 
             // Set location
-            bounds = NGUIMath.CalculateAbsoluteWidgetBoundsForWidget(hitbox.GetComponent<UISprite>());
+            bounds = NGUIMath.CalculateAbsoluteWidgetBounds(hitbox.GetComponent<UISprite>().transform);
             float xPos = bounds.size.x / 2.0f;
             float yPos = -bounds.size.y / 2.0f;
             root.transform.position = position + new Vector2(xPos, yPos);
