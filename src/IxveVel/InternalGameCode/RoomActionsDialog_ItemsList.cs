@@ -104,14 +104,14 @@ public class RoomActionsDialog_ItemsList : ISpecializedRoomActionsDialog
             }
             else
             {
-                string bwww = string.Format("{0} \n" +
+                string equippedOnLabel = string.Format("{0} \n" +
                                             "(Open{1})",
                                             itemEquipState.EquippedOnCharacter.CharacterInfo.FullName.Translate(),
                                                itemEquipState.EquippedOnCharacter.DisplayLocation.Translate());
 
                 HotspotInternal section = FindCharacterSection(itemEquipState.EquippedOnCharacter);
 
-                if (GUILayout.Button(bwww, GUILayout.Width(equippedColWidth)) && section != null)
+                if (GUILayout.Button(equippedOnLabel, GUILayout.Width(equippedColWidth)) && section != null)
                 {
                     GameManager.Instance.FXManager.GoToSection(section);
                 }
