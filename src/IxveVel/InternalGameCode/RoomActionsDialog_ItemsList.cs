@@ -164,14 +164,14 @@ public class RoomActionsDialog_ItemsList : ISpecializedRoomActionsDialog
             items.Add(itemState);
         }
 
-        foreach (ICharacterState personDatum in GameManager.Instance.GetPeopleList())
+        foreach (ICharacterState person in GameManager.Instance.GetPeopleList())
         {
-            foreach (IItemState personItem in personDatum.GetEquippedItems())
+            foreach (IItemState personItem in person.GetEquippedItems())
             {
                 items.Add(new ItemEquipState()
                     {
                         ItemState = (ItemStateInternal)personItem,
-                        EquippedOnCharacter = (CharacterStateInternal)personDatum
+                        EquippedOnCharacter = (CharacterStateInternal)person
                     });
             }
         }
