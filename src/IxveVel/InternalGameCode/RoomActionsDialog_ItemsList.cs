@@ -140,9 +140,7 @@ public class RoomActionsDialog_ItemsList : ISpecializedRoomActionsDialog
     private HotspotInternal FindCharacterSection(CharacterStateInternal character)
     {
 
-        HotspotInternal section = character.Location as HotspotInternal;
-
-        return section;
+        return character.Location as HotspotInternal;
 
     }
 
