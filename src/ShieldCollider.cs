@@ -2,14 +2,14 @@ using IxveVel.InternalGameCode;
 using UnityEngine;
 
 public class ShieldCollider : MonoBehaviour {
-    SectorInternal hotspot;
+    SectorInternal sector;
     
     void OnHover(bool isOver) {
-        if (hotspot == null) {
-            hotspot = transform.GetComponentInParent<LifeShieldScript>().attachedSector;
+        if (sector == null) {
+            sector = transform.GetComponentInParent<LifeShieldScript>().attachedSector;
         }
 
-        hotspot.IsHighlighted = isOver;
+        sector.IsHighlighted = isOver;
         if (isOver) {
             HandleMouseAction();
         }
@@ -17,7 +17,7 @@ public class ShieldCollider : MonoBehaviour {
 
     private void HandleMouseAction() {
         if (GameManager.Instance.PeopleMoving.Count > 0 && GameManager.Instance.CurrentTurnPhase == TurnPhase.PlayerActions) {
-            GameManager.Instance.MovePeople(hotspot.MainHotspot);
+            GameManager.Instance.MovePeople(sector.MainHotspot);
         }
     }
 }
