@@ -84,9 +84,9 @@ public class WorkshopScreenScript : MonoBehaviour {
             CharacterScreenScript.AddItemToList(_grid, unequipItem, null,
                 delegate (ItemStateInternal item, UIWidget widget) {
                     // attach WorkshopScreenItemsListButton to UIWidget so the handlers get called
-                    WorkshopScreenItemsListButton scriptOnConfirmButton = widget.gameObject.AddComponent<WorkshopScreenItemsListButton>();
-                    scriptOnConfirmButton.Item = null;
-                    scriptOnConfirmButton.TooltipText = Text.Get("CancelCraft").Translate();
+                    WorkshopScreenItemsListButton itemButton = widget.gameObject.AddComponent<WorkshopScreenItemsListButton>();
+                    itemButton.Item = null;
+                    itemButton.TooltipText = Text.Get("CancelCraft").Translate();
                 }, _gridItemSize);
         }
 
@@ -101,10 +101,10 @@ public class WorkshopScreenScript : MonoBehaviour {
                 }
 
                 // attach WorkshopScreenItemsListButton to UIWidget so the handlers get called
-                WorkshopScreenItemsListButton scriptOnConfirmButton = widget.gameObject.AddComponent<WorkshopScreenItemsListButton>();
-                scriptOnConfirmButton.Item = item;
-                scriptOnConfirmButton.TooltipText = CharacterScreenScript.BuildItemTooltipText(item.ItemLogic, true, GameState.Instance.CurrentScrapsDisplay);
-                scriptOnConfirmButton.Disabled = isDisabled;
+                WorkshopScreenItemsListButton itemButton = widget.gameObject.AddComponent<WorkshopScreenItemsListButton>();
+                itemButton.Item = item;
+                itemButton.TooltipText = CharacterScreenScript.BuildItemTooltipText(item.ItemLogic, true, GameState.Instance.CurrentScrapsDisplay);
+                itemButton.Disabled = isDisabled;
             }, _gridItemSize);
     }
 
