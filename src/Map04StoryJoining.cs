@@ -31,10 +31,10 @@ public class Map04StoryJoining : BaseTrigger
 			// do a path finding between each cluster and see if something is reachable easily:
 			foreach (ICharacterState hero in heroesGroup)
 			{
-				foreach (ICharacterState newCharacterInFirstGroup in newCharactersGroup)
+				foreach (ICharacterState newCharacter in newCharactersGroup)
 				{
 					// in map 4, there is no obstacle, so the easy pathfinding will work:
-					bool linked = SectorsPathfinding.AreTwoSectorsLinkedByASecurePath(newCharacterInFirstGroup.GetLocation(), hero.GetLocation());
+					bool linked = SectorsPathfinding.AreTwoSectorsLinkedByASecurePath(newCharacter.GetLocation(), hero.GetLocation());
 					if (linked)
 					{
 						shouldFire = true;
