@@ -7,8 +7,8 @@ public class Map01StoryEnding : BaseTrigger
 {
     public static void Show()
     {
-        var ps = HotspotFinder.Find("GenericSectorCity12");
-        using (new UnfogSectorAndZoomScope(ps))
+        var hotspot = HotspotFinder.Find("GenericSectorCity12");
+        using (new UnfogSectorAndZoomScope(hotspot))
         {
             new CinematicDialogScreen(Text.Get("Map01StoryEnding010"))
             {

@@ -97,8 +97,8 @@ public class Map01StoryIntro : BaseTrigger
 
         // Words of wisdom
         // at this point, we go back to the default zoom, since the last sequence was more important
-        var ps = HotspotFinder.Find("GenericSectorCity12");
-        using (new UnfogSectorAndZoomScope(ps))
+        var hotspot = HotspotFinder.Find("GenericSectorCity12");
+        using (new UnfogSectorAndZoomScope(hotspot))
         {
             new ReportDialogScreen(Text.Get("Map01StoryIntro140"))
             {

@@ -8,8 +8,8 @@ public class Map02StoryEnding : BaseTrigger
 
     public static void Show()
     {
-        var ss = HotspotFinder.Find("Elevator_Sector12");
-        using (new UnfogSectorAndZoomScope(ss))
+        var hotspot = HotspotFinder.Find("Elevator_Sector12");
+        using (new UnfogSectorAndZoomScope(hotspot))
         {
             new CinematicDialogScreen(Text.Get("Map02StoryEnding010"))
             {

@@ -51,8 +51,8 @@ public class Map0StoryPreamble : BaseTrigger
 
         // the rest of the dialog will be shown on a different window, and with a different zoom level
 
-        var pn = HotspotFinder.Find("Sector 11");
-        using (new UnfogSectorAndZoomScope(pn))
+        var hotspot = HotspotFinder.Find("Sector 11");
+        using (new UnfogSectorAndZoomScope(hotspot))
         {
             new ReportDialogScreen(Text.Get("Map0StoryPreamble100"))
             {
