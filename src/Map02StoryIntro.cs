@@ -21,8 +21,8 @@ public class Map02StoryIntro : BaseTrigger
 			dialog050.ShowWithNext();
 		}
 		
-		IHotspotState s4 = HotspotFinder.Find("Elevator_Sector12");
-		using (var zoomScope = new UnfogSectorAndZoomScope(s4))
+		IHotspotState sector12 = HotspotFinder.Find("Elevator_Sector12");
+		using (var zoomScope = new UnfogSectorAndZoomScope(sector12))
 		{
 			new ReportDialogScreen(Text.Get("Map02StoryIntro060")){ReportImage = "ReportTokens/ExclamationMarkIcon", ForceStop = true, SpecialStartAction = () => { }}.ShowLastOne();
 		}

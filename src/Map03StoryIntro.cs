@@ -21,8 +21,8 @@ public class Map03StoryIntro : BaseTrigger
 			new CinematicDialogScreen(Text.Get("Map03StoryIntro040")){LeftImage = typeof(CecaeliaCharacter)}.ShowWithNext();
 		}
 
-		IHotspotState s1 = HotspotFinder.Find("Sector 37");
-		using (var zoomScope = new UnfogSectorAndZoomScope(s1))
+		IHotspotState sector37 = HotspotFinder.Find("Sector 37");
+		using (var zoomScope = new UnfogSectorAndZoomScope(sector37))
 		{
 			new ReportDialogScreen(Text.Get("Map03StoryIntro050")){ReportImage = "ReportTokens/ExclamationMarkIcon", ForceStop = true, SpecialStartAction = () => { }}.ShowLastOne();
 		}
