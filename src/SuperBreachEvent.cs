@@ -36,7 +36,7 @@ public class SuperBreachEvent : BaseDeusExEvent
                 // has the opportunity to spawn).
 				if (monsterLogic.AutoMoveTowardFrontlinesIfLessThanXSectorsAway > 1)
 				{
-                    SectorsPathfinding.SearchAdjacentSectorsResult otherResult = SectorsPathfinding.SearchAdjacentSectorsAndPickRandomHotspot(hotspotSearchResult as IHotspotState, monsterLogic.AutoMoveTowardFrontlinesIfLessThanXSectorsAway - 1, SectorsPathfinding.SearchAdjacentSectorsSearchType.FindSecuredHotspotAtFinalJump);
+                    SectorsPathfinding.SearchAdjacentSectorsResult otherResult = SectorsPathfinding.SearchAdjacentSectorsAndPickRandomHotspot(hotspotSearchResult, monsterLogic.AutoMoveTowardFrontlinesIfLessThanXSectorsAway - 1, SectorsPathfinding.SearchAdjacentSectorsSearchType.FindSecuredHotspotAtFinalJump);
                     if (otherResult != null)
                     {
                         hotspotSearchResult = null;

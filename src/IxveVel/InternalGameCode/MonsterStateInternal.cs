@@ -113,7 +113,7 @@ namespace IxveVel.InternalGameCode
         public IMonsterState Clone()
         {
             var copy = new MonsterStateInternal(((BaseMonster)MonsterLogic).Clone(), MaxHP);
-			((MonsterStateInternal)copy).CurrentHP = CurrentHP;
+			copy.CurrentHP = CurrentHP;
             return copy;
         }
     }

@@ -942,7 +942,7 @@ namespace IxveVel.Public
 
 		public static void SanityCheckAdvanceTutorialAfterRecruiting()
 		{
-			if ( (int) CurrentTutorialSequence < (int) TutorialSequence.Tutorial_Recruiting4 )
+			if ( CurrentTutorialSequence < TutorialSequence.Tutorial_Recruiting4 )
 			{
 
 				AdvanceTutorial(TutorialSequence.Tutorial_Break4_Until_Fortify);
