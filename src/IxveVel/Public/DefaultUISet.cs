@@ -21,15 +21,15 @@ namespace IxveVel.Public
 
         public override Rect TopBarRectangleTutorial
         {
-            get { return new Rect(0f, 0f, (float)ToolbarImageTutorial.width, (float)ToolbarImageTutorial.height); }
+            get { return new Rect(0f, 0f, ToolbarImageTutorial.width, ToolbarImageTutorial.height); }
         }
         public override Rect TopBarRectangleFull
         {
-            get { return new Rect(0f, 0f, (float)ToolbarImageFull.width, (float)ToolbarImageFull.height); }
+            get { return new Rect(0f, 0f, ToolbarImageFull.width, ToolbarImageFull.height); }
         }
         public override Rect BottomBarRectangle
         {
-            get { return new Rect(0f, (float)(Screen.height - BottomBarImage.height), (float)Screen.width, (float)BottomBarImage.height); }
+            get { return new Rect(0f, Screen.height - BottomBarImage.height, Screen.width, BottomBarImage.height); }
         }
 
         public override string ToolbarImagePathTutorial
@@ -47,15 +47,15 @@ namespace IxveVel.Public
         }
         public override Rect CharListButtonRect
         {
-            get { return new Rect((float)(Screen.width - 305 - 240), Screen.height - (float)BottomBarImage.height * 2.7f, 109f, 108f); }
+            get { return new Rect(Screen.width - 305 - 240, Screen.height - BottomBarImage.height * 2.7f, 109f, 108f); }
         }
         public override Rect ItemsListButtonRect
         {
-            get { return new Rect((float)(Screen.width - 305 - 120), Screen.height - (float)BottomBarImage.height * 2.7f, 109f, 108f); }
+            get { return new Rect(Screen.width - 305 - 120, Screen.height - BottomBarImage.height * 2.7f, 109f, 108f); }
         }
         public override Rect MenuButtonRect
         {
-            get { return new Rect((float)(Screen.width - 305), Screen.height - (float)BottomBarImage.height * 2.7f, 109f, 108f); }
+            get { return new Rect(Screen.width - 305, Screen.height - BottomBarImage.height * 2.7f, 109f, 108f); }
         }
 
         protected override int ToolbarFontSize
@@ -83,7 +83,7 @@ namespace IxveVel.Public
                 return new IconInformation
                 {
                     ImagePath = "Icons/People",
-                    PositionInToolbar = new Rect((float)IconsLeftMarginPixel, FirstRowOfIconsTopPixel, IconSizePixel.x, IconSizePixel.y)
+                    PositionInToolbar = new Rect(IconsLeftMarginPixel, FirstRowOfIconsTopPixel, IconSizePixel.x, IconSizePixel.y)
                 };
             }
         }
@@ -94,7 +94,7 @@ namespace IxveVel.Public
                 return new IconInformation
                 {
                     ImagePath = "Icons/Food",
-                    PositionInToolbar = new Rect((float)IconsLeftMarginPixel + IconsHorizontalSpacing, FirstRowOfIconsTopPixel, IconSizePixel.x, IconSizePixel.y)
+                    PositionInToolbar = new Rect(IconsLeftMarginPixel + IconsHorizontalSpacing, FirstRowOfIconsTopPixel, IconSizePixel.x, IconSizePixel.y)
                 };
             }
         }
@@ -105,7 +105,7 @@ namespace IxveVel.Public
                 return new IconInformation
                 {
                     ImagePath = "Icons/Scraps",
-                    PositionInToolbar = new Rect((float)IconsLeftMarginPixel + 2f * IconsHorizontalSpacing, FirstRowOfIconsTopPixel, IconSizePixel.x, IconSizePixel.y)
+                    PositionInToolbar = new Rect(IconsLeftMarginPixel + 2f * IconsHorizontalSpacing, FirstRowOfIconsTopPixel, IconSizePixel.x, IconSizePixel.y)
                 };
             }
         }
@@ -116,7 +116,7 @@ namespace IxveVel.Public
                 return new IconInformation
                 {
                     ImagePath = "Icons/Coal",
-                    PositionInToolbar = new Rect((float)IconsLeftMarginPixel + 3f * IconsHorizontalSpacing, FirstRowOfIconsTopPixel, IconSizePixel.x, IconSizePixel.y)
+                    PositionInToolbar = new Rect(IconsLeftMarginPixel + 3f * IconsHorizontalSpacing, FirstRowOfIconsTopPixel, IconSizePixel.x, IconSizePixel.y)
                 };
             }
         }
@@ -127,7 +127,7 @@ namespace IxveVel.Public
                 return new IconInformation
                 {
                     ImagePath = "Icons/Steam",
-                    PositionInToolbar = new Rect((float)IconsLeftMarginPixel + 4f * IconsHorizontalSpacing, FirstRowOfIconsTopPixel, IconSizePixel.x, IconSizePixel.y)
+                    PositionInToolbar = new Rect(IconsLeftMarginPixel + 4f * IconsHorizontalSpacing, FirstRowOfIconsTopPixel, IconSizePixel.x, IconSizePixel.y)
                 };
             }
         }
@@ -138,7 +138,7 @@ namespace IxveVel.Public
                 return new IconInformation
                 {
                     ImagePath = "Icons/Morale",
-                    PositionInToolbar = new Rect((float)IconsLeftMarginPixel + 5f * IconsHorizontalSpacing, FirstRowOfIconsTopPixel, IconSizePixel.x, IconSizePixel.y)
+                    PositionInToolbar = new Rect(IconsLeftMarginPixel + 5f * IconsHorizontalSpacing, FirstRowOfIconsTopPixel, IconSizePixel.x, IconSizePixel.y)
                 };
             }
         }
@@ -176,7 +176,7 @@ namespace IxveVel.Public
 
         public override Rect EndTurnButtonPosition
         {
-            get { return new Rect((float)(Screen.width - TurnButtonNormalImage.width), (float)(Screen.height - TurnButtonNormalImage.height + 5), (float)TurnButtonNormalImage.width, (float)TurnButtonNormalImage.height); }
+            get { return new Rect(Screen.width - TurnButtonNormalImage.width, Screen.height - TurnButtonNormalImage.height + 5, TurnButtonNormalImage.width, TurnButtonNormalImage.height); }
         }
 
         public override string MenuButtonImagePath
