@@ -9,8 +9,7 @@ public class Map04StorySophia1 : BaseTrigger
 			if (AlreadyPlayed())
 				return;
 
-			bool result = (bool)GameState.Instance.GetData("Map04GroupsHaveJoined", false);
-			if (result)
+			if ((bool)GameState.Instance.GetData("Map04GroupsHaveJoined", false))
 				return;
 
 			UntranslatedText text = Text.Get("Map04StorySophia010");
@@ -28,8 +27,7 @@ public class Map04StorySophia2 : BaseTrigger
 			if (AlreadyPlayed())
 				return;
 
-			bool result = (bool)GameState.Instance.GetData("Map04GroupsHaveJoined", false);
-			if (result)
+			if ((bool)GameState.Instance.GetData("Map04GroupsHaveJoined", false))
 				return;
 
 			UntranslatedText text = Text.Get("Map04StorySophia020");
@@ -47,8 +45,7 @@ public class Map04StorySophia3 : BaseTrigger
 			if (AlreadyPlayed())
 				return;
 
-			bool result = (bool)GameState.Instance.GetData("Map04GroupsHaveJoined", false);
-			if (result)
+			if ((bool)GameState.Instance.GetData("Map04GroupsHaveJoined", false))
 				return;
 
 			UntranslatedText text = Text.Get("Map04StorySophia030");
