@@ -14,7 +14,7 @@ public class ExplorationHero : BaseRandomEvent, IRandomEvent
     
     public override void Trigger(IHotspotState location, ICharacterState character)
     {
-	    ICharacterState newMechanic = GameState.Instance.CreateCharacter(new GenericCharacter(GenericCharacterArchetype.Combatant, 1));
+	    ICharacterState newCombatant = GameState.Instance.CreateCharacter(new GenericCharacter(GenericCharacterArchetype.Combatant, 1));
 
         new CinematicDialogScreen(Text.Get("ExplorationHero010"), character) {
             LeftImage = character.FullBodyTexture
@@ -22,18 +22,18 @@ public class ExplorationHero : BaseRandomEvent, IRandomEvent
         
         CinematicDialogScreen cinematicDialogScreen = new CinematicDialogScreen(Text.Get("ExplorationHero015"), character);
         cinematicDialogScreen.LeftImage = character.FullBodyTexture;
-        cinematicDialogScreen.RightImage = newMechanic.FullBodyTexture;
+        cinematicDialogScreen.RightImage = newCombatant.FullBodyTexture;
         cinematicDialogScreen.LeftImage.GrayedOut = true;
         cinematicDialogScreen.Options = new DialogOption[2];
         cinematicDialogScreen.Options[0] = default(DialogOption);
         cinematicDialogScreen.Options[0].Caption = Text.Get("ExplorationHero020");
         cinematicDialogScreen.Options[0].Action = delegate() {
-            ReportDialogScreen report = new ReportDialogScreen(Text.Get("ExplorationHero025", newMechanic.CharacterInfo.FullName.Translate()), character);
+            ReportDialogScreen report = new ReportDialogScreen(Text.Get("ExplorationHero025", newCombatant.CharacterInfo.FullName.Translate()), character);
             report.ReportImage = character.FaceTexture;
             report.Insert();
             
             GameState.Instance.ModifyCurrentFood(FoodGained);
-            GameState.Instance.AddPerson(newMechanic, location);
+            GameState.Instance.AddPerson(newCombatant, location);
         };
         cinematicDialogScreen.Options[1] = default(DialogOption);
         cinematicDialogScreen.Options[1].Caption = Text.Get("ExplorationHero030");

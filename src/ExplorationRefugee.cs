@@ -8,7 +8,7 @@ public class ExplorationRefugee : BaseRandomEvent, IRandomEvent
 	
 	public override void Trigger(IHotspotState location, ICharacterState character)
 	{
-		var newMechanic = GameState.Instance.CreateCharacter(new GenericCharacter(
+		var newMedic = GameState.Instance.CreateCharacter(new GenericCharacter(
 			GenericCharacterArchetype.Medic, 7));
 		
 		new CinematicDialogScreen(Text.Get("ExplorationRefugee010"), character)
@@ -18,18 +18,18 @@ public class ExplorationRefugee : BaseRandomEvent, IRandomEvent
 
 		CinematicDialogScreen dialog = new CinematicDialogScreen(Text.Get("ExplorationRefugee015"), character);
 		dialog.LeftImage = character.FullBodyTexture;
-		dialog.RightImage = newMechanic.FullBodyTexture;
+		dialog.RightImage = newMedic.FullBodyTexture;
 		dialog.LeftImage.GrayedOut = true;
 		dialog.Options = new DialogOption[2];
 		dialog.Options [0].Caption = Text.Get("ExplorationRefugee020");
 		dialog.Options [0].Action = () =>
 		{
-			new ReportDialogScreen(Text.Get("ExplorationRefugee025", newMechanic.CharacterInfo.FullName.Translate()), character)
+			new ReportDialogScreen(Text.Get("ExplorationRefugee025", newMedic.CharacterInfo.FullName.Translate()), character)
 			{
 				ReportImage = character.FaceTexture
 			}.Insert();
-			GameState.Instance.AddPerson(newMechanic, location);
-			newMechanic.ModifyHPs(-NumberOfHPToLose);
+			GameState.Instance.AddPerson(newMedic, location);
+			newMedic.ModifyHPs(-NumberOfHPToLose);
 		};
 		dialog.Options [1].Caption = Text.Get("ExplorationRefugee030");
 		dialog.Options [1].Action = () =>
