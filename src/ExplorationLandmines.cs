@@ -13,9 +13,9 @@ public class ExplorationLandmines : BaseRandomEvent, IRandomEvent
 		}.ShowLastOne();
 		
 		int hpsGainable = location.MaxSectorHP - location.CurrentSectorHP;
-		int temp = Mathf.Min(NumberOfFortificationPointsToGain, hpsGainable);
+		int hpsToGain = Mathf.Min(NumberOfFortificationPointsToGain, hpsGainable);
 		
-		if(temp > 0)
-			location.CurrentSectorHP += temp;
+		if(hpsToGain > 0)
+			location.CurrentSectorHP += hpsToGain;
 	}
 }

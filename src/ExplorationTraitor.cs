@@ -41,9 +41,9 @@ public class ExplorationTraitor : BaseRandomEvent, IRandomEvent
 			if(food > 0)
 				GameState.Instance.ModifyCurrentFood(-food);
 			var hpsGainable = location.MaxSectorHP - location.CurrentSectorHP;
-			var temp = Mathf.Min(NumberOfFortificationPointsToGain, hpsGainable);
-			if(temp > 0)
-				location.CurrentSectorHP += temp;
+			var hpsToGain = Mathf.Min(NumberOfFortificationPointsToGain, hpsGainable);
+			if(hpsToGain > 0)
+				location.CurrentSectorHP += hpsToGain;
 		};
 		dialog.Show();
 	}
