@@ -12,9 +12,9 @@ public class ExplorationBlaze : BaseRandomEvent, IRandomEvent
 			ReportImage = character.FaceTexture
 		}.ShowLastOne();
 			
-		int number = Mathf.Min(GameState.Instance.CurrentScrapsDisplay, MaxScrapsToLose);
+		int scrapsToLose = Mathf.Min(GameState.Instance.CurrentScrapsDisplay, MaxScrapsToLose);
 		
-		if(number > 0)
-			GameState.Instance.ModifyCurrentScraps(-number);
+		if(scrapsToLose > 0)
+			GameState.Instance.ModifyCurrentScraps(-scrapsToLose);
 	}
 }
