@@ -37,7 +37,7 @@ public class ExplorationPacifist : BaseRandomEvent, IRandomEvent
 			{
 				ReportImage = character.FaceTexture
 			}.ShowLastOne();
-			var food = Mathf.Min(GameState.Instance.CurrentFoodDisplay, 8);
+			var food = Mathf.Min(GameState.Instance.CurrentFoodDisplay, MaxFoodToLose);
 			if(food > 0)
 				GameState.Instance.ModifyCurrentFood(-food);
 			GameState.Instance.ModifyCurrentLeadership(LeadershipGained);
