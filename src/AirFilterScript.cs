@@ -28,10 +28,10 @@ public class AirFilterScript : MonoBehaviour
             var orthoSize = GameManager.Instance.CameraOrthoSize;
             if (_lastCameraOrtho != orthoSize)
             {
-                var maxCameraOrtho = 110f * this.MaxDistanceRatio;
+                var maxCameraOrtho = GeneralConfig.CameraMaxOrthoSize * this.MaxDistanceRatio;
                 if (maxCameraOrtho > 0)
                 {
-                    var distanceRatio = (orthoSize - 30) / (maxCameraOrtho - 30);
+                    var distanceRatio = (orthoSize - GeneralConfig.CameraMinOrthoSize) / (maxCameraOrtho - GeneralConfig.CameraMinOrthoSize);
                     distanceRatio = Mathf.Clamp(distanceRatio, 0f, 1f);
                     if (distanceRatio < this.MinDistanceRatio || this.MinDistanceRatio == 1f)
                     {
