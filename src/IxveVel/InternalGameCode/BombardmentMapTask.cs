@@ -46,7 +46,7 @@ namespace IxveVel.InternalGameCode
         {
             foreach (ICharacterState person in GetInvolvedCharacters())
             {
-                person.GainXP(4);
+                person.GainXP(GameConfig.XPGainForBombardment);
             }
 
             SpecialMapAnimation anim1 = new SpecialMapAnimation("Anim/AnimSpecialAction/Bombardment/BombardmentFire", 0f, 0.1f, _data.LinkedHotspot.HotspotComponent.transform, SoundsConfig.BombardFuseAudioClip());

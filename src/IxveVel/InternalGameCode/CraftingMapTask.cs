@@ -82,7 +82,7 @@ namespace IxveVel.InternalGameCode
                 
                 foreach (ICharacterState person in GetInvolvedCharacters())
                 {
-                    person.GainXP(2);
+                    person.GainXP(GameConfig.XPGainForCrafting);
                 }
 
                 Workshop workshop = GetLinkedWorkshop();

@@ -54,7 +54,7 @@ namespace IxveVel.InternalGameCode
             GameManager.Instance.ModifyCurrentScraps(-20);
             foreach (ICharacterState person in GetInvolvedCharacters())
             {
-                person.GainXP(4);
+                person.GainXP(GameConfig.XPGainForOverseer);
             }
             base.PerformTaskAtUpkeep();
         }

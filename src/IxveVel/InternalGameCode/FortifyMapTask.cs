@@ -54,7 +54,7 @@ namespace IxveVel.InternalGameCode
         {
             foreach (ICharacterState character in GetInvolvedCharacters())
             {
-                character.GainXP(1);
+                character.GainXP(GameConfig.XPGainForFortify);
             }
 
             TokenMapAnimation anim = new TokenMapAnimation("Panel/Fortify_Token", _data.LinkedHotspot);

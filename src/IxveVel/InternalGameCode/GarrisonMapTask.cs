@@ -39,7 +39,7 @@ namespace IxveVel.InternalGameCode
         {
             foreach (ICharacterState person in GetInvolvedCharacters())
             {
-                person.GainXP(0);
+                person.GainXP(GameConfig.XPGainForGarrisonAction);
             }
             base.PerformTaskAtUpkeep();
         }
