@@ -21,7 +21,7 @@ namespace IxveVel.InternalGameCode
 
         public override UntranslatedText GeneralTooltip
         {
-            get { return Text.Get("MapTaskBombardmentGeneralTooltip", 15); }
+            get { return Text.Get("MapTaskBombardmentGeneralTooltip", GameConfig.BombardmentScrapsCostPerSector); }
         }
 
         public override UntranslatedText Tooltip(List<ICharacterState> newAssignees)
@@ -33,7 +33,7 @@ namespace IxveVel.InternalGameCode
             }
             else
             {
-                return Text.Get("MapTaskBombardment010", numScrapsNeeded, 15);
+                return Text.Get("MapTaskBombardment010", numScrapsNeeded, GameConfig.BombardmentScrapsCostPerSector);
             }
         }
 
@@ -75,7 +75,7 @@ namespace IxveVel.InternalGameCode
             {
                 if (sector.MainHotspot.State == HotspotState.Enemy)
                 {
-                    pointsNeeded += 15;
+                    pointsNeeded += GameConfig.BombardmentScrapsCostPerSector;
                 }
             }
             return pointsNeeded;
