@@ -51,7 +51,7 @@ namespace IxveVel.InternalGameCode
 
         public override void PerformTaskAtUpkeep()
         {
-            GameManager.Instance.ModifyCurrentScraps(-20);
+            GameManager.Instance.ModifyCurrentScraps(-GameConfig.OverseerFixedCostInScraps);
             foreach (ICharacterState person in GetInvolvedCharacters())
             {
                 person.GainXP(GameConfig.XPGainForOverseer);
@@ -177,7 +177,7 @@ namespace IxveVel.InternalGameCode
                 _data.LinkedHotspot.ResourcesGenerationCurrentValue <
                 _data.LinkedHotspot.LinkedSector.SectorStatResourcesMaxValue)
             {
-                return 20;
+                return GameConfig.OverseerFixedCostInScraps;
             }
             return 0;
         }
@@ -191,7 +191,7 @@ namespace IxveVel.InternalGameCode
                 return neededResources;
             }
 
-            neededResources.Scraps = 20;
+            neededResources.Scraps = GameConfig.OverseerFixedCostInScraps;
 
             reasons.Add(new GameManager.ReservedResourceInfo()
             {
