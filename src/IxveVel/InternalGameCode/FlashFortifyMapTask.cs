@@ -46,7 +46,7 @@ namespace IxveVel.InternalGameCode
         private int GetOverseerStrength(List<ICharacterState> assignedPeople)
         {
             int stat = StatUtils.GetCombinedStat(Stat.Medicine, assignedPeople);
-            return Mathf.CeilToInt(stat * 2f);
+            return Mathf.CeilToInt(stat * GameConfig.OverseerNumberOfFortificationPointsToAddPerAcademicPoint);
         }
 
         public override void PerformTaskAtUpkeep()
