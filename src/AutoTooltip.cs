@@ -86,8 +86,8 @@ public class AutoTooltip : MonoBehaviour
                 sb.AppendFormat("[b]Produced by sectors: [00FF00]+{0}[-]$$food$$/turn[/b]\n", sectorGeneratedResources);
                 sb.AppendFormat("[b]Consumed by {0} character{3}: [FF0000]-{2}[-]$$food$$/turn[/b]\n\n",
                     population,
-                    2,
-                    population * 2,
+                    GameConfig.FoodConsumedPerPersonPerTurn,
+                    population * GameConfig.FoodConsumedPerPersonPerTurn,
                     (population > 1 ? "s" : string.Empty)); // pluralize if necessary
 
                 // Standard reservation reasons for resources
