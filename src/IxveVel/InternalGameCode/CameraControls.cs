@@ -211,13 +211,13 @@ namespace IxveVel.InternalGameCode
 						float touchDeltaMagnitudeOld = (touch1PositionOld - touch2PositionOld).magnitude;
 						float touchDeltaMagnitude = (touch1Position - touch2Position).magnitude;
 
-						zoomMovement = (touchDeltaMagnitude - touchDeltaMagnitudeOld) * 0.13333334f;
+						zoomMovement = (touchDeltaMagnitude - touchDeltaMagnitudeOld) * GeneralConfig.CameraZoomSpeed_Touch;
 					}
 				}
 			}
 			else if (SystemInfo.deviceType == DeviceType.Desktop)
 			{
-				zoomMovement = Input.GetAxis("Mouse ScrollWheel") * 15.0f;
+				zoomMovement = Input.GetAxis("Mouse ScrollWheel") * GeneralConfig.CameraZoomSpeed_Mouse;
 			}
 			else
 			{
