@@ -73,9 +73,9 @@ namespace IxveVel.InternalGameCode
 			bool hasFinished = false;
 			float timeFromStart = Time.time - moveStartTime; // time.deltatime is not equal to this because Unity clamps it in certain cases
 
-			if (timeFromStart >= 0.5f)
+			if (timeFromStart >= GeneralConfig.ZoomToRoomTimeSec)
 			{
-				timeFromStart = 0.5f;
+				timeFromStart = GeneralConfig.ZoomToRoomTimeSec;
 				hasFinished = true;
 			}
 
@@ -88,7 +88,7 @@ namespace IxveVel.InternalGameCode
 			targetPosition.y += offset.y;
 
 			// Actually move
-			float lerpTimeValue = timeFromStart / 0.5f;
+			float lerpTimeValue = timeFromStart / GeneralConfig.ZoomToRoomTimeSec;
 
 			Vector3 newPositionPlane = Vector3.Lerp(previousPosition, targetPosition, lerpTimeValue);
 			GameManager.Instance.CameraPosition = newPositionPlane;
@@ -165,7 +165,7 @@ namespace IxveVel.InternalGameCode
 			// Center camera
 			Vector3 centerPoint = GetCenterPoint(info.RoomsToZoom);
 			
-			float orthoSize = 35f;
+			float orthoSize = GeneralConfig.ZoomToRoomCameraOrthoSize;
 
 			// Test widest dimension so all rooms are visible
 			if (info.RoomsToZoom.Count > 1)
