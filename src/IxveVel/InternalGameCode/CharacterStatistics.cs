@@ -60,7 +60,7 @@ namespace IxveVel.InternalGameCode
         public void SetStat(Stat stat, int value)
         {
             DebugUtils.Assert(value >= 0, "Cannot set stat below 0!");
-            value = Mathf.Min(value, 100);
+            value = Mathf.Min(value, GameConfig.MaximumCharacterStatValue);
             RawStats.FloatStats.SetStatFloat(stat, value);
         }
 
@@ -71,7 +71,7 @@ namespace IxveVel.InternalGameCode
                 return;
             }
             var currStat = RawStats.FloatStats.GetStatFloat(stat);
-            float newStat = Mathf.Min(currStat + amount, 100f);
+            float newStat = Mathf.Min(currStat + amount, GameConfig.MaximumCharacterStatValue);
             if (currStat != newStat)
             {
                 RawStats.FloatStats.SetStatFloat(stat, newStat);
