@@ -225,22 +225,22 @@ namespace IxveVel.InternalGameCode
                 }
             }
 
-            if (_characterLogic.CharacterState.Stats.Mechanics > 0 && _characterLogic.CharacterState.CharacterLevel >= 5)
+            if (_characterLogic.CharacterState.Stats.Mechanics > 0 && _characterLogic.CharacterState.CharacterLevel >= GameConfig.LevelAtWhichBombardmentIsUnlocked)
             {
                 yield return new BombardmentMapTask();
             }
 
-            if (_characterLogic.CharacterState.Stats.Mechanics > 0 && _characterLogic.CharacterState.CharacterLevel >= 2)
+            if (_characterLogic.CharacterState.Stats.Mechanics > 0 && _characterLogic.CharacterState.CharacterLevel >= GameConfig.LevelAtWhichCraftingIsUnlocked)
             {
                 yield return new CraftingMapTask();
             }
 
-            if (_characterLogic.CharacterState.Stats.Medicine > 0 && _characterLogic.CharacterState.CharacterLevel >= 2)
+            if (_characterLogic.CharacterState.Stats.Medicine > 0 && _characterLogic.CharacterState.CharacterLevel >= GameConfig.LevelAtWhichOverseerIsUnlocked)
             {
                 yield return new FlashFortifyMapTask();
             }
 
-            if (_characterLogic.CharacterState.Stats.Leadership > 0 && _characterLogic.CharacterState.CharacterLevel >= 3)
+            if (_characterLogic.CharacterState.Stats.Leadership > 0 && _characterLogic.CharacterState.CharacterLevel >= GameConfig.LevelAtWhichMilitiaIsUnlocked)
             {
                 yield return new MilitiaMapTask();
             }
@@ -268,20 +268,20 @@ namespace IxveVel.InternalGameCode
             if (levelledUp)
             {
                 BaseMapTask newTask = null;
-                if (CharacterLevel == 5 && CharacterInfo.Archetype == GenericCharacterArchetype.Mechanic)
+                if (CharacterLevel == GameConfig.LevelAtWhichBombardmentIsUnlocked && CharacterInfo.Archetype == GenericCharacterArchetype.Mechanic)
                 {
                     newTask = new BombardmentMapTask();
                 }
-                else if (CharacterLevel == 2 && CharacterInfo.Archetype == GenericCharacterArchetype.Mechanic)
+                else if (CharacterLevel == GameConfig.LevelAtWhichCraftingIsUnlocked && CharacterInfo.Archetype == GenericCharacterArchetype.Mechanic)
                 {
                     newTask = new CraftingMapTask();
                 }
-                else if (CharacterLevel == 3 && CharacterInfo.Archetype == GenericCharacterArchetype.Leader)
+                else if (CharacterLevel == GameConfig.LevelAtWhichMilitiaIsUnlocked && CharacterInfo.Archetype == GenericCharacterArchetype.Leader)
                 {
                     newTask = new MilitiaMapTask();
 
                 }
-                else if (CharacterLevel == 2 && CharacterInfo.Archetype == GenericCharacterArchetype.Medic)
+                else if (CharacterLevel == GameConfig.LevelAtWhichOverseerIsUnlocked && CharacterInfo.Archetype == GenericCharacterArchetype.Medic)
                 {
                     newTask = new FlashFortifyMapTask();
 
