@@ -508,10 +508,10 @@ namespace IxveVel.InternalGameCode
         private int WinLeadershipAfterBattle()
         {
 
-            int xpForWin = Mathf.FloorToInt(_openedBattle.EnemiesPointAtStartOfFight * 0f);
-            xpForWin = Mathf.Max(xpForWin, 2);
-            GameManager.Instance.ModifyCurrentLeadership(xpForWin);
-            return xpForWin;
+            int leadershipForWin = Mathf.FloorToInt(_openedBattle.EnemiesPointAtStartOfFight * 0f);
+            leadershipForWin = Mathf.Max(leadershipForWin, 2);
+            GameManager.Instance.ModifyCurrentLeadership(leadershipForWin);
+            return leadershipForWin;
         }
 
         private Rect EnemiesRect
