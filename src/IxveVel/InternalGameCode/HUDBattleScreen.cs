@@ -508,8 +508,8 @@ namespace IxveVel.InternalGameCode
         private int WinLeadershipAfterBattle()
         {
 
-            int leadershipForWin = Mathf.FloorToInt(_openedBattle.EnemiesPointAtStartOfFight * 0f);
-            leadershipForWin = Mathf.Max(leadershipForWin, 2);
+            int leadershipForWin = Mathf.FloorToInt(_openedBattle.EnemiesPointAtStartOfFight * GameConfig.LeadershipPointsGainedAfterBattle_PercentOfEnemyPoints);
+            leadershipForWin = Mathf.Max(leadershipForWin, GameConfig.MinLeadershipPointsGainedFromBattle);
             GameManager.Instance.ModifyCurrentLeadership(leadershipForWin);
             return leadershipForWin;
         }
