@@ -266,9 +266,9 @@ namespace IxveVel.InternalGameCode
 
             // Set scale
             Bounds bounds = NGUIMath.CalculateAbsoluteWidgetBounds(hitbox.GetComponent<UISprite>().transform);
-            float heightScale = targetSize.x / bounds.size.x;
-            float widthScale = targetSize.y / bounds.size.y;
-            root.transform.localScale = Vector3.one * Mathf.Min(widthScale, heightScale);
+            float widthScale = targetSize.x / bounds.size.x;
+            float heightScale = targetSize.y / bounds.size.y;
+            root.transform.localScale = Vector3.one * Mathf.Min(heightScale, widthScale);
 
             // Set location
             bounds = NGUIMath.CalculateAbsoluteWidgetBounds(hitbox.GetComponent<UISprite>().transform);
