@@ -171,10 +171,10 @@ namespace IxveVel.InternalGameCode
             {
                 float currentHeight = size / i;
                 int numColumns = Mathf.CeilToInt((float)figurines.Count / i);
-                float currenSize = Mathf.Min(backgroundBounds.size.x / numColumns, currentHeight);
-                if (currenSize > currentSize)
+                float candidateSize = Mathf.Min(backgroundBounds.size.x / numColumns, currentHeight);
+                if (candidateSize > currentSize)
                 {
-                    currentSize = currenSize;
+                    currentSize = candidateSize;
                     numLines = i;
                 }
                 else
