@@ -615,16 +615,16 @@ namespace IxveVel.InternalGameCode
 			
 			// Initialize Allies/Enemies shield here...
 			
-			CombatShieldsScript[] attrs = HUDGeneral.BattleScreenGameObject.GetComponentsInChildren<CombatShieldsScript>();
-			foreach(CombatShieldsScript attr in attrs)
+			CombatShieldsScript[] shields = HUDGeneral.BattleScreenGameObject.GetComponentsInChildren<CombatShieldsScript>();
+			foreach(CombatShieldsScript shield in shields)
 			{
-				if (attr.IsAlliesShield)
+				if (shield.IsAlliesShield)
 				{
-					_alliesShield = attr;
+					_alliesShield = shield;
 				}
 				else
 				{
-					_enemyShield = attr;
+					_enemyShield = shield;
 				}
 			}
 			
