@@ -101,7 +101,7 @@ namespace IxveVel.InternalGameCode
 
                     if (Input.GetKeyDown("2"))
                     {
-                        Gain100XPEveryone();
+                        Gain10XPEveryone();
                     }
 
                     if (Input.GetKeyDown("3"))
@@ -140,7 +140,7 @@ namespace IxveVel.InternalGameCode
             TextManager.Instance.SetTextManagerMode(newMode);
         }
 
-        private void Gain100XPEveryone()
+        private void Gain10XPEveryone()
         {
             foreach (ICharacterState character in GameManager.Instance.GetPeopleList())
             {
