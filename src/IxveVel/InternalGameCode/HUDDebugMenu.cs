@@ -66,8 +66,7 @@ namespace IxveVel.InternalGameCode
             ShowFloorStateDebugOption(DebugCommands.ShowFloorState.Normal);
             ShowFloorStateDebugOption(DebugCommands.ShowFloorState.RemoveClouds);
 
-            bool invertMouseControl = GUILayout.Toggle(DebugCommands.CheatInputsEnabled, "Enable Cheats");
-            DebugCommands.CheatInputsEnabled = invertMouseControl;
+            DebugCommands.CheatInputsEnabled = GUILayout.Toggle(DebugCommands.CheatInputsEnabled, "Enable Cheats");
 
             GUILayout.EndVertical();
             GUILayout.EndArea();
