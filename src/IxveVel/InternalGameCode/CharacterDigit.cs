@@ -41,7 +41,7 @@ namespace IxveVel.InternalGameCode
         public bool HasBeenDestroyed;
 
         protected int _indexInGroup;
-        int _baseSortingLayer;
+        int _baseSortingOrder;
         protected SpriteRenderer _renderer;
 
         public HotspotInternal MyHotspot
@@ -55,7 +55,7 @@ namespace IxveVel.InternalGameCode
         protected void SetupBase(Sprite sprite, int baseSortingOrder, string sortingLayerName, CharacterTokenGroup group, int tmpIndexInGroup)
         {
             _group = group;
-            _baseSortingLayer = baseSortingOrder;
+            _baseSortingOrder = baseSortingOrder;
 
             transform.localPosition = Vector3.zero;
             transform.localScale = new Vector3(scale, scale, 1);
@@ -73,7 +73,7 @@ namespace IxveVel.InternalGameCode
         public virtual void UpdateIndexInGroup(int newIndex)
         {
             _indexInGroup = newIndex;
-            _renderer.sortingOrder = _baseSortingLayer - 5 * _indexInGroup;
+            _renderer.sortingOrder = _baseSortingOrder - 5 * _indexInGroup;
         }
 
         public bool FirstInGroup { get { return _indexInGroup == 0; } }
