@@ -15,9 +15,9 @@ namespace IxveVel.InternalGameCode
             get
             {
                 int res = 0;
-                foreach (var character in Tokens)
+                foreach (var token in Tokens)
                 {
-                    res += character.MouseEnterCount;
+                    res += token.MouseEnterCount;
                 }
                 return res;
             }
