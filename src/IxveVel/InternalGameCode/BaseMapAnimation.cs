@@ -40,9 +40,9 @@ namespace IxveVel.InternalGameCode
                 var shield = bar.AlliesShield;
                 if (shield != null)
                 { 
-                    GameObject healToken = shield.transform.Find(_animPath).gameObject;
-                    healToken.SetActive(true);
-                    AnimUtils.ResetTweeners(healToken);
+                    GameObject token = shield.transform.Find(_animPath).gameObject;
+                    token.SetActive(true);
+                    AnimUtils.ResetTweeners(token);
                 }
             }
             GameManager.Instance.CoroutineEnd();
