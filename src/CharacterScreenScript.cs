@@ -162,8 +162,8 @@ public class CharacterScreenScript : MonoBehaviour
 
     public static void SetupCharacterItemsSlots(CharacterStateInternal character, CharacterScreenItemButton slotCombat, CharacterScreenItemButton slotUtility, Texture originalTextureCombat, Texture originalTextureUtility, bool displayEquipTooltip)
     {
-        SetupItemSlot((IItemState) character.GetCombatItem(), slotCombat, originalTextureCombat, displayEquipTooltip);
-        SetupItemSlot((IItemState) character.GetUtilityItem(), slotUtility, originalTextureUtility, displayEquipTooltip);
+        SetupItemSlot(character.GetCombatItem(), slotCombat, originalTextureCombat, displayEquipTooltip);
+        SetupItemSlot(character.GetUtilityItem(), slotUtility, originalTextureUtility, displayEquipTooltip);
     }
 
     #region ItemList
