@@ -85,8 +85,8 @@ namespace IxveVel.InternalGameCode
                     Texture2D empty = Resources.Load<Texture2D>("TransparentBackground");
                     UISet.SkinButton(_dialogButton, empty, // normal
                                      empty, // hover
-                                     (uint) 0xBBBBBB,
-                                     (uint) 0xFFFFFF,
+                                     0xBBBBBB,
+                                     0xFFFFFF,
                                      Vector2.zero, // offset
                                      null,
                                      22);
