@@ -112,9 +112,9 @@ public class CharacterScreenScript : MonoBehaviour
         }
     }
 
-    public static void DisplayTooltipOnButtonAndHandleMouseWheelAction(UIScrollBar _itemsScrollbar)
+    public static void DisplayTooltipOnButtonAndHandleMouseWheelAction(UIScrollBar scrollbar)
     {
-        UIScrollBar thisElement = _itemsScrollbar;
+        UIScrollBar thisElement = scrollbar;
         DisplayTooltipOnButton();
 
         float input = Input.GetAxis("Mouse ScrollWheel");
@@ -320,7 +320,7 @@ public class CharacterScreenScript : MonoBehaviour
         }
     }
 
-    public static void SetupCharacterInfo(CharacterStateInternal character, GameObject rootObject, UITexture _characterToken)
+    public static void SetupCharacterInfo(CharacterStateInternal character, GameObject rootObject, UITexture characterToken)
     {
         int nextXP = character.XPNeededForNextLevel;
         int curXP = character.XPNeededForCurrentLevel;
@@ -350,7 +350,7 @@ public class CharacterScreenScript : MonoBehaviour
 
         UITexture bodyTex = rootObject.transform.Find("ClipPanel/CharacterTextureController/CharacterTexture").GetComponent<UITexture>();
         bodyTex.mainTexture = character.FullBodyTexture;
-        _characterToken.mainTexture = character.FaceTexture;
+        characterToken.mainTexture = character.FaceTexture;
 
         DisplayCharacterStats(character, rootObject);
         DisplayCharacterSkills(character, rootObject);
