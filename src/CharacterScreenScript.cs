@@ -114,13 +114,12 @@ public class CharacterScreenScript : MonoBehaviour
 
     public static void DisplayTooltipOnButtonAndHandleMouseWheelAction(UIScrollBar scrollbar)
     {
-        UIScrollBar thisElement = scrollbar;
         DisplayTooltipOnButton();
 
         float input = Input.GetAxis("Mouse ScrollWheel");
         if (input != 0.0f)
         {
-            thisElement.value -= input;
+            scrollbar.value -= input;
         }
     }
 
