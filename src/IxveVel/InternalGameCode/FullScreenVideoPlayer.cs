@@ -108,8 +108,7 @@ namespace IxveVel.InternalGameCode
             }
             if (_ready)
             {
-                bool isFinished = _wmpMovie.MovieInstance.IsFinishedPlaying;
-                if (isFinished)
+                if (_wmpMovie.MovieInstance.IsFinishedPlaying)
                 {
                     ResumeAfterMovie();
                     IxveVel.Public.DebugUtils.LogWarning("Movie Finished Playing");

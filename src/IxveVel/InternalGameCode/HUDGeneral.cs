@@ -254,9 +254,7 @@ namespace IxveVel.InternalGameCode
 		{
 			get
 			{
-				bool victoryScreenOpen = NGUIVictoryScreen.Instance.IsUIOpened;
-
-				if (victoryScreenOpen)
+				if (NGUIVictoryScreen.Instance.IsUIOpened)
 				{
 					return true;
 				}
