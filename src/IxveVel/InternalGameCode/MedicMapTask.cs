@@ -165,7 +165,7 @@ namespace IxveVel.InternalGameCode
             // Raise XP too for all involved characters!
             foreach (ICharacterState c in this.GetInvolvedCharacters())
             {
-                c.GainXP(1);
+                c.GainXP(GameConfig.XPGainForMedic);
             }
 
             base.PerformTaskAtUpkeep();

@@ -77,7 +77,7 @@ namespace IxveVel.InternalGameCode
             // Raise XP too!
             foreach (ICharacterState c in this.GetInvolvedCharacters())
             {
-                c.GainXP(4);
+                c.GainXP(GameConfig.XPGainForMilitia);
             }
 
             SpecialMapAnimation animation = new SpecialMapAnimation("Anim/AnimSpecialAction/Militia/Militia",
