@@ -127,7 +127,7 @@ namespace IxveVel.InternalGameCode
             
             foreach (ICharacterState person in GetInvolvedCharacters())
             {
-                person.GainXP(1);
+                person.GainXP(GameConfig.XPGainForOrganize);
             }
         }
 
