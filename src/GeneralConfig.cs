@@ -212,9 +212,9 @@ public class GeneralConfig
     public static Vector3 CameraStartingPosition = new Vector3(0, 0, -10);
     public readonly static bool DisplaySteam = false;
 
-    public static Color ColorFromRGB(byte r,byte b, byte g)
+    public static Color ColorFromRGB(byte r,byte g, byte b)
     {
-        return new Color(r / 255f, b / 255f, g / 255f);
+        return new Color(r / 255f, g / 255f, b / 255f);
     }
 
     public static Stat[] StatsDisplayOrder = new[] { Stat.Combat, Stat.Mechanics, Stat.Leadership, Stat.Medicine };
