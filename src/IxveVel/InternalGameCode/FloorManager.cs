@@ -131,13 +131,13 @@ namespace IxveVel.InternalGameCode
                                 linkedHotspot, hotspot, BattleType.Defense);
                             if (battleState.DoesBattleTrigger(false))
                             {
-                                int totalHPOfEnemies = battleState.Allies.GetCombinedHP();
+                                int totalHPOfDefenders = battleState.Allies.GetCombinedHP();
                                 // only one instance of the breach should happen, so take the
                                 // one with the weakest defenders
-                                if (mostVulnerableBattle == null || totalHPOfEnemies < fewestHP)
+                                if (mostVulnerableBattle == null || totalHPOfDefenders < fewestHP)
                                 {
                                     mostVulnerableBattle = battleState;
-                                    fewestHP = totalHPOfEnemies;
+                                    fewestHP = totalHPOfDefenders;
                                 }
                             }
                         }
