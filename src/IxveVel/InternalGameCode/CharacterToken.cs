@@ -39,11 +39,11 @@ namespace IxveVel.InternalGameCode
 
             {
                 //Injury Swatch attached to transform of Character Token
-                GameObject _newInjurySprite = new GameObject("InjuryLayer");
-                _newInjurySprite.transform.parent = gameObject.transform;
-                _newInjurySprite.transform.localPosition = Vector3.zero;
+                GameObject newInjurySprite = new GameObject("InjuryLayer");
+                newInjurySprite.transform.parent = gameObject.transform;
+                newInjurySprite.transform.localPosition = Vector3.zero;
 
-                _injurySpriteRenderer = _newInjurySprite.AddComponent<SpriteRenderer>();
+                _injurySpriteRenderer = newInjurySprite.AddComponent<SpriteRenderer>();
                 _injurySpriteRenderer.sprite = _injurySprite;
                 _injurySpriteRenderer.sortingLayerName = sortingLayerName;
                 _injurySpriteRenderer.transform.localScale = Vector3.one;
