@@ -220,32 +220,32 @@ public class BurritoStaringCat : BaseCatEvent {
         };
         reportDialog.ShowWithNext();
 
-        CinematicDialogScreen dialogCecaelia2 = new CinematicDialogScreen(Text.Get("BurritoStaringCat020"));
+        CinematicDialogScreen dialogCecaelia = new CinematicDialogScreen(Text.Get("BurritoStaringCat020"));
+        dialogCecaelia.LeftImage = typeof(CecaeliaCharacter);
+        dialogCecaelia.RightImage = "Characters/CatBody";
+        dialogCecaelia.ShowWithNext();
+
+        CinematicDialogScreen dialogCat2 = new CinematicDialogScreen(Text.Get("BurritoStaringCat030"));
+        dialogCat2.LeftImage = typeof(CecaeliaCharacter);
+        dialogCat2.RightImage = "Characters/CatBody";
+        dialogCat2.LeftImage.GrayedOut = true;
+        dialogCat2.ShowWithNext();
+
+        CinematicDialogScreen dialogCecaelia2 = new CinematicDialogScreen(Text.Get("BurritoStaringCat040"));
         dialogCecaelia2.LeftImage = typeof(CecaeliaCharacter);
         dialogCecaelia2.RightImage = "Characters/CatBody";
         dialogCecaelia2.ShowWithNext();
 
-        CinematicDialogScreen dialogCat4 = new CinematicDialogScreen(Text.Get("BurritoStaringCat030"));
-        dialogCat4.LeftImage = typeof(CecaeliaCharacter);
-        dialogCat4.RightImage = "Characters/CatBody";
-        dialogCat4.LeftImage.GrayedOut = true;
-        dialogCat4.ShowWithNext();
+        CinematicDialogScreen dialogCat3 = new CinematicDialogScreen(Text.Get("BurritoStaringCat050"));
+        dialogCat3.LeftImage = typeof(CecaeliaCharacter);
+        dialogCat3.RightImage = "Characters/CatBody";
+        dialogCat3.LeftImage.GrayedOut = true;
+        dialogCat3.ShowWithNext();
 
-        CinematicDialogScreen dialogCecaelia5 = new CinematicDialogScreen(Text.Get("BurritoStaringCat040"));
-        dialogCecaelia5.LeftImage = typeof(CecaeliaCharacter);
-        dialogCecaelia5.RightImage = "Characters/CatBody";
-        dialogCecaelia5.ShowWithNext();
-
-        CinematicDialogScreen dialogCat6 = new CinematicDialogScreen(Text.Get("BurritoStaringCat050"));
-        dialogCat6.LeftImage = typeof(CecaeliaCharacter);
-        dialogCat6.RightImage = "Characters/CatBody";
-        dialogCat6.LeftImage.GrayedOut = true;
-        dialogCat6.ShowWithNext();
-
-        CinematicDialogScreen dialogLeoric3 = new CinematicDialogScreen(Text.Get("BurritoStaringCat060"));
-        dialogLeoric3.LeftImage = typeof(CecaeliaCharacter);
-        dialogLeoric3.RightImage = "Characters/CatBody";
-        dialogLeoric3.ShowWithNext();
+        CinematicDialogScreen dialogCecaelia3 = new CinematicDialogScreen(Text.Get("BurritoStaringCat060"));
+        dialogCecaelia3.LeftImage = typeof(CecaeliaCharacter);
+        dialogCecaelia3.RightImage = "Characters/CatBody";
+        dialogCecaelia3.ShowWithNext();
 
         ReportDialogScreen reportDialog2 = new ReportDialogScreen(
             Text.Get("BurritoStaringCat070", _chosenItem.DisplayName))
