@@ -500,7 +500,7 @@ namespace IxveVel.InternalGameCode
             }
         }
 
-        public void IsAudioPaused(bool isPaused)
+        public void SetAudioPaused(bool isPaused)
         {
             SoundObject.IsAudioPaused = isPaused;
             _musicManager.IsPlaying = !isPaused;
@@ -600,7 +600,7 @@ namespace IxveVel.InternalGameCode
 
             UpdateHotspotsVisuals();
 
-            IsAudioPaused(false);
+            SetAudioPaused(false);
 
             if (IsLoading)
             {
@@ -1158,7 +1158,7 @@ namespace IxveVel.InternalGameCode
 
             if (pauseMusic)
             {
-                IsAudioPaused(true);
+                SetAudioPaused(true);
             }
         }
 
@@ -1170,7 +1170,7 @@ namespace IxveVel.InternalGameCode
             }
             _showMainMenu = false;
 
-            IsAudioPaused(false);
+            SetAudioPaused(false);
         }
 
         public bool ShouldShowMainMenuUI

@@ -69,7 +69,7 @@ namespace IxveVel.InternalGameCode
 
         public static void StopAudioBeforeNextMap()
         {
-            GameManager.Instance.IsAudioPaused(true);
+            GameManager.Instance.SetAudioPaused(true);
             GameManager.Instance.MusicManager.ForceStopCurrentSong();
         }
 
