@@ -111,7 +111,7 @@ public class BurritoFollowMe : BaseCatEvent {
         ReportDialogScreen reportDialog2 = new ReportDialogScreen(
             Text.Get("BurritoFollowMe070", _chosenItem.DisplayName))
             {
-                ReportImage = (Texture)_chosenItem.ItemImage,
+                ReportImage = _chosenItem.ItemImage,
             };
         reportDialog2.ShowLastOne();
 	}
@@ -150,7 +150,7 @@ public class BurritoPetTime : BaseCatEvent {
         ReportDialogScreen reportDialog2 = new ReportDialogScreen(
             Text.Get("BurritoPetTime050", _chosenItem.DisplayName))
         {
-            ReportImage = (Texture)_chosenItem.ItemImage,
+            ReportImage = _chosenItem.ItemImage,
         };
         reportDialog2.ShowLastOne();
 	}
@@ -200,7 +200,7 @@ public class BurritoServantOfMine : BaseCatEvent {
         ReportDialogScreen reportDialog2 = new ReportDialogScreen(
             Text.Get("BurritoServantOfMine070", _chosenItem.DisplayName))
         {
-            ReportImage = (Texture)_chosenItem.ItemImage,
+            ReportImage = _chosenItem.ItemImage,
         };
         reportDialog2.ShowLastOne();
 	}
@@ -250,7 +250,7 @@ public class BurritoStaringCat : BaseCatEvent {
         ReportDialogScreen reportDialog2 = new ReportDialogScreen(
             Text.Get("BurritoStaringCat070", _chosenItem.DisplayName))
         {
-            ReportImage = (Texture)_chosenItem.ItemImage,
+            ReportImage = _chosenItem.ItemImage,
         };
         reportDialog2.ShowLastOne();
 	}
@@ -289,7 +289,7 @@ public class BurritoTrashTime : BaseCatEvent {
         ReportDialogScreen reportDialog2 = new ReportDialogScreen(
             Text.Get("BurritoTrashTime050", _chosenItem.DisplayName))
         {
-            ReportImage = (Texture)_chosenItem.ItemImage,
+            ReportImage = _chosenItem.ItemImage,
         };
         reportDialog2.ShowLastOne();
 	}
