@@ -2804,7 +2804,7 @@ namespace IxveVel.InternalGameCode
 
                 foreach (string name in _oldManSectorNames)
                 {
-                    GameObject sector = (GameObject) oldManSkyMap4.transform.Find(name).gameObject;
+                    GameObject sector = oldManSkyMap4.transform.Find(name).gameObject;
                     sector.SetActive(enabled);
                 }
             }
