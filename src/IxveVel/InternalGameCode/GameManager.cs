@@ -2615,10 +2615,7 @@ namespace IxveVel.InternalGameCode
                     taskToChooseForCharacters = typeof (AttackMapTask);
 
                     // replace the attack task with the Militia task if the destination is an university, if the militia is enabled
-                    bool setTaskForMilitiaTiUniversity = hotspotDestination.GetEnabledTaskBeingPerformed<MilitiaMapTask>() != null;
-
-
-                    if (setTaskForMilitiaTiUniversity)
+                    if (hotspotDestination.GetEnabledTaskBeingPerformed<MilitiaMapTask>() != null)
                     {
                         // try to find if the militia task is available and enabled to choose it
                         List<BaseMapTask> availablePotentialTasksAtUniversity = new List<BaseMapTask>(hotspotDestination.GetAvailableTasks(charactersToMove));
