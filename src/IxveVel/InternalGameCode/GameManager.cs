@@ -720,12 +720,12 @@ namespace IxveVel.InternalGameCode
             _savedData.DifficultyLevel = level;
             FloorManager.LoadFloor(mapName);
 
-            CameraOrthoSize = 45f;
+            CameraOrthoSize = GeneralConfig.CameraDefaultOrthoSize;
             CameraPosition = GeneralConfig.CameraStartingPosition;
             PreStartGame();
             StartGame(newGame);
             // We need to set ortho after loading the map for some reason...odd
-            CameraOrthoSize = 45f;
+            CameraOrthoSize = GeneralConfig.CameraDefaultOrthoSize;
         }
 
         private bool IsSectorValidForCharacter(HotspotInternal hotspot, ICharacterState character)
