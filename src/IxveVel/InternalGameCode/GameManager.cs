@@ -2148,7 +2148,7 @@ namespace IxveVel.InternalGameCode
             get { return _savedData.CameraOrthoSize;  }
             set
             {
-                value = Mathf.Clamp(value, 30f, 110f);
+                value = Mathf.Clamp(value, GeneralConfig.CameraMinOrthoSize, GeneralConfig.CameraMaxOrthoSize);
                 if (_savedData.CameraOrthoSize != value)
                 {
                     _savedData.CameraOrthoSize = value;
