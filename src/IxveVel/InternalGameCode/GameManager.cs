@@ -2034,7 +2034,7 @@ namespace IxveVel.InternalGameCode
             _resourcesGeneratedBySectors.Food = food;
             _resourcesGeneratedBySectors.Scraps = scraps;
 
-            int foodConsumedByCharacters = PeopleCount * 2;
+            int foodConsumedByCharacters = PeopleCount * GameConfig.FoodConsumedPerPersonPerTurn;
             EffectOnStatFoodConsumedByCharacters foodEffect =
                 new EffectOnStatFoodConsumedByCharacters(foodConsumedByCharacters);
             foodEffect.ModifyValueInt(ref food);
