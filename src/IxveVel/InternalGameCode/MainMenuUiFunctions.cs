@@ -81,9 +81,9 @@ namespace IxveVel.InternalGameCode
             _menuManager.ReplaceMenu(_menuManager.panelDifficultyPicker);
         }
 
-        public void OnMapPicked(string _levelName)
+        public void OnMapPicked(string levelName)
         {
-            OnNewGame(_levelName);
+            OnNewGame(levelName);
         }
 
         public void OnSelectDifficultyLevel(string diff)
@@ -161,9 +161,9 @@ namespace IxveVel.InternalGameCode
             ShowSavedGameList(true);
         }
 
-        public void OnClickSaveGameButton(string _buttonName, string _saveGameName)
+        public void OnClickSaveGameButton(string buttonName, string saveGameName)
         {
-            if (_buttonName == newGameString)
+            if (buttonName == newGameString)
             {
                 int i = 1;
                 List<string> saveGames = GameManager.Instance.Serializer.GetAvailableSaveGames();
@@ -188,7 +188,7 @@ namespace IxveVel.InternalGameCode
             {
                 OverwriteSaveGame overwriteSaveGame = _menuManager.modalPanelOverwrite.transform.FindChild("Dialogue Panel/Button Panel/ButtonYes").gameObject.GetComponent<OverwriteSaveGame>();
                 _menuManager.modalPanelOverwrite.SetActive(true);
-                overwriteSaveGame.SetFileNameAndOverwriteSaveGame(GetSavedGameNameFromFile(_saveGameName));
+                overwriteSaveGame.SetFileNameAndOverwriteSaveGame(GetSavedGameNameFromFile(saveGameName));
             }
         }
 
@@ -276,7 +276,7 @@ namespace IxveVel.InternalGameCode
         /// <summary>
         /// Show the the saved game column in the screen
         /// </summary> 
-        private void CreateSavedFileButton(int i, string _savedGameName, bool saveMode, string _lastWriteTime, int numberOfSavedGames)
+        private void CreateSavedFileButton(int i, string savedGameName, bool saveMode, string lastWriteTime, int numberOfSavedGames)
         {
             float numberOfSavedGamesFloat = numberOfSavedGames;
 
@@ -295,11 +295,11 @@ namespace IxveVel.InternalGameCode
 
             go.transform.FindChild("SaveGameButton").GetComponent<LoadButton>().isSaveMode = saveMode;
 
-            go.name = _savedGameName;
-            if (_savedGameName != newGameString)
+            go.name = savedGameName;
+            if (savedGameName != newGameString)
             {
-                go.transform.FindChild("SaveGameButton/Text").GetComponent<Text>().text = "Save Game " + GetSavedGameNameFromFile(_savedGameName) + " " + _lastWriteTime;
-                go.transform.FindChild("SaveGameButton").GetComponent<LoadButton>().saveGameName = GetSavedGameNameFromFile(_savedGameName);                
+                go.transform.FindChild("SaveGameButton/Text").GetComponent<Text>().text = "Save Game " + GetSavedGameNameFromFile(savedGameName) + " " + lastWriteTime;
+                go.transform.FindChild("SaveGameButton").GetComponent<LoadButton>().saveGameName = GetSavedGameNameFromFile(savedGameName);                
             }
             else
             {
