@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// #NOT_PORTED
 // Attached to the vector at the middle of the screen
 // Will keep the vector centered on the screen with a fixed scale
 public class CenterScript : MonoBehaviour {
