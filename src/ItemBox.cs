@@ -64,7 +64,7 @@ public class ItemBox : MonoBehaviour
       var hudBattle = HUDGeneral.RootGameObject.GetComponent<HUDBattleScreen>();
       buttonScript.Battle = hudBattle.GetOngoingBattle();
       buttonScript.TooltipText = CharacterScreenScript.BuildItemTooltipText(item.ItemLogic);
-      var instance = Instantiate(_dmgLabel); // Instantiate clickable!
+      var instance = (GameObject)Instantiate(_dmgLabel); // Instantiate clickable!
       instance.transform.parent = buttonScript.gameObject.transform;
       instance.layer = buttonScript.gameObject.layer;
       instance.transform.localPosition = Vector3.zero;
